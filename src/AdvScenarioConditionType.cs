@@ -1,0 +1,8 @@
+/// <summary>
+/// Scenario trigger point: at adventure start or at clear.
+/// </summary>
+public enum AdvScenarioConditionType
+{
+    kAdventureStart,
+    kAdventureClear,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Adventure difficulty, ordered from easiest to hardest.
+/// </summary>
+public enum AdvStageLevel
+{
+    kNormal,
+    kHard,
+    kHell,
+}

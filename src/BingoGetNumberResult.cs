@@ -1,0 +1,8 @@
+/// <summary>
+/// Result of drawing a bingo number.
+/// </summary>
+public enum BingoGetNumberResult
+{
+    Success = 0,
+    NotEvent,
+}

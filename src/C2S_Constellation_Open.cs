@@ -1,0 +1,5 @@
+/// <summary>
+/// Empty request.
+/// </summary>
+public class C2S_Constellation_Open {
+}

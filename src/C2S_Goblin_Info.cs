@@ -1,0 +1,3 @@
+public class C2S_Goblin_Info
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Finishes the upgrade of this object at once.
+/// </summary>
+public class C2S_ImmediateUpgradeTownObject {
+    public int uid;
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Parameterless callback delegate.
+/// </summary>
+public delegate void Callback();

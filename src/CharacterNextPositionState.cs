@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class CharacterNextPositionState : CharacterState
+{
+	public CharacterNextPositionState()
+	{
+		
+	}
+	
+	public override void Awake() 
+	{
+		base.Awake();
+		
+		StateType = Define.CharacterStateType.eNextPosition;
+	}
+
+	/// <summary>
+	/// This state only passes straight through to Show on the first frame.
+	/// </summary>
+	void Update()
+	{
+		CharacterObj.ChangeState(Define.CharacterStateType.eShow);
+	}
+	
+	public override void Execute()
+	{
+		base.Execute();
+	}
+}

@@ -1,0 +1,8 @@
+public class S2C_Town_Object_Update_SavePoint
+{
+    /// <summary>
+    /// Applies to the town object with this uid.
+    /// </summary>
+    public int uid;
+    public int current_save_point;
+}
