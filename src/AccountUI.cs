@@ -1,5 +1,4 @@
 using UnityEngine;
-using VS;
 
 /// <summary>
 /// Account panel: level, experience bar and server checks for entering team, arena and town

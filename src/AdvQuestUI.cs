@@ -1,9 +1,5 @@
 using System.Collections;
-using Network.ServerPacket;
-using SimpleJSON;
-using NetworkProtocol;
 using UnityEngine;
-using Test;
 
 public class AdvQuestUI : MonoBehaviour
 {

@@ -1,6 +1,4 @@
-using SmallJSON;
 using UnityEngine;
-using ServerProtocol;
 
 /// <summary>
 /// Fading panel for shard rewards. Only the first instance is kept.

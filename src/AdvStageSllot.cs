@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using PROTOCOL;
-using PROTOCOL.ITEM;
-using PROTOCOL.GAME;
 
 /// <summary>
 /// One stage button in an adventure area, showing stars, drops, event bonus, lock state and the

@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using TABLE;
-using Network;
 
 /// <summary>
 /// Pre-battle screen for the world boss raid: shows the saved raid team, free attempts left,

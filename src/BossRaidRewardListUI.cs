@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TABLE;
-using Network;
 
 /// <summary>
 /// List of ranking rewards for the world boss. Only the rank tab has content.

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TABLE;
-using Network;
 
 /// <summary>
 /// 보스레이드 전투 결과

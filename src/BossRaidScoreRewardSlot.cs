@@ -1,5 +1,4 @@
 using UnityEngine;
-using TABLE;
 
 /// <summary>
 /// A single row in the damage score reward list: score range, reward count and icon.

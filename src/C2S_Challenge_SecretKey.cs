@@ -1,4 +1,3 @@
-using LitJson;
 
 /// <summary>
 /// Request that identifies one floor by tower type, group and floor index.

@@ -1,4 +1,3 @@
-using LitJson;
 
 /// <summary>
 /// Request to equip the costume with this uid.

@@ -1,4 +1,3 @@
-using LitJson;
 
 /// <summary>
 /// One owned costume. uid tells instances apart, while table_id selects the static table row.

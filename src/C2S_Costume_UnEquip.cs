@@ -1,4 +1,3 @@
-using LitJson;
 
 public class C2S_Costume_UnEquip
 {

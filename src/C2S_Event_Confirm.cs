@@ -1,4 +1,3 @@
-using PokePark;
 
 /// <summary>
 /// Confirms that the popup with this id was seen. No reply type is shown.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PokePark;
 
 /// <summary>
 /// Shared friend record, used by list, request, search and recommendation replies.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using TownBattle;
 
 /// <summary>
 /// Shows the chosen opponent before a castle siege: profile, defence record, rank, guardians,

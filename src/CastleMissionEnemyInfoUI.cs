@@ -3,8 +3,6 @@
  * @brief	보물쟁탈기 적 방어 타운 정보
  */
 using UnityEngine;
-using PlunderMission;
-using LitJson;
 
 public class CastleMissionEnemyInfoUI : MonoBehaviour
 {

@@ -1,10 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ClientCommon;
-using SPACE_GAME;
-using GameBaseData;
-using GAMEBASE;
 
 public class CastleMissionUI : MonoBehaviour {
     public static CastleMissionUI Instance;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ClientCommon;
 
 public class CastleTeamManageUI : MonoBehaviour {
 	public GameObject _uiObj;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleWeb_Serialize;
 
 /// <summary>
 /// Result popup after a tower floor is cleared: floor name, play time, rewards and a notice when

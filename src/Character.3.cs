@@ -1,6 +1,4 @@
 using UnityEngine;
-using fastJSON;
-using Snowbound.SampleClass;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,10 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using BattleStructEnums;
-using DataTable;
-using DataEnum;
-using ClientServerCommon;
 
 /// <summary>
 /// 캐릭터 관련 Script 

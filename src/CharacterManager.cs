@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-using BasicCharacter;
-using BasicEnum;
 
 public class CharacterManager : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using Sound;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 

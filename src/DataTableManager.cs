@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientCommon;
 //! Table Data Manager
 /*! 룬 테이블, 스킬 테이블 등
  */

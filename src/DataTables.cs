@@ -1,5 +1,3 @@
-using ClientCommon;
-using NDatabaseDefinition;
 using UnityEngine;
 
 public class DataTables : MonoBehaviour {

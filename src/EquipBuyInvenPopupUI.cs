@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientCommon;
 
 /// <summary>
 /// Popup that enlarges the equipment bag for a gem cost taken from the inventory table, and offers

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientCommon;
 
 /// <summary>
 /// Result popup for an equipment enchant. It lists each material's cost and outcome, the total

@@ -1,11 +1,5 @@
 using UnityEngine;
 using System;
-using Mod.DataTable;
-using Mod.Lang;
-using Mod.R3.WebService;
-using Mod.R3.Web;
-using Mod.R3.Component;
-using Mod.R3.Data;
 
 public class EquipInfoPopupSet : MonoBehaviour {
     private const int SET_CARD_1 = 0;

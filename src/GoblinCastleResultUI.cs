@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleJSON;
 
 /// <summary>
 /// Result screen for a goblin castle raid. Awake hides the root, so it stays hidden until Show is

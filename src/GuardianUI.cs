@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using ClassLibrary;
 
 /// <summary>
 /// Screen for viewing guardians by type tab and grade slot, and for sending level-up, gem level-up

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using ClassLibrary;
 
 /// <summary>
 /// Confirmation popup shared by level-up and upgrade. _upType decides which request OK sends.

@@ -1,4 +1,3 @@
-using Mobile;
 using UnityEngine;
 
 public class GuildAttendRewardSlot : MonoBehaviour

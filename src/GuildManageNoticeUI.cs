@@ -1,5 +1,4 @@
 using UnityEngine;
-using PacketProtocols;
 using System;
 using System.Collections;
 using System.Text.RegularExpressions;

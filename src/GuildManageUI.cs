@@ -3,8 +3,6 @@ using System.Collections;
 
 using UnityEngine;
 
-using ClientCommon;
-using SimpleJSON;
 using UnityEngine.Events;
 
 public class GuildManageUI : MonoBehaviour

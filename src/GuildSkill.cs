@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using StructData.guild_skill;
 
 /// <summary>
 /// Guild info page with the skill list, the active buff icons and the skill upgrade request and

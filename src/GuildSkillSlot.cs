@@ -1,5 +1,4 @@
 using UnityEngine;
-using StructData.guild_skill;
 
 /// <summary>
 /// One row of the skill list, with level, effect text and an upgrade button for ranked members.

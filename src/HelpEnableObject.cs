@@ -1,5 +1,4 @@
 using UnityEngine;
-using Shared.Define;
 
 public class HelpEnableObject : MonoBehaviour
 {

@@ -2,10 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Shared.Define;
-using Shared.Communication;
-using Shared.Communication.OperationRequests;
-using Shared.Communication.OperationResponses;
 
 /// <summary>
 /// Header row for a help category. Its table row has Group 0, and its sub-rows carry Group equal to

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Shared.Communication.OperationRequests;
-using Shared.CommunicationMain.Structures;
 
 /// <summary>
 /// Name, level, title and grade stars for one hero. The slot hides itself when the hero ID has no

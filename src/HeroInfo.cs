@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using ClientCommon;
-using MANA;
 
 public class HeroEnum
 {

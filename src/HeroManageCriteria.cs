@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using CustomExtensions;
-using EnumBox;
 
 /// <summary>
 /// Filter and sort settings for the hero list. GetList also fills the per-role counts and picks a

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using SimpleJSON;
-using DataTable;
 
 public class HeroMixUI : ManagementBase
 {

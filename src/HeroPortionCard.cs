@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using GameDB;
 
 /// <summary>
 /// Card for one potion item: shows its icon and owned count, or counts down a timed boost until it

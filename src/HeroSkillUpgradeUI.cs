@@ -1,7 +1,4 @@
 using UnityEngine;
-using Shared.Define;
-using Shared.Communication.OperationRequests;
-using Shared.CommunicationMain.Structures;
 
 /// <summary>
 /// One skill row: upgrade checks, grade effect and an upgrade button disabled at max level.

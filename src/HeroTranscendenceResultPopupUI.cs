@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SimpleJSON;
 
 /// <summary>
 /// Result popup for a hero transcendence: shows old and new step and max level, the transcendence

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Net.NetworkInformation;
 
-using DataCode;
 
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using CustomDefineAPI;
 
 /// <summary>
 /// Grid of selectable heroes for the level-up, mix and trans-level modes. A window of up to

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using ClassLibrary;
 
 /// <summary>
 /// Lobby panel shown before an adventure stage: lists six potions from the inventory, shows the

@@ -1,6 +1,4 @@
-using EnumDefine;
 using UnityEngine;
-using GameSecurity;
 
 /// <summary>
 /// One owned item instance; table-driven fields come from ItemTableData looked up by item_table_id.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using EnumDefine;
 using System.Linq;
 using System.Xml.Serialization;
 

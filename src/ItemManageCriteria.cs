@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using EnumBox;
 
 /// <summary>
 /// Filter and sort settings for the equipment list. GetEquipItemList reads them on every call and

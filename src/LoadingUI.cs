@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using SocketSystem;
 
 //로딩 화면 (로드 중인 화면)을 나타낸다.
 public class LoadingUI : MonoBehaviour 

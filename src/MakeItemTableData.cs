@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using System.Collections.Generic;
-using Sound;
 
 /// <summary>
 /// Table of crafting recipes shown in the item creation tabs.

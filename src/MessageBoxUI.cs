@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using PACKET_PROTOCOL.BSON;
 
 /// <summary>
 /// Shared pop-up singleton. Each PushMessageBox* variant first calls ClearMessageBox to hide every

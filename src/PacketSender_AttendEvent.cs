@@ -1,4 +1,3 @@
-using PokePark;
 
 public class C2S_Attend_Event_Popup
 {

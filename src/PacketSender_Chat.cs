@@ -1,5 +1,4 @@
 using UnityEngine;
-using PokePark;
 
 /// <summary>
 /// Request to join the chat channel with the given name.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using LitJson;
 
 public class C2S_Contents_Switch
 {

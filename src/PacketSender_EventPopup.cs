@@ -1,4 +1,3 @@
-using PokePark;
 using System.Collections.Generic;
 
 public class C2S_Event_Popup

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using PokePark;
 
 public class C2S_Guild_Info
 {

@@ -1,7 +1,4 @@
 using UnityEngine;
-using BLIP;
-using BLIP.Packet.Pvp;
-using BLIP.Packet.Friend;
 using System.Collections;
 using System.Collections.Generic;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using BLIP;
-using BLIP.Packet;
 
 /// <summary>
 /// Arena ranking screen. The team view shows the selected party, and the rank view pages the

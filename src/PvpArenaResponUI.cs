@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using BLIP;
-using BLIP.Packet;
 
 
 public class PvpArenaResponUI : MonoBehaviour {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using TsBundle;
 
 /// <summary>
 /// Controller for the ranked arena screen; a scene singleton that switches between lobby and battle

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using ClientCommon;
 using System;
 using System.Collections.Generic;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using NSUnityLightJson;
 
 public class S2C_Login
 {

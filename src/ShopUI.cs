@@ -1,9 +1,7 @@
-using FailedProtocol;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Spine.Unity;
 
 public class ShopUI : MonoBehaviour
 {    

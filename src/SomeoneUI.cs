@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 #if !NO_USE_PHOTON
-using ExitGames.Client.Photon;
 #endif
 
 public class SomeoneUI : MonoBehaviour

@@ -1,8 +1,6 @@
-using SmallJSON;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ServerProtocol;
 
 /// <summary>
 /// Panel for one adventure area at the current difficulty. _areaIndex is zero-based, while table

@@ -1,8 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using ClientCommon;
-using ResultCode;
-using SimpleJson;
 using UnityEngine;
 
 public class TopInfoUI : MonoBehaviour

@@ -1,8 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using MTDataModel;
-using SBDef;
-using SBGameScene;
 
 
 /// <summary>

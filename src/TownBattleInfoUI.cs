@@ -1,5 +1,4 @@
 using UnityEngine;
-using SBDef;
 using System.Collections;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SBDef;
 
 /// <summary>
 /// Raid lobby: shows stored resources and routes the normal, revenge and daily raid entries to the

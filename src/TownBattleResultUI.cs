@@ -1,5 +1,3 @@
-using Network;
-using NetworkLib;
 using System.Collections;
 using UnityEngine;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ClientCommon;
-using ZNet.Data;
 
 /// <summary>
 /// 1~2번째 성문이 파괴되면 그 다음 성문부터 target 상태에 진입

@@ -2,9 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using TownObjectTable;
-using BuildingTable;
-using ItemTable;
 
 
 public class TownObjectInfoUI : MonoBehaviour  {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TownObjectTable;
 using System.Collections.Generic;
 
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using TownObjectTable;
 
 /// <summary>
 /// Shows the remaining build time over a town object; it currently keeps only its owner.

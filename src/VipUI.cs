@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Bson;
 using System.Collections.Generic;
 
 /// <summary>

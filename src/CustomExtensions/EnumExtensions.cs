@@ -1,5 +1,5 @@
-using HeroEnum;
-using EquipEnum;
+using static HeroEnum;
+using static EquipEnum;
 
 namespace CustomExtensions
 {
