@@ -1,22 +1,5 @@
 using UnityEngine;
 
-public enum CharacterStateType
-{
-	eNone,
-	eIdle,
-	eAttack,
-	eMove,
-	eSkill,
-	eDead,
-	eWait,
-	eHit,
-	ePassive,
-	eHide,
-	eEvastion,
-	eHyperProtection,
-	eChase,
-	eShow
-}
 
 public partial class Character : MonoBehaviour
 {

@@ -18,4 +18,9 @@ public enum CharacterStateType
     eMoveBack,
     eTown,
     eEvastion,
+    eNone,
+    eHit,
+    ePassive,
+    eHyperProtection,
+    eChase,
 }

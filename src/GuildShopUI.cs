@@ -1,10 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public enum GuildShopTabState {
-	kHeroAbility,
-	kEtc
-}
 
 /// <summary>
 /// Screen controller for the guild store. Awake publishes the instance and hides the object, so

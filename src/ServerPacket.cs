@@ -1372,6 +1372,9 @@ public class C2S_ShopUI
 }
 public class S2C_ShopUI
 {
+    public int result;
+    public int product_count;
+    public Fixed_Event[] fixed_event;
     public ShopOverrideData[] override_datas;
     /// <summary>
     /// Integer key to integer value map; its key meaning is set by the server.
@@ -1430,6 +1433,8 @@ public class Normal_Event
     public int bonus_count;
     public int sale_count;
     public int sale_percent;
+    public bool limit_time;
+    public int remain_time;
     public int continue_sale_count;
     public int start_date;
     public int end_date;
@@ -1443,8 +1448,3 @@ public class EventStoreTableData : StoreTableData
 	public long UpdateTime;
 }
 
-public class C2S_ShopUI_Present
-{
-    public string to_user_uid;
-    public int jewel_count;
-}

@@ -1966,26 +1966,6 @@ public class ShopUI : MonoBehaviour
     }
 }
 
-public class S2C_ShopUI
-{
-    public int result;
-    public int product_count;
-    public Normal_Event[] normal_event;
-    public Fixed_Event[] fixed_event;
-    public ShopCoolTimeData[] cooltime_datas;
-    public ShopOverrideData[] override_datas;
-}
-
-public class Normal_Event
-{
-    public int id;
-    public int sale_percent; 
-    public int sale_count;
-    public bool limit_time;
-    public int remain_time;
-    public int continue_sale_count;
-}
-
 public class Fixed_Event
 {
     public int id;
@@ -1993,27 +1973,6 @@ public class Fixed_Event
     public int sale_percent; 
     public int item_id;
     public int item_count;
-}
-
-public class C2S_ShopUI_Purchase
-{
-    public int id;
-    public bool buy_again;
-    public bool isVerify;
-}
-
-public class S2C_ShopUI_Purchase
-{
-    public int result;
-    public int count;
-    public ShopProduct[] buy_items;
-    public int cool_time;
-    public bool isVerify;
-}
-
-public class S2C_ShopUI_Present
-{
-    public int result;
 }
 
 class C2S_ShopUI_Present
