@@ -1190,21 +1190,21 @@ public class ChattingUI : MonoBehaviour
             {
                 slot.Setup(msg);
 
-                index = (int)ChattingUISlot.MsgType.KFriendMsg;
+                index = (int)ChattingUISlot.MsgType.kSystemMsg;
                 _simpleWindowLabels[index].text = string.Format(InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_ChatMsgNotify"), msg);
             }
             else if (type == ChatType.kTip)
             {
                 slot.Setup(msg);
 
-                index = (int)ChattingUISlot.MsgType.KFriendMsg;
+                index = (int)ChattingUISlot.MsgType.kSystemMsg;
                 _simpleWindowLabels[index].text = string.Format(InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_ChatMsgTip"), msg);
             }
             else if (type == ChatType.kAchievement)
             {
                 slot.Setup(msg);
 
-                index = (int)ChattingUISlot.MsgType.KFriendMsg;
+                index = (int)ChattingUISlot.MsgType.kSystemMsg;
                 _simpleWindowLabels[index].text = string.Format(InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_ChatMsgAchievement"), msg);
             }
             else if (type == ChatType.kChat)
@@ -1214,7 +1214,7 @@ public class ChattingUI : MonoBehaviour
                 // that field is set.
                 slot.Setup(_prChattingRecvChat.userID, _prChattingRecvChat.userName, msg, _draggableCamera);
 
-                index = (int)ChattingUISlot.MsgType.KFriendMsg;
+                index = (int)ChattingUISlot.MsgType.kSystemMsg;
                 _simpleWindowLabels[index].text = string.Format(InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_ChatMsgChat"), _prChattingRecvChat.userName, msg);
 
                 // Only the echo of the local player's own message triggers the warning, and only
@@ -1259,14 +1259,14 @@ public class ChattingUI : MonoBehaviour
                 msg = GameUtil.GetTimeString(remainTime);
                 slot.Setup(string.Format(InGameMessageTable.GetPropertyFromLanguage("ChatRestriction_Tool"), msg));
 
-                index = (int)ChattingUISlot.MsgType.KFriendMsg;
+                index = (int)ChattingUISlot.MsgType.kSystemMsg;
                 _simpleWindowLabels[index].text = string.Empty;
             }
             else if (type == ChatType.kWarningChat)
             {
                 slot.Setup(msg);
 
-                index = (int)ChattingUISlot.MsgType.KFriendMsg;
+                index = (int)ChattingUISlot.MsgType.kSystemMsg;
                 _simpleWindowLabels[index].text = string.Empty;
 
                 // Warning lines are marked as announcements so they stay in the panel and never
@@ -1432,35 +1432,35 @@ public class ChattingUI : MonoBehaviour
                             // chosen from the final consonant of the item and place names. Other
                             // languages leave those labels empty.
                             case CountryTypeEnum.kKorea:
-                                index = (int)ChattingUISlot.MsgType.KFriendName;
+                                index = (int)ChattingUISlot.MsgType.kSystemMsg;
                                 _simpleWindowLabels[index].name = (index).ToString() + (ChattingUISlot.MsgType)index;
                                 _simpleWindowLabels[index].text = string.Empty;
 
-                                index = (int)ChattingUISlot.MsgType.KUser_NickName;
+                                index = (int)ChattingUISlot.MsgType.kUserName;
                                 _simpleWindowLabels[index].name = (index).ToString() + (ChattingUISlot.MsgType)index;
                                 _simpleWindowLabels[index].text = string.Format("{0}", name);
 
-                                index = (int)ChattingUISlot.MsgType.KJosa_User;
+                                index = (int)ChattingUISlot.MsgType.kUsernameJosa;
                                 _simpleWindowLabels[index].name = (index).ToString() + (ChattingUISlot.MsgType)index;
                                 _simpleWindowLabels[index].text = InGameMessageTable.GetPropertyFromLanguage("KoreanJosa_user");
 
-                                index = (int)ChattingUISlot.MsgType.KHero_Name;
+                                index = (int)ChattingUISlot.MsgType.kItemName;
                                 _simpleWindowLabels[index].name = (index).ToString() + (ChattingUISlot.MsgType)index;
                                 _simpleWindowLabels[index].text = string.Format(" {0}", GetColorName(grade, itemName));
 
-                                index = (int)ChattingUISlot.MsgType.KJosa_Item;
+                                index = (int)ChattingUISlot.MsgType.kItemNameJosa;
                                 _simpleWindowLabels[index].name = (index).ToString() + (ChattingUISlot.MsgType)index;
                                 _simpleWindowLabels[index].text = GetJosa(itemName, JosaType.kItem);
 
-                                index = (int)ChattingUISlot.MsgType.KCommandStr;
+                                index = (int)ChattingUISlot.MsgType.kPlaceName;
                                 _simpleWindowLabels[index].name = (index).ToString() + (ChattingUISlot.MsgType)index;
                                 _simpleWindowLabels[index].text = string.Format(" {0}", posName);
 
-                                index = (int)ChattingUISlot.MsgType.KJosa_Pos;
+                                index = (int)ChattingUISlot.MsgType.kPlaceNameJosa;
                                 _simpleWindowLabels[index].name = (index).ToString() + (ChattingUISlot.MsgType)index;
                                 _simpleWindowLabels[index].text = GetJosa(posName, JosaType.kPlace);
 
-                                index = (int)ChattingUISlot.MsgType.KValueMsg;
+                                index = (int)ChattingUISlot.MsgType.kChatMsg;
                                 _simpleWindowLabels[index].name = (index).ToString() + (ChattingUISlot.MsgType)index;
                                 _simpleWindowLabels[index].text = " " + InGameMessageTable.GetPropertyFromLanguage("_valueChattingGet");
                                 break;
@@ -1469,35 +1469,35 @@ public class ChattingUI : MonoBehaviour
                             case CountryTypeEnum.kJapan:
                             case CountryTypeEnum.kUSA:
                             default:
-                                index = (int)ChattingUISlot.MsgType.KFriendName;
+                                index = (int)ChattingUISlot.MsgType.kSystemMsg;
                                 _simpleWindowLabels[index].name = (index).ToString() + (ChattingUISlot.MsgType)index;
                                 _simpleWindowLabels[index].text = string.Empty;
 
-                                index = (int)ChattingUISlot.MsgType.KUser_NickName;
+                                index = (int)ChattingUISlot.MsgType.kUserName;
                                 _simpleWindowLabels[index].name = (index).ToString() + (ChattingUISlot.MsgType)index;
                                 _simpleWindowLabels[index].text = string.Format("{0}", name);
 
-                                index = (int)ChattingUISlot.MsgType.KJosa_User;
+                                index = (int)ChattingUISlot.MsgType.kUsernameJosa;
                                 _simpleWindowLabels[index].name = (index).ToString() + (ChattingUISlot.MsgType)index;
                                 _simpleWindowLabels[index].text = string.Empty;
 
-                                index = (int)ChattingUISlot.MsgType.KHero_Name;
+                                index = (int)ChattingUISlot.MsgType.kItemName;
                                 _simpleWindowLabels[index].name = (index).ToString() + (ChattingUISlot.MsgType)index;
                                 _simpleWindowLabels[index].text = string.Format(" {0}", GetColorName(grade, itemName));
 
-                                index = (int)ChattingUISlot.MsgType.KJosa_Item;
+                                index = (int)ChattingUISlot.MsgType.kItemNameJosa;
                                 _simpleWindowLabels[index].name = (index).ToString() + (ChattingUISlot.MsgType)index;
                                 _simpleWindowLabels[index].text = string.Empty;
 
-                                index = (int)ChattingUISlot.MsgType.KCommandStr;
+                                index = (int)ChattingUISlot.MsgType.kPlaceName;
                                 _simpleWindowLabels[index].name = (index).ToString() + (ChattingUISlot.MsgType)index;
                                 _simpleWindowLabels[index].text = string.Format(" {0}", posName);
 
-                                index = (int)ChattingUISlot.MsgType.KJosa_Pos;
+                                index = (int)ChattingUISlot.MsgType.kPlaceNameJosa;
                                 _simpleWindowLabels[index].name = (index).ToString() + (ChattingUISlot.MsgType)index;
                                 _simpleWindowLabels[index].text = string.Empty;
 
-                                index = (int)ChattingUISlot.MsgType.KValueMsg;
+                                index = (int)ChattingUISlot.MsgType.kChatMsg;
                                 _simpleWindowLabels[index].name = (index).ToString() + (ChattingUISlot.MsgType)index;
                                 _simpleWindowLabels[index].text = " " + InGameMessageTable.GetPropertyFromLanguage("_valueChattingGet");
                                 break;
@@ -1505,35 +1505,35 @@ public class ChattingUI : MonoBehaviour
                     }
                     else
                     {
-                        index = (int)ChattingUISlot.MsgType.KFriendName;
+                        index = (int)ChattingUISlot.MsgType.kSystemMsg;
                         _simpleWindowLabels[index].name = (index).ToString() + (ChattingUISlot.MsgType)index;
                         _simpleWindowLabels[index].text = string.Empty;
 
-                        index = (int)ChattingUISlot.MsgType.KUser_NickName;
+                        index = (int)ChattingUISlot.MsgType.kUserName;
                         _simpleWindowLabels[index].name = (index).ToString() + (ChattingUISlot.MsgType)index;
                         _simpleWindowLabels[index].text = string.Format("{0}", name);
 
-                        index = (int)ChattingUISlot.MsgType.KJosa_User;
+                        index = (int)ChattingUISlot.MsgType.kUsernameJosa;
                         _simpleWindowLabels[index].name = (index).ToString() + (ChattingUISlot.MsgType)index;
                         _simpleWindowLabels[index].text = string.Empty;
 
-                        index = (int)ChattingUISlot.MsgType.KHero_Name;
+                        index = (int)ChattingUISlot.MsgType.kItemName;
                         _simpleWindowLabels[index].name = (index).ToString() + (ChattingUISlot.MsgType)index;
                         _simpleWindowLabels[index].text = string.Format(" {0}", GetColorName(grade, itemName));
 
-                        index = (int)ChattingUISlot.MsgType.KJosa_Item;
+                        index = (int)ChattingUISlot.MsgType.kItemNameJosa;
                         _simpleWindowLabels[index].name = (index).ToString() + (ChattingUISlot.MsgType)index;
                         _simpleWindowLabels[index].text = string.Empty;
 
-                        index = (int)ChattingUISlot.MsgType.KCommandStr;
+                        index = (int)ChattingUISlot.MsgType.kPlaceName;
                         _simpleWindowLabels[index].name = (index).ToString() + (ChattingUISlot.MsgType)index;
                         _simpleWindowLabels[index].text = string.Format(" {0}", posName);
 
-                        index = (int)ChattingUISlot.MsgType.KJosa_Pos;
+                        index = (int)ChattingUISlot.MsgType.kPlaceNameJosa;
                         _simpleWindowLabels[index].name = (index).ToString() + (ChattingUISlot.MsgType)index;
                         _simpleWindowLabels[index].text = string.Empty;
 
-                        index = (int)ChattingUISlot.MsgType.KValueMsg;
+                        index = (int)ChattingUISlot.MsgType.kChatMsg;
                         _simpleWindowLabels[index].name = (index).ToString() + (ChattingUISlot.MsgType)index;
                         _simpleWindowLabels[index].text = " " + InGameMessageTable.GetPropertyFromLanguage("_valueChattingGet");
                     }
@@ -1578,86 +1578,86 @@ public class ChattingUI : MonoBehaviour
                     // item name, nickname, then message.
                     stage_irregular = false;
 
-                    if (0 < _simpleWindowLabels[(int)ChattingUISlot.MsgType.KValueMsg].text.Length)
+                    if (0 < _simpleWindowLabels[(int)ChattingUISlot.MsgType.kChatMsg].text.Length)
                     {
                         // Dropping 4 characters and adding "..." shortens the text by one
                         // character per pass. For example, a 10-character text becomes 6
                         // characters plus "..." (9 in all).
-                        if (_simpleWindowLabels[(int)ChattingUISlot.MsgType.KValueMsg].text.Length > 4)
+                        if (_simpleWindowLabels[(int)ChattingUISlot.MsgType.kChatMsg].text.Length > 4)
                         {
-                            msg = _simpleWindowLabels[(int)ChattingUISlot.MsgType.KValueMsg].text;
+                            msg = _simpleWindowLabels[(int)ChattingUISlot.MsgType.kChatMsg].text;
                             msg = msg.Remove(msg.Length - 4);
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KValueMsg].text = string.Format("{0}...", msg);
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kChatMsg].text = string.Format("{0}...", msg);
                         }
                         else
                         {
                             // Once the value text is 4 characters or fewer, it is cleared together
                             // with its particle. stage_irregular forces one more pass even if the
                             // width now fits, so the next label is checked.
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KJosa_Pos].text = string.Empty;
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KValueMsg].text = string.Empty;
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kPlaceNameJosa].text = string.Empty;
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kChatMsg].text = string.Empty;
                             stage_irregular = true;
                         }
                     }
-                    else if (0 < _simpleWindowLabels[(int)ChattingUISlot.MsgType.KCommandStr].text.Length)
+                    else if (0 < _simpleWindowLabels[(int)ChattingUISlot.MsgType.kPlaceName].text.Length)
                     {
-                        if (_simpleWindowLabels[(int)ChattingUISlot.MsgType.KCommandStr].text.Length > 4)
+                        if (_simpleWindowLabels[(int)ChattingUISlot.MsgType.kPlaceName].text.Length > 4)
                         {
-                            msg = _simpleWindowLabels[(int)ChattingUISlot.MsgType.KCommandStr].text;
+                            msg = _simpleWindowLabels[(int)ChattingUISlot.MsgType.kPlaceName].text;
                             msg = msg.Remove(msg.Length - 4);
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KCommandStr].text = string.Format("{0}...", msg);
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kPlaceName].text = string.Format("{0}...", msg);
                         }
                         else
                         {
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KJosa_Item].text = string.Empty;
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KCommandStr].text = string.Empty;
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kItemNameJosa].text = string.Empty;
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kPlaceName].text = string.Empty;
                             stage_irregular = true;
                         }
                     }
-                    else if (0 < _simpleWindowLabels[(int)ChattingUISlot.MsgType.KHero_Name].text.Length)
+                    else if (0 < _simpleWindowLabels[(int)ChattingUISlot.MsgType.kItemName].text.Length)
                     {
-                        if (_simpleWindowLabels[(int)ChattingUISlot.MsgType.KHero_Name].text.Length > 4)
+                        if (_simpleWindowLabels[(int)ChattingUISlot.MsgType.kItemName].text.Length > 4)
                         {
-                            msg = _simpleWindowLabels[(int)ChattingUISlot.MsgType.KHero_Name].text;
+                            msg = _simpleWindowLabels[(int)ChattingUISlot.MsgType.kItemName].text;
                             msg = msg.Remove(msg.Length - 4);
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KHero_Name].text = string.Format("{0}...", msg);
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kItemName].text = string.Format("{0}...", msg);
                         }
                         else
                         {
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KJosa_User].text = string.Empty;
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KHero_Name].text = string.Empty;
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kUsernameJosa].text = string.Empty;
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kItemName].text = string.Empty;
                             stage_irregular = true;
                         }
                     }
-                    else if (0 < _simpleWindowLabels[(int)ChattingUISlot.MsgType.KUser_NickName].text.Length)
+                    else if (0 < _simpleWindowLabels[(int)ChattingUISlot.MsgType.kUserName].text.Length)
                     {
-                        if (_simpleWindowLabels[(int)ChattingUISlot.MsgType.KUser_NickName].text.Length > 4)
+                        if (_simpleWindowLabels[(int)ChattingUISlot.MsgType.kUserName].text.Length > 4)
                         {
-                            msg = _simpleWindowLabels[(int)ChattingUISlot.MsgType.KUser_NickName].text;
+                            msg = _simpleWindowLabels[(int)ChattingUISlot.MsgType.kUserName].text;
                             msg = msg.Remove(msg.Length - 4);
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KUser_NickName].text = string.Format("{0}...", msg);
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kUserName].text = string.Format("{0}...", msg);
                         }
                         else
                         {
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KUser_NickName].text = string.Empty;
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kUserName].text = string.Empty;
                         }
                     }
-                    else if (0 < _simpleWindowLabels[(int)ChattingUISlot.MsgType.KFriendMsg].text.Length)
+                    else if (0 < _simpleWindowLabels[(int)ChattingUISlot.MsgType.kSystemMsg].text.Length)
                     {
-                        if (_simpleWindowLabels[(int)ChattingUISlot.MsgType.KFriendMsg].text.Length > 4)
+                        if (_simpleWindowLabels[(int)ChattingUISlot.MsgType.kSystemMsg].text.Length > 4)
                         {
-                            msg = _simpleWindowLabels[(int)ChattingUISlot.MsgType.KFriendMsg].text;
+                            msg = _simpleWindowLabels[(int)ChattingUISlot.MsgType.kSystemMsg].text;
                             msg = msg.Remove(msg.Length - 4);
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KFriendMsg].text = string.Format("{0}...", msg);
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kSystemMsg].text = string.Format("{0}...", msg);
                         }
                         else
                         {
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KFriendMsg].text = string.Empty;
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kSystemMsg].text = string.Empty;
                         }
                     }
                     else
                     {
-                        _simpleWindowLabels[(int)ChattingUISlot.MsgType.KFriendName].text = "...";
+                        _simpleWindowLabels[(int)ChattingUISlot.MsgType.kSystemMsg].text = "...";
                     }
                 }
 
@@ -1719,7 +1719,7 @@ public class ChattingUI : MonoBehaviour
             {
                 slot.Setup(msg);
 
-                index = (int)ChattingUISlot.MsgType.KFriendMsg;
+                index = (int)ChattingUISlot.MsgType.kSystemMsg;
                 _simpleWindowLabels[index].text = string.Format(InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_ChatMsgNotify"), msg);
             }
             else if (type == ChatGuildType.kGuildChat)
@@ -1752,7 +1752,7 @@ public class ChattingUI : MonoBehaviour
 
                 slot.Setup(_prChattingGuildRecvChat.user_id, chatGuildName, msg, _draggableGuildCamera);
 
-                index = (int)ChattingUISlot.MsgType.KFriendMsg;
+                index = (int)ChattingUISlot.MsgType.kSystemMsg;
                 _simpleWindowLabels[index].text = string.Format(_strSimpleGuildUserName, _prChattingGuildRecvChat.user_name, msg);
 
                 // Same warning echo as the public chat: shown only for the local player's own
@@ -1788,14 +1788,14 @@ public class ChattingUI : MonoBehaviour
                 msg = GameUtil.GetTimeString(remainTime);
                 slot.Setup(string.Format(InGameMessageTable.GetPropertyFromLanguage("ChatRestriction_Tool"), msg));
 
-                index = (int)ChattingUISlot.MsgType.KFriendMsg;
+                index = (int)ChattingUISlot.MsgType.kSystemMsg;
                 _simpleWindowLabels[index].text = string.Empty;
             }
             else if (type == ChatGuildType.kWarningChat)
             {
                 slot.Setup(msg);
 
-                index = (int)ChattingUISlot.MsgType.KFriendMsg;
+                index = (int)ChattingUISlot.MsgType.kSystemMsg;
                 _simpleWindowLabels[index].text = string.Empty;
 
                 isAnnounce = true;
@@ -2003,80 +2003,80 @@ public class ChattingUI : MonoBehaviour
                 {
                     stage_irregular = false;
 
-                    if ( 0 < _simpleWindowLabels[ (int)ChattingUISlot.MsgType.KValueMsg ].text.Length )
+                    if ( 0 < _simpleWindowLabels[ (int)ChattingUISlot.MsgType.kChatMsg ].text.Length )
                     {
-                        if (_simpleWindowLabels[(int)ChattingUISlot.MsgType.KValueMsg].text.Length > 4)
+                        if (_simpleWindowLabels[(int)ChattingUISlot.MsgType.kChatMsg].text.Length > 4)
                         {
-                            msg = _simpleWindowLabels[(int)ChattingUISlot.MsgType.KValueMsg].text;
+                            msg = _simpleWindowLabels[(int)ChattingUISlot.MsgType.kChatMsg].text;
                             msg = msg.Remove(msg.Length - 4);
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KValueMsg].text = string.Format("{0}...", msg);
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kChatMsg].text = string.Format("{0}...", msg);
                         }
                         else
                         {
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KJosa_Pos].text = string.Empty;
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KValueMsg].text = string.Empty;
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kPlaceNameJosa].text = string.Empty;
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kChatMsg].text = string.Empty;
                             stage_irregular = true;
                         }
                     }
-                    else if (0 < _simpleWindowLabels[(int)ChattingUISlot.MsgType.KCommandStr].text.Length)
+                    else if (0 < _simpleWindowLabels[(int)ChattingUISlot.MsgType.kPlaceName].text.Length)
                     {
-                        if (_simpleWindowLabels[(int)ChattingUISlot.MsgType.KCommandStr].text.Length > 4)
+                        if (_simpleWindowLabels[(int)ChattingUISlot.MsgType.kPlaceName].text.Length > 4)
                         {
-                            msg = _simpleWindowLabels[(int)ChattingUISlot.MsgType.KCommandStr].text;
+                            msg = _simpleWindowLabels[(int)ChattingUISlot.MsgType.kPlaceName].text;
                             msg = msg.Remove(msg.Length - 4);
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KCommandStr].text = string.Format("{0}...", msg);
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kPlaceName].text = string.Format("{0}...", msg);
                         }
                         else
                         {
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KJosa_Item].text = string.Empty;
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KCommandStr].text = string.Empty;
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kItemNameJosa].text = string.Empty;
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kPlaceName].text = string.Empty;
                             stage_irregular = true;
                         }
                     }
-                    else if (0 < _simpleWindowLabels[(int)ChattingUISlot.MsgType.KHero_Name].text.Length)
+                    else if (0 < _simpleWindowLabels[(int)ChattingUISlot.MsgType.kItemName].text.Length)
                     {
-                        if (_simpleWindowLabels[(int)ChattingUISlot.MsgType.KHero_Name].text.Length > 4)
+                        if (_simpleWindowLabels[(int)ChattingUISlot.MsgType.kItemName].text.Length > 4)
                         {
-                            msg = _simpleWindowLabels[(int)ChattingUISlot.MsgType.KHero_Name].text;
+                            msg = _simpleWindowLabels[(int)ChattingUISlot.MsgType.kItemName].text;
                             msg = msg.Remove(msg.Length - 4);
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KHero_Name].text = string.Format("{0}...", msg);
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kItemName].text = string.Format("{0}...", msg);
                         }
                         else
                         {
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KJosa_User].text = string.Empty;
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KHero_Name].text = string.Empty;
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kUsernameJosa].text = string.Empty;
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kItemName].text = string.Empty;
                             stage_irregular = true;
                         }
                     }
-                    else if (0 < _simpleWindowLabels[(int)ChattingUISlot.MsgType.KUser_NickName].text.Length)
+                    else if (0 < _simpleWindowLabels[(int)ChattingUISlot.MsgType.kUserName].text.Length)
                     {
-                        if (_simpleWindowLabels[(int)ChattingUISlot.MsgType.KUser_NickName].text.Length > 4)
+                        if (_simpleWindowLabels[(int)ChattingUISlot.MsgType.kUserName].text.Length > 4)
                         {
-                            msg = _simpleWindowLabels[(int)ChattingUISlot.MsgType.KUser_NickName].text;
+                            msg = _simpleWindowLabels[(int)ChattingUISlot.MsgType.kUserName].text;
                             msg = msg.Remove(msg.Length - 4);
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KUser_NickName].text = string.Format("{0}...", msg);
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kUserName].text = string.Format("{0}...", msg);
                         }
                         else
                         {
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KUser_NickName].text = string.Empty;
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kUserName].text = string.Empty;
                         }
                     }
-                    else if (0 < _simpleWindowLabels[(int)ChattingUISlot.MsgType.KFriendMsg].text.Length)
+                    else if (0 < _simpleWindowLabels[(int)ChattingUISlot.MsgType.kSystemMsg].text.Length)
                     {
-                        if (_simpleWindowLabels[(int)ChattingUISlot.MsgType.KFriendMsg].text.Length > 4)
+                        if (_simpleWindowLabels[(int)ChattingUISlot.MsgType.kSystemMsg].text.Length > 4)
                         {
-                            msg = _simpleWindowLabels[(int)ChattingUISlot.MsgType.KFriendMsg].text;
+                            msg = _simpleWindowLabels[(int)ChattingUISlot.MsgType.kSystemMsg].text;
                             msg = msg.Remove(msg.Length - 4);
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KFriendMsg].text = string.Format("{0}...", msg);
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kSystemMsg].text = string.Format("{0}...", msg);
                         }
                         else
                         {
-                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.KFriendMsg].text = string.Empty;
+                            _simpleWindowLabels[(int)ChattingUISlot.MsgType.kSystemMsg].text = string.Empty;
                         }
                     }
                     else
                     {
-                        _simpleWindowLabels[(int)ChattingUISlot.MsgType.KFriendName].text = "...";
+                        _simpleWindowLabels[(int)ChattingUISlot.MsgType.kSystemMsg].text = "...";
                     }
                 }
 

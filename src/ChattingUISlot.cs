@@ -20,7 +20,8 @@ public class ChattingUISlot : MonoBehaviour
 		kItemNameJosa,
 		kPlaceName,
 		kPlaceNameJosa,
-		kChatMsg
+		kChatMsg,
+		KMaxItem
 	}
 
 	public UITable _MsgTable = null;

@@ -855,7 +855,7 @@ public enum EffectType
 /// </summary>
 public enum EventGatherGetRewardResult { kSuccess, kNotEnoughGatherItem }
 public enum EventGatherRefleshResult { kSuccess, kUseMaxReflesh }
-public enum EventGatherType { kAdventure, kTownBattle, kPvpTeam, kPvpArena }
+public enum EventGatherType { NONE = -1, kAdventure, kTownBattle, kPvpTeam, kPvpArena }
 /// <summary>
 /// This delegate is declared in the global namespace. In this file, a bare EventHandler therefore
 /// resolves to this packet handler, not to System.EventHandler, even with using System in effect.

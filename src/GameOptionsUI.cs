@@ -1666,7 +1666,7 @@ public class GameOptionsUI : UIWindow
         {
             // The bit clear has to happen before Replay is called, so the tutorial manager sees
             // the status with the low bits already reset.
-            int status = ClientSocket.Instance._loginResult.tutorial;
+            long status = ClientSocket.Instance._loginResult.tutorial;
             // Shifting right then left by 2 clears the two lowest bits of the tutorial status and
             // keeps every higher bit. Example: 13 (binary 1101) becomes 12 (binary 1100). Only the
             // cached login result changes here; nothing is sent to the server.

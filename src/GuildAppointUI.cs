@@ -100,13 +100,13 @@ public class GuildAppointUI : MonoBehaviour
         // cases shown leaves every check hidden.
         switch (_grade)
         {
-            case (int)guild_member_grade.kMaster:
+            case (int)guild_myGrade.kMaster:
                 _btn_checks[0].gameObject.SetActive(true);
                 break;
-            case (int)guild_member_grade.kSubMaster:
+            case (int)guild_myGrade.kSubMaster:
                 _btn_checks[1].gameObject.SetActive(true);
                 break;
-            case (int)guild_member_grade.kNormal:
+            case (int)guild_myGrade.kNormal:
                 _btn_checks[3].gameObject.SetActive(true);
                 break;
         }
@@ -125,20 +125,20 @@ public class GuildAppointUI : MonoBehaviour
     {
         switch (click_grade)
         {
-            case (int)guild_member_grade.kMaster:
+            case (int)guild_myGrade.kMaster:
                 _gradeName = InGameMessageTable.GetPropertyFromLanguage("static_label_master");
                 break;
-            case (int)guild_member_grade.kSubMaster:
+            case (int)guild_myGrade.kSubMaster:
                 _gradeName = InGameMessageTable.GetPropertyFromLanguage("static_label_subMaster");
                 break;
-            case (int)guild_member_grade.kNormal:
+            case (int)guild_myGrade.kNormal:
                 _gradeName = InGameMessageTable.GetPropertyFromLanguage("static_label_normal");
                 break;
         }
 
         // Handing over the master rank gets its own confirmation text; every other grade uses a
         // template filled with the nickname and the grade name.
-        if (click_grade == (int)guild_member_grade.kMaster)
+        if (click_grade == (int)guild_myGrade.kMaster)
         {
             MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("AskGuildMasterConfirm"), gameObject, "SendMemberAppoint", InGameMessageTable.GetPropertyFromLanguage("_staticButtonLabel_Ok"));
 
@@ -157,7 +157,7 @@ public class GuildAppointUI : MonoBehaviour
         }
 
         _btn_checks[0].gameObject.SetActive(true);
-        click_grade = (int)guild_member_grade.kMaster;
+        click_grade = (int)guild_myGrade.kMaster;
     }
 
     public void OnClickButtonSubMaster()
@@ -168,7 +168,7 @@ public class GuildAppointUI : MonoBehaviour
         }
 
         _btn_checks[1].gameObject.SetActive(true);
-        click_grade = (int)guild_member_grade.kSubMaster;
+        click_grade = (int)guild_myGrade.kSubMaster;
     }
 
     /// <summary>
@@ -193,7 +193,7 @@ public class GuildAppointUI : MonoBehaviour
         }
 
         _btn_checks[3].gameObject.SetActive(true);
-        click_grade = (int)guild_member_grade.kNormal;
+        click_grade = (int)guild_myGrade.kNormal;
     }
 
     /// <summary>

@@ -102,3 +102,22 @@ public enum my_confirm_result_state{
 	kJoinGuild,
 	kFail
 };
+
+//ギルド管理情報(加入申請リスト)取得の結果
+public enum guild_manage_info_result{
+	kSuccess=0,
+	kNoGuild,
+	kNoGuildMember,
+	kNoGuildPermit
+};
+
+//ギルド解散の結果
+public enum guild_dismiss_result{
+	kSuccess=0,
+	kNoGuild,
+	kNoGuildMember,
+	kNoGuildPermit,
+	kExistMember, //ギルドメンバーが残っている
+	kExistInviteUser, //招待中のユーザーが残っている
+	kExistRequestMember //加入申請者が残っている
+};

@@ -47,7 +47,7 @@ public class GuildListSlot : MonoBehaviour
 			{
 				_Txt_JoinButton.text = InGameMessageTable.GetPropertyFromLanguage("Guild_Slot_freeJoin");
 			}
-			else if(_data._JoinType == GuildManage.JoinType.Request)
+			else if(_data._JoinType == GuildManage.JoinType.ApprovalJoin)
 			{
 				_Txt_JoinButton.text = InGameMessageTable.GetPropertyFromLanguage("label_Guild_Join_Request");
 			}

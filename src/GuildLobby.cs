@@ -140,7 +140,7 @@ public class GuildLobby : MonoBehaviour {
 				_labelJoinButton.text = InGameMessageTable.GetPropertyFromLanguage("btn_join_on");
 			    if(data._JoinType == GuildManage.JoinType.FreeJoin) {
 					_labelJoinButton.text = InGameMessageTable.GetPropertyFromLanguage("Guild_Slot_freeJoin");
-				} else if(data._JoinType == GuildManage.JoinType.Request) {
+				} else if(data._JoinType == GuildManage.JoinType.ApprovalJoin) {
 					_labelJoinButton.text = InGameMessageTable.GetPropertyFromLanguage("label_Guild_Join_Request");
 				} else if(data._JoinType == GuildManage.JoinType.Restriction) {
 					_labelJoinButton.text = InGameMessageTable.GetPropertyFromLanguage("label_Guild_Restriction");

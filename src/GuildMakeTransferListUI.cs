@@ -102,7 +102,7 @@ public class GuildMakeTransferListUI : GuildMakeBase
                 PacketManager.Instance.RemovePacket(PacketType.Guild_Make_List);
         }
         
-        PacketManager.Instance.AddPacket(PacketType.Guild_Make_List, new ClientSocket.EventHandler(Recv_S2C_Guild_Make_List));        
+        PacketManager.Instance.AddPacket(PacketType.Guild_Make_List, new EventHandler(Recv_S2C_Guild_Make_List));        
         // Without a guild id the request is never sent and the screen reports a client error
         // instead.
         if (GuildUI.Instance != null && GuildUI.Instance.GuildInfo != null && !string.IsNullOrEmpty(GuildUI.Instance.GuildInfo.guild_id) && ClientSocket.Instance != null)

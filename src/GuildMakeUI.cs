@@ -157,7 +157,7 @@ public class GuildMakeUI : MonoBehaviour
         {
             // Registered only once. Later requests reuse the same handler.
             if (PacketManager.Instance._packetEvent != null && !PacketManager.Instance._packetEvent.ContainsKey(PacketType.Guild_Make_Reward))
-                PacketManager.Instance.AddPacket(PacketType.Guild_Make_Reward, new ClientSocket.EventHandler(Recv_S2C_Guild_Make_Reward));
+                PacketManager.Instance.AddPacket(PacketType.Guild_Make_Reward, new EventHandler(Recv_S2C_Guild_Make_Reward));
         }
                
         if (!string.IsNullOrEmpty(userID))

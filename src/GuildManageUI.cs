@@ -24,6 +24,17 @@ public class GuildManageUI : MonoBehaviour
         kMax = 6,
     }
 
+    /// <summary>
+    /// Client error codes passed to GuildManageClientError. They share the numbering of the
+    /// confirm and dismiss screens, where the same failure point has the same number.
+    /// </summary>
+    public class eGuildError
+    {
+        public const int CPACKCT_NOT_EXIST = 2;             // 가입 신청자 리스트 응답: 패킷 없음
+        public const int BSON_TRANS_ERROR = 3;              // 가입 신청자 리스트 응답: 패킷 해석 실패
+        public const int CLIENT_INSTANCE_NOT_EXIST = 37;    // 길드 해체 요청: 길드 정보 없음
+    }
+
     public static GuildManageUI Instance;
 
     public GameObject _uiObj;

@@ -245,7 +245,7 @@ public class GuildRankList : MonoBehaviour {
         _data.guild_id = GuildMainUI.Instance.Guild_Info.guild_id;
         // The same request body is sent under a different packet type for rank rewards and for
         // contribution rewards.
-        msg.AddBsonPacket(_data, _type == GuildRankPopup.RankType.Rank ? PacketType.Guild_Rank_Reward_Get : PacketType.Guild_Contribute_Reward_Get);
+        msg.AddBsonPacket(_data, _type == GuildRankPopup.RankType.Rank ? PacketType.Guild_Rank_Reward_Info : PacketType.Guild_Contribute_Reward_Info);
         ClientSocket.Instance.SendPacketWaitRequest(msg);
     }
 

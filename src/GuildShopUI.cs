@@ -244,13 +244,13 @@ public class GuildShopUI : MonoBehaviour {
 					Send_C2S_Guild_Shop_Info();
 				break;
 
-				case (int)GuildShopPurchaseResult.kNoGuild :
+				case (int)GuildShopPurchaseResult.kNoGuildMember :
 					MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("GuildManage_ClienctErrror_NoGuildMember"));
 					break;
 				// On a coin shortfall, a gacha request only shows a message. Other requests offer
 				// a retry paid in jewels, priced from _activeProductData. The retry calls
 				// BuyGetExpForJuwel, so it is always sent as an experience purchase.
-				case (int)GuildShopPurchaseResult.kNoGuildCoin :
+				case (int)GuildShopPurchaseResult.kGuildCoinLack :
 					if(_C2S_Guild_Shop_Purhcase.purhcase_state == (int)GuildShopPurchaseState.kGacha) {
 						MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("Msg_GuildMakeState2_NeedCoin"));
 					}
@@ -261,7 +261,7 @@ public class GuildShopUI : MonoBehaviour {
 				case (int)GuildShopPurchaseResult.kGuildMemberMax :
 					MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("GuildShopPurchaseResult.kGuildMemberMax"));
 					break;
-				case (int)GuildShopPurchaseResult.kddJewelNotEnough :
+				case (int)GuildShopPurchaseResult.kJuwelLack :
 					MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("Msg_GuildMakeState_BuyGem"), this.gameObject, "BuyGem", InGameMessageTable.GetPropertyFromLanguage("_valueMessgeBoxOK"));
 					break;
 				case (int)GuildShopPurchaseResult.kExpMax :
@@ -279,7 +279,7 @@ public class GuildShopUI : MonoBehaviour {
 						MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("GuildShopPurchaseResult.kExpMax"));
 					}
 					break;
-				case (int)GuildShopPurchaseResult.kddCoinNotEnough :
+				case (int)GuildShopPurchaseResult.kGoldLack :
 					MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("Label_MsgBox_HeroUI_UP_NeedGold"), this.gameObject, "BuyGold", InGameMessageTable.GetPropertyFromLanguage("_valueMessgeBoxOK"));
 					break;
 

@@ -40,6 +40,30 @@ public class GuildSupportUI : MonoBehaviour {
 		, kGuildSupportUI
 	}
 
+	/// <summary>
+	/// Client error codes of the support sub-screens, passed to ClientError. The building request
+	/// counts on from the info, dispatch and request codes (1 to 9).
+	/// </summary>
+	public class ClientModuleErrorCode
+	{
+		public const int _BuildingConfirm = 10;					// 건물 요청: 길드 정보 없음
+		public const int _BuildingConfirm_CPacketErr = 11;		// 건물 응답: 패킷 없음
+		public const int _BuildingConfirm_NullBsonPacket = 12;	// 건물 응답: 패킷 해석 실패
+		public const int _GuildSupportBuilding = 21;			// 건물 목록: 유효한 건물 없음
+		public const int _HeroConfirm_UidErr = 22;				// 영웅 확인: 영웅 정보 없음
+	}
+
+	/// <summary>
+	/// Server results of the support building request.
+	/// </summary>
+	public enum ReceiveModuleErrorCode
+	{
+		_None = 0
+		, _Having_Not_Guild
+		, _Not_Guild_Member
+		, _No_Auth
+	}
+
 	private bool _isReload = false;
 
 	#region Guild_Support_Hero

@@ -234,7 +234,7 @@ public class ItemInven : MonoBehaviour
 					if(_infoLists.ContainsKey(hero_Info.weapon_id))
 						itemUID = hero_Info.weapon_id;
 					else
-						HeroInven.Instance.ResetHeroEquipItem( hero_Info.uid, EnumDefine.ItemTypeEnum.kWeapon );
+						HeroInven.Instance.ResetHeroEquipItem( hero_Info.uid, ItemTypeEnum.kWeapon );
 				}
 				weapon[0]	= itemUID;
 				
@@ -243,7 +243,7 @@ public class ItemInven : MonoBehaviour
 					if(_infoLists.ContainsKey(hero_Info.armor_id))
 						itemUID = hero_Info.armor_id;
 					else
-						HeroInven.Instance.ResetHeroEquipItem( hero_Info.uid, EnumDefine.ItemTypeEnum.kArmor );
+						HeroInven.Instance.ResetHeroEquipItem( hero_Info.uid, ItemTypeEnum.kArmor );
 				}
 				weapon[1]	= itemUID;
 				
@@ -252,7 +252,7 @@ public class ItemInven : MonoBehaviour
 					if(_infoLists.ContainsKey(hero_Info.accessory_id))
 						itemUID = hero_Info.accessory_id;
 					else
-						HeroInven.Instance.ResetHeroEquipItem( hero_Info.uid, EnumDefine.ItemTypeEnum.kAccessory );
+						HeroInven.Instance.ResetHeroEquipItem( hero_Info.uid, ItemTypeEnum.kAccessory );
 				}
 				weapon[2]	= itemUID;
 				
@@ -261,7 +261,7 @@ public class ItemInven : MonoBehaviour
 					if(_infoLists.ContainsKey(hero_Info.attribute_id))
 						itemUID = hero_Info.attribute_id;
 					else
-						HeroInven.Instance.ResetHeroEquipItem( hero_Info.uid, EnumDefine.ItemTypeEnum.kAttribute );
+						HeroInven.Instance.ResetHeroEquipItem( hero_Info.uid, ItemTypeEnum.kAttribute );
 				}
 				weapon[3]	= itemUID;
 				

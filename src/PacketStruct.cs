@@ -1171,6 +1171,10 @@ public enum ContentsListEnum
 public enum HELPUI_HELPTYPE
 {
 	// main 1000단위... mid 낮은 100 단위, 그 다음 10단위, 표시 1단위
+	eTUTORIAL = 1000,
+	// 튜토리얼
+	eHELP_SUBTYPE_001,
+
 	MAIN_HERO = 1100,
 	// 영웅
 	SUB_HERO_ENCHANT = 1101,

@@ -1370,7 +1370,7 @@ public class PictureBookUI : MonoBehaviour {
 
     void ShowGetWay(CommonInfoUI.GetWayEnum getWay)
     {
-        if (getWay != CommonInfoUI.GetWayEnum.None && _infoGet != null)
+        if (getWay != CommonInfoUI.GetWayEnum.kUnknown && _infoGet != null)
         {
             string getText = InGameMessageTable.GetPropertyFromLanguage(getWay.ToString()); // lets get string from the message table because that's the way to do things.
             if (!string.IsNullOrEmpty(getText))

@@ -233,7 +233,7 @@ public class PvpArenaUI : MonoBehaviour
         {
             rank = PvpArenaManager.Instance._pvpArenaInfo.cur_season_rank;
         }
-        else if(PvpArenaRankUI.Instance._state == PvpArenaRankUI.RANKSTATE.CLASSSIFY)
+        else if(PvpArenaRankUI.Instance._state == PvpArenaRankUI.RANKSTATE.GROUP)
         {
             rank = PvpArenaManager.Instance._pvpArenaInfo.cur_season_group;
         }

@@ -167,7 +167,7 @@ public class PvpTeamRewardPopup : MonoBehaviour
 			PvpArenaReward arenaReward = reward.arenaReward;
 			PvpArenaReward guildReward = reward.guildReward;
 			PvpArenaReward bossRaidReward = reward.wolrdBossReward;
-			PvPRankRewardtableData data = null;
+			PvPRankRewardtableData data1 = null;
 			
 			// The table is only queried when there is at least one join. A table miss (null data)
 			// is shown the same way as not joining.
@@ -175,9 +175,9 @@ public class PvpTeamRewardPopup : MonoBehaviour
 			{
 				// The last argument picks the mode: 0 is team battle, 1 is arena (see the arena
 				// block).
-				data = PvPRankRewardtable.GetRewardData(pvpReward.rank, pvpReward.rank_per, 0);
+				data1 = PvPRankRewardtable.GetRewardData(pvpReward.rank, pvpReward.rank_per, 0);
 			}
-			if(data != null && reward.pvpReward.joinCount > 0)
+			if(data1 != null && reward.pvpReward.joinCount > 0)
 			{
 				_txt_pvpTeam_noJoinHistory.gameObject.SetActive(false);
 				_label_PvpRanking.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("Label_PvpArenaResultRank"),pvpReward.rank);
@@ -187,7 +187,7 @@ public class PvpTeamRewardPopup : MonoBehaviour
 				// per-mode score.
 				_label_PvpTeam_Score.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("PvpTeamRewardPopupUI_Point"), pvpReward.guildContribute);
 				
-				int itemId_1 = data.RewardItemID_1;
+				int itemId_1 = data1.RewardItemID_1;
 				{
 					ItemTableData data2 = Table<ItemTableData>.GetProperty(itemId_1);	
 					// If the item id has no table row, the icon and label keep whatever the
@@ -196,7 +196,7 @@ public class PvpTeamRewardPopup : MonoBehaviour
 					{
 						_pvpTeam_RankRewardIcon.gameObject.SetActive(true);
 						_pvpTeam_RankRewardIcon.spriteName = data2.IconID;
-						_label_PvpTeam_RankReward.text = string.Format("{0} {1}",data2.Name, data.RewardItemCount_1);
+						_label_PvpTeam_RankReward.text = string.Format("{0} {1}",data2.Name, data1.RewardItemCount_1);
 					}
 				}
 				
@@ -233,12 +233,12 @@ public class PvpTeamRewardPopup : MonoBehaviour
 			}
 			
 			// data is reset so a team battle hit is not reused for arena when arena has no joins.
-			data = null;
+			data1 = null;
 			if(arenaReward != null && arenaReward.joinCount > 0)
 			{
-				data = PvPRankRewardtable.GetRewardData(arenaReward.rank, arenaReward.rank_per, 1);
+				data1 = PvPRankRewardtable.GetRewardData(arenaReward.rank, arenaReward.rank_per, 1);
 			}
-			if(data != null && reward.arenaReward.joinCount > 0)
+			if(data1 != null && reward.arenaReward.joinCount > 0)
 			{
 				_txt_pvpArena_noJoinHistory.gameObject.SetActive(false);
 				
@@ -247,14 +247,14 @@ public class PvpTeamRewardPopup : MonoBehaviour
 				
 				_label_Arena_Score.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("PvpTeamRewardPopupUI_Point"), arenaReward.guildContribute);
 				
-				int itemId_1 = data.RewardItemID_1;
+				int itemId_1 = data1.RewardItemID_1;
 				{
 					ItemTableData data2 = Table<ItemTableData>.GetProperty(itemId_1);	
 					if(data2 != null)
 					{
 						_Arena_RankRewardIcon.gameObject.SetActive(true);
 						_Arena_RankRewardIcon.spriteName = data2.IconID;
-						_label_ArenaReward.text = string.Format("{0} {1}",data2.Name, data.RewardItemCount_1);
+						_label_ArenaReward.text = string.Format("{0} {1}",data2.Name, data1.RewardItemCount_1);
 					}
 				}
 				

@@ -867,7 +867,7 @@ public class ShopUI : MonoBehaviour
             priceItemCount = _activeProductData.Won.ToString("N0");
         }
 
-        if (itemType != ItemTypeEnum.kInvalid && UserInfo.Instance != null)
+        if (itemType != ItemTypeEnum.kNone && UserInfo.Instance != null)
         {
             // Check present item having the product
             int possessItemCount = 0;
@@ -1978,5 +1978,5 @@ public class Fixed_Event
 class C2S_ShopUI_Present
 {
     public int jewel_count;
-    public long to_user_uid;
+    public string to_user_uid;
 }

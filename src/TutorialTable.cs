@@ -37,13 +37,13 @@ public class TutorialTableData : BaseProperty
     /// when absent the value stays None.
     /// </summary>
     [XmlAttribute("StartConditionUI")]
-    public TutorialUI.StartUIEnum StartConditionUI = TutorialUI.StartUIEnum.None;
+    public TutorialUI.StartUIEnum StartConditionUI = TutorialUI.StartUIEnum.kUnknown;
 
     [XmlAttribute("Notice")]
     public string Notice = string.Empty;
 
     [XmlAttribute("ActionEvent")]
-    public TutorialUI.TutorialActionEventEnum ActionEvent = TutorialUI.TutorialActionEventEnum.None;
+    public TutorialUI.TutorialActionEventEnum ActionEvent = TutorialUI.TutorialActionEventEnum.kNone;
 
     /// <summary>
     /// Zero is the field default, so a row without this attribute carries 0 here.

@@ -1599,6 +1599,7 @@ public class TutorialUI : MonoBehaviour
         kGroupMonster = 5,
         kNoAction = 6,
         kTouchObject = 7,
+        Circle = 8,
     }
 
     public enum StartUIEnum

@@ -1,0 +1,7 @@
+public enum GuildMakeGetResult
+{
+    kSuccess = 0,
+    kErrorNoGuild,
+    kErrorNoGuildMember,
+    kErrorGuildPermit,
+}

@@ -1,0 +1,7 @@
+public enum GuildManageServerErrorCode
+{
+    None = 0,
+    NoGuild,
+    NoGuildMember,
+    NoGuildPermit,
+}
