@@ -348,6 +348,7 @@ namespace UnityEngine
 		public void SetVector(string n, Vector4 v) { props[n] = v; }
 		public bool HasProperty(string n) { return props.ContainsKey(n); }
 		public void SetTextureOffset(string n, Vector2 o) { }
+		public void CopyPropertiesFromMaterial(Material m) { foreach (var p in m.props) props[p.Key] = p.Value; }
 	}
 	public enum TextureFormat { ARGB32 = 5, RGB24 = 3, RGBA32 = 4, Alpha8 = 1 }
 	public enum FilterMode { Point, Bilinear, Trilinear }

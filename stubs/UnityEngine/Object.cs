@@ -105,6 +105,7 @@ namespace UnityEngine
 		}
 		public bool isStatic { get; set; }
 		public Scene scene { get { return new Scene(); } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
 
 		public void SetActive(bool value)
 		{

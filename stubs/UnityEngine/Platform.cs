@@ -90,6 +90,7 @@ namespace UnityEngine
 		public Object mainAsset { get { return null; } }
 		public Object Load(string name) { return Resources.Load(name); }
 		public Object Load(string name, Type t) { return Resources.Load(name, t); }
+		public Object[] LoadAll() { return new Object[0]; }
 		public T LoadAsset<T>(string name) where T : Object { return Resources.Load<T>(name); }
 		public Object LoadAsset(string name, Type t) { return Resources.Load(name, t); }
 		public AssetBundleRequest LoadAsync(string name, Type t) { return new AssetBundleRequest { asset = Load(name, t), done = true }; }
