@@ -13,6 +13,7 @@ public class EventDelegate
 {
 	public delegate void Callback();
 
+	[Serializable]
 	public class Parameter
 	{
 		public Object obj;

@@ -59,11 +59,13 @@ public static class NGUITools
 		}
 	}
 
-	/// <summary>The first camera that draws the layer.</summary>
+	/// <summary>The first UI camera (one with a UICamera) that draws the layer, else any camera that does.</summary>
 	public static Camera FindCameraForLayer(int layer)
 	{
 		int mask = 1 << layer;
-		foreach (Camera c in Camera.allCameras) if ((c.cullingMask & mask) != 0) return c;
+		Camera[] cams = Camera.allCameras;
+		foreach (Camera c in cams) if ((c.cullingMask & mask) != 0 && c.GetComponent<UICamera>() != null) return c;
+		foreach (Camera c in cams) if ((c.cullingMask & mask) != 0) return c;
 		return null;
 	}
 

@@ -256,24 +256,35 @@ namespace UnityEngine
 			if (src is Transform) return;
 			if (src is Behaviour sb) ((Behaviour)dst).enabledField = sb.enabledField;
 			foreach (FieldInfo f in Fields(src.GetType()))
+				if (Serialized(f)) f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));
+		}
+		// arrays and lists are copied; so are plain [Serializable] classes (NGUI's EventDelegate, the
+		// game's data classes), as Unity's deserialisation copies them, to its depth limit of 7;
+		// references to objects inside the copied tree point at their copies
+		static object CopyValue(object v, Dictionary<object, object> map, int depth)
+		{
+			if (v is Array a)
 			{
-				if (!Serialized(f)) continue;
-				object v = f.GetValue(src);
-				if (v is Array a)
-				{
-					Array copy = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
-					for (int i = 0; i < a.Length; i++) copy.SetValue(Mapped(a.GetValue(i), map), i);
-					v = copy;
-				}
-				else if (v is IList l && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
-				{
-					IList copy = (IList)Activator.CreateInstance(v.GetType());
-					foreach (object o in l) copy.Add(Mapped(o, map));
-					v = copy;
-				}
-				else v = Mapped(v, map);
-				f.SetValue(dst, v);
+				Array copy = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
+				for (int i = 0; i < a.Length; i++) copy.SetValue(CopyValue(a.GetValue(i), map, depth + 1), i);
+				return copy;
 			}
+			if (v is IList l && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
+			{
+				IList copy = (IList)Activator.CreateInstance(v.GetType());
+				foreach (object o in l) copy.Add(CopyValue(o, map, depth + 1));
+				return copy;
+			}
+			Type t = v?.GetType();
+			if (depth < 7 && t != null && t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !(v is Object) && !(v is Delegate)
+				&& t.Assembly != typeof(object).Assembly && !t.FullName.StartsWith("System.") && t.GetConstructor(Type.EmptyTypes) != null)
+			{
+				object copy = Activator.CreateInstance(t);
+				foreach (FieldInfo f in Fields(t))
+					if (Serialized(f)) f.SetValue(copy, CopyValue(f.GetValue(v), map, depth + 1));
+				return copy;
+			}
+			return Mapped(v, map);
 		}
 		static object Mapped(object v, Dictionary<object, object> map) { return v != null && map.TryGetValue(v, out object m) ? m : v; }
 	}
