@@ -124,6 +124,7 @@ public class EventDelegate
 	public static void Add(List<EventDelegate> list, EventDelegate ev) { if (list != null && ev != null && !list.Contains(ev)) list.Add(ev); }
 }
 
+[RequireComponent(typeof(Camera))]
 public class UICamera : MonoBehaviour
 {
 	public class MouseOrTouch { public Vector2 pos, delta; }

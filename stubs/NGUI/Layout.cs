@@ -62,6 +62,7 @@ public class UITable : UIWidgetContainer
 }
 
 /// <summary>A camera that scrolls a list: drags and scrolls move it along the axes that scale allows.</summary>
+[RequireComponent(typeof(Camera))]
 public class UIDraggableCamera : MonoBehaviour
 {
 	public Vector2 scale = Vector2.one;

@@ -64,7 +64,7 @@ public static class NGUITools
 	{
 		int mask = 1 << layer;
 		Camera[] cams = Camera.allCameras;
-		foreach (Camera c in cams) if ((c.cullingMask & mask) != 0 && c.GetComponent<UICamera>() != null) return c;
+		foreach (Camera c in cams) if ((c.cullingMask & mask) != 0 && c.GetComponent<UICamera>() is UICamera u && u.enabled) return c;
 		foreach (Camera c in cams) if ((c.cullingMask & mask) != 0) return c;
 		return null;
 	}

@@ -174,6 +174,7 @@ public class UIStretch : MonoBehaviour
 }
 
 /// <summary>Keeps the camera and corners of a scroll view's viewport (the main camera unless set).</summary>
+[RequireComponent(typeof(Camera))]
 public class UIViewport : MonoBehaviour
 {
 	[SerializeField] Object mSource, mTopLeft, mBottomRight;
