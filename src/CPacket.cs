@@ -102,7 +102,7 @@ public class CPacket {
 		_readPos += sizeof(uint);
 	}
 
-    public void AddBsonPacket(System.Object bsonPacket, PacketType packetID)
+    public void AddBsonPacket<T>(T bsonPacket, PacketType packetID)
     {
         _writePos = PACKET_START_INDEX;
 

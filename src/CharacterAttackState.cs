@@ -48,7 +48,7 @@ public class CharacterAttackState : CharacterState
 	{
 		base.Awake();
 
-		StateType = Define.CharacterStateType.eAttack;
+		StateType = CharacterStateType.eAttack;
 		if (_attackDelayCoroutine != null)
 			StopCoroutine(_attackDelayCoroutine);
 
@@ -108,7 +108,7 @@ public class CharacterAttackState : CharacterState
 			if (!UseAttack && JoyStickManager.Instance._joyStick.onDrag && !CharacterObj.IsPlayAnimation(_curAanimationStr) && !CharacterObj.IsPlayAnimation("dash"))
 			{
 				CharacterObj._target = null;
-				CharacterObj.ChangeState(Define.CharacterStateType.eIdle);
+				CharacterObj.ChangeState(CharacterStateType.eIdle);
 
 				_attackDelayCoroutine = null;
 
@@ -121,7 +121,7 @@ public class CharacterAttackState : CharacterState
 			CharacterObj._target = null;
 			if (!CharacterObj.IsPlayAnimation(_curAanimationStr))
 			{
-				CharacterObj.ChangeState(Define.CharacterStateType.eIdle);
+				CharacterObj.ChangeState(CharacterStateType.eIdle);
 			}
 
 			return;
@@ -130,16 +130,16 @@ public class CharacterAttackState : CharacterState
 		if (CharacterObj._target.IsHide())
 		{
 			CharacterObj._target = null;
-			CharacterObj.ChangeState(Define.CharacterStateType.eIdle);
+			CharacterObj.ChangeState(CharacterStateType.eIdle);
 			return;
 		}
 
 		// A target on the same side is dropped except in the PvP arena, where both fighters may
 		// carry the same _isEnemy value.
-		if (CharacterObj._target._isEnemy == CharacterObj._isEnemy && BattleManager.Instance.GetCurrentBattleType() != Define.BattleTypeEnum.kPvpArena)
+		if (CharacterObj._target._isEnemy == CharacterObj._isEnemy && BattleManager.Instance.GetCurrentBattleType() != BattleTypeEnum.kPvpArena)
 		{
 			CharacterObj._target = null;
-			CharacterObj.ChangeState(Define.CharacterStateType.eIdle);
+			CharacterObj.ChangeState(CharacterStateType.eIdle);
 			return;
 		}
 
@@ -166,7 +166,7 @@ public class CharacterAttackState : CharacterState
 
 				if (CharacterObj._target._isPortal)
 				{
-					CharacterObj.ChangeState(Define.CharacterStateType.eIdle);
+					CharacterObj.ChangeState(CharacterStateType.eIdle);
 					return;
 				}
 
@@ -175,7 +175,7 @@ public class CharacterAttackState : CharacterState
 					if (CharacterObj._target.IsDead)
 					{
 						CharacterObj._target = null;
-						CharacterObj.ChangeState(Define.CharacterStateType.eIdle);
+						CharacterObj.ChangeState(CharacterStateType.eIdle);
 						return;
 					}
 
@@ -202,7 +202,7 @@ public class CharacterAttackState : CharacterState
 		{
 			if (CharacterObj._target._isPortal)
 			{
-				CharacterObj.ChangeState(Define.CharacterStateType.eIdle);
+				CharacterObj.ChangeState(CharacterStateType.eIdle);
 				return;
 			}
 
@@ -212,7 +212,7 @@ public class CharacterAttackState : CharacterState
 				if (CharacterObj._target.IsDead)
 				{
 					CharacterObj._target = null;
-					CharacterObj.ChangeState(Define.CharacterStateType.eIdle);
+					CharacterObj.ChangeState(CharacterStateType.eIdle);
 					return;
 				}
 
@@ -275,14 +275,14 @@ public class CharacterAttackState : CharacterState
 	{
 		if (BattleManager.Instance)
 		{
-			if (BattleManager.Instance.GetCurrentBattleType() == Define.BattleTypeEnum.kMainQuest
-					|| BattleManager.Instance.GetCurrentBattleType() == Define.BattleTypeEnum.kChallengeTower)
+			if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kMainQuest
+					|| BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower)
 			{
 				// A paused quest or challenge tower moves every character still attacking into
 				// Wait.
 				if (QuestManager.Instance.IsPause && CharacterObj != null)
 				{
-					CharacterObj.ChangeState(Define.CharacterStateType.eWait);
+					CharacterObj.ChangeState(CharacterStateType.eWait);
 				}
 			}
 		}

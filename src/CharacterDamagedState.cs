@@ -13,7 +13,7 @@ public class CharacterDamagedState : CharacterState
 	public virtual void Awake()
 	{
 		base.Awake();
-		StateType = Define.CharacterStateType.eDamaged;
+		StateType = CharacterStateType.eDamaged;
 	}
 
 	void Update()
@@ -22,12 +22,12 @@ public class CharacterDamagedState : CharacterState
 		{
 			// In skill test mode Wait is set first, but the Attack change below it still runs
 			// afterward.
-			if (BattleManager.Instance != null && BattleManager.Instance.GetCurrentBattleType() == Define.BattleTypeEnum.kSkillTest)
+			if (BattleManager.Instance != null && BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kSkillTest)
 			{
-				CharacterObj.ChangeState(Define.CharacterStateType.eWait);
+				CharacterObj.ChangeState(CharacterStateType.eWait);
 			}
 
-			CharacterObj.ChangeState(Define.CharacterStateType.eAttack);
+			CharacterObj.ChangeState(CharacterStateType.eAttack);
 		}
 	}
 

@@ -19,7 +19,7 @@ public class CharacterDeadState : CharacterState
 	public virtual void Awake()
 	{
 		base.Awake();
-		StateType = Define.CharacterStateType.eDead;
+		StateType = CharacterStateType.eDead;
 	}
 	
 	void Update()
@@ -181,7 +181,7 @@ public class CharacterDeadState : CharacterState
 			// Portals only go to Wait, with no animation, drops or progress update.
 			if (CharacterObj._isPortal)
 			{
-				CharacterObj.ChangeState(Define.CharacterStateType.eWait);
+				CharacterObj.ChangeState(CharacterStateType.eWait);
 				return;
 			}
 
@@ -205,16 +205,16 @@ public class CharacterDeadState : CharacterState
 
 			// Enemies leave the character list before the quest checks below, so all-dead checks
 			// no longer count this one.
-			if (CharacterObj._isPortal == false && CharacterObj._isEnemy && BattleManager.Instance.GetCurrentBattleType() != Define.BattleTypeEnum.kPvpArena)
+			if (CharacterObj._isPortal == false && CharacterObj._isEnemy && BattleManager.Instance.GetCurrentBattleType() != BattleTypeEnum.kPvpArena)
 				CharacterManager.Instance.RemoveDeadCharacter(CharacterObj);
 
 			// 몬스터 죽은 후 처리
-			if (BattleManager.Instance.GetCurrentBattleType() == Define.BattleTypeEnum.kMainQuest
-					|| BattleManager.Instance.GetCurrentBattleType() == Define.BattleTypeEnum.kChallengeTower)
+			if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kMainQuest
+					|| BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower)
 			{ 
 				if (QuestManager.Instance)
 				{
-					if (BattleManager.Instance.GetCurrentBattleType() == Define.BattleTypeEnum.kMainQuest)
+					if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kMainQuest)
 					{
 						DropCoinAndExp();
 					}
@@ -235,7 +235,7 @@ public class CharacterDeadState : CharacterState
                             }
                         }
 						
-						if (BattleManager.Instance.GetCurrentBattleType() == Define.BattleTypeEnum.kChallengeTower)
+						if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower)
 						{
 							monster._bossHpBar.SetZero();
 						}
@@ -252,7 +252,7 @@ public class CharacterDeadState : CharacterState
 					}
 				}
 			}
-			else if (BattleManager.Instance.GetCurrentBattleType() == Define.BattleTypeEnum.kTownBattle)
+			else if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kTownBattle)
 			{
 				if (TownBattleManager.Instance.CheckTownBattleClear())
 				{
@@ -265,7 +265,7 @@ public class CharacterDeadState : CharacterState
 					TownBattleManager.Instance.UpdateTownObjectTargetEnable();
 				}
 			}
-			else if (BattleManager.Instance.GetCurrentBattleType() == Define.BattleTypeEnum.kPvpArena)
+			else if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kPvpArena)
 			{
 				if (CharacterObj._pvpUID == PvpArenaManager.Instance._pvpArenaReady.user_uid)
 					PvpArenaManager.Instance.PlayerDead();
@@ -278,7 +278,7 @@ public class CharacterDeadState : CharacterState
 					PvpArenaBattleUI.Instance.ClearTarget();
 				}
 			}
-			else if (BattleManager.Instance.GetCurrentBattleType() == Define.BattleTypeEnum.kBossRaid)
+			else if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kBossRaid)
 			{
 				if (BossRaidManager.Instance != null && CharacterObj._isHero)
 				{

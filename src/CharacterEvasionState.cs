@@ -15,7 +15,7 @@ public class CharacterEvasionState : CharacterState
 	{
 		base.Awake();
 		
-		StateType = Define.CharacterStateType.eEvastion;
+		StateType = CharacterStateType.eEvastion;
 	}
 
 	public override void Execute()
@@ -53,7 +53,7 @@ public class CharacterEvasionState : CharacterState
 		CharacterObj.MoveStop();
 		
 		CharacterObj.SetMoveSpeed(CharacterObj._runSpeed);
-		CharacterObj.ChangeState(Define.CharacterStateType.eIdle);
+		CharacterObj.ChangeState(CharacterStateType.eIdle);
 	}
 	
 	/// <summary>

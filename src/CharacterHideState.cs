@@ -10,7 +10,7 @@ public class CharacterHideState : CharacterState
 	public override void Awake()
 	{
 		base.Awake();
-		StateType = Define.CharacterStateType.eHide;
+		StateType = CharacterStateType.eHide;
 	}
 
 	void OnEnable()

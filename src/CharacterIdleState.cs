@@ -10,7 +10,7 @@ public class CharacterIdleState : CharacterState
 	public override void Awake()
 	{
 		base.Awake();
-		StateType = Define.CharacterStateType.eIdle;
+		StateType = CharacterStateType.eIdle;
 	}
 
 	float updateTime = 0f;
@@ -47,7 +47,7 @@ public class CharacterIdleState : CharacterState
 			if (CharacterObj._target != null)
 			{
 				CharacterObj.MoveToPoint(CharacterObj._target.transform.localPosition);
-				CharacterObj.ChangeState(Define.CharacterStateType.eAttack);
+				CharacterObj.ChangeState(CharacterStateType.eAttack);
 
 
 				if (CharacterObj._pvpUID == PvpArenaManager.Instance._pvpArenaReady.user_uid)
@@ -67,7 +67,7 @@ public class CharacterIdleState : CharacterState
 			Character newtarget = CharacterManager.Instance.GetFindAttackTarget(CharacterObj);
 
 			// Skill test mode never picks up a target by itself.
-			if (BattleManager.Instance != null && BattleManager.Instance.GetCurrentBattleType() == Define.BattleTypeEnum.kSkillTest)
+			if (BattleManager.Instance != null && BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kSkillTest)
 			{
 				newtarget = null;
 			}
@@ -78,7 +78,7 @@ public class CharacterIdleState : CharacterState
 				// A portal target is only walked to, never attacked.
 				if (newtarget._isPortal == false)
 				{
-					CharacterObj.ChangeState(Define.CharacterStateType.eAttack);
+					CharacterObj.ChangeState(CharacterStateType.eAttack);
 					if (!CharacterObj._isEnemy)
 					{
 						if (PlayerManager.Instance != null && PlayerManager.Instance.GetPlayCharacter() != null)
@@ -102,7 +102,7 @@ public class CharacterIdleState : CharacterState
 		}
 		else
 		{
-			if (BattleManager.Instance != null && BattleManager.Instance.GetCurrentBattleType() == Define.BattleTypeEnum.kSkillTest)
+			if (BattleManager.Instance != null && BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kSkillTest)
 			{
 				if (!CharacterObj.IsPlayAnimation("idle"))
 				{
@@ -112,7 +112,7 @@ public class CharacterIdleState : CharacterState
 			}
 
 			CharacterObj.MoveToPoint(CharacterObj._target.transform.localPosition);
-			CharacterObj.ChangeState(Define.CharacterStateType.eAttack);
+			CharacterObj.ChangeState(CharacterStateType.eAttack);
 		}
 
 
@@ -134,7 +134,7 @@ public class CharacterIdleState : CharacterState
 		}
 
 		// PVP 중 죽었거나 챔피언 대상이 죽었을 때 체크
-		if (BattleManager.Instance && BattleManager.Instance.GetCurrentBattleType() == Define.BattleTypeEnum.kPvpArena)
+		if (BattleManager.Instance && BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kPvpArena)
 		{
 			if (CharacterObj != null && PlayerManager.Instance != null && CharacterObj == PlayerManager.Instance.GetPlayCharacter())
 			{

@@ -11,7 +11,7 @@ public class CharacterKnockBackState : CharacterState
 	{
 		base.Awake();
 		
-		StateType = Define.CharacterStateType.eKnockBack;
+		StateType = CharacterStateType.eKnockBack;
 	}
 
 	void Update()

@@ -10,7 +10,7 @@ public class CharacterMoveBackState : CharacterState
 	public virtual void Awake()
 	{
 		base.Awake();
-		StateType = Define.CharacterStateType.eMoveBack;
+		StateType = CharacterStateType.eMoveBack;
 	}
 	
 	void FixedUpdate()
@@ -18,7 +18,7 @@ public class CharacterMoveBackState : CharacterState
 		if (CharacterObj && !CharacterObj.HasPath())
 		{
 			CharacterObj.NavAgent.updateRotation = true;
-			CharacterObj.ChangeState(Define.CharacterStateType.eIdle);
+			CharacterObj.ChangeState(CharacterStateType.eIdle);
 		}
 	}
 

@@ -13,7 +13,7 @@ public class CharacterMoveState : CharacterState
 	{
 		base.Awake();
 		
-		StateType = Define.CharacterStateType.eMove;
+		StateType = CharacterStateType.eMove;
 	}
 
 	float updateTime = 0f;
@@ -24,7 +24,7 @@ public class CharacterMoveState : CharacterState
 		if (CharacterObj.HasPath() == false || Time.realtimeSinceStartup - _lastPosSaveTime > 1)
 		{
 			CharacterObj.MoveStop();
-			CharacterObj.ChangeState(Define.CharacterStateType.eIdle);
+			CharacterObj.ChangeState(CharacterStateType.eIdle);
 		}
 		
 		else 

@@ -11,7 +11,7 @@ public class CharacterNextPositionState : CharacterState
 	{
 		base.Awake();
 		
-		StateType = Define.CharacterStateType.eNextPosition;
+		StateType = CharacterStateType.eNextPosition;
 	}
 
 	/// <summary>
@@ -19,7 +19,7 @@ public class CharacterNextPositionState : CharacterState
 	/// </summary>
 	void Update()
 	{
-		CharacterObj.ChangeState(Define.CharacterStateType.eShow);
+		CharacterObj.ChangeState(CharacterStateType.eShow);
 	}
 	
 	public override void Execute()

@@ -84,7 +84,7 @@ public class GuardianUI : MonoBehaviour {
 		// Groups every guardian table row by its type, in table order. GuardianGradeInfoSet reads
 		// data[i] by slot index, so each type needs at least as many rows as there are grade
 		// slots, listed from lowest grade up.
-		for(int i=0; i<ClassLibrary.Table<GuardianTableData>.TableList.Count; i++)
+		for(int i=0; i<Table<GuardianTableData>.TableList.Count; i++)
 		{
 			if(!guardianTypeData.ContainsKey((GuardianTypeEnum)Table<GuardianTableData>.TableList[i].GuardianType)) 
 			{
@@ -638,7 +638,7 @@ public class GuardianUI : MonoBehaviour {
 		switch ((GuardianUpgradeResult)kSchema.result)
 		{
 		case GuardianUpgradeResult.kSuccess:
-			GuardianTableData guardianData = ClassLibrary.Table<GuardianTableData>.GetProperty(kSchema.table_id);
+			GuardianTableData guardianData = Table<GuardianTableData>.GetProperty(kSchema.table_id);
 
 			for(int i=0; i<TownInfo.Instance.GuardianList.guardian_list.Length; i++)
 			{

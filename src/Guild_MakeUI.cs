@@ -245,9 +245,9 @@ public class Guild_MakeUI : MonoBehaviour
 			S2C_Guild_Create recv = packet.GetBsonPacket<S2C_Guild_Create>();
 			if(recv != null)
 			{
-				switch((StructData.guild_create_result)recv.result)
+				switch((guild_create_result)recv.result)
 				{
-				case StructData.guild_create_result.kSuccess :
+				case guild_create_result.kSuccess :
 					MessageBoxUI.Instance.PushMessageBox( InGameMessageTable.GetPropertyFromLanguage("guild_create_result.kSuccess"));
 					// The created name is stored as the user's guild id until the user info
 					// refresh below replaces it.
@@ -261,22 +261,22 @@ public class Guild_MakeUI : MonoBehaviour
 					_saveGuildName = string.Empty;
 					Hide();
 					break;
-				case StructData.guild_create_result.kGuildIn :
+				case guild_create_result.kGuildIn :
 					MessageBoxUI.Instance.PushMessageBox( InGameMessageTable.GetPropertyFromLanguage("guild_create_result.kGuildIn"));
 					break;
-				case StructData.guild_create_result.kGoldLack :
+				case guild_create_result.kGoldLack :
 					MessageBoxUI.Instance.PushMessageBox( InGameMessageTable.GetPropertyFromLanguage("guild_create_result.kGoldLack"), gameObject, "MoveShopGoldPanel", InGameMessageTable.GetPropertyFromLanguage("_staticButtonLabel_Ok"));
 					break;
-				case StructData.guild_create_result.kLevelLack :
+				case guild_create_result.kLevelLack :
 					MessageBoxUI.Instance.PushMessageBox( InGameMessageTable.GetPropertyFromLanguage("GuildMakeFail"));
 					break;
-				case StructData.guild_create_result.kNameErr :
+				case guild_create_result.kNameErr :
 					MessageBoxUI.Instance.PushMessageBox( InGameMessageTable.GetPropertyFromLanguage("guild_create_result.kNameErr"));
 					break;
-				case StructData.guild_create_result.kDataErr :
+				case guild_create_result.kDataErr :
 					MessageBoxUI.Instance.PushMessageBox( InGameMessageTable.GetPropertyFromLanguage("guild_create_result.kDataEr"));
 					break;
-				case StructData.guild_create_result.kDailyErr :
+				case guild_create_result.kDailyErr :
 					MessageBoxUI.Instance.PushMessageBox( InGameMessageTable.GetPropertyFromLanguage("guild_create_result.kDailyErr"));
 					break;
 				default:

@@ -33,7 +33,7 @@ public class HeroTableData : BaseProperty
 	public string DataCode;
 
 	// Name : HeroTable.csv - Name
-	[XmlAttribute("Name")]
+	[XmlIgnore]
 	public new string Name
 	{
 		// Returns the stored name wrapped in a grade color tag and "[-]", so it is not the raw

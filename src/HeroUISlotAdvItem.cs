@@ -44,7 +44,7 @@ public class HeroUISlotAdvItem : MonoBehaviour {
 
 			switch(state) {
 			case LocalState.kBuffAttack: {
-					GameDB.GlobalTableData globalData = GameDB.Table<GameDB.GlobalTableData>.TableList.Find(x => x.Name == "QuestAttackGoldCount");
+					GlobalTableData globalData = Table<GlobalTableData>.TableList.Find(x => x.Name == "QuestAttackGoldCount");
 					// A missing row or a non-positive price keeps whatever label text was there
 					// before.
 					if (globalData != null && 0 < globalData.Note) {
@@ -53,21 +53,21 @@ public class HeroUISlotAdvItem : MonoBehaviour {
 				} break;
 
 			case LocalState.kBuffDefense: {
-					GameDB.GlobalTableData globalData = GameDB.Table<GameDB.GlobalTableData>.TableList.Find(x => x.Name == "QuestDefensseGoldCount");
+					GlobalTableData globalData = Table<GlobalTableData>.TableList.Find(x => x.Name == "QuestDefensseGoldCount");
 					if (globalData != null && 0 < globalData.Note) {
 						_priceLabel.text = globalData.Note.ToString("N0");
 					}
 				} break;
 
 			case LocalState.kBuffAutoSkill: {
-					GameDB.GlobalTableData globalData = GameDB.Table<GameDB.GlobalTableData>.TableList.Find(x => x.Name == "QuestAutoSkillGoldCount");
+					GlobalTableData globalData = Table<GlobalTableData>.TableList.Find(x => x.Name == "QuestAutoSkillGoldCount");
 					if (globalData != null && 0 < globalData.Note) {
 						_priceLabel.text = globalData.Note.ToString("N0");
 					}
 				} break;
 
 			case LocalState.kBuffExp: {
-					GameDB.GlobalTableData globalData = GameDB.Table<GameDB.GlobalTableData>.TableList.Find(x => x.Name == "QuestExpJewelCount");
+					GlobalTableData globalData = Table<GlobalTableData>.TableList.Find(x => x.Name == "QuestExpJewelCount");
 					if (globalData != null && 0 < globalData.Note) {
 						_priceLabel.text = globalData.Note.ToString("N0");
 					}

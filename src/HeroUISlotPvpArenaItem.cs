@@ -44,7 +44,7 @@ public class HeroUISlotPvpArenaItem : MonoBehaviour {
 			case LocalState.kBuffAttack: {
 				_priceImage.spriteName = "icon_lobby_coin";
 				
-				GameDB.GlobalTableData globalData = GameDB.Table<GameDB.GlobalTableData>.TableList.Find(x => x.Name == "PvpArenaAttackGoldCount");
+				GlobalTableData globalData = Table<GlobalTableData>.TableList.Find(x => x.Name == "PvpArenaAttackGoldCount");
 				// A missing row or a non-positive price leaves the previous label text in place.
 				if (globalData != null && 0 < globalData.Note) {
 					_priceLabel.text = globalData.Note.ToString("N0");
@@ -54,7 +54,7 @@ public class HeroUISlotPvpArenaItem : MonoBehaviour {
 			case LocalState.kBuffDefense: {
 				_priceImage.spriteName = "icon_lobby_coin";
 				
-				GameDB.GlobalTableData globalData = GameDB.Table<GameDB.GlobalTableData>.TableList.Find(x => x.Name == "PvpArenaDefenseGoldCount");
+				GlobalTableData globalData = Table<GlobalTableData>.TableList.Find(x => x.Name == "PvpArenaDefenseGoldCount");
 				if (globalData != null && 0 < globalData.Note) {
 					_priceLabel.text = globalData.Note.ToString("N0");
 				}
@@ -63,7 +63,7 @@ public class HeroUISlotPvpArenaItem : MonoBehaviour {
 			case LocalState.kBuffHP: {
 				_priceImage.spriteName = "icon_lobby_coin";
 				
-				GameDB.GlobalTableData globalData = GameDB.Table<GameDB.GlobalTableData>.TableList.Find(x => x.Name == "PvpArenaHPGoldCount");
+				GlobalTableData globalData = Table<GlobalTableData>.TableList.Find(x => x.Name == "PvpArenaHPGoldCount");
 				if (globalData != null && 0 < globalData.Note) {
 					_priceLabel.text = globalData.Note.ToString("N0");
 				}

@@ -44,7 +44,7 @@ public class HeroUISlotPvpTeamItem : MonoBehaviour {
 			case LocalState.kBuffAttack: {
 				_priceImage.spriteName = "icon_lobby_coin";
 				
-				GameDB.GlobalTableData globalData = GameDB.Table<GameDB.GlobalTableData>.TableList.Find(x => x.Name == "TeamMatchAttackGoldCount");
+				GlobalTableData globalData = Table<GlobalTableData>.TableList.Find(x => x.Name == "TeamMatchAttackGoldCount");
 				// A missing row or a non-positive price leaves the previous label text in place.
 				if (globalData != null && 0 < globalData.Note) {
 					_priceLabel.text = globalData.Note.ToString("N0");
@@ -54,7 +54,7 @@ public class HeroUISlotPvpTeamItem : MonoBehaviour {
 			case LocalState.kBuffDefense: {
 				_priceImage.spriteName = "icon_lobby_coin";
 				
-				GameDB.GlobalTableData globalData = GameDB.Table<GameDB.GlobalTableData>.TableList.Find(x => x.Name == "TeamMatchDefensseGoldCount");
+				GlobalTableData globalData = Table<GlobalTableData>.TableList.Find(x => x.Name == "TeamMatchDefensseGoldCount");
 				if (globalData != null && 0 < globalData.Note) {
 					_priceLabel.text = globalData.Note.ToString("N0");
 				}
@@ -63,7 +63,7 @@ public class HeroUISlotPvpTeamItem : MonoBehaviour {
 			case LocalState.kBuffHP: {
 				_priceImage.spriteName = "icon_lobby_coin";
 				
-				GameDB.GlobalTableData globalData = GameDB.Table<GameDB.GlobalTableData>.TableList.Find(x => x.Name == "TeamMatchHPGoldCount");
+				GlobalTableData globalData = Table<GlobalTableData>.TableList.Find(x => x.Name == "TeamMatchHPGoldCount");
 				if (globalData != null && 0 < globalData.Note) {
 					_priceLabel.text = globalData.Note.ToString("N0");
 				}

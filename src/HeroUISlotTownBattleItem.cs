@@ -44,7 +44,7 @@ public class HeroUISlotTownBattleItem : MonoBehaviour {
 			case LocalState.kBuffAttack: {
 				_priceImage.spriteName = "icon_lobby_coin";
 				
-				GameDB.GlobalTableData globalData = GameDB.Table<GameDB.GlobalTableData>.TableList.Find(x => x.Name == "TownBattleAttackGoldCount");
+				GlobalTableData globalData = Table<GlobalTableData>.TableList.Find(x => x.Name == "TownBattleAttackGoldCount");
 				// A missing row or a non-positive price leaves the previous label text in place.
 				if (globalData != null && 0 < globalData.Note) {
 					_priceLabel.text = globalData.Note.ToString("N0");
@@ -54,7 +54,7 @@ public class HeroUISlotTownBattleItem : MonoBehaviour {
 			case LocalState.kBuffDefense: {
 				_priceImage.spriteName = "icon_lobby_coin";
 				
-				GameDB.GlobalTableData globalData = GameDB.Table<GameDB.GlobalTableData>.TableList.Find(x => x.Name == "TownBattleDefenseGoldCount");
+				GlobalTableData globalData = Table<GlobalTableData>.TableList.Find(x => x.Name == "TownBattleDefenseGoldCount");
 				if (globalData != null && 0 < globalData.Note) {
 					_priceLabel.text = globalData.Note.ToString("N0");
 				}
@@ -63,7 +63,7 @@ public class HeroUISlotTownBattleItem : MonoBehaviour {
 			case LocalState.kBuffHP: {
 				_priceImage.spriteName = "icon_lobby_coin";
 				
-				GameDB.GlobalTableData globalData = GameDB.Table<GameDB.GlobalTableData>.TableList.Find(x => x.Name == "TownBattleHPGoldCount");
+				GlobalTableData globalData = Table<GlobalTableData>.TableList.Find(x => x.Name == "TownBattleHPGoldCount");
 				if (globalData != null && 0 < globalData.Note) {
 					_priceLabel.text = globalData.Note.ToString("N0");
 				}

@@ -79,7 +79,7 @@ public class MonsterCharacter : Character {
 		float skillRate = GetBuffOptionPoint(OptionTypeEnum.kMAX_HP_RATE);
 		// Recomputed from the table HP each time, so buff changes never compound on an already
 		// buffed maximum.
-		_maxHp = myHP * (1f + skillRate / kMaxAngularSpeed) + skillPlus;
+		_maxHp = (SecureInt)(myHP * (1f + skillRate / kMaxAngularSpeed) + skillPlus);
 	}
 
 	void PreLoadEffectSound()

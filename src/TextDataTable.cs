@@ -64,7 +64,7 @@ public class TextDataTable
             }
         }
 
-		Debug.LogError(String.Format("Not Found Cell : {0}", cellName));
+		UnityEngine.Debug.LogError(String.Format("Not Found Cell : {0}", cellName));
 
         // Frame 2 skips this method and the typed getter, pointing at the ReadInfo that asked for
         // the column.
