@@ -20,7 +20,7 @@ public class AttributeTableData : BaseProperty
 
 			// None maps to attribute_space; any other value gives attribute_ plus the enum name,
 			// for example attribute_Fire for a value named Fire.
-			if (AttackAttributeType == OptionTypeEnum.None)
+			if (AttackAttributeType == OptionTypeEnum.kNONE_OPTION)
 				IconID = "attribute_space";
 			else
 				IconID = string.Format("attribute_{0}", attackAttributeType.ToString());

@@ -221,7 +221,8 @@ public class CastleDefenceTeamManageUI : MonoBehaviour {
 				"OnClickLeaderSetting",
 				InGameMessageTable.GetPropertyFromLanguage("HeroManageUI_LeaderSet"),
 				gameObject,
-				"Hide"
+				"Hide",
+				null
 				);
 			_scrollHeroCamera.gameObject.SetActive(false);
 		}else{
@@ -693,7 +694,7 @@ public class CastleDefenceTeamManageUI : MonoBehaviour {
 	public void OnClickOrderGroup() {
 		// Moves to the next order type. Reaching kTid wraps back to kGrade, so clicking toggles
 		// between grade and level. kAll leaves the order unchanged.
-		if( _heroCriteria.OrderType != HeroOrderTypeEnum.kAll ) {
+		if( _heroCriteria.OrderType != HeroOrderTypeEnum.kUnknown ) {
 			HeroOrderTypeEnum order = _heroCriteria.OrderType+1;
 			
 			if( order == HeroOrderTypeEnum.kTid ) {

@@ -193,7 +193,7 @@ public class CastleTeamManageUI : MonoBehaviour {
             ManageHeroCard.TempSelectUID = 0;
             MessageBoxUI.Instance.PushMessageBox(
                 InGameMessageTable.GetPropertyFromLanguage("TeamManageUI_LeaderSelect_Message"), gameObject, "OnClickLeaderSetting"
-                , InGameMessageTable.GetPropertyFromLanguage("HeroManageUI_LeaderSet"), gameObject, "Hide");
+                , InGameMessageTable.GetPropertyFromLanguage("HeroManageUI_LeaderSet"), gameObject, "Hide", null);
             // The hero scroll camera is turned off while the message box is open, so list cards
             // cannot be dragged behind it.
             _scrollHeroCamera.gameObject.SetActive(false);
@@ -554,7 +554,7 @@ public class CastleTeamManageUI : MonoBehaviour {
                     {
                         if (event_slot_mainTeam[i] != null)
                         {
-                            event_slot_mainTeam[i]._dragDropType = ManageHeroCard.HeroCardType.kTownBattleTeam1 + i;
+                            event_slot_mainTeam[i]._dragDropType = ManageHeroCard.HeroCardType.kPlunderMainTeamMember1 + i;
                             event_slot_mainTeam[i].UpdateCard(HeroInven.Instance.HeroInvenData.plunder_party[0][i]);
                         }
                     }
@@ -563,7 +563,7 @@ public class CastleTeamManageUI : MonoBehaviour {
                     {
                         if (event_slot_subTeam[i] != null)
                         {
-                            event_slot_subTeam[i]._dragDropType = ManageHeroCard.HeroCardType.kTownBattleTeam2 + i;
+                            event_slot_subTeam[i]._dragDropType = ManageHeroCard.HeroCardType.kPlunderSupportTeam1 + i;
                             event_slot_subTeam[i].UpdateCard(HeroInven.Instance.HeroInvenData.plunder_party[1][i]);
                         }
                     }
@@ -576,7 +576,7 @@ public class CastleTeamManageUI : MonoBehaviour {
                     {
                         if(event_slot_mainTeam[i] != null)
                         {
-                            event_slot_mainTeam[i]._dragDropType = ManageHeroCard.HeroCardType.kWorldBossRaidTeam1 + i;
+                            event_slot_mainTeam[i]._dragDropType = ManageHeroCard.HeroCardType.kBossRaidMember1 + i;
                             event_slot_mainTeam[i].UpdateCard(HeroInven.Instance.HeroInvenData.worldboss_party[0][i]);
                         }
                     }
@@ -585,7 +585,7 @@ public class CastleTeamManageUI : MonoBehaviour {
                     {
                         if (event_slot_subTeam[i] != null)
                         {
-                            event_slot_subTeam[i]._dragDropType = ManageHeroCard.HeroCardType.kWorldBossRaidTeam2 + i;
+                            event_slot_subTeam[i]._dragDropType = ManageHeroCard.HeroCardType.kBossRaidSupportTeam1 + i;
                             event_slot_subTeam[i].UpdateCard(HeroInven.Instance.HeroInvenData.worldboss_party[1][i]);
                         }
                     }

@@ -444,15 +444,15 @@ public class CommonInfoUI : MonoBehaviour
 			string LabelCharacterType(int type)
 			{
 				string result = string.Empty;
-				if(type == (int)InGameInfoDefine.CharacterType.kAttack)
+				if(type == (int)HeroSlot.HeroType.AttackType)
 				{
 					result = InGameMessageTable.GetPropertyFromLanguage("AttackType");
 				}
-				else if(type == (int)InGameInfoDefine.CharacterType.kDefense)
+				else if(type == (int)HeroSlot.HeroType.DefenseType)
 				{
 					result = InGameMessageTable.GetPropertyFromLanguage("DefenseType");
 				}
-				else if(type == (int)InGameInfoDefine.CharacterType.kSupport)
+				else if(type == (int)HeroSlot.HeroType.SupportType)
 				{
 					result = InGameMessageTable.GetPropertyFromLanguage("SupportType");
 				}

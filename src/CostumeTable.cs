@@ -45,7 +45,7 @@ public class CostumeTableData : BaseProperty
 		set
 		{
 			AttributeType[0] = value;
-			if (value == OptionTypeEnum.NONE)
+			if (value == OptionTypeEnum.kNONE_OPTION)
 			{
 				this.AttributeData[0] = null;
 			}
@@ -83,7 +83,7 @@ public class CostumeTableData : BaseProperty
 		set
 		{
 			AttributeType[1] = value;
-			if (value == OptionTypeEnum.NONE)
+			if (value == OptionTypeEnum.kNONE_OPTION)
 			{
 				this.AttributeData[1] = null;
 			}
@@ -119,7 +119,7 @@ public class CostumeTableData : BaseProperty
 		set
 		{
 			AttributeType[2] = value;
-			if (value == OptionTypeEnum.NONE)
+			if (value == OptionTypeEnum.kNONE_OPTION)
 			{
 				this.AttributeData[2] = null;
 			}

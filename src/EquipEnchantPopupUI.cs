@@ -193,7 +193,7 @@ public class EquipEnchantPopupUI : MonoBehaviour {
 			//------------------------------------------------------------------
 			// 메인 옵션.
 			//------------------------------------------------------------------
-			if (packetData.oldEquip.main_option != OptionTypeEnum.kNone) {
+			if (packetData.oldEquip.main_option != OptionTypeEnum.kNONE_OPTION) {
 				optionData = OptionTable.GetPropertyFromOptionType(packetData.oldEquip.main_option);
 				if (optionData != null) {
 					_optionInfos[nowOption]._obj_option.gameObject.SetActive(true);
@@ -203,7 +203,7 @@ public class EquipEnchantPopupUI : MonoBehaviour {
 					_optionInfos[nowOption]._label_optionBefore.text = (optionData.Divide_1 == 100) ? (packetData.oldEquip.main_option_value / 100.0f).ToString("0.##") + "%" : packetData.oldEquip.main_option_value.ToString("N0");
 				}
 			}
-			if (packetData.equip.main_option != OptionTypeEnum.kNone) {
+			if (packetData.equip.main_option != OptionTypeEnum.kNONE_OPTION) {
 				optionData = OptionTable.GetPropertyFromOptionType(packetData.equip.main_option);
 				if (optionData != null) {
 					_optionInfos[nowOption]._label_optionAfter.text = (optionData.Divide_1 == 100) ? (packetData.equip.main_option_value / 100.0f).ToString("0.##") + "%" : packetData.equip.main_option_value.ToString("N0");
@@ -224,7 +224,7 @@ public class EquipEnchantPopupUI : MonoBehaviour {
 			//------------------------------------------------------------------
 			// 접두어 옵션.
 			//------------------------------------------------------------------
-			if (packetData.oldEquip.prefix_table_id > 0 && packetData.oldEquip.prefixTableData != null && packetData.oldEquip.prefixTableData.Attribute_Type != OptionTypeEnum.kNone) {
+			if (packetData.oldEquip.prefix_table_id > 0 && packetData.oldEquip.prefixTableData != null && packetData.oldEquip.prefixTableData.Attribute_Type != OptionTypeEnum.kNONE_OPTION) {
 				optionData = OptionTable.GetPropertyFromOptionType(packetData.oldEquip.prefixTableData.Attribute_Type);
 				if (optionData != null) {
 					_optionInfos[nowOption]._obj_option.gameObject.SetActive(true);

@@ -248,7 +248,7 @@ public class EquipInfoPopupSet : MonoBehaviour {
             OptionTableData optTableData = null;
 
             // 옵션1
-            if (setTableData.Set_Opt1_Type != ConstantOption.None) {
+            if (setTableData.Set_Opt1_Type != OptionTypeEnum.kNONE_OPTION) {
                 // An option type with no entry in the option table is skipped without taking a
                 // row, the same as None.
                 optTableData = OptionTable.GetPropertyFromOptionType(setTableData.Set_Opt1_Type);
@@ -271,7 +271,7 @@ public class EquipInfoPopupSet : MonoBehaviour {
             }
 
             // 옵션2
-            if (setTableData.Set_Opt2_Type != ConstantOption.None) {
+            if (setTableData.Set_Opt2_Type != OptionTypeEnum.kNONE_OPTION) {
                 optTableData = OptionTable.GetPropertyFromOptionType(setTableData.Set_Opt2_Type);
                 if (optTableData != null) {
                     _lblSetOptions[index].gameObject.SetActive(true);
@@ -285,7 +285,7 @@ public class EquipInfoPopupSet : MonoBehaviour {
             }
 
             // 옵션3
-            if (setTableData.Set_Opt3_Type != ConstantOption.None) {
+            if (setTableData.Set_Opt3_Type != OptionTypeEnum.kNONE_OPTION) {
                 optTableData = OptionTable.GetPropertyFromOptionType(setTableData.Set_Opt3_Type);
                 if (optTableData != null) {
                     _lblSetOptions[index].gameObject.SetActive(true);
@@ -299,7 +299,7 @@ public class EquipInfoPopupSet : MonoBehaviour {
             }
 
             // 옵션4
-            if (setTableData.Set_Opt4_Type != ConstantOption.None) {
+            if (setTableData.Set_Opt4_Type != OptionTypeEnum.kNONE_OPTION) {
                 optTableData = OptionTable.GetPropertyFromOptionType(setTableData.Set_Opt4_Type);
                 if (optTableData != null) {
                     _lblSetOptions[index].gameObject.SetActive(true);

@@ -82,7 +82,7 @@ public class EquipInven : MonoBehaviour
 						}
 					}
 						            
-					if( info.Value.main_option != OptionTypeEnum.kNone )
+					if( info.Value.main_option != OptionTypeEnum.kNONE_OPTION )
 					{
 						if( map.ContainsKey( info.Value.main_option ) )
 						{
@@ -94,7 +94,7 @@ public class EquipInven : MonoBehaviour
 						}
 					}
 
-					if( info.Value.sub_option_1 != OptionTypeEnum.kNone )
+					if( info.Value.sub_option_1 != OptionTypeEnum.kNONE_OPTION )
 					{
 						if( map.ContainsKey( info.Value.sub_option_1 ) )
 						{
@@ -106,7 +106,7 @@ public class EquipInven : MonoBehaviour
 						}
 					}
 
-					if( info.Value.sub_option_2 != OptionTypeEnum.kNone )
+					if( info.Value.sub_option_2 != OptionTypeEnum.kNONE_OPTION )
 					{
 						if( map.ContainsKey( info.Value.sub_option_2 ) )
 						{
@@ -118,7 +118,7 @@ public class EquipInven : MonoBehaviour
 						}
 					}
 
-					if( info.Value.sub_option_3 != OptionTypeEnum.kNone )
+					if( info.Value.sub_option_3 != OptionTypeEnum.kNONE_OPTION )
 					{
 						if( map.ContainsKey( info.Value.sub_option_3 ) )
 						{
@@ -130,7 +130,7 @@ public class EquipInven : MonoBehaviour
 						}
 					}
 
-					if( info.Value.sub_option_4 != OptionTypeEnum.kNone )
+					if( info.Value.sub_option_4 != OptionTypeEnum.kNONE_OPTION )
 					{
 						if( map.ContainsKey( info.Value.sub_option_4 ) )
 						{
@@ -158,7 +158,7 @@ public class EquipInven : MonoBehaviour
 						// A set tier applies once the number of worn pieces of that set reaches
 						// its WearNo; each of the three tiers is checked on its own, so all tiers
 						// met add up.
-						if( table.Set_Opt1_Type != OptionTypeEnum.kNone && setInfo.Value.Length >= table.Set_Opt1_WearNo )
+						if( table.Set_Opt1_Type != OptionTypeEnum.kNONE_OPTION && setInfo.Value.Length >= table.Set_Opt1_WearNo )
 						{
 							if( map.ContainsKey( table.Set_Opt1_Type ) )
 							{
@@ -170,7 +170,7 @@ public class EquipInven : MonoBehaviour
 							}
 						}
 
-						if( table.Set_Opt2_Type != OptionTypeEnum.kNone && setInfo.Value.Length >= table.Set_Opt2_WearNo )
+						if( table.Set_Opt2_Type != OptionTypeEnum.kNONE_OPTION && setInfo.Value.Length >= table.Set_Opt2_WearNo )
 						{
 							if( map.ContainsKey( table.Set_Opt2_Type ) )
 							{
@@ -182,7 +182,7 @@ public class EquipInven : MonoBehaviour
 							}
 						}
 
-						if( table.Set_Opt3_Type != OptionTypeEnum.kNone && setInfo.Value.Length >= table.Set_Opt3_WearNo )
+						if( table.Set_Opt3_Type != OptionTypeEnum.kNONE_OPTION && setInfo.Value.Length >= table.Set_Opt3_WearNo )
 						{
 							if( map.ContainsKey( table.Set_Opt3_Type ) )
 							{

@@ -738,7 +738,7 @@ public class EquipListUI : MonoBehaviour
 
     public void OnClickItemOrderGroup()
     {
-        if (_criteria.ItemOrderType != ItemOrderTypeEnum.kNone)
+        if (_criteria.ItemOrderType != ItemOrderTypeEnum.kUnknown)
         {
             // Steps to the next order type and wraps back to grade on reaching kTid, so only grade
             // and enchant are cycled.

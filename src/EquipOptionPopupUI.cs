@@ -205,7 +205,7 @@ public class EquipOptionPopupUI : MonoBehaviour
 			}
 			
 			// 장비A의 옵션정보 셋
-			if(equipA.prefix_table_id>0 && equipA.prefixTableData!=null && equipA.prefixTableData.Attribute_Type!=OptionTypeEnum.NONE)
+			if(equipA.prefix_table_id>0 && equipA.prefixTableData!=null && equipA.prefixTableData.Attribute_Type!=OptionTypeEnum.kNONE_OPTION)
 			{
 				tableData = OptionTable.GetPropertyFromOptionType(equipA.prefixTableData.Attribute_Type);
 				if(tableData != null)
@@ -221,7 +221,7 @@ public class EquipOptionPopupUI : MonoBehaviour
 					++nOptionTypeIndex;					
 				}
 			}
-			if(equipA.main_option!=OptionTypeEnum.NONE )
+			if(equipA.main_option!=OptionTypeEnum.kNONE_OPTION )
 			{
 				tableData = OptionTable.GetPropertyFromOptionType(equipA.main_option);
 				if(tableData != null)
@@ -266,7 +266,7 @@ public class EquipOptionPopupUI : MonoBehaviour
 				_strBonusOption = InGameMessageTable.GetPropertyFromLanguage("EquipOptionPopupUI_lblBonusOption");
 			
 			// 접두어옵션
-			if(equipB.prefix_table_id>0 && equipB.prefixTableData!=null && equipB.prefixTableData.Attribute_Type!=OptionTypeEnum.NONE)
+			if(equipB.prefix_table_id>0 && equipB.prefixTableData!=null && equipB.prefixTableData.Attribute_Type!=OptionTypeEnum.kNONE_OPTION)
 			{
 				tableData = OptionTable.GetPropertyFromOptionType(equipB.prefixTableData.Attribute_Type);
 				if(tableData != null)
@@ -304,7 +304,7 @@ public class EquipOptionPopupUI : MonoBehaviour
 				}
 			}
 			// 주옵션
-			if(equipB.main_option!=OptionTypeEnum.NONE )
+			if(equipB.main_option!=OptionTypeEnum.kNONE_OPTION )
 			{
 				tableData = OptionTable.GetPropertyFromOptionType(equipB.main_option);
 				if(tableData != null)
@@ -327,7 +327,7 @@ public class EquipOptionPopupUI : MonoBehaviour
 					}
 					else
 					{
-                        if (equipA.main_option == OptionTypeEnum.NONE)
+                        if (equipA.main_option == OptionTypeEnum.kNONE_OPTION)
                         {
                             _OptionBs[nOptionTypeIndex][OPTION_TITLE].text = string.Format(_strBonusOption, _OptionBs[nOptionTypeIndex][OPTION_TITLE].text);
                             _OptionBs[nOptionTypeIndex][OPTION_VALUE].text = string.Format(_strBonusOption, _OptionBs[nOptionTypeIndex][OPTION_VALUE].text);

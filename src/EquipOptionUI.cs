@@ -262,7 +262,7 @@ public class EquipOptionUI : ManagementBase
 					// there are at most MAX_OPTION rows.
 					int idxOption = 0;
 					
-					if(equipInfo.prefixTableData != null && equipInfo.prefixTableData.Attribute_Type != OptionTypeEnum.NONE)
+					if(equipInfo.prefixTableData != null && equipInfo.prefixTableData.Attribute_Type != OptionTypeEnum.kNONE_OPTION)
 					{
 						optionTable = OptionTable.GetPropertyFromOptionType(equipInfo.prefixTableData.Attribute_Type);
 						if(optionTable != null)
@@ -286,7 +286,7 @@ public class EquipOptionUI : ManagementBase
 						}
 					}
 					
-					if(equipInfo.main_option != OptionTypeEnum.NONE)
+					if(equipInfo.main_option != OptionTypeEnum.kNONE_OPTION)
 					{						
 						optionTable = OptionTable.GetPropertyFromOptionType(equipInfo.main_option);
 						if(optionTable != null)

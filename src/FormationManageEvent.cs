@@ -96,18 +96,18 @@ public class FormationManageEvent : MonoBehaviour {
             if (_dragDropType == ManageHeroCard.HeroCardType.kFormationList) {
                 // 드롭되는 타입이 팀
                 // #22160
-                if(_dropCardType >= ManageHeroCard.HeroCardType.kPartTeam_0 
-                   && _dropCardType <= ManageHeroCard.HeroCardType.kPartTeam_5) {
+                if(_dropCardType >= ManageHeroCard.HeroCardType.kFormationAdvTeamMember1 
+                   && _dropCardType <= ManageHeroCard.HeroCardType.kArenaTeamMember3) {
                     // Both party ranges map onto the same three-entry array. For example,
                     // kPartTeam_4 - kPartTeam_3 = 1 and kPartTeam_1 - kPartTeam_0 = 1 both give
                     // index 1.
                     int baseTypeNum = 0;
-                    if(_dropCardType >= ManageHeroCard.HeroCardType.kPartTeam_0 && 
-                       _dropCardType <= ManageHeroCard.HeroCardType.kPartTeam_2) {
-                        baseTypeNum = (int)ManageHeroCard.HeroCardType.kPartTeam_0;
-                    }else if(_dropCardType >= ManageHeroCard.HeroCardType.kPartTeam_3 && 
-                             _dropCardType <= ManageHeroCard.HeroCardType.kPartTeam_5) {
-                        baseTypeNum =(int)ManageHeroCard.HeroCardType.kPartTeam_3;
+                    if(_dropCardType >= ManageHeroCard.HeroCardType.kFormationAdvTeamMember1 && 
+                       _dropCardType <= ManageHeroCard.HeroCardType.kFormationAdvTeamMember3) {
+                        baseTypeNum = (int)ManageHeroCard.HeroCardType.kFormationAdvTeamMember1;
+                    }else if(_dropCardType >= ManageHeroCard.HeroCardType.kArenaTeamMember1 && 
+                             _dropCardType <= ManageHeroCard.HeroCardType.kArenaTeamMember3) {
+                        baseTypeNum =(int)ManageHeroCard.HeroCardType.kArenaTeamMember1;
                     }
                     // selectPartyNumber chooses the stored array and the server position. 0 edits
                     // SelectPartyMembers as kTeam1 and 1 edits pvparena_party as kTeam2. Any other
@@ -129,49 +129,49 @@ public class FormationManageEvent : MonoBehaviour {
                     }
                 }
                 // #22161
-                else if(_dropCardType >= ManageHeroCard.HeroCardType.kPartPlunder_0 && 
-                        _dropCardType <= ManageHeroCard.HeroCardType.kPartPlunder_2) {
+                else if(_dropCardType >= ManageHeroCard.HeroCardType.kPlunderMainTeamMember1 && 
+                        _dropCardType <= ManageHeroCard.HeroCardType.kPlunderMainTeamMember3) {
                     // plunder_party[0] holds the plunder slots kPartPlunder_0..2 and
                     // plunder_party[1] holds the supporter slots kPartSupporter_0..9. Both rows go
                     // to the server together.
                     int[][] member = HeroInven.Instance.HeroInvenData.plunder_party;
                     if (member != null) {
-                        member[0][(int)_dropCardType - (int)ManageHeroCard.HeroCardType.kPartPlunder_0] = 0;
+                        member[0][(int)_dropCardType - (int)ManageHeroCard.HeroCardType.kPlunderMainTeamMember1] = 0;
                         HeroInven.Instance.Send_C2S_Hero_Plunder_Team_MemberChange(member);
                     }
                 }
                 // #22168
-                else if(_dropCardType >= ManageHeroCard.HeroCardType.kPartSupporter_0 && 
-                        _dropCardType <= ManageHeroCard.HeroCardType.kPartSupporter_9) {
+                else if(_dropCardType >= ManageHeroCard.HeroCardType.kPlunderSupportTeam1 && 
+                        _dropCardType <= ManageHeroCard.HeroCardType.kPlunderSupportTeam10) {
                     int[][] member = HeroInven.Instance.HeroInvenData.plunder_party;
                     if (member != null) {
-                        member[1][(int)_dropCardType - (int)ManageHeroCard.HeroCardType.kPartSupporter_0] = 0;
+                        member[1][(int)_dropCardType - (int)ManageHeroCard.HeroCardType.kPlunderSupportTeam1] = 0;
                         HeroInven.Instance.Send_C2S_Hero_Plunder_Team_MemberChange(member);
                     }
                 }
                 // #21008
-                else if (_dropCardType >= ManageHeroCard.HeroCardType.kPartRaid_0 && 
-                         _dropCardType <= ManageHeroCard.HeroCardType.kPartRaid_2) 
+                else if (_dropCardType >= ManageHeroCard.HeroCardType.kBossRaidMember1 && 
+                         _dropCardType <= ManageHeroCard.HeroCardType.kBossRaidMember3) 
                 {
                     // worldboss_party[0] holds kPartRaid_0..2 and worldboss_party[1] holds
                     // kPartRaid_3..12. For example, kPartRaid_5 lands at [1][2].
                     int[][] member = HeroInven.Instance.HeroInvenData.worldboss_party;
                     if (member != null) {
-                        member[0][(int)_dropCardType - (int)ManageHeroCard.HeroCardType.kPartRaid_0] = 0;
+                        member[0][(int)_dropCardType - (int)ManageHeroCard.HeroCardType.kBossRaidMember1] = 0;
                         HeroInven.Instance.Send_C2S_WorldbossRaid_Team(member);
                     }
                 }
-                else if (_dropCardType >= ManageHeroCard.HeroCardType.kPartRaid_3 && 
-                         _dropCardType <= ManageHeroCard.HeroCardType.kPartRaid_12) 
+                else if (_dropCardType >= ManageHeroCard.HeroCardType.kBossRaidSupportTeam1 && 
+                         _dropCardType <= ManageHeroCard.HeroCardType.kBossRaidSupportTeam10) 
                 {
                     int[][] member = HeroInven.Instance.HeroInvenData.worldboss_party;
                     if (member != null) {
-                        member[1][(int)_dropCardType - (int)ManageHeroCard.HeroCardType.kPartRaid_3] = 0;						                   HeroInven.Instance.Send_C2S_WorldbossRaid_Team(member);
+                        member[1][(int)_dropCardType - (int)ManageHeroCard.HeroCardType.kBossRaidSupportTeam1] = 0;						                   HeroInven.Instance.Send_C2S_WorldbossRaid_Team(member);
                     }
                 }
                 // #22169
-                else if (_dropCardType >= ManageHeroCard.HeroCardType.kPlace_0 && 
-                         _dropCardType <= ManageHeroCard.HeroCardType.kPlace_12)
+                else if (_dropCardType >= ManageHeroCard.HeroCardType.kDefenceCastleTeam1 && 
+                         _dropCardType <= ManageHeroCard.HeroCardType.kDefenceAttributeTeam2)
                 {
                     // The building comes from the card type, and its adjust number turns the card
                     // type into a position within that building's array.
@@ -181,9 +181,9 @@ public class FormationManageEvent : MonoBehaviour {
                     placeMemeber[(int)_dropCardType - adjustNum] = 0;
                     HeroInven.Instance.ChangeDefenceTeamMember(placeCheck, placeMemeber);
                 }
-                else if (_dropCardType >= ManageHeroCard.HeroCardType.kPvpTeamLeader && 
-                         _dropCardType <= ManageHeroCard.HeroCardType.kPvpTeamAlternate_2) {
-                    int baseValue = (int)ManageHeroCard.HeroCardType.kPvpTeamLeader;
+                else if (_dropCardType >= ManageHeroCard.HeroCardType.kTeamBattleMember1 && 
+                         _dropCardType <= ManageHeroCard.HeroCardType.kTeamBattleMember6) {
+                    int baseValue = (int)ManageHeroCard.HeroCardType.kTeamBattleMember1;
                     int[] member;
                     // The stored party is copied into a new array, so the edit only lives in the
                     // copy that is sent. With no stored party, an empty six-slot line-up is used
@@ -202,9 +202,9 @@ public class FormationManageEvent : MonoBehaviour {
                         HeroInven.Instance.Send_C2S_TeamBattleMemeberChange(member);
                     }
                 }
-                else if (_dropCardType >= ManageHeroCard.HeroCardType.kNShotBattlePartyLeader && 
-                         _dropCardType <= ManageHeroCard.HeroCardType.kNShotBattlePartyAlternate_2) {
-                    int baseValue = (int)ManageHeroCard.HeroCardType.kNShotBattlePartyLeader;
+                else if (_dropCardType >= ManageHeroCard.HeroCardType.kChallengeTowerMember1 && 
+                         _dropCardType <= ManageHeroCard.HeroCardType.kChallengeTowerMember3) {
+                    int baseValue = (int)ManageHeroCard.HeroCardType.kChallengeTowerMember1;
                     int[] member;
                     // This copies the party the same way as the team battle case, but the empty
                     // fallback has three slots.
@@ -225,15 +225,15 @@ public class FormationManageEvent : MonoBehaviour {
             } else {
                 // 현재 잡고 있는 카드가 팀일 경우 팀 정렬
                 // #22160
-                if(_dragDropType >= ManageHeroCard.HeroCardType.kPartTeam_0 
-                   && _dragDropType <= ManageHeroCard.HeroCardType.kPartTeam_5) {
+                if(_dragDropType >= ManageHeroCard.HeroCardType.kFormationAdvTeamMember1 
+                   && _dragDropType <= ManageHeroCard.HeroCardType.kArenaTeamMember3) {
                     int baseTypeNum = 0;
-                    if(_dragDropType >= ManageHeroCard.HeroCardType.kPartTeam_0 && 
-                       _dragDropType <= ManageHeroCard.HeroCardType.kPartTeam_2) {
-                        baseTypeNum = (int)ManageHeroCard.HeroCardType.kPartTeam_0;
-                    }else if(_dragDropType >= ManageHeroCard.HeroCardType.kPartTeam_3 && 
-                             _dragDropType <= ManageHeroCard.HeroCardType.kPartTeam_5) {
-                        baseTypeNum =(int)ManageHeroCard.HeroCardType.kPartTeam_3;
+                    if(_dragDropType >= ManageHeroCard.HeroCardType.kFormationAdvTeamMember1 && 
+                       _dragDropType <= ManageHeroCard.HeroCardType.kFormationAdvTeamMember3) {
+                        baseTypeNum = (int)ManageHeroCard.HeroCardType.kFormationAdvTeamMember1;
+                    }else if(_dragDropType >= ManageHeroCard.HeroCardType.kArenaTeamMember1 && 
+                             _dragDropType <= ManageHeroCard.HeroCardType.kArenaTeamMember3) {
+                        baseTypeNum =(int)ManageHeroCard.HeroCardType.kArenaTeamMember1;
                     }
                     if(_dropCardType == ManageHeroCard.HeroCardType.kFormationList) {
                         if (HeroInven.Instance.HeroInvenData.selectPartyNumber == 0) {
@@ -272,8 +272,8 @@ public class FormationManageEvent : MonoBehaviour {
                                 }
                             }
                         }
-                    } else if(_dropCardType >= ManageHeroCard.HeroCardType.kPartTeam_0 && 
-                              _dropCardType <= ManageHeroCard.HeroCardType.kPartTeam_5) {
+                    } else if(_dropCardType >= ManageHeroCard.HeroCardType.kFormationAdvTeamMember1 && 
+                              _dropCardType <= ManageHeroCard.HeroCardType.kArenaTeamMember3) {
                         if (HeroInven.Instance.HeroInvenData.selectPartyNumber == 0) {
                             HeroEnum.Position pos = HeroEnum.Position.kTeam1;
                             int[] member = HeroInven.Instance.HeroInvenData.SelectPartyMembers;
@@ -294,146 +294,146 @@ public class FormationManageEvent : MonoBehaviour {
                     }
                 }
                 // #22161
-                else if (_dragDropType >= ManageHeroCard.HeroCardType.kPartPlunder_0 && 
-                         _dragDropType <= ManageHeroCard.HeroCardType.kPartPlunder_2) {
+                else if (_dragDropType >= ManageHeroCard.HeroCardType.kPlunderMainTeamMember1 && 
+                         _dragDropType <= ManageHeroCard.HeroCardType.kPlunderMainTeamMember3) {
                     if(_dropCardType == ManageHeroCard.HeroCardType.kFormationList) {
                         int[][] member = HeroInven.Instance.HeroInvenData.plunder_party;
                         if (member != null) {
                             // 중복 방지
                             if (Array.Exists(member[0], id => id == _tempUID) == false) {
-                                member[0][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kPartPlunder_0] 
+                                member[0][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kPlunderMainTeamMember1] 
                                     = _tempUID;
                                 HeroInven.Instance.Send_C2S_Hero_Plunder_Team_MemberChange(member);
                             } else if (ManageHeroCard.TempSelectUID > 0 &&
                                        ManageHeroCard.TempSelectUID == _tempUID) {
                                 int index = Array.FindIndex(member[0], id => id == _tempUID);
-                                member[0][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kPartPlunder_0] 
+                                member[0][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kPlunderMainTeamMember1] 
                                     = _tempUID;
                                 member[0][index] = _currentUID;
                                 HeroInven.Instance.Send_C2S_Hero_Plunder_Team_MemberChange(member);
                             }
                         }
-                    } else if (_dropCardType >= ManageHeroCard.HeroCardType.kPartPlunder_0 && 
-                               _dropCardType <= ManageHeroCard.HeroCardType.kPartPlunder_2) {
+                    } else if (_dropCardType >= ManageHeroCard.HeroCardType.kPlunderMainTeamMember1 && 
+                               _dropCardType <= ManageHeroCard.HeroCardType.kPlunderMainTeamMember3) {
                         int[][] member = HeroInven.Instance.HeroInvenData.plunder_party;
-                        member[0][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kPartPlunder_0] = _tempUID;
-                        member[0][(int)_dropCardType - (int)ManageHeroCard.HeroCardType.kPartPlunder_0]	= _currentUID;
+                        member[0][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kPlunderMainTeamMember1] = _tempUID;
+                        member[0][(int)_dropCardType - (int)ManageHeroCard.HeroCardType.kPlunderMainTeamMember1]	= _currentUID;
                         HeroInven.Instance.Send_C2S_Hero_Plunder_Team_MemberChange(member); 
-                    } else if (_dropCardType >= ManageHeroCard.HeroCardType.kPartSupporter_0 && 
-                               _dropCardType <= ManageHeroCard.HeroCardType.kPartSupporter_9) {
+                    } else if (_dropCardType >= ManageHeroCard.HeroCardType.kPlunderSupportTeam1 && 
+                               _dropCardType <= ManageHeroCard.HeroCardType.kPlunderSupportTeam10) {
                         int[][] member = HeroInven.Instance.HeroInvenData.plunder_party;
-                        member[0][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kPartPlunder_0] = _tempUID;
+                        member[0][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kPlunderMainTeamMember1] = _tempUID;
                         member[1]
-                            [(int)_dropCardType - (int)ManageHeroCard.HeroCardType.kPartSupporter_0]	= _currentUID;
+                            [(int)_dropCardType - (int)ManageHeroCard.HeroCardType.kPlunderSupportTeam1]	= _currentUID;
                         HeroInven.Instance.Send_C2S_Hero_Plunder_Team_MemberChange(member); 
                     }
                 }
                 // #22168
-                else if (_dragDropType >= ManageHeroCard.HeroCardType.kPartSupporter_0 && 
-                         _dragDropType <= ManageHeroCard.HeroCardType.kPartSupporter_9) {
+                else if (_dragDropType >= ManageHeroCard.HeroCardType.kPlunderSupportTeam1 && 
+                         _dragDropType <= ManageHeroCard.HeroCardType.kPlunderSupportTeam10) {
                     int[][] member = HeroInven.Instance.HeroInvenData.plunder_party;
                     if(_dropCardType == ManageHeroCard.HeroCardType.kFormationList) {
                         if (member != null) {
                             // 중복 방지
                             if (Array.Exists(member[1], id => id == _tempUID) == false) {
-                                member[1][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kPartSupporter_0] 
+                                member[1][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kPlunderSupportTeam1] 
                                     = _tempUID;
                                 HeroInven.Instance.Send_C2S_Hero_Plunder_Team_MemberChange(member);
                             } else if (ManageHeroCard.TempSelectUID > 0 &&
                                        ManageHeroCard.TempSelectUID == _tempUID) {
                                 int index = Array.FindIndex(member[1], id => id == _tempUID);
-                                member[1][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kPartSupporter_0] 
+                                member[1][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kPlunderSupportTeam1] 
                                     = _tempUID;
                                 member[1][index] = _currentUID;
                                 HeroInven.Instance.Send_C2S_Hero_Plunder_Team_MemberChange(member);
                             }
                         }
-                    } else if (_dropCardType >= ManageHeroCard.HeroCardType.kPartPlunder_0 && 
-                               _dropCardType <= ManageHeroCard.HeroCardType.kPartPlunder_2) {
+                    } else if (_dropCardType >= ManageHeroCard.HeroCardType.kPlunderMainTeamMember1 && 
+                               _dropCardType <= ManageHeroCard.HeroCardType.kPlunderMainTeamMember3) {
                         int[][] newMember = HeroInven.Instance.HeroInvenData.plunder_party;
-                        newMember[1][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kPartSupporter_0] = _tempUID;
-                        newMember[0][(int)_dropCardType - (int)ManageHeroCard.HeroCardType.kPartPlunder_0]	= _currentUID;
+                        newMember[1][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kPlunderSupportTeam1] = _tempUID;
+                        newMember[0][(int)_dropCardType - (int)ManageHeroCard.HeroCardType.kPlunderMainTeamMember1]	= _currentUID;
                         HeroInven.Instance.Send_C2S_Hero_Plunder_Team_MemberChange(newMember); 
                     } else if (member != null) {
-                        member[1][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kPartSupporter_0] = _tempUID;
+                        member[1][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kPlunderSupportTeam1] = _tempUID;
                         member[1]
-                            [(int)_dropCardType - (int)ManageHeroCard.HeroCardType.kPartSupporter_0] = _currentUID;
+                            [(int)_dropCardType - (int)ManageHeroCard.HeroCardType.kPlunderSupportTeam1] = _currentUID;
                         HeroInven.Instance.Send_C2S_Hero_Plunder_Team_MemberChange(member);
                     }
                     member = null;
                 }
                 // #21008
-                else if (_dragDropType >= ManageHeroCard.HeroCardType.kPartRaid_0 && 
-                         _dragDropType <= ManageHeroCard.HeroCardType.kPartRaid_2) {
+                else if (_dragDropType >= ManageHeroCard.HeroCardType.kBossRaidMember1 && 
+                         _dragDropType <= ManageHeroCard.HeroCardType.kBossRaidMember3) {
                     if(_dropCardType == ManageHeroCard.HeroCardType.kFormationList) {
                         int[][] member = HeroInven.Instance.HeroInvenData.worldboss_party;
                         if (member != null) {
                             // 중복 방지
                             if (Array.Exists(member[0], id => id == _tempUID) == false) {
-                                member[0][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kPartRaid_0] 
+                                member[0][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kBossRaidMember1] 
                                     = _tempUID;
                                 HeroInven.Instance.Send_C2S_WorldbossRaid_Team(member);
                             } else if (ManageHeroCard.TempSelectUID > 0 &&
                                        ManageHeroCard.TempSelectUID == _tempUID) {
                                 int index = Array.FindIndex(member[0], id => id == _tempUID);
-                                member[0][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kPartRaid_0] 
+                                member[0][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kBossRaidMember1] 
                                     = _tempUID;
                                 member[0][index] = _currentUID;
                                 HeroInven.Instance.Send_C2S_WorldbossRaid_Team(member);
                             }
                         }
-                    } else if (_dropCardType >= ManageHeroCard.HeroCardType.kPartRaid_0 && 
-                               _dropCardType <= ManageHeroCard.HeroCardType.kPartRaid_2) {
+                    } else if (_dropCardType >= ManageHeroCard.HeroCardType.kBossRaidMember1 && 
+                               _dropCardType <= ManageHeroCard.HeroCardType.kBossRaidMember3) {
                         int[][] member = HeroInven.Instance.HeroInvenData.worldboss_party;
-                        member[0][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kPartRaid_0] = _tempUID;
-                        member[0][(int)_dropCardType - (int)ManageHeroCard.HeroCardType.kPartRaid_0]	= _currentUID;
+                        member[0][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kBossRaidMember1] = _tempUID;
+                        member[0][(int)_dropCardType - (int)ManageHeroCard.HeroCardType.kBossRaidMember1]	= _currentUID;
                         HeroInven.Instance.Send_C2S_WorldbossRaid_Team(member); 
-                    } else if (_dropCardType >= ManageHeroCard.HeroCardType.kPartRaid_3 && 
-                               _dropCardType <= ManageHeroCard.HeroCardType.kPartRaid_12) {
+                    } else if (_dropCardType >= ManageHeroCard.HeroCardType.kBossRaidSupportTeam1 && 
+                               _dropCardType <= ManageHeroCard.HeroCardType.kBossRaidSupportTeam10) {
                         int[][] member = HeroInven.Instance.HeroInvenData.worldboss_party;
-                        member[0][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kPartRaid_0] = _tempUID;
+                        member[0][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kBossRaidMember1] = _tempUID;
                         member[1]
-                            [(int)_dropCardType - (int)ManageHeroCard.HeroCardType.kPartRaid_3] = _currentUID;
+                            [(int)_dropCardType - (int)ManageHeroCard.HeroCardType.kBossRaidSupportTeam1] = _currentUID;
                         HeroInven.Instance.Send_C2S_WorldbossRaid_Team(member);
                     }
                 }
                 // #21008
-                else if (_dragDropType >= ManageHeroCard.HeroCardType.kPartRaid_3 && 
-                         _dragDropType <= ManageHeroCard.HeroCardType.kPartRaid_12) {
+                else if (_dragDropType >= ManageHeroCard.HeroCardType.kBossRaidSupportTeam1 && 
+                         _dragDropType <= ManageHeroCard.HeroCardType.kBossRaidSupportTeam10) {
                     int[][] member = HeroInven.Instance.HeroInvenData.worldboss_party;
                     if(_dropCardType == ManageHeroCard.HeroCardType.kFormationList) {
                         if (member != null) {
                             // 중복 방지
                             if (Array.Exists(member[1], id => id == _tempUID) == false) {
-                                member[1][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kPartRaid_3] 
+                                member[1][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kBossRaidSupportTeam1] 
                                     = _tempUID;
                                 HeroInven.Instance.Send_C2S_WorldbossRaid_Team(member);
                             } else if (ManageHeroCard.TempSelectUID > 0 &&
                                        ManageHeroCard.TempSelectUID == _tempUID) {
                                 int index = Array.FindIndex(member[1], id => id == _tempUID);
-                                member[1][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kPartRaid_3] 
+                                member[1][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kBossRaidSupportTeam1] 
                                     = _tempUID;
                                 member[1][index] = _currentUID;
                                 HeroInven.Instance.Send_C2S_WorldbossRaid_Team(member);
                             }
                         }
-                    } else if (_dropCardType >= ManageHeroCard.HeroCardType.kPartRaid_0 && 
-                               _dropCardType <= ManageHeroCard.HeroCardType.kPartRaid_2) {
+                    } else if (_dropCardType >= ManageHeroCard.HeroCardType.kBossRaidMember1 && 
+                               _dropCardType <= ManageHeroCard.HeroCardType.kBossRaidMember3) {
                         int[][] member2 = HeroInven.Instance.HeroInvenData.worldboss_party;
-                        member2[1][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kPartRaid_3] = _tempUID;
-                        member2[0][(int)_dropCardType - (int)ManageHeroCard.HeroCardType.kPartRaid_0]	= _currentUID;
+                        member2[1][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kBossRaidSupportTeam1] = _tempUID;
+                        member2[0][(int)_dropCardType - (int)ManageHeroCard.HeroCardType.kBossRaidMember1]	= _currentUID;
                         HeroInven.Instance.Send_C2S_WorldbossRaid_Team(member2); 
                     } else if (member != null) {
-                        member[1][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kPartRaid_3] = _tempUID;
+                        member[1][(int)_dragDropType - (int)ManageHeroCard.HeroCardType.kBossRaidSupportTeam1] = _tempUID;
                         member[1]
-                            [(int)_dropCardType - (int)ManageHeroCard.HeroCardType.kPartRaid_3] = _currentUID;
+                            [(int)_dropCardType - (int)ManageHeroCard.HeroCardType.kBossRaidSupportTeam1] = _currentUID;
                         HeroInven.Instance.Send_C2S_WorldbossRaid_Team(member);
                     }
                     member = null;
                 }
                 // #22169 place
-                else if (_dragDropType >= ManageHeroCard.HeroCardType.kPlace_0 && 
-                         _dragDropType <= ManageHeroCard.HeroCardType.kPlace_12) {							
+                else if (_dragDropType >= ManageHeroCard.HeroCardType.kDefenceCastleTeam1 && 
+                         _dragDropType <= ManageHeroCard.HeroCardType.kDefenceAttributeTeam2) {							
                     HeroInven.PlacementEnum placeTempState = HeroInven.PlacementEnum.kNone;
                     HeroInven.PlacementEnum placeState = HeroInven.PlacementEnum.kNone;
                     placeTempState = GetPlaceEnum(_dragDropType);
@@ -503,9 +503,9 @@ public class FormationManageEvent : MonoBehaviour {
                     }
                 }
                 // #22170 team_battle
-                else if(_dragDropType >= ManageHeroCard.HeroCardType.kPvpTeamLeader && 
-                        _dragDropType <= ManageHeroCard.HeroCardType.kPvpTeamAlternate_2) {
-                    int baseValue = (int)ManageHeroCard.HeroCardType.kPvpTeamLeader;
+                else if(_dragDropType >= ManageHeroCard.HeroCardType.kTeamBattleMember1 && 
+                        _dragDropType <= ManageHeroCard.HeroCardType.kTeamBattleMember6) {
+                    int baseValue = (int)ManageHeroCard.HeroCardType.kTeamBattleMember1;
                     int[] member;
                     if(HeroInven.Instance.HeroInvenData.teamBattle_party != null &&
                        HeroInven.Instance.HeroInvenData.teamBattle_party.Length > 0) {
@@ -538,9 +538,9 @@ public class FormationManageEvent : MonoBehaviour {
                     }
                 }
                 //22 nShotBattle
-                else if(_dragDropType >= ManageHeroCard.HeroCardType.kNShotBattlePartyLeader && 
-                        _dragDropType <= ManageHeroCard.HeroCardType.kNShotBattlePartyAlternate_2) {
-                    int baseValue = (int)ManageHeroCard.HeroCardType.kNShotBattlePartyLeader;
+                else if(_dragDropType >= ManageHeroCard.HeroCardType.kChallengeTowerMember1 && 
+                        _dragDropType <= ManageHeroCard.HeroCardType.kChallengeTowerMember3) {
+                    int baseValue = (int)ManageHeroCard.HeroCardType.kChallengeTowerMember1;
                     int[] member;
                     if(HeroInven.Instance.HeroInvenData.challenge_party != null &&
                        HeroInven.Instance.HeroInvenData.challenge_party.Length > 0) {
@@ -583,28 +583,28 @@ public class FormationManageEvent : MonoBehaviour {
     private HeroInven.PlacementEnum GetPlaceEnum(
         ManageHeroCard.HeroCardType cardType) {
         HeroInven.PlacementEnum place = HeroInven.PlacementEnum.kNone;
-        if (cardType >= ManageHeroCard.HeroCardType.kPlaceCastle_0 
-            && cardType <= ManageHeroCard.HeroCardType.kPlaceCastle_2) {
+        if (cardType >= ManageHeroCard.HeroCardType.kDefenceCastleTeam1 
+            && cardType <= ManageHeroCard.HeroCardType.kDefenceCastleTeam3) {
             return HeroInven.PlacementEnum.kCastle;
         }
-        if (cardType >= ManageHeroCard.HeroCardType.kPlaceSmith_0 
-                 && cardType <= ManageHeroCard.HeroCardType.kPlaceSmith_1) {
+        if (cardType >= ManageHeroCard.HeroCardType.kDefenceSmithTeam1 
+                 && cardType <= ManageHeroCard.HeroCardType.kDefenceSmithTeam2) {
             return HeroInven.PlacementEnum.kSmith;
         }
-        if (cardType >= ManageHeroCard.HeroCardType.kPlaceElixir_0 
-                 && cardType <= ManageHeroCard.HeroCardType.kPlaceElixir_1) {
+        if (cardType >= ManageHeroCard.HeroCardType.kDefenceElixirTeam1 
+                 && cardType <= ManageHeroCard.HeroCardType.kDefenceElixirTeam2) {
             return HeroInven.PlacementEnum.kElixir;
         }
-        if (cardType >= ManageHeroCard.HeroCardType.kPlaceLeather_0 
-                 && cardType <= ManageHeroCard.HeroCardType.kPlaceLeather_1) {
+        if (cardType >= ManageHeroCard.HeroCardType.kDefenceLeatherTeam1 
+                 && cardType <= ManageHeroCard.HeroCardType.kDefenceLeatherTeam2) {
             return HeroInven.PlacementEnum.kLeather;
         }
-        if (cardType >= ManageHeroCard.HeroCardType.kPlaceMine_0 
-                 && cardType <= ManageHeroCard.HeroCardType.kPlaceMine_1) {
+        if (cardType >= ManageHeroCard.HeroCardType.kDefenceMineTeam1 
+                 && cardType <= ManageHeroCard.HeroCardType.kDefenceMineTeam2) {
             return HeroInven.PlacementEnum.kMine;
         }
-        if (cardType >= ManageHeroCard.HeroCardType.kPlaceAttribute_0 
-                 && cardType <= ManageHeroCard.HeroCardType.kPlaceAttribute_1) {
+        if (cardType >= ManageHeroCard.HeroCardType.kDefenceAttributeTeam1 
+                 && cardType <= ManageHeroCard.HeroCardType.kDefenceAttributeTeam2) {
             return HeroInven.PlacementEnum.kAttribute;
         }
         return place;
@@ -707,14 +707,14 @@ public class FormationManageEvent : MonoBehaviour {
                 GameObject go = NGUITools.AddChild(_heroCardRoot, _heroCardPrefab);
                 _heroCard = go.GetComponent<ManageHeroCard>();
                 _heroCard._heroCardType = _dragDropType;
-                if (_dragDropType >= ManageHeroCard.HeroCardType.kPartRaid_3 && 
-                    _dragDropType <= ManageHeroCard.HeroCardType.kPartRaid_12) {
+                if (_dragDropType >= ManageHeroCard.HeroCardType.kBossRaidSupportTeam1 && 
+                    _dragDropType <= ManageHeroCard.HeroCardType.kBossRaidSupportTeam10) {
                     _heroCard.gameObject.transform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
-                } else if (_dragDropType >= ManageHeroCard.HeroCardType.kPartSupporter_0 && 
-                           _dragDropType <= ManageHeroCard.HeroCardType.kPartSupporter_9) {
+                } else if (_dragDropType >= ManageHeroCard.HeroCardType.kPlunderSupportTeam1 && 
+                           _dragDropType <= ManageHeroCard.HeroCardType.kPlunderSupportTeam10) {
                     _heroCard.gameObject.transform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
-                } else if (_dragDropType >= ManageHeroCard.HeroCardType.kPlaceSmith_0 && 
-                           _dragDropType <= ManageHeroCard.HeroCardType.kPlace_12) {
+                } else if (_dragDropType >= ManageHeroCard.HeroCardType.kDefenceSmithTeam1 && 
+                           _dragDropType <= ManageHeroCard.HeroCardType.kDefenceAttributeTeam2) {
                     _heroCard.gameObject.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
                 }
                 UIDragDropItem dragComp = go.AddComponent<UIDragDropItem>();

@@ -1701,7 +1701,7 @@ public class FormationManageUI : ManagementBase
         // With OrderType kAll, the group button does nothing. Otherwise the order cycles forward
         // and wraps from kTid back to kGrade; only kGrade and kLevel update the label and the
         // order.
-        if (_heroCriteria.OrderType != HeroOrderTypeEnum.kAll)
+        if (_heroCriteria.OrderType != HeroOrderTypeEnum.kUnknown)
         {
             HeroOrderTypeEnum temp = _heroCriteria.OrderType + 1;
             

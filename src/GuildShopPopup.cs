@@ -408,28 +408,28 @@ public class GuildShopPopup : MonoBehaviour
 							
 							// Set options of type NONE are skipped, so the lines close up with no
 							// blank rows.
-							if (setTableData.Set_Opt1_Type != OptionTypeEnum.NONE)
+							if (setTableData.Set_Opt1_Type != OptionTypeEnum.kNONE_OPTION)
 							{
 								string[] stats = EquipItemStat(setTableData.Set_Opt1_Type, setTableData.Set_Opt1_State);
 								_statName.AppendFormat("{0}\n", stats[0]);
 								_statValue.AppendFormat("{0}\n", stats[1]);
 							}
 							
-							if (setTableData.Set_Opt2_Type != OptionTypeEnum.NONE)
+							if (setTableData.Set_Opt2_Type != OptionTypeEnum.kNONE_OPTION)
 							{
 								string[] stats = EquipItemStat(setTableData.Set_Opt2_Type, setTableData.Set_Opt2_State);
 								_statName.AppendFormat("{0}\n", stats[0]);
 								_statValue.AppendFormat("{0}\n", stats[1]);
 							}
 							
-							if (setTableData.Set_Opt3_Type != OptionTypeEnum.NONE)
+							if (setTableData.Set_Opt3_Type != OptionTypeEnum.kNONE_OPTION)
 							{
 								string[] stats = EquipItemStat(setTableData.Set_Opt3_Type, setTableData.Set_Opt3_State);
 								_statName.AppendFormat("{0}\n", stats[0]);
 								_statValue.AppendFormat("{0}\n", stats[1]);
 							}
 							
-							if (setTableData.Set_Opt4_Type != OptionTypeEnum.NONE)
+							if (setTableData.Set_Opt4_Type != OptionTypeEnum.kNONE_OPTION)
 							{
 								string[] stats = EquipItemStat(setTableData.Set_Opt4_Type, setTableData.Set_Opt4_State);
 								_statName.AppendFormat("{0}\n", stats[0]);

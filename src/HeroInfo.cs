@@ -18,6 +18,16 @@ public class HeroEnum
 		kMax, //7
 	}
 
+	/// <summary>
+	/// Result of HeroInven.CheckDisplaceTeamMember.
+	/// </summary>
+	public enum ChangeTeam
+	{
+		kNoErr = 0,
+		kMsgStage,
+		kMsgArena,
+	}
+
 	public enum PlunderAttackTeam
 	{
 		kKnone = -1,
@@ -345,7 +355,7 @@ public class HeroInfo
 	public int[] GetEquipOptionValue(OptionTypeEnum optionType)
 	{
 		int[] iEquipValueForOption = null;
-		if (optionType != OptionTypeEnum.kNONE && _heroEquipOptionMap != null && _heroEquipOptionMap.Count > 0 && _heroEquipOptionMap.ContainsKey(optionType))
+		if (optionType != OptionTypeEnum.kNONE_OPTION && _heroEquipOptionMap != null && _heroEquipOptionMap.Count > 0 && _heroEquipOptionMap.ContainsKey(optionType))
 		{
 			// 장비 아이템
 			OptionTableData table = OptionTable.GetPropertyFromOptionType(optionType);

@@ -24,6 +24,10 @@ public class HeroInven : MonoBehaviour
         kMake,
         kMax
     }
+    public enum PARTYENUM : int
+    {
+        kEMPTY = 0,
+    }
     public const int	MaxPartyHeroCount = 3;
     private const	int MAX_PLACE_HERO = 3;
     public	static	HeroInven		Instance;
@@ -1066,7 +1070,7 @@ public class HeroInven : MonoBehaviour
 		// The result defaults to kMsgStage when the uid is unknown or the hero is not in the given
 		// team.
 		int	result = (int)HeroEnum.ChangeTeam.kMsgStage;
-		if( 0 < memberUid && teamPosition != HeroEnum.Position.kNone && _infoLists.ContainsKey( memberUid ) )
+		if( 0 < memberUid && teamPosition != HeroEnum.Position.kUnknown && _infoLists.ContainsKey( memberUid ) )
 		{
 			if( teamPosition != HeroEnum.Position.kMax )
 			{

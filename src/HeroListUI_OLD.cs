@@ -562,7 +562,7 @@ public class HeroListUI_OLD : HeroUIStateBase
 			{
 				if( false == _isViewListAll )
 				{
-					if( HeroTeamUI.Instance.PlacementStatus == HeroInven.PlacementEnum.kInvalid ||
+					if( HeroTeamUI.Instance.PlacementStatus == HeroInven.PlacementEnum.kNone ||
 						HeroTeamUI.Instance.PlacementStatus == HeroInven.PlacementEnum.kCastle )// 팀정보 할당해줘야하는 케릭만 보여준다
 					{
 						// 1순위 팀에 배치된 User의 수만큼 순회

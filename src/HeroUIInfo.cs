@@ -998,14 +998,14 @@ public class HeroUIInfo : MonoBehaviour
             // Party membership takes priority: a party member never shows the dispatch icon.
             // Otherwise the icon follows the dispatch kind, and unknown kinds hide it.
             if (isMember == true ||
-                _aHero.guild_dispatch_seq == (int)HeroInven.GuildDispatchSeq.kNone)
+                _aHero.guild_dispatch_seq == (int)HeroInven.GuildDispatchEnum.kNone)
             {
                 if (_imgGuildDispatchIcon.gameObject.activeSelf == true)
                 {
                     _imgGuildDispatchIcon.gameObject.SetActive(false);
                 }
             }
-            else if (_aHero.guild_dispatch_seq == (int)HeroInven.GuildDispatchSeq.kSupport)
+            else if (_aHero.guild_dispatch_seq == (int)HeroInven.GuildDispatchEnum.kSupport)
             {
                 if (_imgGuildDispatchIcon.gameObject.activeSelf == false)
                 {
@@ -1015,7 +1015,7 @@ public class HeroUIInfo : MonoBehaviour
                 _imgGuildDispatchIcon.spriteName = _strGuildSupportIcon;
                 
             }
-            else if (_aHero.guild_dispatch_seq == (int)HeroInven.GuildDispatchSeq.kMake)
+            else if (_aHero.guild_dispatch_seq == (int)HeroInven.GuildDispatchEnum.kMake)
             {
                 if (_imgGuildDispatchIcon.gameObject.activeSelf == false)
                 {
@@ -1041,7 +1041,7 @@ public class HeroUIInfo : MonoBehaviour
 
         // The level cap grows with transcendence: UserLevel.MAX plus trans_level. At or above it,
         // the bar shows full with "(Max)".
-        if (((int)UserInfo.UserLevel.MAX + _aHero.trans_level) <= _aHero.level)
+        if ((HeroEnum.MAX_HERO_LEVEL + _aHero.trans_level) <= _aHero.level)
         {
             _expImage.fillAmount = 1.0f;
             _heroLevelPercent.text = "(Max)";
@@ -1324,12 +1324,12 @@ public class HeroUIInfo : MonoBehaviour
                         }
                         else if (0 < _aHero.guild_dispatch_seq)
                         {
-                            if (_aHero.guild_dispatch_seq == (int)HeroInven.GuildDispatchSeq.kSupport)
+                            if (_aHero.guild_dispatch_seq == (int)HeroInven.GuildDispatchEnum.kSupport)
                             {
                                 MessageBoxUI.Instance.PushMessageBox(
                                     InGameMessageTable.GetPropertyFromLanguage("Msg_HeroInfo_NoTeamGuildDispatchSupport"));
                             }
-                            else if (_aHero.guild_dispatch_seq == (int)HeroInven.GuildDispatchSeq.kMake)
+                            else if (_aHero.guild_dispatch_seq == (int)HeroInven.GuildDispatchEnum.kMake)
                             {
                                 MessageBoxUI.Instance.PushMessageBox(
                                     InGameMessageTable.GetPropertyFromLanguage("Msg_HeroInfo_NoTeamGuildDispatchMake"));
@@ -1390,12 +1390,12 @@ public class HeroUIInfo : MonoBehaviour
                             }
                             else if (0 < aHeroInfo.guild_dispatch_seq)
                             {
-                                if (aHeroInfo.guild_dispatch_seq == (int)HeroInven.GuildDispatchSeq.kSupport)
+                                if (aHeroInfo.guild_dispatch_seq == (int)HeroInven.GuildDispatchEnum.kSupport)
                                 {
                                     MessageBoxUI.Instance.PushMessageBox(
                                         InGameMessageTable.GetPropertyFromLanguage("Msg_HeroInfo_NotSellDispatchSupport"));
                                 }
-                                else if (aHeroInfo.guild_dispatch_seq == (int)HeroInven.GuildDispatchSeq.kMake)
+                                else if (aHeroInfo.guild_dispatch_seq == (int)HeroInven.GuildDispatchEnum.kMake)
                                 {
                                     MessageBoxUI.Instance.PushMessageBox(
                                         InGameMessageTable.GetPropertyFromLanguage("Msg_HeroInfo_NotSellDispatchMake"));
@@ -1559,12 +1559,12 @@ public class HeroUIInfo : MonoBehaviour
                         }
                         else if (0 < _aHero.guild_dispatch_seq)
                         {
-                            if (_aHero.guild_dispatch_seq == (int)HeroInven.GuildDispatchSeq.kSupport)
+                            if (_aHero.guild_dispatch_seq == (int)HeroInven.GuildDispatchEnum.kSupport)
                             {
                                 MessageBoxUI.Instance.PushMessageBox(
                                     InGameMessageTable.GetPropertyFromLanguage("Msg_HeroInfo_NoPlaceGuildDispatchSupport"));
                             }
-                            else if (_aHero.guild_dispatch_seq == (int)HeroInven.GuildDispatchSeq.kMake)
+                            else if (_aHero.guild_dispatch_seq == (int)HeroInven.GuildDispatchEnum.kMake)
                             {
                                 MessageBoxUI.Instance.PushMessageBox(
                                     InGameMessageTable.GetPropertyFromLanguage("Msg_HeroInfo_NoPlaceGuildDispatchMake"));
@@ -1729,7 +1729,7 @@ public class HeroUIInfo : MonoBehaviour
             }
             else if (_aHero.enchant == 5 && _aHero.level == 30 &&
                 _aHero.IsPartyMember() == false && _aHero.town_object_seq == 0 &&
-                _aHero.guild_dispatch_seq == (int)HeroInven.GuildDispatchSeq.kNone)
+                _aHero.guild_dispatch_seq == (int)HeroInven.GuildDispatchEnum.kNone)
             {
                 if (evolutionCounter == null)
                 {
@@ -1784,7 +1784,7 @@ public class HeroUIInfo : MonoBehaviour
             }
 
             // 초월 판별
-            if (_aHero.tableData.Grade < 6 || _aHero.level < (int)UserInfo.UserLevel.MAX)
+            if (_aHero.tableData.Grade < 6 || _aHero.level < HeroEnum.MAX_HERO_LEVEL)
             {
                 transLevel = NONE;
             }

@@ -169,7 +169,7 @@ public class ItemManageCriteria
                         item_data[0] = info.uid;
                         item_data[1] = info.tableData.Star;
                         item_data[2] = info.enchant;
-                        item_data[3] = info.tid;
+                        item_data[3] = info.equip_item_tid;
                         sort_item_list.Add(item_data);
                     }
                     else if (_itemSortType == ItemSortTypeEnum.kWeapon)
@@ -180,7 +180,7 @@ public class ItemManageCriteria
                             item_data[0] = info.uid;
                             item_data[1] = info.tableData.Star;
                             item_data[2] = info.enchant;
-                            item_data[3] = info.tid;
+                            item_data[3] = info.equip_item_tid;
                             sort_item_list.Add(item_data);
                         }
                     }
@@ -192,7 +192,7 @@ public class ItemManageCriteria
                             item_data[0] = info.uid;
                             item_data[1] = info.tableData.Star;
                             item_data[2] = info.enchant;
-                            item_data[3] = info.tid;
+                            item_data[3] = info.equip_item_tid;
                             sort_item_list.Add(item_data);
                         }
                     }
@@ -204,7 +204,7 @@ public class ItemManageCriteria
                             item_data[0] = info.uid;
                             item_data[1] = info.tableData.Star;
                             item_data[2] = info.enchant;
-                            item_data[3] = info.tid;
+                            item_data[3] = info.equip_item_tid;
                             sort_item_list.Add(item_data);
                         }
                     }
@@ -220,7 +220,7 @@ public class ItemManageCriteria
                             item_data[0] = info.uid;
                             item_data[1] = info.tableData.Star;
                             item_data[2] = info.enchant;
-                            item_data[3] = info.tid;
+                            item_data[3] = info.equip_item_tid;
                             sort_item_list.Add(item_data);
                         }
                     }

@@ -1468,7 +1468,7 @@ public class ManageHeroCard : MonoBehaviour
 	/// are always hidden. The attributeID parameter is not used; the monster table's AttributeID is
 	/// used instead. _heroGroup is left as it was.
 	/// </summary>
-	public void UpdateCardMonsterFromTid(int tid, int attributeID)
+	public void UpdateCardMonsterFromTid(int tid, int attributeID = 0)
 	{
 		MonsterTableData monster_prop = Table<MonsterTableData>.GetProperty(tid);
 		if (monster_prop == null)

@@ -143,7 +143,7 @@ public class ManageItemCard : MonoBehaviour
 			if( equip != null )
 			{
 				_uid 		= equip.uid;
-				_tid 		= equip.tid;
+				_tid 		= equip.equip_item_tid;
 				_enchant	= equip.enchant;
 				_setId 		= equip.tableData.Set_ID;
 				// The slot number decides the layout: kAttribute uses the attribute branch, every

@@ -789,6 +789,14 @@ public class C2S_Hero_RandomLv
 //kCancelSwapMainData     = 60103 	// 적용 취소 정보에 대한 답변	
 public class S2C_Hero_RandomLv
 {
+    public enum E_RESULT
+    {
+        OK = 0,
+        NEED_GEM,
+        NO_HEROUID,
+        MAX_HERO_LV,
+    }
+
     private SecureInt _uid = new SecureInt();
     private SecureInt _level = new SecureInt();
     private SecureInt _exp = new SecureInt();

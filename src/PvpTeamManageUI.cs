@@ -745,11 +745,11 @@ public class PvpTeamManageUI : MonoBehaviour
 			{
 				if (event_slot[i].HeroCard.Uid == heroUid)
 				{
-					event_slot[i].HeroCard.LeaderSpriteActive(isActive: true);
+					event_slot[i].HeroCard.LeaderSpriteActive(is_active: true);
 				}
 				else
 				{
-					event_slot[i].HeroCard.LeaderSpriteActive(isActive: false);
+					event_slot[i].HeroCard.LeaderSpriteActive(is_active: false);
 				}
 			}
 		}
@@ -784,11 +784,11 @@ public class PvpTeamManageUI : MonoBehaviour
 			{
 				if (event_slot[i].HeroCard.Uid == tempLeaderHero)
 				{
-					event_slot[i].HeroCard.OnlyLeaderSpriteActive(isActive: true);
+					event_slot[i].HeroCard.OnlyLeaderSpriteActive(is_active: true);
 				}
 				else
 				{
-					event_slot[i].HeroCard.OnlyLeaderSpriteActive(isActive: false);
+					event_slot[i].HeroCard.OnlyLeaderSpriteActive(is_active: false);
 				}
 			}
 		}

@@ -99,21 +99,21 @@ public class SomeoneInfo {
 				}
 			}
 
-			if( pair.Value.main_option != OptionTypeEnum.kNone) {
+			if( pair.Value.main_option != OptionTypeEnum.kNONE_OPTION) {
 			    if( returnMap.ContainsKey( pair.Value.main_option)) {
 					returnMap[ pair.Value.main_option] += pair.Value.main_option_value;
 			    } else {
 					returnMap.Add( pair.Value.main_option, pair.Value.main_option_value);
 			    }
 			}
-			if( pair.Value.sub_option_1 != OptionTypeEnum.kNone) {
+			if( pair.Value.sub_option_1 != OptionTypeEnum.kNONE_OPTION) {
 			    if( returnMap.ContainsKey( pair.Value.sub_option_1)) {
 					returnMap[ pair.Value.sub_option_1] += pair.Value.sub_option_1_value;
 			    } else {
 					returnMap.Add( pair.Value.sub_option_1, pair.Value.sub_option_1_value);
 			    }
 			}
-			if( pair.Value.sub_option_2 != OptionTypeEnum.kNone) {
+			if( pair.Value.sub_option_2 != OptionTypeEnum.kNONE_OPTION) {
 			    if( returnMap.ContainsKey( pair.Value.sub_option_2)) {
 					returnMap[ pair.Value.sub_option_2] += pair.Value.sub_option_2_value;
 			    } else {
@@ -121,7 +121,7 @@ public class SomeoneInfo {
 			    }
 			}
 
-			if( pair.Value.sub_option_3 != OptionTypeEnum.kNone ) {
+			if( pair.Value.sub_option_3 != OptionTypeEnum.kNONE_OPTION ) {
 			    if( returnMap.ContainsKey( pair.Value.sub_option_3)) {
 					returnMap[ pair.Value.sub_option_3] += pair.Value.sub_option_3_value;
 			    } else {
@@ -129,7 +129,7 @@ public class SomeoneInfo {
 			    }
 			}
 
-			if( pair.Value.sub_option_4 != OptionTypeEnum.kNone ) {
+			if( pair.Value.sub_option_4 != OptionTypeEnum.kNONE_OPTION ) {
 			    if( returnMap.ContainsKey( pair.Value.sub_option_4)) {
 					returnMap[ pair.Value.sub_option_4] += pair.Value.sub_option_4_value;
 			    } else {
@@ -163,7 +163,7 @@ public class SomeoneInfo {
 		int[] retValue = null;
 		// Gives null for kNone, for an option not in the cache, or before UpdateEquipItemInfos has
 		// run.
-		if (optionType != OptionTypeEnum.kNone && _heroEquipOptionMap != null && _heroEquipOptionMap.Count > 0 && _heroEquipOptionMap.ContainsKey (optionType)) {
+		if (optionType != OptionTypeEnum.kNONE_OPTION && _heroEquipOptionMap != null && _heroEquipOptionMap.Count > 0 && _heroEquipOptionMap.ContainsKey (optionType)) {
 			OptionTableData optData = OptionTable.GetPropertyFromOptionType ((OptionTypeEnum)optionType);
 			if( optData != null) {
 				// Element 0 is the divisor from the option table and element 1 the summed raw

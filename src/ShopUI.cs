@@ -867,7 +867,7 @@ public class ShopUI : MonoBehaviour
             priceItemCount = _activeProductData.Won.ToString("N0");
         }
 
-        if (itemType != ItemTypeEnum.kInvalid && UserInfo.Instance != null)
+        if (itemType != ItemTypeEnum.kNone && UserInfo.Instance != null)
         {
             // Check present item having the product
             int possessItemCount = 0;

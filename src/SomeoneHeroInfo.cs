@@ -313,24 +313,24 @@ public class SomeoneHeroInfo : MonoBehaviour
 		// kAll and kFormation match no branch here, so they keep the full hero list unfiltered.
 		if (sortType == HeroSortTypeEnum.kAttack)
 		{
-			heroSortList = heroSortList.FindAll(val => val.tableData.HeroType == HeroTypeEnum.kATK);
+			heroSortList = heroSortList.FindAll(val => val.tableData.HeroType == (int)HeroSlot.HeroType.AttackType);
 		}
 		else if (sortType == HeroSortTypeEnum.kDefense)
 		{
-			heroSortList = heroSortList.FindAll(val => val.tableData.HeroType == HeroTypeEnum.kDEF);
+			heroSortList = heroSortList.FindAll(val => val.tableData.HeroType == (int)HeroSlot.HeroType.DefenseType);
 		}
 		else if (sortType == HeroSortTypeEnum.kSupport)
 		{
-			heroSortList = heroSortList.FindAll(val => val.tableData.HeroType == HeroTypeEnum.kSUP);
+			heroSortList = heroSortList.FindAll(val => val.tableData.HeroType == (int)HeroSlot.HeroType.SupportType);
 		}
 		else if (sortType == HeroSortTypeEnum.kAllround)
 		{
-			heroSortList = heroSortList.FindAll(val => val.tableData.HeroType == HeroTypeEnum.kALL);
+			heroSortList = heroSortList.FindAll(val => val.tableData.HeroType == (int)HeroSlot.HeroType.AlmightyType);
 		}
 
 		else if (sortType == HeroSortTypeEnum.kMaterial)
 		{
-			heroSortList = heroSortList.FindAll(val => val.tableData.HeroType == HeroTypeEnum.kNONE);
+			heroSortList = heroSortList.FindAll(val => val.tableData.HeroType == (int)HeroSlot.HeroType.MaterialType);
 		}
 
 		// Both comparers put higher values first, so the list is highest-first by default, and

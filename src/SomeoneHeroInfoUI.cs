@@ -131,13 +131,13 @@ public class SomeoneHeroInfoUI : MonoBehaviour
 					
 					switch (_heroData.HeroType)
 					{
-					case (int)HeroTypeEnum.kType_A:
+					case (int)HeroSlot.HeroType.AttackType:
 						heroTypeText = InGameMessageTable.GetPropertyFromLanguage("AttackType");
 						break; 
-					case (int)HeroTypeEnum.kType_B:
+					case (int)HeroSlot.HeroType.DefenseType:
 						heroTypeText = InGameMessageTable.GetPropertyFromLanguage("DefenseType");
 						break;
-					case (int)HeroTypeEnum.kType_C:
+					case (int)HeroSlot.HeroType.SupportType:
 						heroTypeText = InGameMessageTable.GetPropertyFromLanguage("SupportType");
 						break; 
 					default:

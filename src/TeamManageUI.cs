@@ -163,7 +163,7 @@ public class TeamManageUI : MonoBehaviour
 			ManageHeroCard.TempSelectUID = 0;
 			MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("TeamManageUI_LeaderSelect_Message"),
 			                                     this.gameObject, "OnClickLeaderSetting", InGameMessageTable.GetPropertyFromLanguage("HeroManageUI_LeaderSet"),
-			                                     this.gameObject, "Hide");
+			                                     this.gameObject, "Hide", null);
 			_scrollHeroCamera.gameObject.SetActive(false);
 		}
 		else
@@ -481,7 +481,7 @@ public class TeamManageUI : MonoBehaviour
 						// Each mode writes its own band of card types into the shared slot events:
 						// Team0 onward for quests, Team3 onward for the arena, and Team6 onward
 						// for the tower. These bands rely on consecutive enum values.
-						event_slot[i]._dragDropType = ManageHeroCard.HeroCardType.kFormationTeam0 + i;
+						event_slot[i]._dragDropType = ManageHeroCard.HeroCardType.kFormationAdvTeamMember1 + i;
 						event_slot[i].UpdateCard(HeroInven.Instance.HeroInvenData.SelectPartyMembers[i]);
 					}
 				}
@@ -496,7 +496,7 @@ public class TeamManageUI : MonoBehaviour
 				{
 					if(event_slot[i] != null)
 					{
-						event_slot[i]._dragDropType = ManageHeroCard.HeroCardType.kFormationTeam3 + i;
+						event_slot[i]._dragDropType = ManageHeroCard.HeroCardType.kArenaTeamMember1 + i;
 						event_slot[i].UpdateCard(HeroInven.Instance.HeroInvenData.pvparena_party[i]);
 					}
 				}
@@ -512,7 +512,7 @@ public class TeamManageUI : MonoBehaviour
 				{
 					if(event_slot[i] != null)
 					{
-						event_slot[i]._dragDropType = ManageHeroCard.HeroCardType.kFormationTeam6 + i;
+						event_slot[i]._dragDropType = ManageHeroCard.HeroCardType.kChallengeTowerMember1 + i;
 						event_slot[i].UpdateCard(HeroInven.Instance.HeroInvenData.challenge_party[i]);
 					}
 				}
@@ -808,7 +808,7 @@ public class TeamManageUI : MonoBehaviour
 	// 1. Order Btn
 	public void OnClickOrderGroup()
 	{
-		if(_heroCriteria.OrderType != HeroOrderTypeEnum.kNone)
+		if(_heroCriteria.OrderType != HeroOrderTypeEnum.kUnknown)
 		{
 			// This steps through order types from kGrade. Reaching kTid wraps back to kGrade, and
 			// any type other than grade or level is left unchanged. Because kNone is skipped,
