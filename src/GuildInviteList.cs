@@ -243,6 +243,6 @@ public class GuildInviteList : MonoBehaviour
 		
 		// The scroller receives the same spacing as the row layout, so changing _slotGrab keeps
 		// the two in step.
-		_testComponentC.Set(list, _slotGrab, 5);
+		_testComponentC.Set(list, _slotGrab, 5, false);
 	}
 }

@@ -185,7 +185,7 @@ public class GuildList : MonoBehaviour
 			list.Add(_cloneSlot.gameObject);
 		}
 		
-		_testComponentC.Set(list, _slotGrab, 5);
+		_testComponentC.Set(list, _slotGrab, 5, false);
 	}
 	
 	private void DestroySlot()

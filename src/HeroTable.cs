@@ -71,6 +71,11 @@ public class HeroTableData : BaseProperty
 	[XmlAttribute("Grade")]
 	public int Grade;
 
+	public enum HeroGeadeEnum
+	{
+		kenumGrade6 = 6,
+	}
+
 	[XmlIgnore]
 	float fRunSpeed;
 

@@ -346,7 +346,7 @@ public class HeroUIInfo : MonoBehaviour
                 if (_spriteEvolMaterial != null)
                 {
                     // The evolution-material badge is shown only for early-evolution hero types.
-                    if (_aHero.tableData.HeroType == (int)HeroTableData.HeroTypeEnum.kEarlyEvolution)
+                    if (_aHero.tableData.HeroType == (int)HeroSlot.HeroType.MaterialType)
                     {
                         if (_spriteEvolMaterial.gameObject.activeSelf == false)
                         {
@@ -1929,7 +1929,7 @@ public class HeroUIInfo : MonoBehaviour
                                         (evolutionCounter[iMarking][(int)MARK.COUNT] == false ||
                                             evolutionCounter[iMarking][(int)MARK.MARK_NUMBER] == false) &&
                                         _aHero.tableData.Grade == aCompare.tableData.Grade &&
-                                        aCompare.tableData.HeroType != (int)HeroTableData.HeroTypeEnum.kEarlyEvolution)
+                                        aCompare.tableData.HeroType != (int)HeroSlot.HeroType.MaterialType)
                                     {
                                         iMarked = (int)MARK.MARK_NUMBER;
                                         for (; iMarked < evolutionCounter[iMarking].Length; iMarked++)

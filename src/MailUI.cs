@@ -495,7 +495,7 @@ public class MailUI : MonoBehaviour
 											{
 												CommonUI.Instance._materialItemCount.gameObject.SetActive(false);
 											}
-											CommonUI.Instance.DisplayItem(_prFetchMail.table_id,_prFetchMail.prefix_id, this);
+											CommonUI.Instance.DisplayItem(_prFetchMail.table_id,_prFetchMail.prefix_id, this, "OnClickOkBtn");
 											EquipInven.Instance.Send_C2S_Equip_Inven();
 										}
 										break;
@@ -589,7 +589,7 @@ public class MailUI : MonoBehaviour
 									{
 										CommonUI.Instance._materialItemCount.gameObject.SetActive(false);
 									}
-									CommonUI.Instance.DisplayItem(_prFetchMail.table_id, _prFetchMail.prefix_id, this);
+									CommonUI.Instance.DisplayItem(_prFetchMail.table_id, _prFetchMail.prefix_id, this, "OnClickOkBtn");
 									EquipInven.Instance.Send_C2S_Equip_Inven();
 								}
 							}
