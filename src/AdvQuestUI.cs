@@ -194,7 +194,7 @@ public class AdvQuestUI : MonoBehaviour
 			return;
 		}
 		
-        if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdventure)
+        if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest)
         {
             if( _isPlayTime && !QuestManager.Instance.IsPause) //클리어
             {
@@ -324,7 +324,7 @@ public class AdvQuestUI : MonoBehaviour
         }
         
         // 모험모드 첫클리어 안했을경우 연속플레이 막기
-        if (null != BattleManager.Instance && BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdventure)
+        if (null != BattleManager.Instance && BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest)
         {
             // A stage is a first clear when its ID is above the highest cleared index. Speed-up
             // and auto are forced off there, because both are locked until the stage has been
@@ -352,7 +352,7 @@ public class AdvQuestUI : MonoBehaviour
         }
         UpdateAutoPlayEffect();
         
-        if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdventure || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kSkillTest ||
+        if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kSkillTest ||
             BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower)
         {
             _joystickObj.SetActive(true);
@@ -642,7 +642,7 @@ public class AdvQuestUI : MonoBehaviour
 	
 	public void OnToggleAuto()
 	{
-        if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdventure)
+        if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest)
         {
             // On a first clear the auto toggle is refused and a lock message is shown instead.
             if(UserInfo.Instance.UserInfoData.adv_clear_index < AdvReadyUI.Instance.AdvStageData.ID)
@@ -891,7 +891,7 @@ public class AdvQuestUI : MonoBehaviour
     {
         ConnectUI.Instance.Hide();
 
-        if(QuestStagePanel.Instance._startType == QuestStagePanel.StartType.ADVMODE)
+        if(QuestStagePanel.Instance._startType == QuestStagePanel.StartType.Normal)
         {
 
             // A late clear packet is ignored unless the quest has ended.
@@ -1515,7 +1515,7 @@ public class AdvQuestUI : MonoBehaviour
         int[] setPortionTableIDs = new int[5];
 
         // 모험모드라면
-        if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdventure)
+        if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest)
         {
             bAutoSkill = AdvReadyUI.Instance.IsAutoSkill;
             setPortionTableIDs = AdvReadyUI.Instance.GetSelectPortionTableID();

@@ -155,7 +155,7 @@ public class AdvScenarioUI : MonoBehaviour
 						}
 						else
 						{
-							if(contidionType == AdvScenarioConditionType.kBattleStart)
+							if(contidionType == AdvScenarioConditionType.kAdventureStart)
 							{
 								QuestManager.Instance.StartBattleFromScenario();
 							}
@@ -176,7 +176,7 @@ public class AdvScenarioUI : MonoBehaviour
 					}
 					else
 					{
-						if(contidionType == AdvScenarioConditionType.kBattleStart)
+						if(contidionType == AdvScenarioConditionType.kAdventureStart)
 						{
 							QuestManager.Instance.StartBattleFromScenario();
 						}
@@ -185,7 +185,7 @@ public class AdvScenarioUI : MonoBehaviour
 			}
 			else
 			{
-				if(contidionType == AdvScenarioConditionType.kBattleStart)
+				if(contidionType == AdvScenarioConditionType.kAdventureStart)
 				{
 					QuestManager.Instance.StartBattleFromScenario();
 				}
@@ -194,7 +194,7 @@ public class AdvScenarioUI : MonoBehaviour
 		}
 		else
 		{
-			if(contidionType == AdvScenarioConditionType.kBattleStart)
+			if(contidionType == AdvScenarioConditionType.kAdventureStart)
 			{
 				QuestManager.Instance.StartBattleFromScenario();
 			}
@@ -371,7 +371,7 @@ public class AdvScenarioUI : MonoBehaviour
 		_isScenarioTutorialPlay = false;
 		
 		//종료시점에 보내버린다.
-		if(_curData != null &&_curData.ConditionType == AdvScenarioConditionType.kBattleStart)
+		if(_curData != null &&_curData.ConditionType == AdvScenarioConditionType.kAdventureStart)
 		{
 			QuestManager.Instance.StartBattleFromScenario();
 		}

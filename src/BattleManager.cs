@@ -48,7 +48,7 @@ public class BattleManager : MonoBehaviour
 	public bool IsPause()
 	{
 		// Battle types not listed here always report not paused.
-		if( Instance.GetCurrentBattleType() == BattleTypeEnum.kNormalBattle 
+		if( Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest 
 		 || Instance.GetCurrentBattleType() == BattleTypeEnum.kSkillTest
 		 || Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower)
 		{

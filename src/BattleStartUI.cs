@@ -40,7 +40,7 @@ public class BattleStartUI : MonoBehaviour
         {
             Hide();
 
-            if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdventure)
+            if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest)
             {
                 // While any tutorial is playing, the quest UI and idle state are left for the
                 // tutorial to start.

@@ -50,7 +50,7 @@ public class BossHpBar : MonoBehaviour
         MonsterTableData property = null;
 
         //보스 이름 전내
-        if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdventure)
+        if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest)
         {
             // The name comes from the stage or dungeon data, not the owner; other battle modes
             // leave it blank.

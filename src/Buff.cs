@@ -106,7 +106,7 @@ public class Buff : MonoBehaviour {
 		if(advHeroSlotBuff != null)		Destroy(advHeroSlotBuff.gameObject);
 		if(BattleManager.Instance != null)
 		{
-			if(BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kNormalDungeon || 
+			if(BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest || 
 			   BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kSkillTest ||
 			   BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower)
 			{

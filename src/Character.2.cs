@@ -237,7 +237,7 @@ public partial class Character : MonoBehaviour
 		//자동으로 타겟을 잡아야 할 경우 어그로를 수정한다
 		if (BattleManager.Instance && _target != null && _isHero)
 		{
-			if((BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kQuest && QuestManager.Instance.IsAuto) || 
+			if((BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest && QuestManager.Instance.IsAuto) || 
 				(BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kTownBattle && TownBattleManager.Instance.IsAuto) ||
                 (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower && QuestManager.Instance.IsChallengeAuto))
             {
@@ -266,7 +266,7 @@ public partial class Character : MonoBehaviour
         {
 			if(BattleManager.Instance)
             {
-				if((BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kQuest || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kTownBattle ||
+				if((BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kTownBattle ||
                     BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower))
                 {
                     if(PlayerManager.Instance && PlayerManager.Instance.GetPlayCharacter() == this)
@@ -518,14 +518,14 @@ public partial class Character : MonoBehaviour
 		if (_isEnemy)
 		{
 			// Tapping enemies is ignored in quest and challenge tower while a boss is appearing.
-			if((BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kQuest || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower))
+			if((BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower))
             {
 				if (QuestManager.Instance.GetQuestState() == QuestState.kBossAppear)
 					return;
 			}
 			
 
-			if ((BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kQuest || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kSkillTest ||
+			if ((BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kSkillTest ||
 				BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kTownBattle ||
                 BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kSkillTest))
 			{

@@ -519,7 +519,7 @@ public partial class Character : MonoBehaviour
         }
 
         // 스킬 상태창에 Active 스킬 아이콘 갱신
-        if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kNone ||
+        if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest ||
             BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kSkillTest ||
             BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower) {
             // The buff icon is shown only for the hero in party slot 0, outside PvP and town
@@ -647,7 +647,7 @@ public partial class Character : MonoBehaviour
         }
 
         // 스킬 상태창에 Passive 스킬 아이콘 갱신
-        if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kNone ||
+        if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest ||
             BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kSkillTest ||
             BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower) {
             if (_isEnemy == false && 
@@ -757,7 +757,7 @@ public partial class Character : MonoBehaviour
         }
 
         // 스킬 상태창에 Active 스킬 아이콘 갱신
-        if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kNone ||
+        if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest ||
             BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kSkillTest ||
             BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower) {
             if (_isEnemy == false && 
@@ -866,7 +866,7 @@ public partial class Character : MonoBehaviour
         }
 
         // 스킬 상태창에 Passive 스킬 아이콘 갱신
-        if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kNone ||
+        if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest ||
             BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kSkillTest ||
             BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower) {
             if (_isEnemy == false && 

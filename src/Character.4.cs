@@ -114,7 +114,7 @@ public partial class Character : MonoBehaviour {
         // be hit until its appear sequence has run. It also cannot be hit while that sequence is
         // playing.
         if (ScenarioTutorialManager.Instance && !ScenarioTutorialManager.Instance._isScenarioTutorialPlay && BattleManager.Instance != null) {
-            if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kNormalStage ||
+            if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest ||
                     BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower) {
                 if (_isBoss) {
                     if (QuestManager.Instance != null && (!QuestManager.Instance._isBossAppearPlay ||
@@ -128,7 +128,7 @@ public partial class Character : MonoBehaviour {
         // Target and cone shapes are measured from the attacker, while target-range and guidance
         // shapes are measured from this character. Direction, chain and line shapes hit only this
         // character; their spreading is assumed to be handled elsewhere.
-        if (skill.skillInfoData.ShapeType == SkillShapeType.kTarget) {
+        if (skill.skillInfoData.ShapeType == SkillShapeType.kRange) {
             this.SetShapeRangeType(attacker, damage, skill, false, _HitCount, waitTime);
         }
         else if (skill.skillInfoData.ShapeType == SkillShapeType.kTargetRange) {

@@ -173,7 +173,7 @@ public partial class Character : MonoBehaviour
                 if ( BattleManager.Instance )
                 {
                     // 튜토리얼 또는 도전의 탑이면
-                    if ( BattleTypeEnum.kGeneral == BattleManager.Instance.GetCurrentBattleType() || BattleTypeEnum.kChallengeTower == BattleManager.Instance.GetCurrentBattleType() )
+                    if ( BattleTypeEnum.kAdvQuest == BattleManager.Instance.GetCurrentBattleType() || BattleTypeEnum.kChallengeTower == BattleManager.Instance.GetCurrentBattleType() )
                     {
                         // 멤버 소환수 인데 타겟이 보스일 경우 및 퀘스트매니저 존재하는데 보스 등장 연출이 세팅되지 않았거나 보스 등장 연출중 일 때 리턴
                         if ( _isSummon && value._isBoss && QuestManager.Instance )
@@ -240,7 +240,7 @@ public partial class Character : MonoBehaviour
                 if ( null != value && null != QuestManager.Instance )
                 {
                     // 튜토리얼 + 도전의탑
-                    if ( BattleManager.Instance && BattleTypeEnum.kGeneral == BattleManager.Instance.GetCurrentBattleType()
+                    if ( BattleManager.Instance && BattleTypeEnum.kAdvQuest == BattleManager.Instance.GetCurrentBattleType()
                         || BattleManager.Instance && BattleTypeEnum.kChallengeTower == BattleManager.Instance.GetCurrentBattleType() )
                     {
                         // This is a direct cast, so a character flagged as a monster or boss must
@@ -655,7 +655,7 @@ public partial class Character : MonoBehaviour
         // 보스 HP 바 생성
         if ( _isBoss )
         {
-            if ( BattleTypeEnum.kGeneral == BattleManager.Instance.GetCurrentBattleType() || BattleTypeEnum.kChallengeTower == BattleManager.Instance.GetCurrentBattleType() )
+            if ( BattleTypeEnum.kAdvQuest == BattleManager.Instance.GetCurrentBattleType() || BattleTypeEnum.kChallengeTower == BattleManager.Instance.GetCurrentBattleType() )
             {
                 GameObject bossHpBarObj = NGUITools.AddChild( AdvQuestUI.Instance.gameObject, LinkObjects.Instance.BossHpBar );
                 _bossHpBar = bossHpBarObj.GetComponent<BossHpBar>();
@@ -762,7 +762,7 @@ public partial class Character : MonoBehaviour
         if ( _topBoneObj == null )
             return;
 
-        if ( BattleTypeEnum.kGeneral == BattleManager.Instance.GetCurrentBattleType() || BattleTypeEnum.kChallengeTower == BattleManager.Instance.GetCurrentBattleType() || BattleTypeEnum.kSkillTest == BattleManager.Instance.GetCurrentBattleType() )
+        if ( BattleTypeEnum.kAdvQuest == BattleManager.Instance.GetCurrentBattleType() || BattleTypeEnum.kChallengeTower == BattleManager.Instance.GetCurrentBattleType() || BattleTypeEnum.kSkillTest == BattleManager.Instance.GetCurrentBattleType() )
         {
             hpBarObj = NGUITools.AddChild( AdvQuestUI.Instance._questUIPanel.gameObject, LinkObjects.Instance.HPBarPanel );
             // Nicknames are cleared in these modes, so only arena and boss raid bars can show a

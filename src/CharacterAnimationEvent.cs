@@ -74,7 +74,7 @@ public class CharacterAnimationEvent : MonoBehaviour
             {
                 switch (eventType)
                 {
-                    case AnimationEventType.kAttack:
+                    case AnimationEventType.Attacked:
                         // HitCount is incremented before the attack is dispatched, so passive
                         // happen checks see the current hit.
                         _characterObj.HitCount++;
@@ -262,7 +262,7 @@ public class CharacterAnimationEvent : MonoBehaviour
             {
                 // In these modes only the player-controlled character drives the main camera. A
                 // shot already playing is not interrupted.
-                if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kTutorial
+                if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest
                     || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kPvpArena
                      || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kTownBattle
                     || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kSkillTest

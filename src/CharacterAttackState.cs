@@ -275,7 +275,7 @@ public class CharacterAttackState : CharacterState
 	{
 		if (BattleManager.Instance)
 		{
-			if (BattleManager.Instance.GetCurrentBattleType() == Define.BattleTypeEnum.kMainQuest
+			if (BattleManager.Instance.GetCurrentBattleType() == Define.BattleTypeEnum.kAdvQuest
 					|| BattleManager.Instance.GetCurrentBattleType() == Define.BattleTypeEnum.kChallengeTower)
 			{
 				// A paused quest or challenge tower moves every character still attacking into

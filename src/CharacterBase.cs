@@ -328,7 +328,7 @@ public partial class Character : MonoBehaviour
 				//only boss raid is ignored
 				if (waitTime == 0f)
 				{
-					if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kNormal ||
+					if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest ||
 						BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kPvpArena ||
 						BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kTownBattle ||
 						BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kSkillTest ||
@@ -519,7 +519,7 @@ public partial class Character : MonoBehaviour
 			{
 				if (isCritical)
 				{
-					if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kNormal ||
+					if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest ||
 						BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kPvpArena ||
 						BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kTownBattle ||
 						BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kSkillTest ||

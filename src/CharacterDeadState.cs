@@ -209,12 +209,12 @@ public class CharacterDeadState : CharacterState
 				CharacterManager.Instance.RemoveDeadCharacter(CharacterObj);
 
 			// 몬스터 죽은 후 처리
-			if (BattleManager.Instance.GetCurrentBattleType() == Define.BattleTypeEnum.kMainQuest
+			if (BattleManager.Instance.GetCurrentBattleType() == Define.BattleTypeEnum.kAdvQuest
 					|| BattleManager.Instance.GetCurrentBattleType() == Define.BattleTypeEnum.kChallengeTower)
 			{ 
 				if (QuestManager.Instance)
 				{
-					if (BattleManager.Instance.GetCurrentBattleType() == Define.BattleTypeEnum.kMainQuest)
+					if (BattleManager.Instance.GetCurrentBattleType() == Define.BattleTypeEnum.kAdvQuest)
 					{
 						DropCoinAndExp();
 					}

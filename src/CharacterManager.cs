@@ -93,7 +93,7 @@ public class CharacterManager : MonoBehaviour
     /// </summary>
     public void TargetBroadcastInGroup(Character attackMonster, Character target)
     {
-        if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kQuest || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower)
+        if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower)
         {
             if (QuestManager.Instance.GetQuestState() == QuestState.kBossAppear)
             {
@@ -387,9 +387,9 @@ public class CharacterManager : MonoBehaviour
         float distance = 0f;
         int findIndex = -1;
 
-        if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kQuest || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower)
+        if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower)
         {
-            bool isAuto = BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kQuest ? QuestManager.Instance.IsAuto : QuestManager.Instance.IsChallengeAuto;
+            bool isAuto = BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest ? QuestManager.Instance.IsAuto : QuestManager.Instance.IsChallengeAuto;
 
             if (isAuto)
             {
@@ -502,7 +502,7 @@ public class CharacterManager : MonoBehaviour
 
             // In quest and tower modes allies consider only enemies of the current step, and the
             // later active-object check does not apply to them.
-            if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kQuest || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower)
+            if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower)
             {
                 if (!owner._isEnemy)
                 {
@@ -548,9 +548,9 @@ public class CharacterManager : MonoBehaviour
         float distance = 0f;
         int findIndex = -1;
 
-		if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kQuest || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower)
+		if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower)
         {
-            bool isAuto = BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kQuest ? QuestManager.Instance.IsAuto : QuestManager.Instance.IsChallengeAuto;
+            bool isAuto = BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest ? QuestManager.Instance.IsAuto : QuestManager.Instance.IsChallengeAuto;
             
             if (isAuto)
             {
@@ -660,7 +660,7 @@ public class CharacterManager : MonoBehaviour
                 continue;
             }
             
-            if ( BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kQuest || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower)
+            if ( BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower)
             {
                 if (!owner._isEnemy)
                 {
@@ -824,7 +824,7 @@ public class CharacterManager : MonoBehaviour
                 continue;
             }
 
-            if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kQuest || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower)
+            if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower)
             {
                 if ( _characters[i]._isEnemy && _characters[i]._step == QuestManager.Instance.GetCurrentStep( ) )
                 {

@@ -60,13 +60,13 @@ public class CharacterSkillState : CharacterState
 		}
 		// Self-target skills must aim at the caster; any other target is cleared so the branch
 		// below resets it.
-		if (this._skill.skillInfoData.UseTargetEnum == SkillUseTarget.Me && !this._useSkill && base.CharacterObj._target != base.CharacterObj && !base.CharacterObj.IsPlayAnimation(this._skillAniName))
+		if (this._skill.skillInfoData.UseTargetEnum == SkillUseTarget.Self && !this._useSkill && base.CharacterObj._target != base.CharacterObj && !base.CharacterObj.IsPlayAnimation(this._skillAniName))
 		{
 			base.CharacterObj._target = null;
 		}
 		if (base.CharacterObj._target == null && !this._useSkill && !base.CharacterObj.IsPlayAnimation(this._skillAniName))
 		{
-			if (this._skill.skillInfoData.UseTargetEnum == SkillUseTarget.Me)
+			if (this._skill.skillInfoData.UseTargetEnum == SkillUseTarget.Self)
 			{
 				base.CharacterObj._target = base.CharacterObj;
 				base.CharacterObj.PlayAnimation(this._skillAniName);
@@ -217,7 +217,7 @@ public class CharacterSkillState : CharacterState
 				base.CharacterObj.MoveToPoint(base.CharacterObj._target.transform.localPosition);
 				// While still closing in, pressing the left button cancels the skill for the
 				// player in these battle types, restoring run speed and avoidance.
-				if (base.CharacterObj == PlayerManager.Instance.GetPlayCharacter() && !this._useSkill && Main.Instance.onLeftButtonDown && !base.CharacterObj._isEnemy && (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kNone || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kTownBattle || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kPvpArena || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kBossRaid))
+				if (base.CharacterObj == PlayerManager.Instance.GetPlayCharacter() && !this._useSkill && Main.Instance.onLeftButtonDown && !base.CharacterObj._isEnemy && (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kTownBattle || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kPvpArena || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kBossRaid))
 				{
 					base.CharacterObj.MoveStop();
 					base.CharacterObj.SetAvoidance(ObstacleAvoidanceType.HighQualityObstacleAvoidance);
@@ -233,7 +233,7 @@ public class CharacterSkillState : CharacterState
 			base.CharacterObj.SetAvoidance(ObstacleAvoidanceType.HighQualityObstacleAvoidance);
 			base.CharacterObj.SetMoveSpeed((float)base.CharacterObj._runSpeed);
 			base.CharacterObj.ChangeState(CharacterStateType.eIdle);
-			if (this._skill.skillInfoData.MovingStartType == SkillMovingType.kRushUntil || this._skill.skillInfoData.MovingStartType == SkillMovingType.kRushPeirce)
+			if (this._skill.skillInfoData.MovingStartType == SkillMovingType.kRush || this._skill.skillInfoData.MovingStartType == SkillMovingType.kRushPeirce)
 			{
 				base.CharacterObj.EndRush();
 			}

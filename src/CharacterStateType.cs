@@ -23,4 +23,6 @@ public enum CharacterStateType
     ePassive,
     eHyperProtection,
     eChase,
+    eStop,
+    eRun,
 }

@@ -44,7 +44,7 @@ public class DotDamage : MonoBehaviour {
 		effectObj = target.CharacterAddEffectOnTime(skillInfo.OptionCodeData[OptionNum].StateEffectID, true, 0);
 		
 		// 버프에 UI 등록
-		if(BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kNormalDungeon || 
+		if(BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest || 
 		   BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kSkillTest ||
 		   BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower)
 		{

@@ -275,7 +275,7 @@ public class GuardianCharacter : Character
             }
 
             ActiveSkillLevelData skill = _skillProperty[i];
-            if (skill.skillInfoData.MobBeginSkillType == MobBeginSkillTypeEnum.kBeginRate)
+            if (skill.skillInfoData.MobBeginSkillType == MobBeginSkillTypeEnum.kActiveRate)
             {
                 if (_target == null)
                 {

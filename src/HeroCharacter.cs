@@ -768,7 +768,7 @@ public class HeroCharacter : Character
 	{
 		if (_target != null)
 		{
-			if (skill.skillInfoData.BeginSkillType == HeroBeginSkillTypeEnum.kRandomProb)
+			if (skill.skillInfoData.BeginSkillType == HeroBeginSkillTypeEnum.kActiveRate)
 			{
 				// BeginSkillNote is a chance out of 10000, so 2500 fires about 25% of the frames
 				// checked.

@@ -847,7 +847,7 @@ public class HeroMixUI : ManagementBase
 		ManagementUI.Instance.CloseManageUI();
 
 		// The top bar returns to the lobby state only when closing lands on the hero screen.
-		if(ManagementUI.Instance.CurrentManageType == ManagementUI.ManageType.kHeroUI)
+		if(ManagementUI.Instance.CurrentManageType == ManagementUI.ManageType.kHeroManageUI)
 		{
 			TopInfoUI.Instance.ChangeState(TopInfoUI.TopInfoUIState.kMainLobbyUI);
 		}

@@ -93,7 +93,7 @@ public class HpBarUI : MonoBehaviour
 			_owner._isEnemy == false ||
             _owner._pvpMode == true )
         {
-            if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdventure ||
+            if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest ||
                 BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower)
             {
                 if (_owner._hp > 0 )

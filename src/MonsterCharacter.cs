@@ -166,7 +166,7 @@ public class MonsterCharacter : Character {
 			{
 				_isBoss = true;
 			}
-			else if(_data.MonsterType == (int)MONSTER_TYPE.kObject)
+			else if(_data.MonsterType == (int)MONSTER_TYPE.kTownObject)
 			{
 				_isTownObject = true;
 			}
@@ -265,7 +265,7 @@ public class MonsterCharacter : Character {
 					if(IsEnabledUseSkill(i) == true)
 					{
 						ActiveSkillLevelData _skill = _skillProperty[i];
-						if(_skill.skillInfoData.MobBeginSkillType == MobBeginSkillTypeEnum.kTimeElapsed)
+						if(_skill.skillInfoData.MobBeginSkillType == MobBeginSkillTypeEnum.kActiveRate)
 						{
 							if(_target == null)	continue;
 							

@@ -451,7 +451,7 @@ public class PartyHeroSlot : MonoBehaviour
 		{
 			return;
 		}
-		else if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdventure||
+		else if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest||
 				BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower)
 		{
 			AdvQuestUI.Instance.ChangeHeroSlot(_heroIdx, partyIdx);

@@ -17,7 +17,7 @@ public class QuestStageButton : MonoBehaviour
     public void OnQuestButtonClick()
     {
         // Clicks work only while the panel is in map state and the adventure hero UI exists.
-        if (HeroUIStateAdv.Instance != null && QuestStagePanel.Instance._state == QuestStagePanel.State.kMap)
+        if (HeroUIStateAdv.Instance != null && QuestStagePanel.Instance._state == QuestStagePanel.QuestStageState.NORMAL)
         {     
             HeroUIManager.Instance.Show(HeroUIConst.ContentType.kAdv);
             HeroUIStateAdv.Instance.OnClickQuestButton(_idx);

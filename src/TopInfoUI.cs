@@ -208,7 +208,7 @@ public class TopInfoUI : MonoBehaviour
                 }
                 else if (ManagementPopupUI.Instance != null && ManagementPopupUI.Instance.gameObject.activeSelf == true)
                 {
-                    if (ManagementUI.Instance && ManagementUI.Instance.CurrentManageType != ManagementUI.ManageType.Max)
+                    if (ManagementUI.Instance && ManagementUI.Instance.CurrentManageType != ManagementUI.ManageType.kUnknown)
                         ManagementUI.Instance.CurrentManageUI.TopInfoBack();
                 }
                 else if (HeroManageUI.Instance._obj_enchantButtonList.activeSelf || HeroManageUI.Instance._obj_growthButtonList.activeSelf || HeroManageUI.Instance._obj_teamFormationBtnList.activeSelf)
@@ -1935,7 +1935,7 @@ public class TopInfoUI : MonoBehaviour
             break;
         case TopInfoUIState.kFormationManageUI:
             {
-                if (ManagementUI.Instance && ManagementUI.Instance.CurrentManageType != ManagementUI.ManageType.Max)
+                if (ManagementUI.Instance && ManagementUI.Instance.CurrentManageType != ManagementUI.ManageType.kUnknown)
                 {
                     // Formation management opened from PvP mode returns to the castle battle or
                     // mission screen, whichever is active, and then hides the bar. Otherwise it
@@ -1978,7 +1978,7 @@ public class TopInfoUI : MonoBehaviour
         case TopInfoUIState.kHeroEvolutionUI:
         case TopInfoUIState.kHeroTrascendenceUI:
             {
-                if (ManagementUI.Instance && ManagementUI.Instance.CurrentManageType != ManagementUI.ManageType.Max)
+                if (ManagementUI.Instance && ManagementUI.Instance.CurrentManageType != ManagementUI.ManageType.kUnknown)
                     ManagementUI.Instance.CurrentManageUI.TopInfoBack();
             }
             break;
@@ -2210,7 +2210,7 @@ public class TopInfoUI : MonoBehaviour
             // active.
             if (_state != TopInfoUIState.kShopUI &&
 			   ManagementUI.Instance != null &&
-			   ManagementUI.Instance.CurrentManageType != ManagementUI.ManageType.Max &&
+			   ManagementUI.Instance.CurrentManageType != ManagementUI.ManageType.kUnknown &&
 			   ManagementUI.Instance.CurrentManageUI != null)
 			{
 				ManagementUI.Instance.CurrentManageUI.BeforeShop();
@@ -2303,7 +2303,7 @@ public class TopInfoUI : MonoBehaviour
                 ShopUI.Instance.OnClickTopKeyButton();
 
             if (ManagementUI.Instance != null &&
-                ManagementUI.Instance.CurrentManageType != ManagementUI.ManageType.Max &&
+                ManagementUI.Instance.CurrentManageType != ManagementUI.ManageType.kUnknown &&
                 ManagementUI.Instance.CurrentManageUI != null)
             {
                 ManagementUI.Instance.CurrentManageUI.BeforeShop();
@@ -2317,7 +2317,7 @@ public class TopInfoUI : MonoBehaviour
         {
             ShopUI.Instance.OnClickTopGoldButton();
             if (ManagementUI.Instance != null &&
-                ManagementUI.Instance.CurrentManageType != ManagementUI.ManageType.Max &&
+                ManagementUI.Instance.CurrentManageType != ManagementUI.ManageType.kUnknown &&
                 ManagementUI.Instance.CurrentManageUI != null)
             {
                 ManagementUI.Instance.CurrentManageUI.BeforeShop();
@@ -2331,7 +2331,7 @@ public class TopInfoUI : MonoBehaviour
         {
             ShopUI.Instance.OnClickTopJewelButton();
             if (ManagementUI.Instance != null &&
-                ManagementUI.Instance.CurrentManageType != ManagementUI.ManageType.Max &&
+                ManagementUI.Instance.CurrentManageType != ManagementUI.ManageType.kUnknown &&
                 ManagementUI.Instance.CurrentManageUI != null)
             {
                 ManagementUI.Instance.CurrentManageUI.BeforeShop();

@@ -50,7 +50,7 @@ public class TownBattleLobbyUI : MonoBehaviour {
 
 		// Fills one label per stored resource type from kTree up to kSetGold, at label index type
 		// - 1; this assumes kTree equals 1 and that the types come before index 5.
-		for (TownObjectTypeEnum e = TownObjectTypeEnum.kTree; e < TownObjectTypeEnum.kSetGold; e++)
+		for (TownObjectTypeEnum e = TownObjectTypeEnum.kTree; e < TownObjectTypeEnum.kCastle; e++)
 		{
 			TownObjectInfo obj_data = TownInfo.Instance.GetTownObjectFromType(e);
 			if (obj_data != null)

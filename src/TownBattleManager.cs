@@ -69,7 +69,7 @@ public class TownBattleManager : MonoBehaviour
 	int kTownBattleWinDestroyCount = 0;
 
 	//! 상태.
-	TownBattleState _state = TownBattleState.kLobby;
+	TownBattleState _state = TownBattleState.kIdle;
 	public TownBattleState State
 	{
 		set
@@ -152,7 +152,7 @@ public class TownBattleManager : MonoBehaviour
 					}
 					else if (Instance.isPlunderMissionMode)
 					{
-						if (rshp.Info.tableData.TownObjectType > TownObjectTypeEnum.kNone && rshp.Info.tableData.TownObjectType < TownObjectTypeEnum.kMaterialMax)
+						if (rshp.Info.tableData.TownObjectType > TownObjectTypeEnum.kNone && rshp.Info.tableData.TownObjectType < TownObjectTypeEnum.kMax)
 						{
 							// Indexes the point table by the position of the destroy entry, which
 							// matches the order CreateTownObject spawned the buildings in.
@@ -211,7 +211,7 @@ public class TownBattleManager : MonoBehaviour
 
 			// Only material-type buildings, between kNone and kMaterialMax, have a points label to
 			// refresh.
-			if (rshp.Info.tableData.TownObjectType > TownObjectTypeEnum.kNone && rshp.Info.tableData.TownObjectType < TownObjectTypeEnum.kMaterialMax)
+			if (rshp.Info.tableData.TownObjectType > TownObjectTypeEnum.kNone && rshp.Info.tableData.TownObjectType < TownObjectTypeEnum.kMax)
 			{
                 if (isGuildBattle)
                 {
@@ -1266,7 +1266,7 @@ public class TownBattleManager : MonoBehaviour
 		TownObjectCharacter townCharacter = character.AddComponent<TownObjectCharacter>();
 		townCharacter.LoadTownObject(info);
 
-        if (info.tableData.TownObjectType > TownObjectTypeEnum.kNone && info.tableData.TownObjectType < TownObjectTypeEnum.kMaterialMax)
+        if (info.tableData.TownObjectType > TownObjectTypeEnum.kNone && info.tableData.TownObjectType < TownObjectTypeEnum.kMax)
         {
             if (isGuildBattle)
             {

@@ -77,7 +77,7 @@ public class TownInfoUI : MonoBehaviour
         UpdateUI();
 
         // Facility slots use index type - 1 up to the type just before kPotion.
-        for (TownObjectTypeEnum e = TownObjectTypeEnum.kTree; e < TownObjectTypeEnum.kPotion; e = e + 1)
+        for (TownObjectTypeEnum e = TownObjectTypeEnum.kTree; e < TownObjectTypeEnum.kMax; e = e + 1)
         {
             _slots[((int)e - 1)].SetInfo(TownInfo.Instance.GetTownObjectFromType(e));
         }

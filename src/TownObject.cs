@@ -215,7 +215,7 @@ public class TownObject : MonoBehaviour {
 		if (TownObjectPlacementUI.Instance.gameObject.activeSelf) {
 			// Only types strictly between kNone and kCount may be moved.
 			if (_info.tableData.TownObjectType > TownObjectTypeEnum.kNone && 
-				_info.tableData.TownObjectType < TownObjectTypeEnum.kCount) {
+				_info.tableData.TownObjectType < TownObjectTypeEnum.kCastle) {
 				TownObjectPlacementUI.Instance.ChangePosition(_info.town_place_index);
 			} else {
 				MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("Not_Placement_TownObject"));
