@@ -14,7 +14,7 @@ public partial class Character : MonoBehaviour {
 			// Heal scales the attacker's attack point by the option factor divided by
 			// kMaxAngularSpeed, the same constant used as the nav agent turn rate. Changing either
 			// one changes the other.
-			recoveryPoint = ( int )System.Math.Round( attacker.GetAttackPoint() * ( skill.Option_Factor1_List[OptionNum] / kMaxAngularSpeed ) );
+			recoveryPoint = ( int )System.Math.Round( attacker.GetAttackPoint( skill, -1 ) * ( skill.Option_Factor1_List[OptionNum] / kMaxAngularSpeed ) );
 		
 			// A heal cast by an attacker always restores at least 1 HP, even when rounding gives
 			// zero.
@@ -57,7 +57,7 @@ public partial class Character : MonoBehaviour {
 			// after the arena has started. This keeps each client from reporting heals for the
 			// opponent. The value is sent as negative damage.
 			if ( PvpArenaManager.Instance != null && PvpArenaManager.Instance._pvpArenaReady != null && PvpArenaManager.Instance._pvpArenaReady.is_start == true && PvpArenaManager.Instance._pvpArenaReady.user_uid == _pvpUID && PlayerManager.Instance.GetPlayCharacter() == this )
-				PvpArenaManager.Instance.Send_C2S_Pvp_Arena_Battle_SetDamage( attacker != null ? attacker._pvpUID : 0, _pvpUID, -recoveryPoint ); 
+				PvpArenaManager.Instance.Send_C2S_Pvp_Arena_Battle_SetDamage( attacker != null ? attacker._pvpUID : 0, _pvpUID, -recoveryPoint, false, false ); 
 		}
 	}
 	
@@ -72,7 +72,7 @@ public partial class Character : MonoBehaviour {
 		
 		if ( attacker != null ) {
 			// The factor is divided by kMaxAngularSpeed, the same as in the active-skill overload.
-			recoveryPoint = ( int )System.Math.Round( attacker.GetAttackPoint() * ( skill.SubOption_Factor1_List[OptionNum] / kMaxAngularSpeed ) );
+			recoveryPoint = ( int )System.Math.Round( attacker.GetAttackPoint( skill, -1 ) * ( skill.SubOption_Factor1_List[OptionNum] / kMaxAngularSpeed ) );
 		
 			if ( recoveryPoint <= 0 ) recoveryPoint = 1;
 		}
@@ -103,7 +103,7 @@ public partial class Character : MonoBehaviour {
 			// Only the local player's own character reports to the server, as in the active-skill
 			// overload.
 			if ( PvpArenaManager.Instance != null && PvpArenaManager.Instance._pvpArenaReady != null && PvpArenaManager.Instance._pvpArenaReady.is_start == true && PvpArenaManager.Instance._pvpArenaReady.user_uid == _pvpUID && PlayerManager.Instance.GetPlayCharacter() == this) 
-				PvpArenaManager.Instance.Send_C2S_Pvp_Arena_Battle_SetDamage( attacker != null ? attacker._pvpUID : 0, _pvpUID, -recoveryPoint ); 
+				PvpArenaManager.Instance.Send_C2S_Pvp_Arena_Battle_SetDamage( attacker != null ? attacker._pvpUID : 0, _pvpUID, -recoveryPoint, false, false ); 
 		}
 	}
 	
@@ -938,7 +938,7 @@ public partial class Character : MonoBehaviour {
 			// In PvP the attacker's heal is reported as negative damage to itself. It is sent only
 			// when this character is the local user.
 			if ( PvpArenaManager.Instance != null && PvpArenaManager.Instance._pvpArenaReady != null && PvpArenaManager.Instance._pvpArenaReady.is_start == true && PvpArenaManager.Instance._pvpArenaReady.user_uid == _pvpUID )
-				PvpArenaManager.Instance.Send_C2S_Pvp_Arena_Battle_SetDamage( attacker._pvpUID, attacker._pvpUID, -recoveryPoint ); 
+				PvpArenaManager.Instance.Send_C2S_Pvp_Arena_Battle_SetDamage( attacker._pvpUID, attacker._pvpUID, -recoveryPoint, false, false ); 
 		}
 	}
 }

@@ -111,7 +111,7 @@ public class CharacterAnimationEvent : MonoBehaviour
                         return;
                 }
 
-                _characterObj.CharacterAddEffect(id);
+                _characterObj.CharacterAddEffect(id, false);
             }
             else
             {
@@ -239,7 +239,7 @@ public class CharacterAnimationEvent : MonoBehaviour
         {
             if (_characterObj)
             {
-                _characterObj.CharacterAddEffectOnTop(id);
+                _characterObj.CharacterAddEffectOnTop(id, false);
             }
         }
 

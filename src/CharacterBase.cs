@@ -79,7 +79,7 @@ public partial class Character : MonoBehaviour
 						}
 						case ActionConditionType.kAttack:
 						{
-							if (skill.SkillType == (int)SkillTypeEnum.kActiveSkill_Attack)
+							if (skill.SkillType == (int)SkillInfoType.kNormalAttack)
 							{
 								isAttackerPassive = true;
 							}
@@ -88,7 +88,7 @@ public partial class Character : MonoBehaviour
 						}
 						case ActionConditionType.kAttack_Cri:
 						{
-							if (skill.SkillType == (int)SkillTypeEnum.kActiveSkill_Attack &&
+							if (skill.SkillType == (int)SkillInfoType.kNormalAttack &&
 								isCriticalPass == true)
 							{
 								isAttackerPassive = true;
@@ -98,7 +98,7 @@ public partial class Character : MonoBehaviour
 						}
 						case ActionConditionType.kSkillAttack:
 						{
-							if (skill.SkillType == (int)SkillTypeEnum.kSkillAttack)
+							if (skill.SkillType == (int)SkillInfoType.kActiveSkill)
 							{
 								isAttackerPassive = true;
 							}
@@ -107,7 +107,7 @@ public partial class Character : MonoBehaviour
 						}
 						case ActionConditionType.kSkill_Cri:
 						{
-							if (skill.SkillType == (int)SkillTypeEnum.kSkillAttack &&
+							if (skill.SkillType == (int)SkillInfoType.kActiveSkill &&
 								isCriticalPass == true)
 							{
 								isAttackerPassive = true;
@@ -290,7 +290,7 @@ public partial class Character : MonoBehaviour
 			}
 
 			//스킬 대미지 증가
-			if (attacker != null && skill.SkillType == (int)SkillTypeEnum.kSkillAttack)
+			if (attacker != null && skill.SkillType == (int)SkillInfoType.kActiveSkill)
 			{
 				boss_up_damage += GetBuffOptionPoint(OptionTypeEnum.kSKILLDAMAGE_UP);
 			}

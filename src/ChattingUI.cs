@@ -478,7 +478,7 @@ public class ChattingUI : MonoBehaviour
         // AfterShop.
         if (TopInfoUI.Instance != null && TopInfoUI.Instance._state != TopInfoUI.TopInfoUIState.kShopUI)
         {
-            if (ManagementUI.Instance != null && ManagementUI.Instance.CurrentManageType != ManagementTypeEnum.kUnknown &&
+            if (ManagementUI.Instance != null && ManagementUI.Instance.CurrentManageType != ManagementUI.ManageType.kUnknown &&
                 ManagementUI.Instance.CurrentManageUI != null)
             {
                 ManagementUI.Instance.CurrentManageUI.AfterShop();

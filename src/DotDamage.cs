@@ -145,7 +145,7 @@ public class DotDamage : MonoBehaviour {
 					}
 					
 					// 데미지 처리
-					_target.SetDamageHP(_attacker, null, _damage);
+					_target.SetDamageHP(_attacker, null, _damage, false, false);
 				}
 			}
 		}

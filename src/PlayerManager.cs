@@ -665,7 +665,7 @@ public class PlayerManager : MonoBehaviour
                 {
                     character = (GameObject)Instantiate(prefab, pos, new Quaternion(0f, 0f, 0f, 0f));
                     HeroCharacter chracter = character.AddComponent<HeroCharacter>();
-                    chracter.SetHeroData(heroTableData);
+                    chracter.SetHeroData(heroTableData, 1, 0, 1, null, null, null, null, null, null, 0, null, null, 0, heroTableData.ID);
                     chracter.CharacterAddEffect(EffectID.kPlayer_mark, true);
                     chracter._pvpMode = true;
 

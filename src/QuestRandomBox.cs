@@ -184,6 +184,6 @@ public class QuestRandomBox : MonoBehaviour
 	{
 		// Passes this box's index to the quest-clear screen, which handles the choice.
 		AdvQuestClear.Instance.SelectBox(this._boxIndex);
-		SoundManager.Instance.PlaySound("UIFX_Shuffle_Result", null, 1f);
+		SoundManager.Instance.PlaySound("UIFX_Shuffle_Result", 1f);
 	}
 }

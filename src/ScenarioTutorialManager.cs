@@ -510,7 +510,7 @@ public class ScenarioTutorialManager : MonoBehaviour
 		// Alpha starts at 0.01, not 0, presumably so NGUI does not cull the label before the
 		// fade-in begins.
 		_label_Title.alpha = 0.01f;
-		TweenAlpha ta = TweenAlpha.Begin(_label_Title.gameObject, 1f);
+		TweenAlpha ta = TweenAlpha.Begin(_label_Title.gameObject, 1f, 1f);
 		ta.from = 0.01f;
 		ta.to = 1f;
 		
@@ -521,7 +521,7 @@ public class ScenarioTutorialManager : MonoBehaviour
 	{
 		yield return new WaitForEndOfFrame ();
 		yield return new WaitForSeconds (3f);
-		TweenAlpha ta = TweenAlpha.Begin(_label_Title.gameObject, 0.5f);
+		TweenAlpha ta = TweenAlpha.Begin(_label_Title.gameObject, 0.5f, 0.01f);
 		ta.from = 1f;
 		ta.to = 0.01f;
 		yield return new WaitForSeconds (0.5f);
@@ -543,12 +543,12 @@ public class ScenarioTutorialManager : MonoBehaviour
 		yield return new WaitForSeconds (3f);
 		_label_SubTitle.gameObject.SetActive(true);
 		_label_SubTitle.alpha = 0.01f;
-		TweenAlpha ta = TweenAlpha.Begin(_label_SubTitle.gameObject, 1f);
+		TweenAlpha ta = TweenAlpha.Begin(_label_SubTitle.gameObject, 1f, 1f);
 		ta.from = 0.01f;
 		ta.to = 1f;
 		
 		yield return new WaitForSeconds (3f);
-		ta = TweenAlpha.Begin(_label_SubTitle.gameObject, 0.5f);
+		ta = TweenAlpha.Begin(_label_SubTitle.gameObject, 0.5f, 0.1f);
 		ta.from = 1f;
 		ta.to = 0.1f;
 		yield return new WaitForSeconds (0.5f);

@@ -446,7 +446,7 @@ public class ShopUI : MonoBehaviour
         {
             SomeoneUI.Instance.returnSomeOneUI();
         }
-        else if (ManagementUI.Instance != null && (ManagementType.kNone != ManagementUI.Instance.CurrentManageType))
+        else if (ManagementUI.Instance != null && (ManagementUI.ManageType.kUnknown != ManagementUI.Instance.CurrentManageType))
         {
             TopInfoUI.Instance.ChangeState(ManagementUI.Instance.CurrentManageUI.TopInfoData);
 

@@ -88,7 +88,7 @@ public class TownObjectUpgradeUI : MonoBehaviour
 					}
 					else
 					{
-						if(tableData.UpMoneyCounts[i] > TownInfo.Instance.GetTownObjectInfoFromTid(propItem.ID).save_point)
+						if(tableData.UpMoneyCounts[i] > TownInfo.Instance.GetTownObjectFromMakePoint(propItem.ID).save_point)
 							_townUpgradeMaterial[i].label_count.color = new Color(219f/255f, 73f/255f, 154f/255f);
 						else
 							_townUpgradeMaterial[i].label_count.color = new Color(157f/255f, 189f/255f, 29f/255f);

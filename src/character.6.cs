@@ -33,7 +33,7 @@ public partial class Character : MonoBehaviour
                     {
                         if (PvpArenaManager.Instance._pvpArenaReady.user_uid == _pvpUID)
                         {
-                            PvpArenaManager.Instance.Send_C2S_Pvp_Arena_Battle_SetDamage(_pvpUID, attacker._pvpUID, reflectPoint, false);
+                            PvpArenaManager.Instance.Send_C2S_Pvp_Arena_Battle_SetDamage(_pvpUID, attacker._pvpUID, reflectPoint, false, _isSummon);
                         }
                     }
                 }
@@ -393,7 +393,7 @@ public partial class Character : MonoBehaviour
                 case PassiveApplyTarget.DamagedSelfArea:
                     // Looks for characters around this character, with ApplyTargetCount - 1 as the
                     // search limit.
-                    List<Character> chrAreaList = CharacterManager.Instance.GetFindTargetDistance(this, skilldata.ApplyTargetArea, skilldata.ApplyTargetCount - 1);
+                    List<Character> chrAreaList = CharacterManager.Instance.GetFindTargetDistance(this, skilldata.ApplyTargetArea, skilldata.ApplyTargetCount - 1, false);
                     for (int i = 0; i < chrAreaList.Count; ++i)
                     {
                         chrAreaList[i].PassiveSkillPlay(this, skilldata);
@@ -438,7 +438,7 @@ public partial class Character : MonoBehaviour
                                 {
                                     if (!IsUnbeatable())
                                     {
-                                        SetDamageHP(attacker, null, skill.SubOption_Factor1_List[i]);
+                                        SetDamageHP(attacker, null, skill.SubOption_Factor1_List[i], skill.skillInfoData.UseHitAniCheck, false, true);
                                     }
                                 }
                                 break;
