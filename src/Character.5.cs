@@ -72,7 +72,7 @@ public partial class Character : MonoBehaviour {
 		
 		if ( attacker != null ) {
 			// The factor is divided by kMaxAngularSpeed, the same as in the active-skill overload.
-			recoveryPoint = ( int )System.Math.Round( attacker.GetAttackPoint( skill, -1 ) * ( skill.SubOption_Factor1_List[OptionNum] / kMaxAngularSpeed ) );
+			recoveryPoint = ( int )System.Math.Round( attacker.GetAttackPoint( null, -1 ) * ( skill.SubOption_Factor1_List[OptionNum] / kMaxAngularSpeed ) );
 		
 			if ( recoveryPoint <= 0 ) recoveryPoint = 1;
 		}

@@ -154,12 +154,12 @@ public class PvpTeamManager : MonoBehaviour
 				continue;
 
 			CostumeTableData ct = UserInfo.Instance.GetEquipCostume(heroInfo.hero_table_id);
-			HeroCharacter hero = CreateHero(heroInfo.tableData, ct, playerPos, false);
+			HeroCharacter hero = CreateHero(heroInfo.tableData, ct, playerPos);
 			if (hero != null)
 			{
 				hero.SetHeroData(heroInfo.tableData, heroInfo, UserInfo.Instance.Guild_Skill.guildBuff);
 				hero.SetCostumeData(ct);
-				_playerParty.Add(hero);
+				JoinParty(hero, _playerParty, false);
 			}
 		}
 
@@ -173,14 +173,14 @@ public class PvpTeamManager : MonoBehaviour
 					continue;
 
 				CostumeTableData ct = Table<CostumeTableData>.GetProperty(info.hero_costume_table_id);
-				HeroCharacter hero = CreateHero(heroTableData, ct, enemyPos, true);
+				HeroCharacter hero = CreateHero(heroTableData, ct, enemyPos);
 				if (hero != null)
 				{
 					hero.SetHeroData(heroTableData, info.hero_level, info.hero_trans_level, info.hero_enchant,
 						info.weaponData, info.armorData, info.helmatData, info.shoseData, info.necklaceData, info.ringData,
 						info.hero_attribute_id, info.skill_list, _pvpTeamReady.guildBuff, _pvpTeamReady.constellation_id, _pvpTeamReady.leader_table_id);
 					hero.SetCostumeData(ct);
-					_enemmyParty.Add(hero);
+					JoinParty(hero, _enemmyParty, true);
 				}
 			}
 			_battleTime = _pvpTeamReady.end_time_seconds;
@@ -189,7 +189,7 @@ public class PvpTeamManager : MonoBehaviour
 		_isPvpTeamStart = true;
 	}
 
-	HeroCharacter CreateHero(HeroTableData heroTableData, CostumeTableData ct, GameObject pos, bool isEnemy)
+	HeroCharacter CreateHero(HeroTableData heroTableData, CostumeTableData ct, GameObject pos)
 	{
 		string dataCode = ResourceManager.CharacterPath() + heroTableData.DataCode;
 		if (ct != null)
@@ -202,13 +202,18 @@ public class PvpTeamManager : MonoBehaviour
 			return null;
 
 		GameObject obj = (GameObject)Instantiate(prefab, pos.transform.localPosition, pos.transform.rotation);
-		HeroCharacter hero = obj.AddComponent<HeroCharacter>();
+		return obj.AddComponent<HeroCharacter>();
+	}
+
+	// Both sides fight on their own.
+	void JoinParty(HeroCharacter hero, List<HeroCharacter> party, bool isEnemy)
+	{
 		hero._isEnemy = isEnemy;
 		hero._bAuto = true;
 		hero._isAutoSkill = true;
 		CharacterManager.Instance.AddCharacter(hero);
 		hero.SetDefaultState(CharacterStateType.eWait);
-		return hero;
+		party.Add(hero);
 	}
 
 	bool IsPartyAllDead(List<HeroCharacter> party)

@@ -438,7 +438,7 @@ public partial class Character : MonoBehaviour
                                 {
                                     if (!IsUnbeatable())
                                     {
-                                        SetDamageHP(attacker, null, skill.SubOption_Factor1_List[i], skill.skillInfoData.UseHitAniCheck, false, true);
+                                        SetDamageHP(attacker, null, skill.SubOption_Factor1_List[i], false, false, true);
                                     }
                                 }
                                 break;
