@@ -275,7 +275,7 @@ public class CharacterAttackState : CharacterState
 	{
 		if (BattleManager.Instance)
 		{
-			if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kMainQuest
+			if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest
 					|| BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower)
 			{
 				// A paused quest or challenge tower moves every character still attacking into

@@ -209,12 +209,12 @@ public class CharacterDeadState : CharacterState
 				CharacterManager.Instance.RemoveDeadCharacter(CharacterObj);
 
 			// 몬스터 죽은 후 처리
-			if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kMainQuest
+			if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest
 					|| BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower)
 			{ 
 				if (QuestManager.Instance)
 				{
-					if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kMainQuest)
+					if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest)
 					{
 						DropCoinAndExp();
 					}
