@@ -21,6 +21,12 @@ public class ActiveSkillLevelData : BaseProperty
 	[XmlAttribute("SkillType")]
 	public int SkillType;
 
+	// SkillType values: the skills that take a hero's skill slots
+	public static class Type
+	{
+		public const int NORMAL = 1;
+	}
+
     [XmlAttribute("SkillNote")]
     public string SkillNote;
 

@@ -905,7 +905,7 @@ public class PlayerManager : MonoBehaviour
                             break;
                         }
                     }
-                    PvpArenaManager.Instance.Send_C2S_Pvp_Arena_Battle_ChangeHero(index, (int)_heroes[_curPlayCharacterIdx]._hp, _heroes[_curPlayCharacterIdx].transform.localPosition);
+                    PvpArenaManager.Instance.Send_C2S_Pvp_Arena_Battle_ChangeHero(index, (int)_heroes[_curPlayCharacterIdx]._hp, _heroes[_curPlayCharacterIdx].transform.localPosition, false);
                 }
 
                 if (JoyStickManager.Instance != null)
