@@ -196,12 +196,21 @@ namespace UnityEngine
 				return file == null ? null : new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
 			return Placeholder(path, type);
 		}
+		// Unity's resource paths do not heed case: each part is matched without it.
 		static string FindFile(string path)
 		{
-			string dir = Path.GetDirectoryName(Path.Combine(folder, path));
-			if (!Directory.Exists(dir)) return null;
-			string name = Path.GetFileName(path);
-			return Directory.GetFiles(dir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name);
+			string dir = folder;
+			string[] parts = path.Replace('\\', '/').Split('/');
+			for (int i = 0; i < parts.Length; i++)
+			{
+				if (!Directory.Exists(dir)) return null;
+				bool last = i == parts.Length - 1;
+				string hit = (last ? Directory.GetFiles(dir).Where(f => Path.GetFileNameWithoutExtension(f).Equals(parts[i], StringComparison.OrdinalIgnoreCase))
+					: Directory.GetDirectories(dir).Where(d => Path.GetFileName(d).Equals(parts[i], StringComparison.OrdinalIgnoreCase))).FirstOrDefault();
+				if (hit == null) return null;
+				dir = hit;
+			}
+			return dir;
 		}
 		/// <summary>Missing art: a blank object of the asked type (a prefab is an empty game object outside the scene).</summary>
 		internal static Object Placeholder(string path, Type type)
