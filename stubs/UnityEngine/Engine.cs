@@ -17,8 +17,9 @@ namespace UnityEngine
 		static readonly List<Invocation> invokes = new List<Invocation>();
 		class Invocation { public MonoBehaviour target; public string method; public float at, repeat; public bool done; }
 
-		/// <summary>Called with the scene name when the game asks for a level; the player builds it.</summary>
-		public static Action<string> LoadLevelHandler;
+		/// <summary>Called with the scene name when the game asks for a level (and the operation to
+		/// complete, for an asynchronous load); the player builds it.</summary>
+		public static Action<string, AsyncOperation> LoadLevelHandler;
 		/// <summary>Set when the game calls Application.Quit.</summary>
 		public static bool QuitRequested;
 		/// <summary>How many levels of blank placeholders a new component's unset fields get.</summary>

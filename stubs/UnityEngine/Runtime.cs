@@ -102,10 +102,10 @@ namespace UnityEngine
 		public static string streamingAssetsPath { get { return Path.Combine(persistentDataPath, "StreamingAssets"); } }
 		public static bool isLoadingLevel { get; internal set; }
 
-		public static void LoadLevel(string name) { Engine.LoadLevelHandler?.Invoke(name); }
+		public static void LoadLevel(string name) { Engine.LoadLevelHandler?.Invoke(name, null); }
 		public static void LoadLevel(int index) { LoadLevel(index.ToString()); }
 		public static void LoadLevelAdditive(string name) { LoadLevel(name); }
-		public static AsyncOperation LoadLevelAsync(string name) { LoadLevel(name); return new AsyncOperation { done = true }; }
+		public static AsyncOperation LoadLevelAsync(string name) { var op = new AsyncOperation(); Engine.LoadLevelHandler?.Invoke(name, op); return op; }
 		public static AsyncOperation LoadLevelAsync(int index) { return LoadLevelAsync(index.ToString()); }
 		public static void Quit() { Engine.QuitRequested = true; Engine.Broadcast("OnApplicationQuit", null); }
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
@@ -115,6 +115,8 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction, IAsyncWait
 	{
 		internal bool done;
+		/// <summary>Marks the operation done (the player, once it has built the scene).</summary>
+		public void Complete() { done = true; }
 		public bool isDone { get { return done; } }
 		public float progress { get { return done ? 1f : 0f; } }
 		public bool allowSceneActivation { get; set; } = true;
