@@ -337,7 +337,7 @@ public class ArenaSocket : MonoBehaviour
         int recvLen = 0;
 
         // Data is appended after any partial packet left from the previous frame.
-        recvLen = sock.Receive(recvBuffer, _recvPos, nToRecv, SocketFlags.Partial);
+        recvLen = sock.Receive(recvBuffer, _recvPos, nToRecv, SocketFlags.None);
 
         if(recvLen > 0)
         {

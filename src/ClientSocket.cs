@@ -957,7 +957,7 @@ public class ClientSocket : MonoBehaviour
             int buffet_size = ClientSocket.MAX_PACKET_BUFFER_SIZE - _recvPos;
             int rsize = 0;
 
-            rsize = sock.Receive(recvBuffer, _recvPos, buffet_size, SocketFlags.Partial);
+            rsize = sock.Receive(recvBuffer, _recvPos, buffet_size, SocketFlags.None);
 
             if (rsize > 0)
             {

@@ -116,7 +116,7 @@ public class LoginMain: MonoBehaviour
 	{
 		_bStarted = false;
 
-        SoundManager.Instance.m_musicOnOff = PlayerPrefs.GetInt("MusicOnOff", 1);
+        SoundManager.Instance.m_musicOnOff = PlayerPrefs.GetInt("BGM", 1);
         SoundManager.Instance.m_soundOnOff = PlayerPrefs.GetInt("SoundOnOff", 1);
 
         if (SoundManager.Instance.m_musicOnOff == 0 && SoundManager.Instance.m_soundOnOff == 0)

@@ -221,6 +221,9 @@ namespace UnityEngine
 			if (type == typeof(Object) || type == typeof(GameObject))
 			{
 				var go = new GameObject(name, false);
+				// a sound prefab is a silent audio source
+				if (path.Replace('\\', '/').Split('/').Any(p => p.Equals("sounds", StringComparison.OrdinalIgnoreCase)))
+					go.AddComponentInternal(typeof(AudioSource), false);
 				return go;
 			}
 			if (typeof(Component).IsAssignableFrom(type))
