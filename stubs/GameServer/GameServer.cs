@@ -18,7 +18,8 @@ using Newtonsoft.Json.Linq;
 /// types that "pushes" lists for it are sent unasked with sequence 0. It holds no game rules: a reply's
 /// payload is the request's own fields overlaid by the data file's "data" entry for the reply type,
 /// with result 0 unless the entry gives one. A string "$name" in an entry stands for the request's
-/// field "name"; "$host" and "$tcpPort" stand for this server's address.
+/// field "name" (left out when the request lacks it); "$host" and "$tcpPort" stand for this server's
+/// address.
 /// </summary>
 public class GameServer : IDisposable
 {
@@ -155,7 +156,8 @@ public class GameServer : IDisposable
 		JObject payload = (JObject)request.DeepClone();
 		if (_data["data"]?[type] is JObject entry)
 			foreach (JProperty p in entry.Properties())
-				payload[p.Name] = Resolve(p.Value, request);
+				if (Resolve(p.Value, request) is JToken value)
+					payload[p.Name] = value;
 		if (payload["result"] == null)
 			payload["result"] = 0;
 		CPacket reply = new CPacket();
@@ -171,14 +173,16 @@ public class GameServer : IDisposable
 		{
 			var copy = new JObject();
 			foreach (JProperty p in o.Properties())
-				copy[p.Name] = Resolve(p.Value, request);
+				if (Resolve(p.Value, request) is JToken t)
+					copy[p.Name] = t;
 			return copy;
 		}
 		if (value is JArray a)
 		{
 			var copy = new JArray();
 			foreach (JToken t in a)
-				copy.Add(Resolve(t, request));
+				if (Resolve(t, request) is JToken r)
+					copy.Add(r);
 			return copy;
 		}
 		string s = value.Type == JTokenType.String ? (string)value : null;
@@ -188,7 +192,7 @@ public class GameServer : IDisposable
 			return _host;
 		if (s == "$tcpPort")
 			return TcpPort;
-		return request[s.Substring(1)]?.DeepClone() ?? "";
+		return request[s.Substring(1)]?.DeepClone();	// a field the request lacks is left out
 	}
 
 	static bool ReadFull(Stream stream, byte[] buf, int offset, int count)
