@@ -4,7 +4,9 @@
 // set. What a field would have pointed at and nothing here builds is a blank placeholder.
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 public static class Scenes
 {
@@ -42,6 +44,21 @@ public static class Scenes
 		return c;
 	}
 
+	/// <summary>Slots of an array that the scene filled and the code indexes: blank placeholders.</summary>
+	static void Slots(Component c, string field, int count)
+	{
+		FieldInfo f = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		Type e = f.FieldType.GetElementType();
+		Array slots = Array.CreateInstance(e, count);
+		for (int i = 0; i < count; i++)
+		{
+			var g = new GameObject(field + i);
+			g.transform.SetParent(c.transform, false);
+			slots.SetValue(e == typeof(GameObject) ? (object)g : e == typeof(Transform) ? g.transform : g.AddComponent(e), i);
+		}
+		f.SetValue(c, slots);
+	}
+
 	static GameObject Make(string path)
 	{
 		GameObject g = null;
@@ -61,7 +78,8 @@ public static class Scenes
 
 	static void Login()
 	{
-		Add<Main>("Main");
+		// the scene holds no target character yet: one is set when a battle starts
+		Add<Main>("Main", m => { Object.DestroyImmediate(m._targetCharacter.gameObject); m._targetCharacter = null; });
 		Add<ResourceManager>("ResourceManager");
 		Add<PlatformHelper>("PlatformHelper");
 		Add<SocialManager>("SocialManager");
@@ -91,22 +109,61 @@ public static class Scenes
 
 	static void UIScene()
 	{
-		Add<UIManager>("UIManager", m =>
-		{
-			m._nguiLayerUIRoot = Add<UIRoot>("NGUILayer");
-			m._popupLayerUIRoot = Add<UIRoot>("PopupLayer");
-			m._messageBoxLayerUIRoot = Add<UIRoot>("MessageBoxLayer");
-		});
+		Add<UIRoot>("NGUILayer");
+		Add<UIRoot>("PopupLayer");
+		Add<UIRoot>("MessageBoxLayer");
+		// the managers that the screens ask about outside battles
+		Add<BattleManager>("NGUILayer/BattleManager");
 		Add<ConnectUI>("MessageBoxLayer/ConnectUI");
 		Add<MessageBoxUI>("MessageBoxLayer/MessageBoxUI");
 		Add<ExitMessageBoxUI>("MessageBoxLayer/ExitMessageBoxUI");
 		Add<LoadingUI>("PopupLayer/LoadingUI");
-		Add<TopInfoUI>("NGUILayer/TopInfoUI");
+		Add<JoyStickManager>("NGUILayer/JoyStickManager");
+		Add<TopInfoUI>("NGUILayer/TopInfoUI", t => Slots(t, "_ppIcon", 1));
 		Add<AccountUI>("NGUILayer/AccountUI");
-		Add<MainLobbyUI>("NGUILayer/MainLobbyUI");
+		Add<MainLobbyUI>("NGUILayer/MainLobbyUI", m =>
+		{
+			m.particle_gachButton.gameObject.AddComponent<Renderer>();
+			m.heroUiDatas = Enumerable.Range(1, 3).Select(i => new MainLobbyUI.HeroUiData
+			{
+				name = Add<UILabel>("NGUILayer/MainLobbyUI/Hero" + i + "/Name"),
+				table_stars = Add<UITable>("NGUILayer/MainLobbyUI/Hero" + i + "/Stars"),
+				stars = Enumerable.Range(1, 5).Select(n => Add<UISprite>("NGUILayer/MainLobbyUI/Hero" + i + "/Stars/Star" + n)).ToArray(),
+			}).ToArray();
+		});
+		Add<PvpModeUI>("NGUILayer/PvpModeUI");
+		Add<MailUI>("NGUILayer/MailUI");
+		Add<TutorialUI>("NGUILayer/TutorialUI");
+		Add<ManagementUI>("NGUILayer/ManagementUI");
+		Add<CommonUI>("NGUILayer/CommonUI", c => Slots(c, "_stages", 11));
+		Add<QuestLobbyUI>("NGUILayer/QuestLobbyUI");
+		Add<ShopUI>("NGUILayer/ShopUI");
+		Add<PictureBookUI>("NGUILayer/PictureBookUI");
+		Add<BigSizeEventPopupUI>("PopupLayer/BigSizeEventPopupUI");
+		Add<DailyRewardUI>("PopupLayer/DailyRewardUI");
+		Add<LootedHistoryUI>("PopupLayer/LootedHistoryUI");
+		Add<BingoEventUI>("PopupLayer/BingoEventUI");
+		Add<BingoGetPopupUI>("PopupLayer/BingoGetPopupUI");
+		Add<ImageNoticeUI>("PopupLayer/ImageNoticeUI");
+		Add<InGameNoticeUI>("PopupLayer/InGameNoticeUI");
+		Add<UIManager>("UIManager", m =>
+		{
+			m._nguiLayerUIRoot = Make("NGUILayer").GetComponent<UIRoot>();
+			m._popupLayerUIRoot = Make("PopupLayer").GetComponent<UIRoot>();
+			m._messageBoxLayerUIRoot = Make("MessageBoxLayer").GetComponent<UIRoot>();
+			m._questLobbyUI = Add<UIPanel>("NGUILayer/QuestLobbyUI");
+			m._shopUI = Add<UIPanel>("NGUILayer/ShopUI");
+			m._mailUI = Add<UIPanel>("NGUILayer/MailUI");
+			m._pictureBookUI = Add<UIPanel>("NGUILayer/PictureBookUI");
+			m._commonUI = Add<UIPanel>("NGUILayer/CommonUI");
+			m._dailyRewardUI = Add<UIPanel>("PopupLayer/DailyRewardUI");
+			m._loadingUI = Add<UIPanel>("PopupLayer/LoadingUI");
+		});
 	}
 
 	static void MainLobby()
 	{
+		for (int i = 1; i <= 3; i++) Make("CH_Position_Group/CH0" + i);
+		Make("LobbyLight").tag = "Lobby_Light";
 	}
 }

@@ -137,7 +137,7 @@ namespace UnityEngine
 			{
 				if (!g.activeInHierarchy) continue;
 				foreach (Component c in g.components.ToArray())
-					if (c is Behaviour b && !b.destroyed) b.OnHierarchyActive();
+					if (c is Behaviour b && !b.destroyed && g.activeInHierarchy) b.OnHierarchyActive();
 			}
 		}
 		internal IEnumerable<GameObject> SelfAndDescendants()
@@ -260,7 +260,7 @@ namespace UnityEngine
 			if (copy.transform.parent == null) Engine.Register(copy);
 			foreach (GameObject g in copy.SelfAndDescendants().ToArray())
 				if (g.activeInHierarchy)
-					foreach (Component c in g.components.ToArray()) if (c is Behaviour b) b.OnHierarchyActive();
+					foreach (Component c in g.components.ToArray()) if (c is Behaviour b && g.activeInHierarchy) b.OnHierarchyActive();
 			return copy;
 		}
 		GameObject CloneTree(Transform parent, Dictionary<object, object> map)
@@ -355,7 +355,7 @@ namespace UnityEngine
 			{
 				awoken = true;
 				Engine.CallByName(this, "Awake", null, false);
-				if (destroyed) return;
+				if (destroyed || !gameObject.activeInHierarchy) return;
 			}
 			if (_enabled) CallEnable();
 		}
