@@ -8,7 +8,7 @@ using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
-public static class Scenes
+public static partial class Scenes
 {
 	static readonly string[] byIndex = { "Login" };
 
@@ -27,7 +27,13 @@ public static class Scenes
 			case "UIScene": UIScene(); break;
 			case "LobbyBridge": Add<LobbyBridge>("LobbyBridge"); break;
 			case "main_lobby_01": MainLobby(); break;
-			default: Debug.LogWarning("The player has no scene " + name); break;
+			default:
+				bool built = false;
+				BattleScene(name, ref built);
+				PvpScene(name, ref built);
+				TownScene(name, ref built);
+				if (!built) Debug.LogWarning("The player has no scene " + name);
+				break;
 		}
 	}
 
@@ -146,6 +152,15 @@ public static class Scenes
 		Add<BingoGetPopupUI>("PopupLayer/BingoGetPopupUI");
 		Add<ImageNoticeUI>("PopupLayer/ImageNoticeUI");
 		Add<InGameNoticeUI>("PopupLayer/InGameNoticeUI");
+		LobbyScreens();
+		HeroScreens();
+		ItemScreens();
+		ShopScreens();
+		EventScreens();
+		BattleScreens();
+		PvpScreens();
+		TownScreens();
+		GuildScreens();
 		Add<UIManager>("UIManager", m =>
 		{
 			m._nguiLayerUIRoot = Make("NGUILayer").GetComponent<UIRoot>();
@@ -160,6 +175,20 @@ public static class Scenes
 			m._loadingUI = Add<UIPanel>("PopupLayer/LoadingUI");
 		});
 	}
+
+	// the screens and scenes of each part of the game, in Scenes.<part>.cs
+	static partial void LobbyScreens();
+	static partial void HeroScreens();
+	static partial void ItemScreens();
+	static partial void ShopScreens();
+	static partial void EventScreens();
+	static partial void BattleScreens();
+	static partial void PvpScreens();
+	static partial void TownScreens();
+	static partial void GuildScreens();
+	static partial void BattleScene(string name, ref bool built);
+	static partial void PvpScene(string name, ref bool built);
+	static partial void TownScene(string name, ref bool built);
 
 	static void MainLobby()
 	{
