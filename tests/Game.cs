@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Runs the program as its user does (the player stand-in with the server stand-in), for the job tests.
+public static class Game
+{
+	/// <summary>Frames until the condition holds, for at most the given seconds.</summary>
+	public static bool WaitFor(Player player, Func<bool> done, float seconds)
+	{
+		for (float t = 0; t < seconds && !done(); t += 0.5f) player.Wait(0.5f);
+		return done();
+	}
+
+	/// <summary>A first start with fresh saved data, up to the login panel.</summary>
+	public static Player Start()
+	{
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid()));
+		var player = new Player { Out = TextWriter.Null };
+		player.Start();
+		Assert.True(WaitFor(player, () => SocialLoginPanel.Instance != null && SocialLoginPanel.Instance.gameObject.activeSelf, 20));
+		return player;
+	}
+
+	/// <summary>A first start, logged in as a guest, in the lobby.</summary>
+	public static Player StartInLobby()
+	{
+		Player player = Start();
+		player.Call("SocialLoginPanel", "GuestLogin");
+		Assert.True(WaitFor(player, () => Application.loadedLevelName == "main_lobby_01" && MainLobbyUI.Instance != null && MainLobbyUI.Instance.gameObject.activeInHierarchy, 20));
+		return player;
+	}
+}
