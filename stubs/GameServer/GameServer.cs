@@ -18,8 +18,8 @@ using Newtonsoft.Json.Linq;
 /// types that "pushes" lists for it are sent unasked with sequence 0. It holds no game rules: a reply's
 /// payload is the request's own fields overlaid by the data file's "data" entry for the reply type,
 /// with result 0 unless the entry gives one. A string "$name" in an entry stands for the request's
-/// field "name" (left out when the request lacks it); "$host" and "$tcpPort" stand for this server's
-/// address.
+/// field "name" (left out when the request lacks it), "#name" for it as a number (true 1, false 0);
+/// "$host" and "$tcpPort" stand for this server's address.
 /// </summary>
 public class GameServer : IDisposable
 {
@@ -186,13 +186,16 @@ public class GameServer : IDisposable
 			return copy;
 		}
 		string s = value.Type == JTokenType.String ? (string)value : null;
-		if (s == null || !s.StartsWith("$"))
+		if (s == null || !(s.StartsWith("$") || s.StartsWith("#")))
 			return value.DeepClone();
 		if (s == "$host")
 			return _host;
 		if (s == "$tcpPort")
 			return TcpPort;
-		return request[s.Substring(1)]?.DeepClone();	// a field the request lacks is left out
+		JToken field = request[s.Substring(1)];	// a field the request lacks is left out
+		if (s[0] == '#' && field != null && field.Type == JTokenType.Boolean)
+			return (bool)field ? 1 : 0;
+		return field?.DeepClone();
 	}
 
 	static bool ReadFull(Stream stream, byte[] buf, int offset, int count)
