@@ -50,6 +50,13 @@ public static partial class Scenes
 		return c;
 	}
 
+	/// <summary>A field the scene left empty (set when the game runs): no placeholder.</summary>
+	public static T None<T>(T placeholder) where T : Component
+	{
+		Object.DestroyImmediate(placeholder.gameObject);
+		return null;
+	}
+
 	/// <summary>Slots of an array that the scene filled and the code indexes: blank placeholders.</summary>
 	static void Slots(Component c, string field, int count)
 	{
@@ -85,7 +92,7 @@ public static partial class Scenes
 	static void Login()
 	{
 		// the scene holds no target character yet: one is set when a battle starts
-		Add<Main>("Main", m => { Object.DestroyImmediate(m._targetCharacter.gameObject); m._targetCharacter = null; });
+		Add<Main>("Main", m => m._targetCharacter = None(m._targetCharacter));
 		Add<ResourceManager>("ResourceManager");
 		Add<PlatformHelper>("PlatformHelper");
 		Add<SocialManager>("SocialManager");
@@ -124,7 +131,7 @@ public static partial class Scenes
 		Add<MessageBoxUI>("MessageBoxLayer/MessageBoxUI");
 		Add<ExitMessageBoxUI>("MessageBoxLayer/ExitMessageBoxUI");
 		Add<LoadingUI>("PopupLayer/LoadingUI");
-		Add<JoyStickManager>("NGUILayer/JoyStickManager");
+		Add<JoyStickManager>("NGUILayer/JoyStickManager", j => j._character = None(j._character));
 		Add<TopInfoUI>("NGUILayer/TopInfoUI", t => Slots(t, "_ppIcon", 1));
 		Add<AccountUI>("NGUILayer/AccountUI");
 		Add<MainLobbyUI>("NGUILayer/MainLobbyUI", m =>
