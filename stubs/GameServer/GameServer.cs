@@ -86,6 +86,7 @@ public class GameServer : IDisposable
 				{
 					try { serve(client.GetStream()); }
 					catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is SocketException) { }
+					catch (Exception e) { Console.Error.WriteLine("GameServer: " + e); }	// e.g. a data file entry the client's types cannot take
 					finally
 					{
 						client.Close();
