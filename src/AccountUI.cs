@@ -56,6 +56,7 @@ public class AccountUI : MonoBehaviour
 
 		// Only the team battle reply handler is registered here.
 		PacketManager.Instance.AddPacket( PacketType.Account_Check_TeamBattle,	new EventHandler( RecvCheckTeamBattleJoin ) );
+		PacketManager.Instance.AddPacket( PacketType.Account_Check_TownBattle,	new EventHandler( RecvCheckTownBattleJoin ) );
 	}	
 
 	private void Start() 

@@ -7,7 +7,7 @@ using System.Xml.Serialization;
 
 public class MainLobbyUI : MonoBehaviour
 {
-    const int SIGN_ALL_TYPE = 6;
+    const int SIGN_ALL_TYPE = 7;
 
     //new Sign Mail
     const int SIGN_MAIL = 0;
