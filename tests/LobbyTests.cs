@@ -43,4 +43,51 @@ public class LobbyTests
 			Assert.Equal("main_lobby_01", Application.loadedLevelName);
 		}
 	}
+
+	[Fact]
+	public void TheOptionsChangeTheirSettingsAndTheLanguageChangeRestartsTheGame()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("TopInfoUI", "OnOptionButtonClick");
+			GameOptionsUI o = GameOptionsUI.Instance;
+			o._toggleMainOptions[0].OnClick();	// the settings tab: saved defaults
+			Assert.Equal(1, PlayerPrefs.GetInt("Quality"));
+			Assert.Equal("On", o.label_Bgm_OnOff.text);
+			o._toggleOptionGraphic[0].OnClick();
+			o._toggleOptionFrame[2].OnClick();
+			o._toggleOptionType[0].OnClick();
+			o._toggleOptionType[1].OnClick();
+			o._toggleOptionType[2].OnClick();
+			o._toggleOptionType[3].OnClick();
+			Assert.Equal(0, PlayerPrefs.GetInt("Quality"));
+			Assert.Equal(60, PlayerPrefs.GetInt("TargetFPS"));
+			Assert.Equal(0, PlayerPrefs.GetInt("BGM"));
+			Assert.Equal(0, PlayerPrefs.GetInt("SoundOnOff"));
+			Assert.Equal(SleepTimeout.SystemSetting, PlayerPrefs.GetInt("ScreenSleep"));
+			Assert.Equal(0, PlayerPrefs.GetInt("AlertEndBattle"));
+			Assert.Equal("Off", o.label_Bgm_OnOff.text);
+			Assert.Equal("Off", o.label_Screen_OnOff.text);
+
+			// push: the switch asks the server; its answer 0 shows Off
+			o._toggleOptionType[4].OnClick();
+			Assert.True(Game.WaitFor(player, () => !ClientSocket.Instance._loginResult.ui_push, 10));
+			Assert.Equal("Off", o.label_PushAllam_OnOff.text);
+
+			player.Call("GameOptionsUI", "OnCouponClick");
+			o.input_couponCode.value = "WELCOME";
+			player.Call("GameOptionsUI", "CouponInputClick");
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance.gameObject.activeSelf, 10));
+			Assert.Equal("The coupon was used. Check your mailbox.", MessageBoxUI.Instance._message.text);
+			MessageBoxUI.Instance.Hide();
+
+			player.Call("GameOptionsUI", "OnClickedLanguageSetting");
+			GameOptionSlotRegion english = o.table_Country.GetComponentsInChildren<GameOptionSlotRegion>().First(r => r.COUNTRY_ID == (int)LanguageEnum.kEnglish);
+			english._toggleSlot.OnClick();
+			english.OnClickedSlot();
+			player.Call("GameOptionsUI", "OnClickedCountryChange");
+			Assert.Equal((int)LanguageEnum.kEnglish, PlayerPrefs.GetInt("HKLanguage"));
+			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "Login", 5));
+		}
+	}
 }
