@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -88,6 +90,40 @@ public class LobbyTests
 			player.Call("GameOptionsUI", "OnClickedCountryChange");
 			Assert.Equal((int)LanguageEnum.kEnglish, PlayerPrefs.GetInt("HKLanguage"));
 			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "Login", 5));
+		}
+	}
+
+	[Fact]
+	public void ANewAccountGetsItsNicknameAfterAnEmptyOneIsRefused()
+	{
+		// the server stand-in with the test account's data, but a Login reply for an account without a nickname
+		string data = Path.Combine(Path.GetTempPath(), "account-" + Guid.NewGuid() + ".json");
+		File.WriteAllText(data, File.ReadAllText(Path.Combine(Player.RepoRoot(), "stubs", "GameServer", "account.json"))
+			.Replace("\"result\": 0, \"userID\"", "\"result\": 1, \"userID\""));
+		using (var server = new GameServer(data))
+		{
+			server.Start();
+			Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + server.HttpPort);
+			try
+			{
+				using (Player player = Game.Start())
+				{
+					player.Call("SocialLoginPanel", "GuestLogin");
+					Assert.True(Game.WaitFor(player, () => MakeNicknameUI.Instance.gameObject.activeSelf, 10));
+					player.Call("MakeNicknameUI", "OnLoginButtonClick");
+					Assert.Equal("Please enter a nickname.", MessageBoxUI.Instance._message.text);
+					player.Wait(1);
+					Assert.DoesNotContain("User_Nickname", server.Received);
+					MessageBoxUI.Instance.Hide();
+
+					MakeNicknameUI.Instance._nicknameInput.value = "Tester";
+					player.Call("MakeNicknameUI", "OnLoginButtonClick");
+					Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "main_lobby_01" && MainLobbyUI.Instance != null, 30));
+					Assert.Equal(new[] { "User_Nickname", "User_Info" }, server.Received.SkipWhile(r => r != "User_Nickname").Take(2));
+					Assert.Equal("Tester", AccountUI.Instance._userNickName.text);
+				}
+			}
+			finally { Environment.SetEnvironmentVariable("GAME_SERVER", null); }
 		}
 	}
 }
