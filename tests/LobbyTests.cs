@@ -1,0 +1,129 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// J4, J3, J30, J2: the lobby, the account and options, the select-hero mail, the tutorials.
+public class LobbyTests
+{
+	[Fact]
+	public void TheLobbyShowsTheAccountAndRoutesItsButtons()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			Assert.True(Game.WaitFor(player, () => player.Server.Received.Contains("Lobby_NewSign") && MainLobbyUI.Instance._spriteNewGuildSupport.gameObject.activeSelf, 10));
+			Assert.Equal(TopInfoUI.TopInfoUIState.kMainLobbyUI, TopInfoUI.Instance._state);
+			Assert.Equal("125,000", TopInfoUI.Instance._goldLabel.text);
+			Assert.Equal("3,500", TopInfoUI.Instance._gemLabel.text);
+			Assert.Equal("30/30 Max", TopInfoUI.Instance._ppLabel.text);
+			Assert.Equal("Tester", AccountUI.Instance._userNickName.text);
+			Assert.Equal("5", AccountUI.Instance._accountLavel.text);
+			Assert.Contains("Arthur", MainLobbyUI.Instance.heroUiDatas[0].name.text);
+			Assert.True(MainLobbyUI.Instance._spriteNewAchievements[0].gameObject.activeSelf);
+
+			// the town battle button is answered now that its reply has a handler
+			player.Call("MainLobbyUI", "OnTownBattleLobbyClick");
+			Assert.True(Game.WaitFor(player, () => player.Server.Received.Contains("Town_Battle_Info"), 10));
+			player.Call("MainLobbyUI", "OnBattleButtonClick");
+			Assert.True(PvpModeUI.Instance.gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void TheCastleButtonBelowTheCastleLevelShowsItsConditionAndSendsNothing()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Wait(3);
+			UserInfo.Instance.UserInfoData.accountInfo.level = 1;
+			int sent = player.Server.Received.Count;
+			player.Call("MainLobbyUI", "OnClickCastleButton");
+			player.Wait(2);
+			Assert.Equal("The castle opens at account level 3.", MessageBoxUI.Instance._message.text);
+			Assert.Equal(sent, player.Server.Received.Count);
+			Assert.Equal("main_lobby_01", Application.loadedLevelName);
+		}
+	}
+
+	[Fact]
+	public void TheOptionsChangeTheirSettingsAndTheLanguageChangeRestartsTheGame()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("TopInfoUI", "OnOptionButtonClick");
+			GameOptionsUI o = GameOptionsUI.Instance;
+			o._toggleMainOptions[0].OnClick();	// the settings tab: saved defaults
+			Assert.Equal(1, PlayerPrefs.GetInt("Quality"));
+			Assert.Equal("On", o.label_Bgm_OnOff.text);
+			o._toggleOptionGraphic[0].OnClick();
+			o._toggleOptionFrame[2].OnClick();
+			o._toggleOptionType[0].OnClick();
+			o._toggleOptionType[1].OnClick();
+			o._toggleOptionType[2].OnClick();
+			o._toggleOptionType[3].OnClick();
+			Assert.Equal(0, PlayerPrefs.GetInt("Quality"));
+			Assert.Equal(60, PlayerPrefs.GetInt("TargetFPS"));
+			Assert.Equal(0, PlayerPrefs.GetInt("BGM"));
+			Assert.Equal(0, PlayerPrefs.GetInt("SoundOnOff"));
+			Assert.Equal(SleepTimeout.SystemSetting, PlayerPrefs.GetInt("ScreenSleep"));
+			Assert.Equal(0, PlayerPrefs.GetInt("AlertEndBattle"));
+			Assert.Equal("Off", o.label_Bgm_OnOff.text);
+			Assert.Equal("Off", o.label_Screen_OnOff.text);
+
+			// push: the switch asks the server; its answer 0 shows Off
+			o._toggleOptionType[4].OnClick();
+			Assert.True(Game.WaitFor(player, () => !ClientSocket.Instance._loginResult.ui_push, 10));
+			Assert.Equal("Off", o.label_PushAllam_OnOff.text);
+
+			player.Call("GameOptionsUI", "OnCouponClick");
+			o.input_couponCode.value = "WELCOME";
+			player.Call("GameOptionsUI", "CouponInputClick");
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance.gameObject.activeSelf, 10));
+			Assert.Equal("The coupon was used. Check your mailbox.", MessageBoxUI.Instance._message.text);
+			MessageBoxUI.Instance.Hide();
+
+			player.Call("GameOptionsUI", "OnClickedLanguageSetting");
+			GameOptionSlotRegion english = o.table_Country.GetComponentsInChildren<GameOptionSlotRegion>().First(r => r.COUNTRY_ID == (int)LanguageEnum.kEnglish);
+			english._toggleSlot.OnClick();
+			english.OnClickedSlot();
+			player.Call("GameOptionsUI", "OnClickedCountryChange");
+			Assert.Equal((int)LanguageEnum.kEnglish, PlayerPrefs.GetInt("HKLanguage"));
+			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "Login", 5));
+		}
+	}
+
+	[Fact]
+	public void ANewAccountGetsItsNicknameAfterAnEmptyOneIsRefused()
+	{
+		// the server stand-in with the test account's data, but a Login reply for an account without a nickname
+		string data = Path.Combine(Path.GetTempPath(), "account-" + Guid.NewGuid() + ".json");
+		File.WriteAllText(data, File.ReadAllText(Path.Combine(Player.RepoRoot(), "stubs", "GameServer", "account.json"))
+			.Replace("\"result\": 0, \"userID\"", "\"result\": 1, \"userID\""));
+		using (var server = new GameServer(data))
+		{
+			server.Start();
+			Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + server.HttpPort);
+			try
+			{
+				using (Player player = Game.Start())
+				{
+					player.Call("SocialLoginPanel", "GuestLogin");
+					Assert.True(Game.WaitFor(player, () => MakeNicknameUI.Instance.gameObject.activeSelf, 10));
+					player.Call("MakeNicknameUI", "OnLoginButtonClick");
+					Assert.Equal("Please enter a nickname.", MessageBoxUI.Instance._message.text);
+					player.Wait(1);
+					Assert.DoesNotContain("User_Nickname", server.Received);
+					MessageBoxUI.Instance.Hide();
+
+					MakeNicknameUI.Instance._nicknameInput.value = "Tester";
+					player.Call("MakeNicknameUI", "OnLoginButtonClick");
+					Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "main_lobby_01" && MainLobbyUI.Instance != null, 30));
+					Assert.Equal(new[] { "User_Nickname", "User_Info" }, server.Received.SkipWhile(r => r != "User_Nickname").Take(2));
+					Assert.Equal("Tester", AccountUI.Instance._userNickName.text);
+				}
+			}
+			finally { Environment.SetEnvironmentVariable("GAME_SERVER", null); }
+		}
+	}
+}
