@@ -66,6 +66,7 @@ public class HeroManageUI : ManagementBase
 	public GameObject _obj_growthButtonList;
 	public GameObject _obj_enchantButtonList;
 	public GameObject _obj_teamFormationBtnList;
+	public HeroSkillEnchantUI _heroSkillEnchantUI;
 
 	// Skill tooltip
 	public GameObject _skillTooltipObj;
@@ -466,6 +467,77 @@ public class HeroManageUI : ManagementBase
 		{
 			_obj_teamFormationBtnList.SetActive(false);
 		}
+	}
+	#endregion
+
+	#region Hero Growth
+	/// <summary>
+	/// Each growth button opens its screen on the selected hero.
+	/// </summary>
+	public void OnClickHeroEnchant()
+	{
+		int uid = GetSelectHeroUID();
+		ManagementUI.Instance.AddManageUI(ManagementUI.ManageType.kHeroEnchantUI);
+		HeroEnchantUI.Instance.Setup(uid, false);
+	}
+
+	public void OnClickHeroEvolution()
+	{
+		int uid = GetSelectHeroUID();
+		ManagementUI.Instance.AddManageUI(ManagementUI.ManageType.kHeroEvolutionUI);
+		HeroEvolutionUI.Instance.Setup(uid);
+	}
+
+	/// <summary>
+	/// The mix row is the one for the hero's grade.
+	/// </summary>
+	public void OnClickHeroMix()
+	{
+		HeroInfo hero = _heroCriteria.GetSelectHeroInfo();
+		if (hero != null)
+		{
+			HeroMixTableData mixData = Table<HeroMixTableData>.TableList.Find(data => data.HeroStep == hero.tableData.Grade);
+			ManagementUI.Instance.AddManageUI(ManagementUI.ManageType.kHeroMixUI);
+			HeroMixUI.Instance.Setup(hero.uid, mixData);
+		}
+	}
+
+	public void OnClickHeroTranscendence()
+	{
+		int uid = GetSelectHeroUID();
+		ManagementUI.Instance.AddManageUI(ManagementUI.ManageType.kHeroTranscendenceUI);
+		HeroTranscendenceUI.Instance.Setup(uid);
+	}
+
+	public void OnClickHeroRandomLv()
+	{
+		HeroInfo hero = _heroCriteria.GetSelectHeroInfo();
+		if (hero != null)
+		{
+			ManagementPopupUI.Instance.ShowHeroRandomLv(hero.uid, hero.level);
+		}
+	}
+
+	public void OnClickHeroSkillEnchant()
+	{
+		HeroInfo hero = _heroCriteria.GetSelectHeroInfo();
+		if (hero != null && _heroSkillEnchantUI != null)
+		{
+			_heroSkillEnchantUI.Show(hero);
+		}
+	}
+
+	/// <summary>
+	/// Sale of several heroes, starting with the selected one.
+	/// </summary>
+	public void OnClickHeroSell()
+	{
+		ManagementPopupUI.Instance.ShowHeroSell(GetSelectHeroUID(), HeroSellPopupUI.SellMode.AllSell);
+	}
+
+	public void OnClickHeroBuyInven()
+	{
+		ManagementPopupUI.Instance.ShowHeroBuyInven();
 	}
 	#endregion
 

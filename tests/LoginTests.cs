@@ -11,7 +11,7 @@ public class LoginTests
 		using (Player player = Game.StartInLobby())
 		{
 			Assert.Equal("Tester", UserInfo.Instance.UserInfoData.nickname);
-			Assert.Equal(3, HeroInven.Instance.HeroInvenData.hero.Length);
+			Assert.Equal(6, HeroInven.Instance.HeroInvenData.hero.Length);
 			Assert.Equal(2, ItemInven.Instance.ItemInvenData.item.Length);
 			Assert.Equal(SystemInfo.deviceUniqueIdentifier, PlayerPrefs.GetString("KakaoKey"));
 		}

@@ -1,0 +1,71 @@
+// The hero screens of the UIScene (hero roster, teams and growth): the management screens that
+// ManagementUI registers through its _manageUIs array, and the popups of ManagementPopupUI.
+using System.Linq;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static partial void HeroScreens()
+	{
+		HeroManageUI hub = Add<HeroManageUI>("NGUILayer/ManagementUI/HeroManageUI", h => Card(h._prefabHeroCard), false);
+		FormationManageUI formation = Add<FormationManageUI>("NGUILayer/ManagementUI/FormationManageUI", f =>
+		{
+			Card(f._prefabHeroCard);
+			Toggles(f, "_tglFormationBtns", 4, "OnClickFormationToggle");
+			Slots(f, "_objFormations", 4);
+			Toggles(f, "_tglAdvTeams", 3, "OnClickAdvToggle");
+			Slots(f, "_objAdvTeams", 3);
+			Slots(f, "_eveAdvTeams", 3);
+			foreach (FormationManageEvent e in f._eveAdvTeams) Card(e._heroCardPrefab);
+			Card(f._eveAdvFormation._heroCardPrefab);
+			Slots(f, "_objPointTypes", 4);
+			Toggles(f, "_tglSortBtns", 6, "OnClickHeroToggle");
+		}, false);
+		HeroEnchantUI enchant = Add<HeroEnchantUI>("NGUILayer/ManagementUI/HeroEnchantUI", e => { Card(e._heroCardPrefab); Card(e._heroListUI._prefabHeroCard); }, false);
+		HeroEvolutionUI evolution = Add<HeroEvolutionUI>("NGUILayer/ManagementUI/HeroEvolutionUI", e => Card(e._heroListUI._prefabHeroCard), false);
+		HeroMixUI mix = Add<HeroMixUI>("NGUILayer/ManagementUI/HeroMixUI", m => Card(m._heroListUI._prefabHeroCard), false);
+		HeroTranscendenceUI trans = Add<HeroTranscendenceUI>("NGUILayer/ManagementUI/HeroTranscendenceUI", t => Card(t._heroListUI._prefabHeroCard), false);
+		ManageScreens(hub, formation, enchant, evolution, mix, trans);
+		hub._heroSkillEnchantUI.gameObject.SetActive(false);
+
+		// the team screens that the team replies and the formation cards ask about; each hides itself
+		Add<TeamManageUI>("NGUILayer/TeamManageUI");
+		Add<PvpTeamUI>("NGUILayer/PvpTeamUI");
+		Add<PvpTeamManageUI>("NGUILayer/PvpTeamUI/PvpTeamManageUI");
+		Add<CastleTeamManageUI>("NGUILayer/CastleTeamManageUI");
+		Add<CastleDefenceTeamManageUI>("NGUILayer/CastleDefenceTeamManageUI");
+
+		Add<ManagementPopupUI>("PopupLayer/ManagementPopupUI", p =>
+		{
+			Card(p._heroSellPopupUI._prefabHeroCard);
+			Card(p._heroSellPopupUI._slotPrefab);
+			Toggles(p._heroSellPopupUI, "_tglHeroLists", 6, "OnClickToggleHeroList");
+			Toggles(p._heroSellPopupUI, "_tglSellGrades", 3, "OnClickToggleSellGrade");
+		});
+	}
+
+	/// <summary>Screens that ManagementUI registers (its Start gives each its AwakeUI), after those already listed.</summary>
+	static void ManageScreens(params ManagementBase[] screens)
+	{
+		ManagementUI m = Make("NGUILayer/ManagementUI").GetComponent<ManagementUI>();
+		m._manageUIs = m._manageUIs.Concat(screens).ToArray();
+	}
+
+	/// <summary>Toggles of an array that the scene filled, each calling the handler with itself when it changes.</summary>
+	static void Toggles(MonoBehaviour c, string field, int count, string handler)
+	{
+		Slots(c, field, count);
+		foreach (UIToggle t in (UIToggle[])c.GetType().GetField(field).GetValue(c))
+		{
+			var call = new EventDelegate(c, handler);
+			call.parameters[0].value = t;
+			t.onChange.Add(call);
+		}
+	}
+
+	/// <summary>A hero card template: the object that the list clones, carrying its card component.</summary>
+	static void Card(GameObject template)
+	{
+		if (template.GetComponent<ManageHeroCard>() == null) template.AddComponent<ManageHeroCard>();
+	}
+}

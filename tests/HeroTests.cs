@@ -1,0 +1,66 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// J5 and J6: the hero screens, opened from the lobby as a player does, against the server stand-in.
+public class HeroTests
+{
+	// the OK button of a box: its message, then the box closes
+	static void Confirm() { MessageBoxUI.Instance._okButtonMessage.OnClick(); MessageBoxUI.Instance.OnCloseButtonClick(); }
+
+	static Player InHeroManagement()
+	{
+		Player player = Game.StartInLobby();
+		player.Call("MainLobbyUI", "OnClickHeroManagement");
+		Assert.True(Game.WaitFor(player, () => HeroManageUI.Instance != null && HeroManageUI.Instance.gameObject.activeInHierarchy, 10));
+		return player;
+	}
+
+	[Fact]
+	public void TheRosterListsSellsAndExtendsHeroesAndATeamTabSendsHeroTeam()
+	{
+		using (Player player = InHeroManagement())
+		{
+			// the list shows the account's heroes
+			Assert.Equal("6/30", HeroManageUI.Instance._lblHeroCount.text);
+			Assert.Equal(6, HeroManageUI.Instance._slotHeroRoot.GetComponentsInChildren<ManageHeroCard>().Length);
+
+			// selling an enchanted hero first asks, then sells on the confirmation
+			player.Call("HeroManageUI", "SelectHero", "11");
+			player.Call("HeroManageUI", "OnClickHeroSell");
+			player.Wait(0.5f);
+			player.Call("HeroSellPopupUI", "OnClickHeroSellSeries");
+			Assert.Equal("An enchanted hero is selected. Sell anyway?", MessageBoxUI.Instance._message.text);
+			Assert.DoesNotContain("Hero_Sell_Series", player.Server.Received);
+			Confirm();
+			Assert.True(Game.WaitFor(player, () => !HeroInven.Instance.InfoLists.ContainsKey(11), 10));
+			Assert.Equal("1 heroes sold for 100 gold.", MessageBoxUI.Instance._message.text);
+			Assert.True(Game.WaitFor(player, () => player.Server.Received.Skip(player.Server.Received.IndexOf("Hero_Sell_Series")).Contains("User_Info"), 10));
+			player.Call("MessageBoxUI", "OnCloseButtonClick");
+
+			// an extension that costs more gems than the account has shows its message and sends nothing
+			player.Call("HeroManageUI", "OnClickHeroBuyInven");
+			player.Call("HeroBuyInvenPopupUI", "OnClickExtend");
+			Assert.Equal("Not enough gems. Go to the shop?", MessageBoxUI.Instance._message.text);
+			player.Wait(1);
+			Assert.DoesNotContain("Hero_Inven_Extend", player.Server.Received);
+			player.Call("MessageBoxUI", "OnCloseButtonClick");
+			player.Call("HeroBuyInvenPopupUI", "OnClickCancel");
+		}
+	}
+
+	[Fact]
+	public void ATeamTabOfTheFormationSendsHeroTeamAndShowsThatTeam()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("MainLobbyUI", "OnClickTeamManagement");
+			Assert.True(Game.WaitFor(player, () => FormationManageUI.Instance != null && FormationManageUI.Instance.gameObject.activeInHierarchy, 10));
+			FormationManageUI.Instance._tglAdvTeams[1].value = true;
+			Assert.True(Game.WaitFor(player, () => HeroInven.Instance.HeroInvenData.selectPartyNumber == 1, 10));
+			Assert.Contains("Hero_Team", player.Server.Received);
+			int[] team = HeroInven.Instance.HeroInvenData.party[1];
+			Assert.Equal(team, FormationManageUI.Instance._eveAdvTeams.Select(e => e.GetUID).ToArray());
+		}
+	}
+}
