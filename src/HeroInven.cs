@@ -1601,9 +1601,10 @@ public class HeroInven : MonoBehaviour
                         }
                     }
                 }
-				// _afterRecvPacket is invoked without a null check; a reply with no pending
-				// request throws here.
-				_afterRecvPacket(recvData);
+				if( _afterRecvPacket != null )
+				{
+					_afterRecvPacket(recvData);
+				}
             }
         }
         _afterRecvPacket = null;
@@ -1883,10 +1884,8 @@ public class HeroInven : MonoBehaviour
     {
 	    CPacket send_packet = new CPacket();
 	    C2S_Hero_Inven_Extend sendData = new C2S_Hero_Inven_Extend();
-        send_packet.AddBsonPacket( sendData, PacketType.Hero_Inven_Extend );
-	    // inven_id is set after AddBsonPacket, so whether it is included depends on whether
-	    // serialization happens at send time.
 	    sendData.inven_id = buyInvenId;
+        send_packet.AddBsonPacket( sendData, PacketType.Hero_Inven_Extend );
 	    ClientSocket.Instance.SendPacketWaitRequest( send_packet );
 	    _afterRecvData = sendData;
     }
@@ -2001,7 +2000,10 @@ public class HeroInven : MonoBehaviour
                     return;
                 }
 			}
-			_afterRecvPacket( recvData );
+			if( _afterRecvPacket != null )
+			{
+				_afterRecvPacket( recvData );
+			}
 		}
 		_afterRecvData = null;
         _afterRecvPacket = null;

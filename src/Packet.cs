@@ -511,6 +511,10 @@ public class S2C_Hero_Town_Object_Team
         {
             return _party;  
         }
+        set
+        {
+            _party = value;
+        }
     }
 }
 
