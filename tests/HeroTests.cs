@@ -63,4 +63,44 @@ public class HeroTests
 			Assert.Equal(team, FormationManageUI.Instance._eveAdvTeams.Select(e => e.GetUID).ToArray());
 		}
 	}
+
+	/// <summary>Frame by frame, for replies that a later refresh of the inventory overwrites.</summary>
+	static bool Frames(Player player, System.Func<bool> done, int frames)
+	{
+		for (int i = 0; i < frames && !done(); i++) player.Frame();
+		return done();
+	}
+
+	static ManageHeroCard ListCard(HeroListUI list, int uid)
+	{
+		return list._slotHeroRoot.GetComponentsInChildren<ManageHeroCard>().First(c => c.Uid == uid);
+	}
+
+	[Fact]
+	public void EnchantSendsTheHeroAndItsMaterialAndShowsTheNewStepButNotWithoutGold()
+	{
+		using (Player player = InHeroManagement())
+		{
+			player.Call("HeroManageUI", "SelectHero", "1");
+			player.Call("HeroManageUI", "OnClickHeroEnchant");
+			player.Wait(0.5f);
+			ListCard(HeroEnchantUI.Instance._heroListUI, 12).OnClickCard();
+			Assert.Equal("3", HeroEnchantUI.Instance._lblBtnEnchantPrice.text);
+
+			// with too little gold the enchant shows its message and sends nothing
+			int gold = UserInfo.Instance.UserInfoData.gold;
+			UserInfo.Instance.UserInfoData.gold = 1;
+			player.Call("HeroEnchantUI", "OnClickEnchant");
+			Assert.Equal("Not enough gold.", MessageBoxUI.Instance._message.text);
+			player.Call("MessageBoxUI", "OnCloseButtonClick");
+			UserInfo.Instance.UserInfoData.gold = gold;
+
+			player.Call("HeroEnchantUI", "OnClickEnchant");
+			Assert.DoesNotContain("Hero_Enchant", player.Server.Received);
+			Confirm();
+			Assert.True(Frames(player, () => !HeroInven.Instance.InfoLists.ContainsKey(12), 300));
+			Assert.Equal(1, HeroInven.Instance.GetHeroInfo(1).enchant);
+			Assert.True(Game.WaitFor(player, () => ManagementPopupUI.Instance._heroEnchantPopupUI.gameObject.activeInHierarchy, 10));
+		}
+	}
 }

@@ -21,10 +21,16 @@ public static partial class Scenes
 			Slots(f, "_objPointTypes", 4);
 			Toggles(f, "_tglSortBtns", 6, "OnClickHeroToggle");
 		}, false);
-		HeroEnchantUI enchant = Add<HeroEnchantUI>("NGUILayer/ManagementUI/HeroEnchantUI", e => { Card(e._heroCardPrefab); Card(e._heroListUI._prefabHeroCard); }, false);
-		HeroEvolutionUI evolution = Add<HeroEvolutionUI>("NGUILayer/ManagementUI/HeroEvolutionUI", e => Card(e._heroListUI._prefabHeroCard), false);
-		HeroMixUI mix = Add<HeroMixUI>("NGUILayer/ManagementUI/HeroMixUI", m => Card(m._heroListUI._prefabHeroCard), false);
-		HeroTranscendenceUI trans = Add<HeroTranscendenceUI>("NGUILayer/ManagementUI/HeroTranscendenceUI", t => Card(t._heroListUI._prefabHeroCard), false);
+		HeroEnchantUI enchant = Add<HeroEnchantUI>("NGUILayer/ManagementUI/HeroEnchantUI", e =>
+		{
+			Card(e._heroCardPrefab);
+			Slots(e, "_materialPositions", 5);
+			Clip(e._aniEnchant);
+			HeroList(e._heroListUI);
+		}, false);
+		HeroEvolutionUI evolution = Add<HeroEvolutionUI>("NGUILayer/ManagementUI/HeroEvolutionUI", e => HeroList(e._heroListUI), false);
+		HeroMixUI mix = Add<HeroMixUI>("NGUILayer/ManagementUI/HeroMixUI", m => HeroList(m._heroListUI), false);
+		HeroTranscendenceUI trans = Add<HeroTranscendenceUI>("NGUILayer/ManagementUI/HeroTranscendenceUI", t => HeroList(t._heroListUI), false);
 		ManageScreens(hub, formation, enchant, evolution, mix, trans);
 		hub._heroSkillEnchantUI.gameObject.SetActive(false);
 
@@ -63,9 +69,25 @@ public static partial class Scenes
 		}
 	}
 
+	/// <summary>The material list of a growth screen: its card template and its six sort toggles.</summary>
+	static void HeroList(HeroListUI list)
+	{
+		Card(list._prefabHeroCard);
+		Toggles(list, "_tglSortBtns", 6, "OnClickHeroToggle");
+	}
+
+	/// <summary>A screen's result animation with its clip, which plays for a few seconds.</summary>
+	static void Clip(Animation animation)
+	{
+		var clip = new AnimationClip { name = animation.name, length = 3 };
+		animation.clip = clip;
+		animation.AddClip(clip, clip.name);
+	}
+
 	/// <summary>A hero card template: the object that the list clones, carrying its card component.</summary>
 	static void Card(GameObject template)
 	{
 		if (template.GetComponent<ManageHeroCard>() == null) template.AddComponent<ManageHeroCard>();
+		if (template.GetComponent<BoxCollider>() == null) template.AddComponent<BoxCollider>();
 	}
 }
