@@ -103,4 +103,21 @@ public class HeroTests
 			Assert.True(Game.WaitFor(player, () => ManagementPopupUI.Instance._heroEnchantPopupUI.gameObject.activeInHierarchy, 10));
 		}
 	}
+
+	[Fact]
+	public void EvolutionSendsTheHeroAndItsMaterialAndShowsTheResult()
+	{
+		using (Player player = InHeroManagement())
+		{
+			player.Call("HeroManageUI", "SelectHero", "3");
+			player.Call("HeroManageUI", "OnClickHeroEvolution");
+			player.Wait(0.5f);
+			Assert.Equal("5", HeroEvolutionUI.Instance._lblLevelBefore.text);
+			Assert.Equal("1", HeroEvolutionUI.Instance._lblLevelAfter.text);
+			ListCard(HeroEvolutionUI.Instance._heroListUI, 11).OnClickCard();
+			player.Call("HeroEvolutionUI", "OnClickEvolution");
+			Assert.True(Game.WaitFor(player, () => ManagementPopupUI.Instance._heroEvolutionPopupUI.gameObject.activeInHierarchy, 10));
+			Assert.Contains("Hero_Evolution", player.Server.Received);
+		}
+	}
 }

@@ -28,7 +28,13 @@ public static partial class Scenes
 			Clip(e._aniEnchant);
 			HeroList(e._heroListUI);
 		}, false);
-		HeroEvolutionUI evolution = Add<HeroEvolutionUI>("NGUILayer/ManagementUI/HeroEvolutionUI", e => HeroList(e._heroListUI), false);
+		HeroEvolutionUI evolution = Add<HeroEvolutionUI>("NGUILayer/ManagementUI/HeroEvolutionUI", e =>
+		{
+			Card(e._heroCardPrefab);
+			Slots(e, "_materialPositions", 5);
+			Clip(e._aniEvolution);
+			HeroList(e._heroListUI);
+		}, false);
 		HeroMixUI mix = Add<HeroMixUI>("NGUILayer/ManagementUI/HeroMixUI", m => HeroList(m._heroListUI), false);
 		HeroTranscendenceUI trans = Add<HeroTranscendenceUI>("NGUILayer/ManagementUI/HeroTranscendenceUI", t => HeroList(t._heroListUI), false);
 		ManageScreens(hub, formation, enchant, evolution, mix, trans);
@@ -47,6 +53,9 @@ public static partial class Scenes
 			Card(p._heroSellPopupUI._slotPrefab);
 			Toggles(p._heroSellPopupUI, "_tglHeroLists", 6, "OnClickToggleHeroList");
 			Toggles(p._heroSellPopupUI, "_tglSellGrades", 3, "OnClickToggleSellGrade");
+			Card(p._heroEnchantPopupUI._heroCardPrefab);
+			p._heroEvolutionPopupUI._subPopupPrefab.AddComponent<HeroMixPopupSub>();
+			p._heroMixPopupUI._subPopupPrefab.AddComponent<HeroMixPopupSub>();
 		});
 	}
 
