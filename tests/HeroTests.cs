@@ -120,4 +120,24 @@ public class HeroTests
 			Assert.Contains("Hero_Evolution", player.Server.Received);
 		}
 	}
+
+	[Fact]
+	public void MixSendsTheHeroAndItsMaterialShowsTheNewHeroAndKeepsIt()
+	{
+		using (Player player = InHeroManagement())
+		{
+			player.Call("HeroManageUI", "SelectHero", "2");
+			player.Call("HeroManageUI", "OnClickHeroMix");
+			player.Wait(0.5f);
+			ListCard(HeroMixUI.Instance._heroListUI, 12).OnClickCard();
+			player.Call("HeroMixUI", "OnClickMix");
+			Confirm();
+			Assert.True(Frames(player, () => HeroInven.Instance.InfoLists.ContainsKey(4), 300));
+			Assert.False(HeroInven.Instance.InfoLists.ContainsKey(12));
+			Assert.True(Game.WaitFor(player, () => ManagementPopupUI.Instance._heroMixPopupUI.gameObject.activeInHierarchy, 10));
+			Assert.Equal("[7cfc00]Borin[-]", ManagementPopupUI.Instance._heroMixPopupUI._firstPopupRoot.GetComponentInChildren<HeroMixPopupSub>()._lblName.text);
+			player.Call("HeroMixPopupUI", "OnClickConfirm");
+			Assert.True(Game.WaitFor(player, () => player.Server.Received.Contains("Hero_Mix_Ok"), 10));
+		}
+	}
 }

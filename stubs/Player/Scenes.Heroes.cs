@@ -35,7 +35,12 @@ public static partial class Scenes
 			Clip(e._aniEvolution);
 			HeroList(e._heroListUI);
 		}, false);
-		HeroMixUI mix = Add<HeroMixUI>("NGUILayer/ManagementUI/HeroMixUI", m => HeroList(m._heroListUI), false);
+		HeroMixUI mix = Add<HeroMixUI>("NGUILayer/ManagementUI/HeroMixUI", m =>
+		{
+			Card(m._heroCardPrefab);
+			Clip(m._aniMix);
+			HeroList(m._heroListUI);
+		}, false);
 		HeroTranscendenceUI trans = Add<HeroTranscendenceUI>("NGUILayer/ManagementUI/HeroTranscendenceUI", t => HeroList(t._heroListUI), false);
 		ManageScreens(hub, formation, enchant, evolution, mix, trans);
 		hub._heroSkillEnchantUI.gameObject.SetActive(false);
