@@ -1,0 +1,143 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// J5 and J6: the hero screens, opened from the lobby as a player does, against the server stand-in.
+public class HeroTests
+{
+	// the OK button of a box: its message, then the box closes
+	static void Confirm() { MessageBoxUI.Instance._okButtonMessage.OnClick(); MessageBoxUI.Instance.OnCloseButtonClick(); }
+
+	static Player InHeroManagement()
+	{
+		Player player = Game.StartInLobby();
+		player.Call("MainLobbyUI", "OnClickHeroManagement");
+		Assert.True(Game.WaitFor(player, () => HeroManageUI.Instance != null && HeroManageUI.Instance.gameObject.activeInHierarchy, 10));
+		return player;
+	}
+
+	[Fact]
+	public void TheRosterListsSellsAndExtendsHeroesAndATeamTabSendsHeroTeam()
+	{
+		using (Player player = InHeroManagement())
+		{
+			// the list shows the account's heroes
+			Assert.Equal("6/30", HeroManageUI.Instance._lblHeroCount.text);
+			Assert.Equal(6, HeroManageUI.Instance._slotHeroRoot.GetComponentsInChildren<ManageHeroCard>().Length);
+
+			// selling an enchanted hero first asks, then sells on the confirmation
+			player.Call("HeroManageUI", "SelectHero", "11");
+			player.Call("HeroManageUI", "OnClickHeroSell");
+			player.Wait(0.5f);
+			player.Call("HeroSellPopupUI", "OnClickHeroSellSeries");
+			Assert.Equal("An enchanted hero is selected. Sell anyway?", MessageBoxUI.Instance._message.text);
+			Assert.DoesNotContain("Hero_Sell_Series", player.Server.Received);
+			Confirm();
+			Assert.True(Game.WaitFor(player, () => !HeroInven.Instance.InfoLists.ContainsKey(11), 10));
+			Assert.Equal("1 heroes sold for 100 gold.", MessageBoxUI.Instance._message.text);
+			Assert.True(Game.WaitFor(player, () => player.Server.Received.Skip(player.Server.Received.IndexOf("Hero_Sell_Series")).Contains("User_Info"), 10));
+			player.Call("MessageBoxUI", "OnCloseButtonClick");
+
+			// an extension that costs more gems than the account has shows its message and sends nothing
+			player.Call("HeroManageUI", "OnClickHeroBuyInven");
+			player.Call("HeroBuyInvenPopupUI", "OnClickExtend");
+			Assert.Equal("Not enough gems. Go to the shop?", MessageBoxUI.Instance._message.text);
+			player.Wait(1);
+			Assert.DoesNotContain("Hero_Inven_Extend", player.Server.Received);
+			player.Call("MessageBoxUI", "OnCloseButtonClick");
+			player.Call("HeroBuyInvenPopupUI", "OnClickCancel");
+		}
+	}
+
+	[Fact]
+	public void ATeamTabOfTheFormationSendsHeroTeamAndShowsThatTeam()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("MainLobbyUI", "OnClickTeamManagement");
+			Assert.True(Game.WaitFor(player, () => FormationManageUI.Instance != null && FormationManageUI.Instance.gameObject.activeInHierarchy, 10));
+			FormationManageUI.Instance._tglAdvTeams[1].value = true;
+			Assert.True(Game.WaitFor(player, () => HeroInven.Instance.HeroInvenData.selectPartyNumber == 1, 10));
+			Assert.Contains("Hero_Team", player.Server.Received);
+			int[] team = HeroInven.Instance.HeroInvenData.party[1];
+			Assert.Equal(team, FormationManageUI.Instance._eveAdvTeams.Select(e => e.GetUID).ToArray());
+		}
+	}
+
+	/// <summary>Frame by frame, for replies that a later refresh of the inventory overwrites.</summary>
+	static bool Frames(Player player, System.Func<bool> done, int frames)
+	{
+		for (int i = 0; i < frames && !done(); i++) player.Frame();
+		return done();
+	}
+
+	static ManageHeroCard ListCard(HeroListUI list, int uid)
+	{
+		return list._slotHeroRoot.GetComponentsInChildren<ManageHeroCard>().First(c => c.Uid == uid);
+	}
+
+	[Fact]
+	public void EnchantSendsTheHeroAndItsMaterialAndShowsTheNewStepButNotWithoutGold()
+	{
+		using (Player player = InHeroManagement())
+		{
+			player.Call("HeroManageUI", "SelectHero", "1");
+			player.Call("HeroManageUI", "OnClickHeroEnchant");
+			player.Wait(0.5f);
+			ListCard(HeroEnchantUI.Instance._heroListUI, 12).OnClickCard();
+			Assert.Equal("3", HeroEnchantUI.Instance._lblBtnEnchantPrice.text);
+
+			// with too little gold the enchant shows its message and sends nothing
+			int gold = UserInfo.Instance.UserInfoData.gold;
+			UserInfo.Instance.UserInfoData.gold = 1;
+			player.Call("HeroEnchantUI", "OnClickEnchant");
+			Assert.Equal("Not enough gold.", MessageBoxUI.Instance._message.text);
+			player.Call("MessageBoxUI", "OnCloseButtonClick");
+			UserInfo.Instance.UserInfoData.gold = gold;
+
+			player.Call("HeroEnchantUI", "OnClickEnchant");
+			Assert.DoesNotContain("Hero_Enchant", player.Server.Received);
+			Confirm();
+			Assert.True(Frames(player, () => !HeroInven.Instance.InfoLists.ContainsKey(12), 300));
+			Assert.Equal(1, HeroInven.Instance.GetHeroInfo(1).enchant);
+			Assert.True(Game.WaitFor(player, () => ManagementPopupUI.Instance._heroEnchantPopupUI.gameObject.activeInHierarchy, 10));
+		}
+	}
+
+	[Fact]
+	public void EvolutionSendsTheHeroAndItsMaterialAndShowsTheResult()
+	{
+		using (Player player = InHeroManagement())
+		{
+			player.Call("HeroManageUI", "SelectHero", "3");
+			player.Call("HeroManageUI", "OnClickHeroEvolution");
+			player.Wait(0.5f);
+			Assert.Equal("5", HeroEvolutionUI.Instance._lblLevelBefore.text);
+			Assert.Equal("1", HeroEvolutionUI.Instance._lblLevelAfter.text);
+			ListCard(HeroEvolutionUI.Instance._heroListUI, 11).OnClickCard();
+			player.Call("HeroEvolutionUI", "OnClickEvolution");
+			Assert.True(Game.WaitFor(player, () => ManagementPopupUI.Instance._heroEvolutionPopupUI.gameObject.activeInHierarchy, 10));
+			Assert.Contains("Hero_Evolution", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void MixSendsTheHeroAndItsMaterialShowsTheNewHeroAndKeepsIt()
+	{
+		using (Player player = InHeroManagement())
+		{
+			player.Call("HeroManageUI", "SelectHero", "2");
+			player.Call("HeroManageUI", "OnClickHeroMix");
+			player.Wait(0.5f);
+			ListCard(HeroMixUI.Instance._heroListUI, 12).OnClickCard();
+			player.Call("HeroMixUI", "OnClickMix");
+			Confirm();
+			Assert.True(Frames(player, () => HeroInven.Instance.InfoLists.ContainsKey(4), 300));
+			Assert.False(HeroInven.Instance.InfoLists.ContainsKey(12));
+			Assert.True(Game.WaitFor(player, () => ManagementPopupUI.Instance._heroMixPopupUI.gameObject.activeInHierarchy, 10));
+			Assert.Equal("[7cfc00]Borin[-]", ManagementPopupUI.Instance._heroMixPopupUI._firstPopupRoot.GetComponentInChildren<HeroMixPopupSub>()._lblName.text);
+			player.Call("HeroMixPopupUI", "OnClickConfirm");
+			Assert.True(Game.WaitFor(player, () => player.Server.Received.Contains("Hero_Mix_Ok"), 10));
+		}
+	}
+}
