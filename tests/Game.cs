@@ -21,7 +21,11 @@ public static class Game
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid()));
 		var player = new Player { Out = TextWriter.Null };
 		player.Start();
-		Assert.True(WaitFor(player, () => SocialLoginPanel.Instance != null && SocialLoginPanel.Instance.gameObject.activeSelf, 20));
+		if (!WaitFor(player, () => SocialLoginPanel.Instance != null && SocialLoginPanel.Instance.gameObject.activeSelf, 20))
+		{
+			player.Dispose();
+			Assert.Fail("no login panel");
+		}
 		return player;
 	}
 

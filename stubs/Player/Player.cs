@@ -38,6 +38,7 @@ public class Player : IDisposable
 	/// <summary>Settings, the server, and the first scene (index 0, "Login").</summary>
 	public void Start()
 	{
+		Engine.Reset();
 		string root = RepoRoot();
 		UnityEngine.Resources.folder = Path.Combine(root, "src", "Resources");
 		Application.dataFolder = Environment.GetEnvironmentVariable("GAME_DATA_DIR") ?? Path.Combine(root, ".player-data");
