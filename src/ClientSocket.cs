@@ -276,7 +276,7 @@ public class ClientSocket : MonoBehaviour
             }
             _socketAsyncEventArgs.RemoteEndPoint = _currenEndPoint;
 
-            sock.ConnectAsync(_socketAsyncEventArgs);
+            if (!sock.ConnectAsync(_socketAsyncEventArgs)) OnConnect(sock, _socketAsyncEventArgs);	// completed at once: no Completed event
         }
         else
         {
