@@ -4,6 +4,15 @@ using UnityEngine;
 
 public static partial class Scenes
 {
+	/// <summary>A list template: active itself (its copies are), kept out of sight under an inactive holder.</summary>
+	static void Prefab(GameObject template)
+	{
+		GameObject holder = new GameObject("Prefabs");
+		holder.SetActive(false);
+		holder.transform.SetParent(template.transform.parent, false);
+		template.transform.SetParent(holder.transform, false);
+	}
+
 	static partial void EventScreens()
 	{
 		// hides itself in Awake; the tabs call their click handlers as the scene's toggles did
@@ -22,7 +31,7 @@ public static partial class Scenes
 			a._slotRoot.transform.SetParent(a._stages[0].transform, false);
 			a._progressRoot.transform.SetParent(a._stages[0].transform, false);
 			a._btnNewSign.transform.SetParent(a._progressRoot.transform, false);
-			a._slotPrefab.SetActive(false);
+			Prefab(a._slotPrefab);
 			AchievementUISlot slot = a._slotPrefab.AddComponent<AchievementUISlot>();
 			Slots(slot, "_stages", 3);
 			slot._btnReward.transform.SetParent(slot._stages[1].transform, false);
@@ -32,6 +41,31 @@ public static partial class Scenes
 			n._defaultDelayTime = 1;
 			Slots(n, "_achieveNoticeSlots", 2);
 			foreach (AchieveNoticeUISlot s in n._achieveNoticeSlots) s.gameObject.SetActive(false);
+		});
+		// the atlases of reward icons; it hides itself in Awake
+		Add<LinkObjects>("NGUILayer/LinkObjects");
+		// the calendar of login rewards, built by Scenes.cs; here what its stages index
+		Add<DailyRewardUI>("PopupLayer/DailyRewardUI", d =>
+		{
+			Slots(d, "_stages", 2);
+			foreach (GameObject g in d._stages) g.SetActive(false);
+			Slots(d, "_staticLabels", 3);
+			Slots(d, "_rewardObjs2", 2);
+			foreach (DailyRewardUISlot r in d._rewardObjs2) r.transform.SetParent(d._stages[1].transform, false);
+			d._dailyPosition.transform.SetParent(d._stages[0].transform, false);
+			d._dailyRewardPrefabTable = d._dailyPosition.AddComponent<UITable>();
+			Prefab(d._dailyRewardPrefab);
+			Slots(d._dailyRewardPrefab.AddComponent<DailyRewardUISlot>(), "_dayImgaes", 3);
+			d._touchClose.SetActive(false);
+		}, false);
+		// registers its reply handler in Awake, so it is built active and hides itself
+		Add<AttendEventPopupUI>("PopupLayer/AttendEventPopupUI", a =>
+		{
+			a.gameObject.AddComponent<UIStretch>();
+			a._draggableCamera.gameObject.AddComponent<UIViewport>();
+			Prefab(a.slotObj);
+			a.slotObj.AddComponent<AttendEventSlot>().buttonObj.gameObject.AddComponent<UISprite>();
+			a.slotObj.AddComponent<UIDragCamera>();
 		});
 	}
 }
