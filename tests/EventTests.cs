@@ -86,4 +86,64 @@ public class EventTests
 			finally { Environment.SetEnvironmentVariable("GAME_SERVER", null); }
 		}
 	}
+
+	/// <summary>The box's OK as a click gives it: its message to the target, and the box closes.</summary>
+	static void Ok() { MessageBoxUI.Instance._okButtonMessage.OnClick(); MessageBoxUI.Instance.OnCloseButtonClick(); }
+
+	static bool Says(string text) { return MessageBoxUI.Instance.gameObject.activeSelf && MessageBoxUI.Instance._message.text == text; }
+
+	[Fact]
+	public void EventsListCollectMissionAndBingo()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("MainLobbyUI", "OnEventButtonClick");
+			Assert.True(Game.WaitFor(player, () => EventUI.Instance._listTable.GetComponentsInChildren<EventSlotUI>().Length == 2, 10));
+			EventSlotUI[] events = EventUI.Instance._listTable.GetComponentsInChildren<EventSlotUI>();
+			Assert.Equal(new[] { "Crafting bonus", "Ticket time" }, events.Select(e => e._label_Title.text));
+			Assert.Equal(-91f, events[1].transform.localPosition.y);
+			EventUI.Instance.Hide();
+
+			// collect event: progress, no resets left (nothing sent), a reward, the ranking
+			player.Call("MainLobbyUI", "OnEventCollectButtonClick");
+			EventCollectUI collect = EventCollectUI.Instance;
+			Assert.True(Game.WaitFor(player, () => collect.gameObject.activeSelf && collect._label_ItemCount.text == "350", 10));
+			Assert.Equal("0/3", collect._label_RefleshCount.text);
+			collect.OnRefleshButtonClick();
+			Assert.True(Says("No resets left."));
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			collect._rewardSlot[1].OnGetRewardClick();
+			Ok();
+			Assert.True(Game.WaitFor(player, () => Says("You received the reward."), 10));
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			collect.OnRankButtonClick();
+			Assert.True(Game.WaitFor(player, () => EventCollectRankUI.Instance != null && EventCollectRankUI.Instance._rankBestSlots[0]._label_NickName.text == "Collector", 10));
+			Assert.Equal("Tester", EventCollectRankUI.Instance._rankMySlots[0]._label_NickName.text);
+			Assert.DoesNotContain("Event_Gather_Reflesh", player.Server.Received);
+			collect.Hide();
+
+			// event missions: the finished main mission is rewarded
+			player.Call("MainLobbyUI", "OnClickEventMission");
+			Assert.True(Game.WaitFor(player, () => EventMissionUI.Instance.gameObject.activeSelf, 10));
+			Assert.Equal("Winter Week Finale", EventMissionUI.Instance._Txt_MissionComplete.text);
+			EventMissionUI.Instance.OnClickMainReward();
+			Assert.True(Game.WaitFor(player, () => Says("You received the mission reward."), 10));
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			EventMissionUI.Instance.Hide();
+
+			// bingo: number 7 is drawn for gems, the first line is rewarded
+			player.Call("MainLobbyUI", "OnClickBingoEvent");
+			Assert.True(Game.WaitFor(player, () => BingoEventUI.Instance.gameObject.activeSelf && BingoEventUI.Instance._bingoNumber != null, 10));
+			BingoNumber seven = BingoEventUI.Instance._bingoNumber[0, 1];
+			Assert.Equal("7", seven._label_Number.text);
+			Assert.False(seven.isGet);
+			seven.OnClickGetNumber();
+			Ok();
+			Assert.True(Game.WaitFor(player, () => Says("You got number 7."), 10));
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			BingoEventUI.Instance._bingoLineReward[0].OnClickGetReward();
+			Assert.True(Game.WaitFor(player, () => Says("You received the bingo reward."), 10));
+			Assert.Contains("BingoGetCash", player.Server.Received);
+		}
+	}
 }

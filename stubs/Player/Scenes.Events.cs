@@ -42,6 +42,50 @@ public static partial class Scenes
 			Slots(n, "_achieveNoticeSlots", 2);
 			foreach (AchieveNoticeUISlot s in n._achieveNoticeSlots) s.gameObject.SetActive(false);
 		});
+		// the event list; hides itself in Awake
+		Add<EventUI>("PopupLayer/EventUI", e =>
+		{
+			e.draggable_camera.gameObject.AddComponent<UIViewport>();
+			e.draggable_camera.gameObject.AddComponent<SpringPosition>();
+			Prefab(e._eventSlotRes);
+			e._eventSlotRes.AddComponent<EventSlotUI>();
+		});
+		// the collect event: one tab per EventGatherType, nine steps of rewards, the ranking in _obj_Rank
+		Add<EventCollectUI>("PopupLayer/EventCollectUI", c =>
+		{
+			Slots(c, "_toggle_EventType", 4);
+			foreach (UIToggle t in c._toggle_EventType)
+			{
+				t.group = 16;
+				t.onChange.Add(new EventDelegate(c, "OnToggleEventType"));
+			}
+			Slots(c, "_label_EventName", 4);
+			Slots(c, "_sprite_Lock", 4);
+			Slots(c, "_rewardSlot", 9);
+			foreach (EventCollectRewardSlotUI r in c._rewardSlot) r.transform.SetParent(c._obj_Shop.transform, false);
+			EventCollectRankUI rank = c._obj_Rank.AddComponent<EventCollectRankUI>();
+			Slots(rank, "_toggle_Tab", 2);
+			rank._toggle_Tab[0].value = true;
+			Slots(rank, "_rankBestSlots", 3);
+			Slots(rank, "_rankMySlots", 1);
+		});
+		// the seven days of event missions; hides itself in Awake
+		Add<EventMissionUI>("PopupLayer/EventMissionUI", m =>
+		{
+			m.gameObject.AddComponent<UIStretch>();
+			Slots(m, "_spr_tabDay", 7);
+			Slots(m, "_lbl_tabDay", 7);
+			for (int i = 0; i < 7; i++) m._spr_tabDay[i].name = "Btn_Day" + (i + 1);
+			Prefab(m._slotObj);
+			m._slotObj.AddComponent<EventMissionSlot>();
+		});
+		// the bingo board, built by Scenes.cs: its number template and line rewards
+		Add<BingoEventUI>("PopupLayer/BingoEventUI", b =>
+		{
+			Prefab(b._obj_BingoNumber);
+			b._obj_BingoNumber.AddComponent<BingoNumber>();
+			Slots(b, "_bingoLineReward", 15);
+		});
 		// the atlases of reward icons; it hides itself in Awake
 		Add<LinkObjects>("NGUILayer/LinkObjects");
 		// the calendar of login rewards, built by Scenes.cs; here what its stages index
