@@ -447,10 +447,6 @@ public class HeroAssessmentData
     public AssessmentData[] assessment_data;
     public double assessment_score;
 
-    /// <summary>
-    /// Not part of the message; it is filled on the client side.
-    /// </summary>
-    [Newtonsoft.Json.JsonIgnore]
     public int my_assessment_score;
 }
 

@@ -146,4 +146,40 @@ public class EventTests
 			Assert.Contains("BingoGetCash", player.Server.Received);
 		}
 	}
+
+	[Fact]
+	public void PictureBookShowsOwnedHeroesAndTakesAReview()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("MainLobbyUI", "OnClickItemManagement");
+			PictureBookUI book = PictureBookUI.Instance;
+			Assert.True(Game.WaitFor(player, () => book._stages[0].activeSelf && book._slotTable[0].GetComponentsInChildren<PictureBookUISlotCharacter>().Length == 3, 10));
+			PictureBookUISlotCharacter[] heroes = book._slotTable[0].GetComponentsInChildren<PictureBookUISlotCharacter>();
+			Assert.Equal(new[] { 1001, 1002, 1003 }, heroes.Select(h => h._heroData.ID));
+			Assert.All(heroes, h => Assert.False(h._veil.enabled));	// owned: no veil
+			Assert.Equal("Knights", book._staticTabLabels[0].text);
+
+			heroes[0].OnClickInfo();
+			book.OnClickAssessmentButton();
+			AssessmentUI review = AssessmentUI.Instance;
+			Assert.True(Game.WaitFor(player, () => review._itemList.Count == 1, 10));
+			Assert.Equal("A solid front line.", review._itemList[0]._textLabel.text);
+
+			// an empty review is refused and nothing is sent
+			review.OnClickSendAssessmentText();
+			Assert.True(Says("Write something first."));
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			Assert.DoesNotContain("Book_Hero_Assess_Text", player.Server.Received);
+
+			review._uiInput.value = "Strong and steady.";
+			review.OnClickSendAssessmentText();
+			Assert.True(Game.WaitFor(player, () => review._uiInput.value == "" && player.Server.Received.Count(r => r == "Book_Hero_Assess_Data") == 2, 10));
+
+			review.OnClickPointStar4();
+			review.OnClickSendAssessmentScore();
+			Assert.True(Game.WaitFor(player, () => review._assessmentTotalScore.text == "4" && review._gradePointStarImages[3].spriteName == "window_icon_star01", 10));
+			Assert.Contains("Book_Hero_Assess_Score", player.Server.Received);
+		}
+	}
 }

@@ -1,5 +1,6 @@
 // The screens of achievements, daily reward and attendance, events and the picture book, as the code
 // finds them (see Scenes.cs).
+using System;
 using UnityEngine;
 
 public static partial class Scenes
@@ -85,6 +86,48 @@ public static partial class Scenes
 			Prefab(b._obj_BingoNumber);
 			b._obj_BingoNumber.AddComponent<BingoNumber>();
 			Slots(b, "_bingoLineReward", 15);
+		});
+		// the picture book, built by Scenes.cs: its tabs, grids, templates and the assessment panel
+		Add<PictureBookUI>("NGUILayer/PictureBookUI", p =>
+		{
+			Slots(p, "_stages", 2);
+			Slots(p, "_tabs", 7);
+			Slots(p, "_slotTable", 7);
+			Slots(p, "sprite_tapNew", 7);
+			Slots(p, "_staticLabels", 12);
+			Slots(p, "_staticTabLabels", 7);
+			Slots(p, "_evolutionStep", 4);
+			Slots(p, "_skillTabLebel", 3);
+			Slots(p, "_SkillTypeObj", 3);
+			Slots(p, "_heroInfoObjects", 1);
+			Slots(p, "_infoButtons", 4);
+			for (int i = 0; i < 7; i++)
+			{
+				p._tabs[i].group = 17;
+				p._tabs[i].onChange.Add(new EventDelegate(p, "OnClickTab" + (i + 1)));
+				p._slotTable[i].transform.SetParent(p._stages[0].transform, false);
+			}
+			Prefab(p._slotPrefab);
+			p._slotPrefab.AddComponent<BoxCollider>();
+			p._slotPrefab.AddComponent<PictureBookUISlotCharacter>();
+			Prefab(p._subTitleObj);
+			foreach (Type t in new[] { typeof(UILabel), typeof(UISprite) })
+				new GameObject(t.Name, t).transform.SetParent(p._subTitleObj.transform, false);
+			p._assessmentPanel.transform.SetParent(p._stages[1].transform, false);
+			p._assessmentPanel.SetActive(false);
+			Add<UISprite>("NGUILayer/PictureBookUI/_stages1/_assessmentPanel/HeroUI/HeroImage");
+			Add<UILabel>("NGUILayer/PictureBookUI/_stages1/_assessmentPanel/HeroUI/HeroName");
+			AssessmentUI a = p._assessmentPanel.AddComponent<AssessmentUI>();
+			Slots(a, "_gradePointStarImages", 5);
+			Slots(a, "_sortToggle", 2);
+			a._sortToggle[0].value = true;
+			for (int i = 0; i < 2; i++)
+			{
+				a._sortToggle[i].group = 171;
+				a._sortToggle[i].onChange.Add(new EventDelegate(a, "OnToggleChange" + (i + 1)));
+			}
+			Prefab(a._assessmentItem_Obj);
+			a._assessmentItem_Obj.AddComponent<AssessmentItem>()._bgSprite.gameObject.AddComponent<UIDragCamera>();
 		});
 		// the atlases of reward icons; it hides itself in Awake
 		Add<LinkObjects>("NGUILayer/LinkObjects");
