@@ -1673,6 +1673,7 @@ public class ShopUI : MonoBehaviour
 
     public void OnClickTopVipButton()
     {
+        OnClickTopJewelButton();
     }
 
     #region PopupMessageBox_Functor

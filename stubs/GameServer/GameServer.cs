@@ -17,9 +17,10 @@ using Newtonsoft.Json.Linq;
 /// request's own type; an empty list: no answer), carrying the request's sequence number; then the
 /// types that "pushes" lists for it are sent unasked with sequence 0. It holds no game rules: a reply's
 /// payload is the request's own fields overlaid by the data file's "data" entry for the reply type,
-/// with result 0 unless the entry gives one. A string "$name" in an entry stands for the request's
-/// field "name" (left out when the request lacks it), "#name" for it as a number (true 1, false 0);
-/// "$host" and "$tcpPort" stand for this server's address.
+/// with result 0 unless the entry gives one; an entry named "Type/field=value" is overlaid on that
+/// when the request's field has that value (one reply type, several products). A string "$name" in
+/// an entry stands for the request's field "name" (left out when the request lacks it), "#name" for
+/// it as a number (true 1, false 0); "$host" and "$tcpPort" stand for this server's address.
 /// </summary>
 public class GameServer : IDisposable
 {
@@ -154,7 +155,7 @@ public class GameServer : IDisposable
 	void Send(NetworkStream stream, string type, JObject request, int sequence)
 	{
 		JObject payload = (JObject)request.DeepClone();
-		if (_data["data"]?[type] is JObject entry)
+		foreach (JObject entry in Entries(type, request))
 			foreach (JProperty p in entry.Properties())
 				if (Resolve(p.Value, request) is JToken value)
 					payload[p.Name] = value;
@@ -165,6 +166,20 @@ public class GameServer : IDisposable
 		reply.SetSequenceNumber(sequence);
 		lock (stream)
 			stream.Write(reply.GetBuffer(), 0, reply.Size);
+	}
+
+	// the type's entry, then each entry "Type/field=value" whose value the request's field has
+	IEnumerable<JObject> Entries(string type, JObject request)
+	{
+		var data = _data["data"] as JObject;
+		if (data?[type] is JObject entry)
+			yield return entry;
+		foreach (JProperty p in data?.Properties() ?? new JProperty[0])
+		{
+			Match m = Regex.Match(p.Name, "^" + Regex.Escape(type) + "/(\\w+)=(.*)$");
+			if (m.Success && p.Value is JObject variant && (string)request[m.Groups[1].Value] == m.Groups[2].Value)
+				yield return variant;
+		}
 	}
 
 	JToken Resolve(JToken value, JObject request)

@@ -1,0 +1,51 @@
+// The player's scenes, the shop part (see Scenes.cs): the shop with its product and gacha templates,
+// the billing receiver and the VIP screen.
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static partial void ShopScreens()
+	{
+		// templates that the shop copies: under an inactive holder, as prefabs never run
+		Make("NGUILayer/ShopUI/Prefabs").SetActive(false);
+		ShopUIAosSlot slot = Add<ShopUIAosSlot>("NGUILayer/ShopUI/Prefabs/ShopSlot");
+		ShopNormalGacha gacha = Add<ShopNormalGacha>("NGUILayer/ShopUI/Prefabs/NormalGacha", g => Slots(g, "slotInfo", 2));
+		foreach (ShopGachaSlot s in gacha.slotInfo)
+			foreach (string array in new[] { "_spr_button", "_lbl_summonBtn", "_spr_cost", "_lbl_cost", "_obj_Event", "_lbl_summonFree" })
+				Slots(s, array, 2);
+		Add<ShopUI>("NGUILayer/ShopUI", s =>
+		{
+			Slots(s, "_stages", 2);
+			foreach (string array in new[] { "_toggles", "_staticLabels", "_staticTabLabels", "_tab_Event_Sprites" })
+				Slots(s, array, 9);
+			foreach (UIToggle tab in s._toggles)
+				tab.group = 1;
+			s._slotPrefab = slot.gameObject;
+			s._draggableCamera.gameObject.AddComponent<UIViewport>();
+			s._shopGachaPanelUI.normalGachaPanel = gacha.gameObject;
+		});
+		// TopInfoUI's shop state asks these screens of other parts whether they are open (each hides
+		// itself in Awake or Start)
+		Add<ChallengeTowerSelectUI>("NGUILayer/ChallengeTowerSelectUI");
+		Add<GuardianUI>("NGUILayer/GuardianUI");
+		Add<CastleLobbyUI>("NGUILayer/CastleLobbyUI");
+		Add<PvpTeamUI>("NGUILayer/PvpTeamUI");
+		Add<PvpArenaUI>("NGUILayer/PvpArenaUI");
+		// the purchase box asks whether the raid store is open
+		Add<BossRaidStore>("NGUILayer/BossRaidStore");
+		// a summoned hero is shown by CommonUI, whose three close buttons each carry a click delegate
+		Add<CommonUI>("NGUILayer/CommonUI", c =>
+		{
+			Slots(c, "_closeButtons", 3);
+			foreach (UIButton close in c._closeButtons)
+				close.onClick.Add(new EventDelegate(c, "OnClickCloseButton"));
+		});
+		Add<InAppManager>("InAppManager");
+		// hides itself in Awake; reads the colliders of its detail boxes every frame
+		Add<VipUI>("PopupLayer/VipUI", v =>
+		{
+			v._detail_Info.AddComponent<BoxCollider>();
+			v._next_Info.AddComponent<BoxCollider>();
+		});
+	}
+}

@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// J10-J13: the shop and VIP, mail, chat and friends, from the lobby against the server stand-in.
+public class ShopTests
+{
+	/// <summary>The request types that the server got after the first count of them.</summary>
+	static List<string> SentSince(Player player, int count)
+	{
+		return player.Server.Received.Skip(count).ToList();
+	}
+
+	static void ConfirmBox()
+	{
+		MessageBoxUI.Instance._okButtonMessage.OnClick();
+	}
+
+	static void CloseBox()
+	{
+		MessageBoxUI.Instance.OnCloseButtonClick();
+	}
+
+	[Fact]
+	public void TheShopListsItsGoodsSellsForGemsSummonsAndLeavesARealMoneyPurchaseUnpaid()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("ShopUI", "OnClickTopGoldButton");
+			Assert.True(Game.WaitFor(player, () => ShopUI.Instance.gameObject.activeSelf && ShopUI.Instance._Txt_ShopTitle.text == "Gold", 10));
+			Assert.Equal(new[] { "10,000 Gold", "1,000,000 Gold" },
+				ShopUI.Instance._slotRoot.GetComponentsInChildren<ShopUIAosSlot>().Select(s => s._labelName.text));
+
+			// gold for gems: confirmed, bought, then the balance as the User_Info reply says
+			int count = player.Server.Received.Count;
+			player.Call("ShopUIAosSlot", "OnClickProduct");
+			ConfirmBox();
+			Assert.True(Game.WaitFor(player, () => CommonUI.Instance._goldItemName.text == "10,000 Gold" && SentSince(player, count).Contains("User_Info"), 10));
+			Assert.Contains("Shop_Purchase", SentSince(player, count));
+			Assert.Equal(3500, UserInfo.Instance.UserInfoData.gem);
+			CloseBox();
+
+			// the checked mistake: more gems than the account holds asks to buy gems and sends nothing
+			count = player.Server.Received.Count;
+			player.Call("ShopUI", "OnClickProduct", "2002");
+			Assert.Equal("Not enough Gems. Buy more?", MessageBoxUI.Instance._message.text);
+			player.Wait(1);
+			Assert.DoesNotContain("Shop_Purchase", SentSince(player, count));
+			CloseBox();
+
+			// a summon: the hero of the reply is shown and the hero inventory asked again
+			count = player.Server.Received.Count;
+			player.Call("MainLobbyUI", "OnClickGachaButton");
+			Assert.True(Game.WaitFor(player, () => ShopGachaPanelUI.Instance._listShopNoramlGachaSlot.Count == 1, 10));
+			player.Call("ShopGachaSlot", "OnClickButton10");
+			ConfirmBox();
+			Assert.True(Game.WaitFor(player, () => CommonUI.Instance._modelName.text.Contains("Borin") && SentSince(player, count).Contains("Hero_Inven"), 10));
+			CloseBox();
+
+			// real money: the box's OK goes to billing, which never answers, so nothing is sent
+			player.Call("ShopUI", "OnClickTopJewelButton");
+			Assert.True(Game.WaitFor(player, () => ShopUI.Instance._Txt_ShopTitle.text == "Gems", 10));
+			count = player.Server.Received.Count;
+			player.Call("ShopUI", "OnClickProduct", "3007");
+			Assert.Equal("30 Gems" + InGameMessageTable.GetPropertyFromLanguage("MessageBoxUI_ShopProductName"), MessageBoxUI.Instance._shopCashProductName.text);
+			ConfirmBox();
+			player.Wait(2);
+			Assert.Empty(SentSince(player, count).Where(t => t == "Shop_Purchase" || t == "Inapp_Purchase"));
+			Assert.False(InAppManager.Instance.isBuying);
+		}
+	}
+
+	[Fact]
+	public void TheVipScreenShowsTheGradeAndBuysTheNext()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("MainLobbyUI", "OnVipButtonClick");
+			Assert.True(VipUI.Instance.gameObject.activeSelf);
+			Assert.Equal("VIP 0", VipUI.Instance._label_VipName.text);
+			Assert.Equal("VIP 1", VipUI.Instance._label_NextVipName.text);
+
+			int count = player.Server.Received.Count;
+			player.Call("VipUI", "OnBuyButtonClick");
+			MessageBoxUI.Instance._button_VipUIBuyPopupOK.OnClick();
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "The VIP grade was bought.", 10));
+			List<string> sent = SentSince(player, count);
+			Assert.True(sent.IndexOf("Vip_Buy") >= 0 && sent.IndexOf("Item_Inven") > sent.IndexOf("Vip_Buy"));
+		}
+	}
+}
