@@ -720,7 +720,8 @@ public class MailUI : MonoBehaviour
 							continue;
 						}
 						string itemName = string.Empty;
-						itemName = _itemData.Name;
+						itemName = info.table_type == (int)MailUI.TableType.kHero ? Table<HeroTableData>.GetProperty(info.table_id).Name
+							: info.table_type == (int)MailUI.TableType.kEquip ? Table<EquipItemTableData>.GetProperty(info.table_id).Name : _itemData.Name;
 						// Counts are added up per item name, so two mails of the same item show as
 						// one line with their total.
 						if (!dic_getItem.ContainsKey(itemName)) dic_getItem.Add(itemName,info.count);

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -87,6 +88,43 @@ public class ShopTests
 			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "The VIP grade was bought.", 10));
 			List<string> sent = SentSince(player, count);
 			Assert.True(sent.IndexOf("Vip_Buy") >= 0 && sent.IndexOf("Item_Inven") > sent.IndexOf("Vip_Buy"));
+		}
+	}
+
+	[Fact]
+	public void TheMailboxListsTheMailTakesOneThenTheRest()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("TopInfoUI", "OnMailButtonClick");
+			Func<MailUISlot[]> slots = () => MailUI.Instance.obj_ListRoot.GetComponentsInChildren<MailUISlot>();
+			Assert.True(Game.WaitFor(player, () => MailUI.Instance.gameObject.activeSelf && slots().Length == 2, 10));
+			Assert.Equal(TopInfoUI.TopInfoUIState.kMailUI, TopInfoUI.Instance._state);
+			MailUISlot ore = slots().Single(s => s._mailInfo.uid == 1);
+			Assert.Contains("Iron Ore", ore._contextLabel.text);
+
+			// one mail: its item is named in the box, the account and the list are asked again
+			int count = player.Server.Received.Count;
+			ore.OnClickFetchButton();
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "Received [ffffff]Iron Ore[-] x10.", 10));
+			Assert.Equal(new[] { "Mail_Fetch", "User_Info", "Mail_List" }, SentSince(player, count).Where(t => t.StartsWith("Mail") || t == "User_Info").Take(3));
+			CloseBox();
+
+			// the rest: the box lists what was taken
+			count = player.Server.Received.Count;
+			player.Call("MailUI", "OnClickedFetchAllItem");
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance.table_MailUI_getItemList.GetComponentsInChildren<MessageBoxMailUISlot>().Length == 1, 10));
+			Assert.Equal("[ffffff]Iron Ore[-] x10", MessageBoxUI.Instance.table_MailUI_getItemList.GetComponentInChildren<MessageBoxMailUISlot>().label_ItemName.text);
+			Assert.Contains("Mail_FetchAll", SentSince(player, count));
+			CloseBox();
+
+			// the checked mistake: a fetch click once the mail window is closed is ignored
+			player.Call("TopInfoUI", "OnBackButtonClick");
+			Assert.False(MailUI.Instance.gameObject.activeSelf);
+			count = player.Server.Received.Count;
+			ore.OnClickFetchButton();
+			player.Wait(1);
+			Assert.DoesNotContain("Mail_Fetch", SentSince(player, count));
 		}
 	}
 }

@@ -41,11 +41,41 @@ public static partial class Scenes
 				close.onClick.Add(new EventDelegate(c, "OnClickCloseButton"));
 		});
 		Add<InAppManager>("InAppManager");
+		MailScreen();
 		// hides itself in Awake; reads the colliders of its detail boxes every frame
 		Add<VipUI>("PopupLayer/VipUI", v =>
 		{
 			v._detail_Info.AddComponent<BoxCollider>();
 			v._next_Info.AddComponent<BoxCollider>();
+		});
+	}
+
+	static void MailScreen()
+	{
+		Make("NGUILayer/MailUI/Prefabs").SetActive(false);
+		MailUISlot slot = Add<MailUISlot>("NGUILayer/MailUI/Prefabs/MailSlot");
+		Add<MailUI>("NGUILayer/MailUI", m =>
+		{
+			Slots(m, "_stages", 3);
+			Slots(m, "_staticLabels", 5);
+			foreach (string array in new[] { "_tabs", "_tabNewSprites", "_tabHaveSprites" })
+				Slots(m, array, MailUI.MaxMailTabs);
+			// each tab's toggle calls its click handler, as a click on it does
+			for (int i = 0; i < m._tabs.Length; i++)
+			{
+				m._tabs[i].group = 2;
+				m._tabs[i].onChange.Add(new EventDelegate(m, "OnClickTab" + (i + 1)));
+			}
+			m._slotPrefab = slot.gameObject;
+			m.transform_secondSlotPos.localPosition = new Vector3(0f, -120f, 0f);
+		});
+		// the box that lists what "receive all" took: one line per item from its template
+		Make("MessageBoxLayer/MessageBoxUI/Prefabs").SetActive(false);
+		MessageBoxMailUISlot line = Add<MessageBoxMailUISlot>("MessageBoxLayer/MessageBoxUI/Prefabs/MailItemSlot");
+		Add<MessageBoxUI>("MessageBoxLayer/MessageBoxUI", b =>
+		{
+			b.pref_getItemSlot = line.gameObject;
+			b.draggblecamera_MailUI.gameObject.AddComponent<UIViewport>();
 		});
 	}
 }
