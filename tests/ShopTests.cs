@@ -127,4 +127,54 @@ public class ShopTests
 			Assert.DoesNotContain("Mail_Fetch", SentSince(player, count));
 		}
 	}
+
+	static ChattingUISlot Line(int index)
+	{
+		return ChattingUI.Instance._chatMsgRoot.GetComponentsInChildren<ChattingUISlot>(true).Single(s => s.name == "ChattingUISlot" + index.ToString("00"));
+	}
+
+	static void Type(Player player, string text)
+	{
+		player.Wait(2.2f);	// the chat interval (ChatInterval)
+		ChattingUI.Instance._uiInput.value = text;
+		ChattingUI.Instance._uiInput.Submit();
+	}
+
+	[Fact]
+	public void AChatLineComesBackEmptyLinesAreNotSentAndBlockedUsersAreNotShown()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("TopInfoUI", "OnChatButtonClick");
+			Assert.True(Game.WaitFor(player, () => ChattingUI.Instance._channelLabel.text == "Channel 1", 10), ChattingUI.Instance._channelLabel.text);
+
+			// a line typed and sent comes back from the server as a received line
+			Type(player, "Hello there");
+			Assert.True(Game.WaitFor(player, () => Line(0)._msgTypes[(int)ChattingUISlot.MsgType.kChatMsg].text == " : Hello there", 10));
+			Assert.Equal("Tester", Line(0)._msgTypes[(int)ChattingUISlot.MsgType.kUserName].text);
+			Assert.Equal("", ChattingUI.Instance._uiInput.value);
+
+			// the checked mistake: a line of blanks is cleared and not sent
+			int count = player.Server.Received.Count;
+			Type(player, "   ");
+			player.Wait(1);
+			Assert.DoesNotContain("Chat_Send", SentSince(player, count));
+			Assert.Equal(" : Hello there", Line(0)._msgTypes[(int)ChattingUISlot.MsgType.kChatMsg].text);
+
+			// another user's line, his card from his name, blocked: his next line is not shown
+			Type(player, "Hi from Rival");
+			Assert.True(Game.WaitFor(player, () => Line(0)._msgTypes[(int)ChattingUISlot.MsgType.kUserName].text == "[u]Rival[/u]", 10));
+			Line(0).OnClickUserName();
+			CommonInfoUI.Instance.OnClickBlockChatUser();
+			ConfirmBox();
+			Assert.Equal("Rival", PlayerPrefs.GetString("10001_ChatBlockList"));
+			Assert.Equal("Rival is blocked.", Line(0)._msgTypes[(int)ChattingUISlot.MsgType.kSystemMsg].text);
+			CloseBox();
+			count = player.Server.Received.Count;
+			Type(player, "Hi from Rival");
+			Assert.True(Game.WaitFor(player, () => SentSince(player, count).Contains("Chat_Send"), 10));
+			player.Wait(1);
+			Assert.Equal("Rival is blocked.", Line(0)._msgTypes[(int)ChattingUISlot.MsgType.kSystemMsg].text);
+		}
+	}
 }

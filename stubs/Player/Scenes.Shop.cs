@@ -42,6 +42,8 @@ public static partial class Scenes
 		});
 		Add<InAppManager>("InAppManager");
 		MailScreen();
+		ChatScreen();
+		FriendScreens();
 		// hides itself in Awake; reads the colliders of its detail boxes every frame
 		Add<VipUI>("PopupLayer/VipUI", v =>
 		{
@@ -77,5 +79,37 @@ public static partial class Scenes
 			b.pref_getItemSlot = line.gameObject;
 			b.draggblecamera_MailUI.gameObject.AddComponent<UIViewport>();
 		});
+	}
+
+	static void ChatScreen()
+	{
+		// joins its channel in Start, so it is active from the start; the message lines are copies
+		// of one template
+		Make("NGUILayer/ChattingUI/Prefabs").SetActive(false);
+		ChattingUISlot line = Add<ChattingUISlot>("NGUILayer/ChattingUI/Prefabs/ChattingUISlot", l => Slots(l, "_msgTypes", (int)ChattingUISlot.MsgType.KMaxItem));
+		Add<ChattingUI>("NGUILayer/ChattingUI", c =>
+		{
+			c._chatMsgPrefab = line.gameObject;
+			// Return in the input line submits it
+			c._uiInput.onSubmit.Add(new EventDelegate(c, "OnChatInputSubmit"));
+			Slots(c, "_simpleWindowLabels", (int)ChattingUISlot.MsgType.KMaxItem);
+			foreach (string array in new[] { "_chatWindows", "_tglChatTypes", "_objChatTypes", "_tab_ChatTypes" })
+				Slots(c, array, 2);
+			// the public and guild tabs: sprites whose toggles call the tab handler
+			foreach (UIToggle tab in c._tglChatTypes)
+			{
+				tab.gameObject.AddComponent<UISprite>();
+				tab.group = 3;
+				tab.onChange.Add(new EventDelegate(c, "OnClickChatType"));
+			}
+		});
+		// a user's card, from a name in the chat, with one stage per StageTypeEnum value
+		Add<CommonInfoUI>("PopupLayer/CommonInfoUI", i => Slots(i, "_stageObjs", 6));
+	}
+
+	static void FriendScreens()
+	{
+		// someone's heroes, visited from a friend or a name in the chat (hides itself in Awake)
+		Add<SomeoneUI>("NGUILayer/SomeoneUI");
 	}
 }
