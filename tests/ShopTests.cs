@@ -13,8 +13,10 @@ public class ShopTests
 		return player.Server.Received.Skip(count).ToList();
 	}
 
+	/// <summary>The box's OK button: it closes the box and calls what the box was opened for.</summary>
 	static void ConfirmBox()
 	{
+		MessageBoxUI.Instance.OnCloseButtonClick();
 		MessageBoxUI.Instance._okButtonMessage.OnClick();
 	}
 
@@ -175,6 +177,72 @@ public class ShopTests
 			Assert.True(Game.WaitFor(player, () => SentSince(player, count).Contains("Chat_Send"), 10));
 			player.Wait(1);
 			Assert.Equal("Rival is blocked.", Line(0)._msgTypes[(int)ChattingUISlot.MsgType.kSystemMsg].text);
+		}
+	}
+
+	static T[] Rows<T>(UIPanel list) where T : Component
+	{
+		return list.GetComponentsInChildren<T>();
+	}
+
+	[Fact]
+	public void FriendsAreListedAskedAnsweredSentPointsDeletedAndVisited()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("MainLobbyUI", "OnFriendButtonClick");
+			FriendUI.Instance._toggle[0].OnClick();
+			GameFriendUI friends = FriendUI.Instance._gameFriendUI;
+			Assert.True(Game.WaitFor(player, () => Rows<FriendSlotUI>(friends._friendListPanel).Length == 1, 10));
+			FriendSlotUI friend = Rows<FriendSlotUI>(friends._friendListPanel)[0];
+			Assert.Equal("Friend", friend._nickName.text);
+
+			// points: the row's button is disabled once the reply says they were sent
+			friend.SendFriendshipPointButtonClick();
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "Friendship points were sent.", 10));
+			Assert.False(friend._button_SendFriendshipPoint.isEnabled);
+			CloseBox();
+
+			// the checked mistake: a friendly battle without a team asks for one and sends nothing
+			HeroInven.Instance.HeroInvenData.teamBattle_party = new int[6];
+			int count = player.Server.Received.Count;
+			friend.OnClickPvpButton();
+			Assert.Equal("Set up your team first.", MessageBoxUI.Instance._message.text);
+			player.Wait(1);
+			Assert.DoesNotContain("Friend_Pvp", SentSince(player, count));
+			CloseBox();
+
+			// delete: confirmed, then the list is asked again
+			count = player.Server.Received.Count;
+			friend.DeleteButtonClick();
+			ConfirmBox();
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "The friend was deleted.", 10));
+			List<string> sent = SentSince(player, count);
+			Assert.True(sent.IndexOf("Friend_Delete") >= 0 && sent.LastIndexOf("Friend_List_Mine") > sent.IndexOf("Friend_Delete"));
+			CloseBox();
+
+			// the other tab: a request to a recommended user and the answer to a waiting one leave their lists
+			FriendUI.Instance._toggle[1].OnClick();
+			FollowFriendUI follow = FriendUI.Instance._followFriendUI;
+			Assert.True(Game.WaitFor(player, () => Rows<SearchFriendSlotUI>(follow._searchFriendListPanel).Length == 1
+				&& Rows<AnswerWaitFriendSlotUI>(follow._answerWaitFriendListPanel).Length == 1, 10));
+			Assert.Equal("Newcomer", Rows<SearchFriendSlotUI>(follow._searchFriendListPanel)[0]._nickName.text);
+			count = player.Server.Received.Count;
+			Rows<SearchFriendSlotUI>(follow._searchFriendListPanel)[0].SendFriendRequestButtonClick();
+			Assert.Empty(Rows<SearchFriendSlotUI>(follow._searchFriendListPanel));
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._lblChatRequestFriendMsg.text == "The friend request was sent.", 10));
+			MessageBoxUI.Instance.OnClickSendRequestFriend();
+			Rows<AnswerWaitFriendSlotUI>(follow._answerWaitFriendListPanel)[0].SendFriendRequestAcceptButtonClick();
+			Assert.Empty(Rows<AnswerWaitFriendSlotUI>(follow._answerWaitFriendListPanel));
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "You are now friends.", 10));
+			Assert.Equal(new[] { "Friend_Request_Other", "Friend_Request_Answer" }, SentSince(player, count).Where(t => t.StartsWith("Friend_Request_") && t != "Friend_Request_List"));
+			CloseBox();
+
+			// a visit: someone's heroes in the lobby scene
+			FriendUI.Instance._toggle[0].OnClick();
+			Assert.True(Game.WaitFor(player, () => Rows<FriendSlotUI>(friends._friendListPanel).Length == 1, 10));
+			Rows<FriendSlotUI>(friends._friendListPanel)[0].VisitButtonClick();
+			Assert.True(Game.WaitFor(player, () => SomeoneUI.Instance.IsEnable && SomeoneUI.Instance._label_nickName.text == "Friend", 15));
 		}
 	}
 }

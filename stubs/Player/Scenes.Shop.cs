@@ -1,6 +1,7 @@
 // The player's scenes, the shop part (see Scenes.cs): the shop with its product and gacha templates,
 // the billing receiver and the VIP screen.
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 public static partial class Scenes
 {
@@ -111,5 +112,29 @@ public static partial class Scenes
 	{
 		// someone's heroes, visited from a friend or a name in the chat (hides itself in Awake)
 		Add<SomeoneUI>("NGUILayer/SomeoneUI");
+		// the friend screen hides itself in Awake, so its tabs awake at its first Show; the rows
+		// of its lists are copies of templates
+		Make("NGUILayer/FriendUI/Prefabs").SetActive(false);
+		FriendSlotUI friend = Add<FriendSlotUI>("NGUILayer/FriendUI/Prefabs/FriendSlot");
+		SearchFriendSlotUI found = Add<SearchFriendSlotUI>("NGUILayer/FriendUI/Prefabs/SearchFriendSlot");
+		AnswerWaitFriendSlotUI asking = Add<AnswerWaitFriendSlotUI>("NGUILayer/FriendUI/Prefabs/AnswerWaitFriendSlot");
+		Add<FriendUI>("NGUILayer/FriendUI", f =>
+		{
+			Slots(f, "_toggle", 2);
+			foreach (UIToggle tab in f._toggle)
+			{
+				tab.group = 4;
+				tab.onChange.Add(new EventDelegate(f, "OnTabChanged"));
+			}
+			Slots(f, "_spriteNewSigns", (int)FriendUI.NewSignType.kMax);
+			f._gameFriendUI._friendSlotUIRes = friend.gameObject;
+			// the row that sent points is set by the code, not by the scene
+			Object.DestroyImmediate(f._gameFriendUI.send_user_slot.gameObject);
+			f._gameFriendUI.send_user_slot = null;
+			f._followFriendUI._serchFriendSlotUIRes = found.gameObject;
+			f._followFriendUI._answerWaitSlotUIRes = asking.gameObject;
+		});
+		// the lobby's friend button marks new friends and waiting requests
+		Slots(Make("NGUILayer/MainLobbyUI").GetComponent<MainLobbyUI>(), "_spriteNewFriends", 2);
 	}
 }
