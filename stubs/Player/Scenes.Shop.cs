@@ -1,5 +1,5 @@
 // The player's scenes, the shop part (see Scenes.cs): the shop with its product and gacha templates,
-// the billing receiver and the VIP screen.
+// the billing receiver, the VIP screen, the mailbox, the chat, the friends and someone's heroes.
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -42,15 +42,15 @@ public static partial class Scenes
 				close.onClick.Add(new EventDelegate(c, "OnClickCloseButton"));
 		});
 		Add<InAppManager>("InAppManager");
-		MailScreen();
-		ChatScreen();
-		FriendScreens();
 		// hides itself in Awake; reads the colliders of its detail boxes every frame
 		Add<VipUI>("PopupLayer/VipUI", v =>
 		{
 			v._detail_Info.AddComponent<BoxCollider>();
 			v._next_Info.AddComponent<BoxCollider>();
 		});
+		MailScreen();
+		ChatScreen();
+		FriendScreens();
 	}
 
 	static void MailScreen()
