@@ -90,6 +90,12 @@ public class ShopTests
 			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "The VIP grade was bought.", 10));
 			List<string> sent = SentSince(player, count);
 			Assert.True(sent.IndexOf("Vip_Buy") >= 0 && sent.IndexOf("Item_Inven") > sent.IndexOf("Vip_Buy"));
+			CloseBox();
+
+			// the VIP screen's shop button opens the gem shop
+			player.Call("VipUI", "OnClickVipShop");
+			Assert.True(Game.WaitFor(player, () => ShopUI.Instance.gameObject.activeSelf && ShopUI.Instance._Txt_ShopTitle.text == "Gems", 10));
+			Assert.False(VipUI.Instance.gameObject.activeSelf);
 		}
 	}
 
@@ -98,6 +104,10 @@ public class ShopTests
 	{
 		using (Player player = Game.StartInLobby())
 		{
+			// the lobby marks that mail is waiting (Mail_New)
+			Assert.True(Game.WaitFor(player, () => TopInfoUI.Instance._spriteLobbyNoticeSign.gameObject.activeSelf
+				&& !TopInfoUI.Instance._spriteLobbyNewSign.gameObject.activeSelf, 10));
+
 			player.Call("TopInfoUI", "OnMailButtonClick");
 			Func<MailUISlot[]> slots = () => MailUI.Instance.obj_ListRoot.GetComponentsInChildren<MailUISlot>();
 			Assert.True(Game.WaitFor(player, () => MailUI.Instance.gameObject.activeSelf && slots().Length == 2, 10));
