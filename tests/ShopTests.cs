@@ -248,11 +248,13 @@ public class ShopTests
 			Assert.Equal(new[] { "Friend_Request_Other", "Friend_Request_Answer" }, SentSince(player, count).Where(t => t.StartsWith("Friend_Request_") && t != "Friend_Request_List"));
 			CloseBox();
 
-			// a visit: someone's heroes in the lobby scene
+			// a visit: the friend's team stands in the lobby scene, loaded again for someone's heroes
 			FriendUI.Instance._toggle[0].OnClick();
 			Assert.True(Game.WaitFor(player, () => Rows<FriendSlotUI>(friends._friendListPanel).Length == 1, 10));
 			Rows<FriendSlotUI>(friends._friendListPanel)[0].VisitButtonClick();
-			Assert.True(Game.WaitFor(player, () => SomeoneUI.Instance.IsEnable && SomeoneUI.Instance._label_nickName.text == "Friend", 15));
+			Assert.True(Game.WaitFor(player, () => TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kSomeoneUI, 15));
+			Assert.Equal("Friend", SomeoneUI.Instance._label_nickName.text);
+			Assert.Equal(new[] { 1, 1, 0 }, new[] { "CH01", "CH02", "CH03" }.Select(p => GameObject.Find("CH_Position_Group").transform.Find(p).GetComponentsInChildren<UICharacter>().Length));
 		}
 	}
 }

@@ -110,8 +110,9 @@ public static partial class Scenes
 
 	static void FriendScreens()
 	{
-		// someone's heroes, visited from a friend or a name in the chat (hides itself in Awake)
-		Add<SomeoneUI>("NGUILayer/SomeoneUI");
+		// someone's heroes, visited from a friend or a name in the chat (hides itself in Awake),
+		// seen through its own UI camera
+		Add<SomeoneUI>("NGUILayer/SomeoneUI", s => s._someoneCamera.gameObject.AddComponent<UICamera>());
 		// the friend screen hides itself in Awake, so its tabs awake at its first Show; the rows
 		// of its lists are copies of templates
 		Make("NGUILayer/FriendUI/Prefabs").SetActive(false);
