@@ -88,6 +88,7 @@ public class ShopTests
 			player.Call("VipUI", "OnBuyButtonClick");
 			MessageBoxUI.Instance._button_VipUIBuyPopupOK.OnClick();
 			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "The VIP grade was bought.", 10));
+			Assert.True(Game.WaitFor(player, () => SentSince(player, count).Contains("Item_Inven"), 10));
 			List<string> sent = SentSince(player, count);
 			Assert.True(sent.IndexOf("Vip_Buy") >= 0 && sent.IndexOf("Item_Inven") > sent.IndexOf("Vip_Buy"));
 			CloseBox();
