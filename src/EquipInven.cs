@@ -469,13 +469,11 @@ public class EquipInven : MonoBehaviour
 		
 		packet.base_uid = base_uid;
 		packet.material_uid = material_uid;
+		packet.price = price;
 		
 		msg.AddBsonPacket( packet, PacketType.Equip_Enchant);
 		ClientSocket.Instance.SendPacketWaitRequest(msg );
 
-		// price is set after AddBsonPacket has already run, so it rides only on the copy kept in
-		// _afterRecvData for the reply handler and not on the wire.
-		packet.price = price;
 		_afterRecvData = packet;
 	}
 
@@ -832,7 +830,13 @@ public class EquipInven : MonoBehaviour
 			StopCoroutine("WaitUpdateEquipData");
 			StartCoroutine("WaitUpdateEquipData");
 			
+			if( _afterRecvPacket != null ) {
+				_afterRecvPacket.Invoke( data );
+			}
 		}
+
+		_afterRecvData = null;
+		_afterRecvPacket = null;
 	}
 	#endregion
 
@@ -853,11 +857,9 @@ public class EquipInven : MonoBehaviour
 		CPacket msg = new CPacket( );
 		
 		var packet = new C2S_Equip_Inven_Extend();		
+		packet.inven_id = buyInvenId;
 		
 		msg.AddBsonPacket( packet, PacketType.Equip_Inven_Extend );
-		// inven_id is assigned after AddBsonPacket, so whether it reaches the server depends on
-		// whether AddBsonPacket serializes immediately or keeps a reference to the packet object.
-		packet.inven_id = buyInvenId;
 
 		ClientSocket.Instance.SendPacketWaitRequest(msg );
 		

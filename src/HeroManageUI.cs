@@ -289,6 +289,10 @@ public class HeroManageUI : ManagementBase
 					heroEquips.TryGetValue((EquipEnum.Place)(i + 1), out uid);
 				}
 				_equipCards[i].UpdateCard(uid);
+				if (0 < uid)
+				{
+					_equipCards[i].Show();
+				}
 			}
 		}
 	}

@@ -19,7 +19,9 @@ using Newtonsoft.Json.Linq;
 /// payload is the request's own fields overlaid by the data file's "data" entry for the reply type,
 /// with result 0 unless the entry gives one. A string "$name" in an entry stands for the request's
 /// field "name" (left out when the request lacks it), "#name" for it as a number (true 1, false 0);
-/// "$host" and "$tcpPort" stand for this server's address.
+/// "$host" and "$tcpPort" stand for this server's address. The data file's "after" gives, per request
+/// type, the fields of data entries that the request changes for the rest of the run (the account's
+/// state after it, spelled out in the data file).
 /// </summary>
 public class GameServer : IDisposable
 {
@@ -136,11 +138,28 @@ public class GameServer : IDisposable
 			if (request.getType() != PacketType.Ping)
 				lock (_received) _received.Add(type);
 			JObject fields = request.GetBsonPacketCrypt<JObject>() ?? new JObject();
+			Change(type, fields);
 			foreach (string reply in Names("replies", type, true))
 				Send(stream, reply, fields, request._sequenceNumber);
 			foreach (string push in Names("pushes", type, false))
 				Send(stream, push, fields, 0);
 		}
+	}
+
+	// the account's state after a request: each entry that "after" lists for the request type
+	// overlays the data entry of that name, field by field, from then on
+	void Change(string type, JObject request)
+	{
+		if (!(_data["after"]?[type] is JObject after))
+			return;
+		lock (_data)
+			foreach (JProperty p in after.Properties())
+			{
+				JObject entry = _data["data"][p.Name] as JObject ?? new JObject();
+				foreach (JProperty q in ((JObject)Resolve(p.Value, request)).Properties())
+					entry[q.Name] = q.Value;
+				_data["data"][p.Name] = entry;
+			}
 	}
 
 	IEnumerable<string> Names(string table, string type, bool ownByDefault)
@@ -154,10 +173,11 @@ public class GameServer : IDisposable
 	void Send(NetworkStream stream, string type, JObject request, int sequence)
 	{
 		JObject payload = (JObject)request.DeepClone();
-		if (_data["data"]?[type] is JObject entry)
-			foreach (JProperty p in entry.Properties())
-				if (Resolve(p.Value, request) is JToken value)
-					payload[p.Name] = value;
+		lock (_data)
+			if (_data["data"]?[type] is JObject entry)
+				foreach (JProperty p in entry.Properties())
+					if (Resolve(p.Value, request) is JToken value)
+						payload[p.Name] = value;
 		if (payload["result"] == null)
 			payload["result"] = 0;
 		CPacket reply = new CPacket();
