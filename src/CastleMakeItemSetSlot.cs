@@ -223,8 +223,11 @@ public class CastleMakeItemSetSlot : MonoBehaviour
 				{					
 					if (i == makeItemData._Material_IDs.Length-1)
 						haveCount = UserInfo.Instance.UserInfoData.gold;
-					TownObjectInfo findItembox= System.Array.Find(TownInfo.Instance.TownInfoData.town_objects,(TownObjectInfo val)=>{return val.tableData.MakeItem==itemdata.ID;});
-					haveCount = findItembox.save_point;
+					else
+					{
+						TownObjectInfo findItembox= System.Array.Find(TownInfo.Instance.TownInfoData.town_objects,(TownObjectInfo val)=>{return val.tableData.MakeItem==itemdata.ID;});
+						haveCount = findItembox.save_point;
+					}
 				}
 				itemdata = null;
 				// For an ID with no table entry, haveCount keeps the value from the previous

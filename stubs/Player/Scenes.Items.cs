@@ -9,6 +9,7 @@ public static partial class Scenes
 {
 	static partial void ItemScreens()
 	{
+		CraftScreens();
 		// the management screens that the equipment path stacks; the hero hub only if no other part put it there
 		Add<ManagementUI>("NGUILayer/ManagementUI", m =>
 		{
@@ -56,6 +57,25 @@ public static partial class Scenes
 				Fill(popup);
 				popup.gameObject.SetActive(false);
 			}
+		});
+	}
+
+	/// <summary>The crafting screen of the castle and its result; both hide themselves in Awake.</summary>
+	static void CraftScreens()
+	{
+		Add<ItemCreateUI>("PopupLayer/ItemCreateUI", c =>
+		{
+			c._draggableCamera.gameObject.AddComponent<UICamera>();
+			Fill(c._makeItemSlot.AddComponent<CastleMakeItemSetSlot>());
+			c._makeItemSlot.SetActive(false);
+			Slots(c, "_tabToggles", 6);
+			Slots(c, "_material_Icon", ItemCreateUI.MAX_MATERAIL_COUNT);
+			Slots(c, "_label_material_count", ItemCreateUI.MAX_MATERAIL_COUNT);
+		});
+		Add<ItemCreateResult>("PopupLayer/ItemCreateResult", r =>
+		{
+			Slots(r, "_create_item_cards", 6);
+			Fill(r);
 		});
 	}
 
