@@ -84,4 +84,66 @@ public class ItemTests
 			Assert.DoesNotContain("Equip_Enchant", player.Server.Received);
 		}
 	}
+
+	[Fact]
+	public void ItemsAreListedWithTheirCountsAndOneIsSold()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("MainLobbyUI", "OnItemInvenButtonClick");
+			Assert.True(Game.WaitFor(player, () => HeroUIEquipList.Instance != null && HeroUIEquipList.Instance._slotRoot.activeInHierarchy
+				&& HeroUIEquipList.Instance._slotRoot.GetComponentsInChildren<HeroItemCard>().Length == 2, 10));
+			HeroItemCard[] cards = HeroUIEquipList.Instance._slotRoot.GetComponentsInChildren<HeroItemCard>();
+			Assert.Equal(new[] { "[7cfc00]Magic Crystal[-] x5", "[ffffff]Iron Ore[-] x10" }, cards.Select(c => c._labelName.text + " " + c._labelStackCount.text).OrderBy(t => t));
+
+			// one ore sold from its popup, confirmed in the message box
+			HeroUIEquipList.Instance.OnPopup(1, 1);
+			HeroUIEquipList.Instance._itemPopup.OnClickPopupSellOne();
+			Assert.Equal("Sell for 10 gold?", MessageBoxUI.Instance._message.text);
+			ClickOk();
+			Assert.True(Game.WaitFor(player, () => UserInfo.Instance.UserInfoData.gold == 125010, 10));
+			Assert.Equal("x9", HeroUIEquipList.Instance.GetSlotCard(1)._labelStackCount.text);
+			Assert.Equal("125,010", TopInfoUI.Instance._goldLabel.text);
+		}
+	}
+
+	static void OpenCrafting(Player player)
+	{
+		player.Call("ItemCreateUI", "Show");
+		Assert.True(Game.WaitFor(player, () => TownInfo.Instance.TownInfoData != null && TownInfo.Instance.TownInfoData.town_objects.Length > 0, 10));
+		player.Call("ItemCreateUI", "_tabClickSet", "kTab_1");
+		player.Call("CastleMakeItemSetSlot", "OnClickSlot_1");
+		Assert.Equal("Iron Sword", ItemCreateUI.Instance._label_MakeItem_Name.text);
+		Assert.Equal("[ffffff]20[-] / 5", ItemCreateUI.Instance._label_material_count[0].text);
+	}
+
+	[Fact]
+	public void ACraftWithEnoughStoredMaterialsIsSentAndShowsTheMadeItem()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			OpenCrafting(player);
+			player.Call("ItemCreateUI", "OnClickMakeButton");
+			Assert.True(Game.WaitFor(player, () => ItemCreateResult.Instance.gameObject.activeSelf, 10));
+			Assert.Contains("Town_Object_Make", player.Server.Received);
+			Assert.Equal("Iron Sword", ItemCreateResult.Instance._label_itemName[0].text);
+			Assert.Equal("Sharp", ItemCreateResult.Instance._label_itemFrontName[0].text);
+			Assert.Equal("1/10", ItemCreateUI.Instance._label_item_count.text);
+		}
+	}
+
+	[Fact]
+	public void ACraftWithTooFewStoredMaterialsShowsItsMessageAndSendsNothing()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			OpenCrafting(player);
+			for (int i = 0; i < 4; i++) player.Call("ItemCreateUI", "IncreaseCount");
+			Assert.Equal("[ff0000]20[-] / 25", ItemCreateUI.Instance._label_material_count[0].text);
+			player.Call("ItemCreateUI", "OnClickMakeButton");
+			Assert.Equal("Not enough stored materials.", MessageBoxUI.Instance._message.text);
+			player.Wait(1);
+			Assert.DoesNotContain("Town_Object_Make", player.Server.Received);
+		}
+	}
 }

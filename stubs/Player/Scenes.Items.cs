@@ -10,6 +10,7 @@ public static partial class Scenes
 	static partial void ItemScreens()
 	{
 		CraftScreens();
+		ItemInvenScreens();
 		// the management screens that the equipment path stacks; the hero hub only if no other part put it there
 		Add<ManagementUI>("NGUILayer/ManagementUI", m =>
 		{
@@ -58,6 +59,54 @@ public static partial class Scenes
 				popup.gameObject.SetActive(false);
 			}
 		});
+	}
+
+	/// <summary>The item inventory of the hero screens (HeroUIManager's equipment state), if no other part
+	/// built the hero screens: its equipment panels, hidden by HeroUIEquip, and the item list.</summary>
+	static void ItemInvenScreens()
+	{
+		if (HeroUIManager.Instance != null) return;
+		GameObject folder = Make("NGUILayer/HeroUIManager/InitFolder");
+		HeroUIEquip equip = Add<HeroUIEquip>("NGUILayer/HeroUIManager/InitFolder/HeroUIEquip", e =>
+		{
+			e.heroUIEquipStates = new HeroUIEquipBase[]
+			{
+				Add<HeroUIEquipInfo>("NGUILayer/HeroUIManager/InitFolder/HeroUIEquip/Info", i => Fill(i._slotPrefab.AddComponent<HeroEquipCard>())),
+				Add<HeroUIEquipUp>("NGUILayer/HeroUIManager/InitFolder/HeroUIEquip/Up"),
+				Add<HeroUIEquipMix>("NGUILayer/HeroUIManager/InitFolder/HeroUIEquip/Mix"),
+			};
+			e.heroUIEquipSubStates = new HeroUIEquipBase[]
+			{
+				Add<HeroUIEquipList>("NGUILayer/HeroUIManager/InitFolder/HeroUIEquip/List", l =>
+				{
+					HeroItemCard card = l._slotPrefab.AddComponent<HeroItemCard>();
+					Fill(card);
+					Under(card._labelItemGrade, "Grade");
+					// the item popup is the common screen's item info, which it switches to
+					CommonUI common = Make("NGUILayer/CommonUI").GetComponent<CommonUI>();
+					Object.DestroyImmediate(l._itemPopup.gameObject);
+					l._itemPopup = common._s4ItemInfoPopup;
+					if (l._itemPopup._commonUI != common)
+					{
+						if (l._itemPopup._commonUI != null) Object.DestroyImmediate(l._itemPopup._commonUI.gameObject);
+						l._itemPopup._commonUI = common;
+						Fill(l._itemPopup);
+					}
+					Slots(l, "_toggles", 6);
+					EventDelegate.Add(l._toggles[HeroUIEquipList.AllList].onChange, l.OnClickAllList);
+				}),
+				Add<HeroUIEquipModel>("NGUILayer/HeroUIManager/InitFolder/HeroUIEquip/Model"),
+				Add<HeroUIEquipInfoHero>("NGUILayer/HeroUIManager/InitFolder/HeroUIEquip/InfoHero"),
+			};
+		});
+		folder.AddComponent<HeroUIStateInfo>();
+		folder.AddComponent<HeroUIStateEquip>()._ui = equip;
+		// the old hero list, woken once for its Instance and then hidden as HeroUIManager keeps it
+		GameObject heroList = Add<HeroListUI_OLD>("NGUILayer/HeroUIManager/List(OFF)").gameObject;
+		heroList.SetActive(false);
+		GameObject team = Add<HeroTeamUI>("NGUILayer/HeroUIManager/Team").gameObject;
+		team.SetActive(false);
+		Add<HeroUIManager>("NGUILayer/HeroUIManager", m => { m._initFolders = new[] { folder }; m._initStates = new[] { heroList, team }; });
 	}
 
 	/// <summary>The crafting screen of the castle and its result; both hide themselves in Awake.</summary>
