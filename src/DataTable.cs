@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Xml.Serialization;
 using UnityEngine;
 
@@ -81,11 +82,12 @@ public class DataTable : MonoBehaviour
 	}
 
 	/// <summary>
-	/// One table a frame, so the loading screen keeps drawing.
+	/// One table a frame, so the loading screen keeps drawing. OptionTable comes first: costume and
+	/// constellation rows look their options up in it while they are read.
 	/// </summary>
 	IEnumerator LoadTableFromPC()
 	{
-		foreach (Type type in typeof(DataTable).Assembly.GetTypes())
+		foreach (Type type in typeof(DataTable).Assembly.GetTypes().OrderBy(t => t != typeof(OptionTable)))
 		{
 			if (type.BaseType == null || !type.BaseType.IsGenericType || type.BaseType.GetGenericTypeDefinition() != typeof(Table<>))
 				continue;

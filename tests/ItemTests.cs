@@ -146,4 +146,53 @@ public class ItemTests
 			Assert.DoesNotContain("Town_Object_Make", player.Server.Received);
 		}
 	}
+
+	/// <summary>The costume screen on a hero's costumes, from the lobby's costume button.</summary>
+	static CostumeSlotUI[] OpenCostumes(Player player, int heroId)
+	{
+		player.Call("MainLobbyUI", "OnCustumeButtonClick");
+		Assert.True(Game.WaitFor(player, () => CostumeListUI.Instance.objListRoot.GetComponentsInChildren<CostumeListSlotUI>().Length == 2, 10));
+		CostumeListUI.Instance.objListRoot.GetComponentsInChildren<CostumeListSlotUI>()
+			.First(s => s._heroIcon.spriteName == "hero_icon_" + heroId).OnClickSlot();
+		Assert.True(Game.WaitFor(player, () => HeroCostumeUI.Instance.gameObject.activeInHierarchy, 10));
+		return HeroCostumeUI.Instance._costumeListRoot.GetComponentsInChildren<CostumeSlotUI>();
+	}
+
+	[Fact]
+	public void AHerosCostumesAreListedWithPricesAndOneIsBoughtAndWorn()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			CostumeSlotUI[] slots = OpenCostumes(player, 1001);
+			Assert.Equal(new[] { "Royal Armor 300", "Summer Outfit 500" }, slots.Select(s => s._label_CostumeName.text + " " + s._label_Price.text));
+			Assert.Equal("1 / 2", HeroCostumeUI.Instance._label_costume_count.text);
+
+			slots[1].OnBuyButtonClick();
+			Assert.Equal("Buy this costume for 500 [ffffff]Gem[-]?", MessageBoxUI.Instance._message.text);
+			ClickOk();
+			Assert.True(Game.WaitFor(player, () => HeroCostumeUI.Instance._label_costume_count.text == "2 / 2", 10));
+			Assert.Equal("The costume was bought.", MessageBoxUI.Instance._message.text);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			Assert.Equal("Wear", slots[1]._label_Equip.text);
+			slots[1].OnClickCostumeEquip();
+			Assert.True(Game.WaitFor(player, () => UserInfo.Instance.GetEquipCostume(1001) != null && slots[1]._label_Equip.text == "Take off", 10));
+			Assert.Equal(5002, UserInfo.Instance.GetEquipCostume(1001).ID);
+			Assert.Equal(new[] { "Costume_Buy", "Costume_Equip" }, player.Server.Received.Where(r => r == "Costume_Buy" || r == "Costume_Equip"));
+		}
+	}
+
+	[Fact]
+	public void BuyingACostumeOfAHeroTheAccountLacksAsksFirst()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			CostumeSlotUI[] slots = OpenCostumes(player, 1004);
+			Assert.Equal("Desert Robe", slots[0]._label_CostumeName.text);
+			slots[0].OnBuyButtonClick();
+			Assert.Equal("You do not have this costume's hero yet. Buy it for 400 [ffffff]Gem[-] anyway?", MessageBoxUI.Instance._message.text);
+			player.Wait(1);
+			Assert.DoesNotContain("Costume_Buy", player.Server.Received);
+		}
+	}
 }

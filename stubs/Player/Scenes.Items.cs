@@ -11,6 +11,7 @@ public static partial class Scenes
 	{
 		CraftScreens();
 		ItemInvenScreens();
+		CostumeScreens();
 		// the management screens that the equipment path stacks; the hero hub only if no other part put it there
 		Add<ManagementUI>("NGUILayer/ManagementUI", m =>
 		{
@@ -107,6 +108,26 @@ public static partial class Scenes
 		GameObject team = Add<HeroTeamUI>("NGUILayer/HeroUIManager/Team").gameObject;
 		team.SetActive(false);
 		Add<HeroUIManager>("NGUILayer/HeroUIManager", m => { m._initFolders = new[] { folder }; m._initStates = new[] { heroList, team }; });
+	}
+
+	/// <summary>The costume screens: the hero list and one hero's costumes under CostumeUI. All three hide
+	/// themselves in Awake, so each is built active, the parts before their parent.</summary>
+	static void CostumeScreens()
+	{
+		if (LinkObjects.Instance == null) Add<LinkObjects>("LinkObjects");
+		Add<CostumeListUI>("NGUILayer/CostumeUI/CostumeListUI", l =>
+		{
+			l.objListSlot.AddComponent<UIDragCamera>();
+			l.objListSlot.AddComponent<CostumeListSlotUI>();
+		});
+		Add<HeroCostumeUI>("NGUILayer/CostumeUI/HeroCostumeUI", h =>
+		{
+			h._costumeListRoot.AddComponent<UITable>();
+			h._costumeListSlot.AddComponent<UIDragCamera>();
+			// one option label for each of a costume's three attributes
+			Slots(h._costumeListSlot.AddComponent<CostumeSlotUI>(), "_label_Options", 3);
+		});
+		Add<CostumeUI>("NGUILayer/CostumeUI");
 	}
 
 	/// <summary>The crafting screen of the castle and its result; both hide themselves in Awake.</summary>
