@@ -45,6 +45,14 @@ public static partial class Scenes
 			p._equipPopupUI._prefabItemCard.AddComponent<ManageHeroEquipCard>();
 			p._itemPopupUI._prefabItemCard.AddComponent<ManageItemCard>();
 			p._equipOptionPopupUI._objEquipCardPrefab.AddComponent<ManageItemCard>();
+			// sell all: one check box per kind, rarity and grade, each telling the popup that it changed
+			Slots(p._equipSellAllPopupUI, "_tglCheckBoxs", (int)EquipSellAllPopupUI.CheckBoxType.kMax - 1);
+			foreach (UIToggle box in p._equipSellAllPopupUI._tglCheckBoxs)
+			{
+				var changed = new EventDelegate(p._equipSellAllPopupUI, "OnToggleClick");
+				changed.parameters[0].value = box;
+				box.onChange.Add(changed);
+			}
 			GameObject mainCard = p._equipEnchantPopupUI._mainCard.gameObject;
 			Object.DestroyImmediate(p._equipEnchantPopupUI._mainCard);
 			p._equipEnchantPopupUI._mainCard = mainCard.AddComponent<ManageItemCard>();
