@@ -337,6 +337,20 @@ public class HeroManageUI : ManagementBase
 	}
 
 	/// <summary>
+	/// Asks the server to equip the selected hero with the best items, sending what the hero wears
+	/// now, one uid per place (0 where the place is empty).
+	/// </summary>
+	public void OnClickAutoEquip()
+	{
+		int[] heroEquips = new int[(int)EquipEnum.Place.kAttribute];
+		for (int i = 0; i < heroEquips.Length; i++)
+		{
+			heroEquips[i] = GetHeroEquipPlaceItem((EquipEnum.Place)(i + 1));
+		}
+		EquipInven.Instance.AutoEquip(null, GetSelectHeroUID(), ref heroEquips);
+	}
+
+	/// <summary>
 	/// Opens the info of the attribute item the selected hero wears.
 	/// </summary>
 	public void OnClickAttribute()
