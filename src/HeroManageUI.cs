@@ -290,6 +290,10 @@ public class HeroManageUI : ManagementBase
 					heroEquips.TryGetValue((EquipEnum.Place)(i + 1), out uid);
 				}
 				_equipCards[i].UpdateCard(uid);
+				if (0 < uid)
+				{
+					_equipCards[i].Show();
+				}
 			}
 		}
 	}
@@ -331,6 +335,20 @@ public class HeroManageUI : ManagementBase
 			}
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// Asks the server to equip the selected hero with the best items, sending what the hero wears
+	/// now, one uid per place (0 where the place is empty).
+	/// </summary>
+	public void OnClickAutoEquip()
+	{
+		int[] heroEquips = new int[(int)EquipEnum.Place.kAttribute];
+		for (int i = 0; i < heroEquips.Length; i++)
+		{
+			heroEquips[i] = GetHeroEquipPlaceItem((EquipEnum.Place)(i + 1));
+		}
+		EquipInven.Instance.AutoEquip(null, GetSelectHeroUID(), ref heroEquips);
 	}
 
 	/// <summary>
