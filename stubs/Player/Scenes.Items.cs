@@ -15,13 +15,14 @@ public static partial class Scenes
 		// the management screens that the equipment path stacks; the hero hub only if no other part put it there
 		Add<ManagementUI>("NGUILayer/ManagementUI", m =>
 		{
+			HeroManageUI hub = Add<HeroManageUI>("NGUILayer/ManagementUI/HeroManageUI", h =>
+			{
+				EquipList(h._equipListUI);
+				Slots(h, "_equipCards", 7);
+				if (h._prefabHeroCard.GetComponent<ManageHeroCard>() == null) h._prefabHeroCard.AddComponent<ManageHeroCard>();
+			}, false);
 			if (!m._manageUIs.OfType<HeroManageUI>().Any())
-				m._manageUIs = m._manageUIs.Concat(new ManagementBase[] { Add<HeroManageUI>("NGUILayer/ManagementUI/HeroManageUI", h =>
-				{
-					EquipList(h._equipListUI);
-					Slots(h, "_equipCards", 7);
-					h._prefabHeroCard.AddComponent<ManageHeroCard>();
-				}, false) }).ToArray();
+				m._manageUIs = m._manageUIs.Concat(new ManagementBase[] { hub }).ToArray();
 			m._manageUIs = m._manageUIs.Concat(new ManagementBase[]
 			{
 				Add<EquipEnchantUI>("NGUILayer/ManagementUI/EquipEnchantUI", e =>
