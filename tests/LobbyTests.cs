@@ -96,14 +96,9 @@ public class LobbyTests
 	[Fact]
 	public void ANewAccountGetsItsNicknameAfterAnEmptyOneIsRefused()
 	{
-		// the server stand-in with the test account's data, but a Login reply for an account without a nickname
-		string data = Path.Combine(Path.GetTempPath(), "account-" + Guid.NewGuid() + ".json");
-		File.WriteAllText(data, File.ReadAllText(Path.Combine(Player.RepoRoot(), "stubs", "GameServer", "account.json"))
-			.Replace("\"result\": 0, \"userID\"", "\"result\": 1, \"userID\""));
-		using (var server = new GameServer(data))
+		// a Login reply for an account without a nickname
+		using (GameServer server = ServerWith("\"result\": 0, \"userID\"", "\"result\": 1, \"userID\""))
 		{
-			server.Start();
-			Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + server.HttpPort);
 			try
 			{
 				using (Player player = Game.Start())
@@ -121,6 +116,71 @@ public class LobbyTests
 					Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "main_lobby_01" && MainLobbyUI.Instance != null, 30));
 					Assert.Equal(new[] { "User_Nickname", "User_Info" }, server.Received.SkipWhile(r => r != "User_Nickname").Take(2));
 					Assert.Equal("Tester", AccountUI.Instance._userNickName.text);
+				}
+			}
+			finally { Environment.SetEnvironmentVariable("GAME_SERVER", null); }
+		}
+	}
+
+	/// <summary>The server stand-in with the test account's data, one reply changed, for the player to use.</summary>
+	static GameServer ServerWith(string entry, string changed)
+	{
+		string data = Path.Combine(Path.GetTempPath(), "account-" + Guid.NewGuid() + ".json");
+		string account = File.ReadAllText(Path.Combine(Player.RepoRoot(), "stubs", "GameServer", "account.json"));
+		Assert.Contains(entry, account);
+		File.WriteAllText(data, account.Replace(entry, changed));
+		var server = new GameServer(data);
+		server.Start();
+		Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + server.HttpPort);
+		return server;
+	}
+
+	/// <summary>Opens the mail and clicks the select-hero box's fetch button: its cards.</summary>
+	static SelectPluckItem[] OpenSelectHeroMail(Player player)
+	{
+		player.Call("TopInfoUI", "OnMailButtonClick");
+		Assert.True(Game.WaitFor(player, () => MailUI.Instance.GetComponentsInChildren<MailUISlot>().Any(m => m._mailInfo != null && m._mailInfo.uid == 2), 10));
+		MailUI.Instance.GetComponentsInChildren<MailUISlot>().First(m => m._mailInfo.uid == 2).OnClickFetchButton();
+		Assert.True(SelectPluckUI.Instance.gameObject.activeSelf);
+		return SelectPluckUI.Instance.GetComponentsInChildren<SelectPluckItem>().OrderBy(c => c.name).ToArray();
+	}
+
+	[Fact]
+	public void ASelectHeroMailShowsItsHeroesAndTheChosenOneIsClaimed()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			SelectPluckItem[] cards = OpenSelectHeroMail(player);
+			Assert.Equal(new[] { "Arthur", "Borin", "Elaine" }, cards.Select(c => NGUIText.StripSymbols(c._label_name.text)));
+			Assert.Equal(new[] { "3", "2", "1" }, cards.Select(c => c._label_grade.text));
+			Assert.Equal(0, SelectPluckUI.Instance.SelectHeroIdx);
+
+			cards[1].OnClickItem();
+			Assert.Equal(1, SelectPluckUI.Instance.SelectHeroIdx);
+			Assert.Contains("Borin", SelectPluckUI.Instance.heroInfoLayout.label_name.text);
+			player.Call("SelectPluckUI", "OnClickSelectHero");
+			Assert.True(Game.WaitFor(player, () => !SelectPluckUI.Instance.gameObject.activeSelf, 10));
+			Assert.Equal(new[] { "Select_Hero", "Mail_Fetch" }, player.Server.Received.SkipWhile(r => r != "Select_Hero").Take(2));
+			Assert.Contains("Borin", CommonUI.Instance._modelName.text);
+		}
+	}
+
+	[Fact]
+	public void AClaimWithAFullHeroInventoryShowsItsMessageAndLeavesTheMail()
+	{
+		using (GameServer server = ServerWith("\"Select_Hero\": { \"attribute\": 0 }", "\"Select_Hero\": { \"result\": 1, \"attribute\": 0 }"))
+		{
+			try
+			{
+				using (Player player = Game.StartInLobby())
+				{
+					OpenSelectHeroMail(player);
+					player.Call("SelectPluckUI", "OnClickSelectHero");
+					Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance.gameObject.activeSelf, 10));
+					Assert.Equal("Your hero inventory is full.", MessageBoxUI.Instance._message.text);
+					player.Wait(1);
+					Assert.DoesNotContain("Mail_Fetch", server.Received);
+					Assert.True(SelectPluckUI.Instance.gameObject.activeSelf);
 				}
 			}
 			finally { Environment.SetEnvironmentVariable("GAME_SERVER", null); }

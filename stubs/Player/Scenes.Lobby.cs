@@ -1,5 +1,7 @@
 // The lobby's part of the player's scenes (Scenes.cs): the screens of the lobby, the account, the
 // options and the tutorials, as their code finds them.
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static partial class Scenes
@@ -14,6 +16,8 @@ public static partial class Scenes
 
 		// persistent (DontDestroyOnLoad in Awake), there when LobbyBridge asks whether to play it
 		Add<ScenarioTutorialManager>("ScenarioTutorialManager");
+
+		SelectHeroScreens();
 
 		// the options window hides itself in Awake; the country and language lists copy a slot template
 		Add<GameOptionsUI>("NGUILayer/GameOptionsUI", o =>
@@ -33,6 +37,50 @@ public static partial class Scenes
 			o.pref_CountryObj.AddComponent<UIDragCamera>();
 			o.pref_CountryObj.AddComponent<GameOptionSlotRegion>();
 		});
+	}
+
+	// the select-hero box of a mail (J30): the mail screen's tabs, stages and slot template (what the mail
+	// job's part of the scene gives it too), and the card picker with the UIStretch its Awake reads
+	static void SelectHeroScreens()
+	{
+		MailUI mail = Make("NGUILayer/MailUI").GetComponent<MailUI>();
+		Slots(mail, "_stages", 3);
+		Slots(mail, "_staticLabels", 13);
+		Toggles(mail, "_tabs", 904, "OnClickTab1", "OnClickTab2", "OnClickTab3", "OnClickTab4");
+		Slots(mail, "_tabNewSprites", MailUI.MaxMailTabs);
+		Slots(mail, "_tabHaveSprites", MailUI.MaxMailTabs);
+		Slots(mail, "_tabIconSprites", MailUI.MaxMailTabs);
+		Slots(mail, "_tabLabels", MailUI.MaxMailTabs);
+		Template<MailUISlot>(mail._slotPrefab);
+
+		// the claimed hero is shown by CommonUI, which points its three close buttons at its close handler
+		CommonUI common = Make("NGUILayer/CommonUI").GetComponent<CommonUI>();
+		Slots(common, "_closeButtons", 3);
+		Slots(common, "_effectPrefabs", 2);
+		foreach (UIButton b in common._closeButtons) b.onClick.Add(new EventDelegate(common, "OnClickCloseButton"));
+		Add<SelectPluckUI>("PopupLayer/SelectPluckUI", s =>
+		{
+			s.gameObject.AddComponent<UIStretch>();
+			Template<SelectPluckItem>(s.obj_list_slot).AddComponent<UIDragCamera>();
+			// the hero's info panel, a plain serialized class: its widgets, and the four skill icons
+			s.heroInfoLayout = new SelectPluckUI.HeroInfoLayout();
+			foreach (FieldInfo f in typeof(SelectPluckUI.HeroInfoLayout).GetFields())
+			{
+				string at = "PopupLayer/SelectPluckUI/heroInfoLayout/" + f.Name;
+				if (f.FieldType == typeof(GameObject)) f.SetValue(s.heroInfoLayout, Make(at));
+				else if (f.FieldType == typeof(Transform)) f.SetValue(s.heroInfoLayout, Make(at).transform);
+				else if (f.FieldType == typeof(UILabel)) f.SetValue(s.heroInfoLayout, Add<UILabel>(at));
+				else if (f.FieldType == typeof(UISprite[])) f.SetValue(s.heroInfoLayout, Enumerable.Range(0, 4).Select(i => Add<UISprite>(at + i)).ToArray());
+			}
+		});
+	}
+
+	/// <summary>A list slot template carrying its slot component, kept inactive like a prefab; the code shows its copies.</summary>
+	static GameObject Template<T>(GameObject slot) where T : Component
+	{
+		slot.AddComponent<T>();
+		slot.SetActive(false);
+		return slot;
 	}
 
 	/// <summary>Toggle slots (of one group, unless 0), each calling its handler on a change, as the prefab set them.</summary>
