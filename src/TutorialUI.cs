@@ -1425,7 +1425,7 @@ public class TutorialUI : MonoBehaviour
                 _state++;
             }
 
-            if (_state < _scenarioStep.Length)
+            if (_activeTutorialData != null && _state < _scenarioStep.Length)
             {
                 if (_activeTutorialData.BackPrevStep == true)
                 {

@@ -122,13 +122,17 @@ public class LobbyTests
 		}
 	}
 
-	/// <summary>The server stand-in with the test account's data, one reply changed, for the player to use.</summary>
-	static GameServer ServerWith(string entry, string changed)
+	/// <summary>The server stand-in with the test account's data, entries changed (each followed by its change), for the player to use.</summary>
+	static GameServer ServerWith(params string[] changes)
 	{
 		string data = Path.Combine(Path.GetTempPath(), "account-" + Guid.NewGuid() + ".json");
 		string account = File.ReadAllText(Path.Combine(Player.RepoRoot(), "stubs", "GameServer", "account.json"));
-		Assert.Contains(entry, account);
-		File.WriteAllText(data, account.Replace(entry, changed));
+		for (int i = 0; i < changes.Length; i += 2)
+		{
+			Assert.Contains(changes[i], account);
+			account = account.Replace(changes[i], changes[i + 1]);
+		}
+		File.WriteAllText(data, account);
 		var server = new GameServer(data);
 		server.Start();
 		Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + server.HttpPort);
@@ -181,6 +185,65 @@ public class LobbyTests
 					player.Wait(1);
 					Assert.DoesNotContain("Mail_Fetch", server.Received);
 					Assert.True(SelectPluckUI.Instance.gameObject.activeSelf);
+				}
+			}
+			finally { Environment.SetEnvironmentVariable("GAME_SERVER", null); }
+		}
+	}
+
+	[Fact]
+	public void ANewAccountPlaysTheScenarioThenTheLobbyTutorial()
+	{
+		// an account that has cleared no tutorial
+		using (GameServer server = ServerWith("\"tutorial\": -1,", "\"tutorial\": 0,"))
+		{
+			try
+			{
+				using (Player player = Game.Start())
+				{
+					player.Call("SocialLoginPanel", "GuestLogin");
+					Assert.True(Game.WaitFor(player, () => ScenarioTutorialManager.Instance != null && ScenarioTutorialManager.Instance.gameObject.activeSelf && ScenarioTutorialManager.Instance._dialogObj.activeSelf, 20));
+					ScenarioTutorialManager scenario = ScenarioTutorialManager.Instance;
+					Assert.Equal("Chapter 1: The Goblin Raid", scenario._label_Title.text);
+					Assert.Equal("Goblins are at the gate!", scenario._label_Dialog_Text_Left.text);
+					for (int i = 0; i < 3 && scenario.gameObject.activeSelf; i++)
+						player.Call("ScenarioTutorialManager", "OnDialogClick");
+					Assert.False(scenario.gameObject.activeSelf);
+					Assert.False(scenario._isScenarioTutorialPlay);
+					Assert.Equal(1f, Time.timeScale);
+
+					// the lobby comes, and its tutorial's first step
+					Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "main_lobby_01" && TutorialUI.Instance._npcTextLabel_Left.text != "", 20));
+					Assert.Contains("Tutorial", server.Received);
+					Assert.Equal("Welcome to the castle, Tester.", TutorialUI.Instance._npcTextLabel_Left.text);
+					Assert.Equal(300001, TutorialUI.Instance._scenarioStep[0]);
+					for (int i = 0; i < 3 && TutorialUI.Instance.gameObject.activeSelf; i++)
+					{
+						player.Call("TutorialUI", "ClickDialogue");
+						player.Wait(1);
+					}
+					Assert.True(Game.WaitFor(player, () => server.Received.Count(r => r == "Tutorial") == 2, 10));
+					Assert.Equal(0, TutorialUI.Instance._scenarioStep[0]);
+				}
+			}
+			finally { Environment.SetEnvironmentVariable("GAME_SERVER", null); }
+		}
+	}
+
+	[Fact]
+	public void ALobbyTutorialStepAboveTheAccountLevelIsNotStarted()
+	{
+		// the scenario and the first lobby step are cleared; the next step needs level 3, the account is 2
+		using (GameServer server = ServerWith("\"tutorial\": -1,", "\"tutorial\": 3,", "\"accountInfo\": { \"level\": 5,", "\"accountInfo\": { \"level\": 2,"))
+		{
+			try
+			{
+				using (Player player = Game.StartInLobby())
+				{
+					player.Wait(3);
+					Assert.Equal(300101, TutorialUI.Instance._scenarioStep[1]);
+					Assert.False(TutorialUI.Instance.gameObject.activeSelf);
+					Assert.False(TutorialUI.Instance.IsPlaying);
 				}
 			}
 			finally { Environment.SetEnvironmentVariable("GAME_SERVER", null); }

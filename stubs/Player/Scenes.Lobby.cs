@@ -14,8 +14,14 @@ public static partial class Scenes
 		Slots(lobby, "_spriteNewAchievements", 2);
 		Slots(lobby, "_spriteNewFriends", 2);
 
-		// persistent (DontDestroyOnLoad in Awake), there when LobbyBridge asks whether to play it
+		// persistent (DontDestroyOnLoad in Awake), there when LobbyBridge asks whether to play it; its rows
+		// show request messages, and its end resets the battle managers (a second copy of one destroys itself)
 		Add<ScenarioTutorialManager>("ScenarioTutorialManager");
+		Add<RequestMessageUI>("PopupLayer/RequestMessageUI");
+		Add<QuestManager>("NGUILayer/QuestManager");
+		Add<PlayerManager>("NGUILayer/PlayerManager");
+		Add<CharacterManager>("NGUILayer/CharacterManager");
+		Add<TownBattleManager>("NGUILayer/TownBattleManager");
 
 		SelectHeroScreens();
 
