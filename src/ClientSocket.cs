@@ -276,7 +276,8 @@ public class ClientSocket : MonoBehaviour
             }
             _socketAsyncEventArgs.RemoteEndPoint = _currenEndPoint;
 
-            sock.ConnectAsync(_socketAsyncEventArgs);
+            if (!sock.ConnectAsync(_socketAsyncEventArgs))	// completed at once (a local server): no Completed event follows
+                OnConnect(sock, _socketAsyncEventArgs);
         }
         else
         {

@@ -27,6 +27,9 @@ public class LobbyTests
 			Assert.True(Game.WaitFor(player, () => player.Server.Received.Contains("Town_Battle_Info"), 10));
 			player.Call("MainLobbyUI", "OnBattleButtonClick");
 			Assert.True(PvpModeUI.Instance.gameObject.activeSelf);
+			player.Call("MainLobbyUI", "OnAdventureLobbyClick");
+			Assert.True(QuestLobbyUI.Instance.gameObject.activeSelf);
+			Assert.Equal(TopInfoUI.TopInfoUIState.kQuestLobby, TopInfoUI.Instance._state);
 		}
 	}
 
