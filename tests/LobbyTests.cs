@@ -21,6 +21,8 @@ public class LobbyTests
 			Assert.Equal("5", AccountUI.Instance._accountLavel.text);
 			Assert.Contains("Arthur", MainLobbyUI.Instance.heroUiDatas[0].name.text);
 			Assert.True(MainLobbyUI.Instance._spriteNewAchievements[0].gameObject.activeSelf);
+			InGameNoticeUI notice = UnityEngine.Object.FindObjectOfType<InGameNoticeUI>();
+			Assert.True(Game.WaitFor(player, () => notice._noticeLabel.text == "Welcome to the test server.", 5));
 
 			// the town battle button is answered now that its reply has a handler
 			player.Call("MainLobbyUI", "OnTownBattleLobbyClick");
