@@ -21,12 +21,17 @@ public class LobbyTests
 			Assert.Equal("5", AccountUI.Instance._accountLavel.text);
 			Assert.Contains("Arthur", MainLobbyUI.Instance.heroUiDatas[0].name.text);
 			Assert.True(MainLobbyUI.Instance._spriteNewAchievements[0].gameObject.activeSelf);
+			InGameNoticeUI notice = UnityEngine.Object.FindObjectOfType<InGameNoticeUI>();
+			Assert.True(Game.WaitFor(player, () => notice._noticeLabel.text == "Welcome to the test server.", 5));
 
 			// the town battle button is answered now that its reply has a handler
 			player.Call("MainLobbyUI", "OnTownBattleLobbyClick");
 			Assert.True(Game.WaitFor(player, () => player.Server.Received.Contains("Town_Battle_Info"), 10));
 			player.Call("MainLobbyUI", "OnBattleButtonClick");
 			Assert.True(PvpModeUI.Instance.gameObject.activeSelf);
+			player.Call("MainLobbyUI", "OnAdventureLobbyClick");
+			Assert.True(QuestLobbyUI.Instance.gameObject.activeSelf);
+			Assert.Equal(TopInfoUI.TopInfoUIState.kQuestLobby, TopInfoUI.Instance._state);
 		}
 	}
 
@@ -96,14 +101,9 @@ public class LobbyTests
 	[Fact]
 	public void ANewAccountGetsItsNicknameAfterAnEmptyOneIsRefused()
 	{
-		// the server stand-in with the test account's data, but a Login reply for an account without a nickname
-		string data = Path.Combine(Path.GetTempPath(), "account-" + Guid.NewGuid() + ".json");
-		File.WriteAllText(data, File.ReadAllText(Path.Combine(Player.RepoRoot(), "stubs", "GameServer", "account.json"))
-			.Replace("\"result\": 0, \"userID\"", "\"result\": 1, \"userID\""));
-		using (var server = new GameServer(data))
+		// a Login reply for an account without a nickname
+		using (GameServer server = ServerWith("\"result\": 0, \"userID\"", "\"result\": 1, \"userID\""))
 		{
-			server.Start();
-			Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + server.HttpPort);
 			try
 			{
 				using (Player player = Game.Start())
@@ -121,6 +121,134 @@ public class LobbyTests
 					Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "main_lobby_01" && MainLobbyUI.Instance != null, 30));
 					Assert.Equal(new[] { "User_Nickname", "User_Info" }, server.Received.SkipWhile(r => r != "User_Nickname").Take(2));
 					Assert.Equal("Tester", AccountUI.Instance._userNickName.text);
+				}
+			}
+			finally { Environment.SetEnvironmentVariable("GAME_SERVER", null); }
+		}
+	}
+
+	/// <summary>The server stand-in with the test account's data, entries changed (each followed by its change), for the player to use.</summary>
+	static GameServer ServerWith(params string[] changes)
+	{
+		string data = Path.Combine(Path.GetTempPath(), "account-" + Guid.NewGuid() + ".json");
+		string account = File.ReadAllText(Path.Combine(Player.RepoRoot(), "stubs", "GameServer", "account.json"));
+		for (int i = 0; i < changes.Length; i += 2)
+		{
+			Assert.Contains(changes[i], account);
+			account = account.Replace(changes[i], changes[i + 1]);
+		}
+		File.WriteAllText(data, account);
+		var server = new GameServer(data);
+		server.Start();
+		Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + server.HttpPort);
+		return server;
+	}
+
+	/// <summary>Opens the mail and clicks the select-hero box's fetch button: its cards.</summary>
+	static SelectPluckItem[] OpenSelectHeroMail(Player player)
+	{
+		player.Call("TopInfoUI", "OnMailButtonClick");
+		Assert.True(Game.WaitFor(player, () => MailUI.Instance.GetComponentsInChildren<MailUISlot>().Any(m => m._mailInfo != null && m._mailInfo.uid == 2), 10));
+		MailUI.Instance.GetComponentsInChildren<MailUISlot>().First(m => m._mailInfo.uid == 2).OnClickFetchButton();
+		Assert.True(SelectPluckUI.Instance.gameObject.activeSelf);
+		return SelectPluckUI.Instance.GetComponentsInChildren<SelectPluckItem>().OrderBy(c => c.name).ToArray();
+	}
+
+	[Fact]
+	public void ASelectHeroMailShowsItsHeroesAndTheChosenOneIsClaimed()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			SelectPluckItem[] cards = OpenSelectHeroMail(player);
+			Assert.Equal(new[] { "Arthur", "Borin", "Elaine" }, cards.Select(c => NGUIText.StripSymbols(c._label_name.text)));
+			Assert.Equal(new[] { "3", "2", "1" }, cards.Select(c => c._label_grade.text));
+			Assert.Equal(0, SelectPluckUI.Instance.SelectHeroIdx);
+
+			cards[1].OnClickItem();
+			Assert.Equal(1, SelectPluckUI.Instance.SelectHeroIdx);
+			Assert.Contains("Borin", SelectPluckUI.Instance.heroInfoLayout.label_name.text);
+			player.Call("SelectPluckUI", "OnClickSelectHero");
+			Assert.True(Game.WaitFor(player, () => !SelectPluckUI.Instance.gameObject.activeSelf, 10));
+			Assert.Equal(new[] { "Select_Hero", "Mail_Fetch" }, player.Server.Received.SkipWhile(r => r != "Select_Hero").Take(2));
+			Assert.Contains("Borin", CommonUI.Instance._modelName.text);
+		}
+	}
+
+	[Fact]
+	public void AClaimWithAFullHeroInventoryShowsItsMessageAndLeavesTheMail()
+	{
+		using (GameServer server = ServerWith("\"Select_Hero\": { \"attribute\": 0 }", "\"Select_Hero\": { \"result\": 1, \"attribute\": 0 }"))
+		{
+			try
+			{
+				using (Player player = Game.StartInLobby())
+				{
+					OpenSelectHeroMail(player);
+					player.Call("SelectPluckUI", "OnClickSelectHero");
+					Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance.gameObject.activeSelf, 10));
+					Assert.Equal("Your hero inventory is full.", MessageBoxUI.Instance._message.text);
+					player.Wait(1);
+					Assert.DoesNotContain("Mail_Fetch", server.Received);
+					Assert.True(SelectPluckUI.Instance.gameObject.activeSelf);
+				}
+			}
+			finally { Environment.SetEnvironmentVariable("GAME_SERVER", null); }
+		}
+	}
+
+	[Fact]
+	public void ANewAccountPlaysTheScenarioThenTheLobbyTutorial()
+	{
+		// an account that has cleared no tutorial
+		using (GameServer server = ServerWith("\"tutorial\": -1,", "\"tutorial\": 0,"))
+		{
+			try
+			{
+				using (Player player = Game.Start())
+				{
+					player.Call("SocialLoginPanel", "GuestLogin");
+					Assert.True(Game.WaitFor(player, () => ScenarioTutorialManager.Instance != null && ScenarioTutorialManager.Instance.gameObject.activeSelf && ScenarioTutorialManager.Instance._dialogObj.activeSelf, 20));
+					ScenarioTutorialManager scenario = ScenarioTutorialManager.Instance;
+					Assert.Equal("Chapter 1: The Goblin Raid", scenario._label_Title.text);
+					Assert.Equal("Goblins are at the gate!", scenario._label_Dialog_Text_Left.text);
+					for (int i = 0; i < 3 && scenario.gameObject.activeSelf; i++)
+						player.Call("ScenarioTutorialManager", "OnDialogClick");
+					Assert.False(scenario.gameObject.activeSelf);
+					Assert.False(scenario._isScenarioTutorialPlay);
+					Assert.Equal(1f, Time.timeScale);
+
+					// the lobby comes, and its tutorial's first step
+					Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "main_lobby_01" && TutorialUI.Instance._npcTextLabel_Left.text != "", 20));
+					Assert.Contains("Tutorial", server.Received);
+					Assert.Equal("Welcome to the castle, Tester.", TutorialUI.Instance._npcTextLabel_Left.text);
+					Assert.Equal(300001, TutorialUI.Instance._scenarioStep[0]);
+					for (int i = 0; i < 3 && TutorialUI.Instance.gameObject.activeSelf; i++)
+					{
+						player.Call("TutorialUI", "ClickDialogue");
+						player.Wait(1);
+					}
+					Assert.True(Game.WaitFor(player, () => server.Received.Count(r => r == "Tutorial") == 2, 10));
+					Assert.Equal(0, TutorialUI.Instance._scenarioStep[0]);
+				}
+			}
+			finally { Environment.SetEnvironmentVariable("GAME_SERVER", null); }
+		}
+	}
+
+	[Fact]
+	public void ALobbyTutorialStepAboveTheAccountLevelIsNotStarted()
+	{
+		// the scenario and the first lobby step are cleared; the next step needs level 3, the account is 2
+		using (GameServer server = ServerWith("\"tutorial\": -1,", "\"tutorial\": 3,", "\"accountInfo\": { \"level\": 5,", "\"accountInfo\": { \"level\": 2,"))
+		{
+			try
+			{
+				using (Player player = Game.StartInLobby())
+				{
+					player.Wait(3);
+					Assert.Equal(300101, TutorialUI.Instance._scenarioStep[1]);
+					Assert.False(TutorialUI.Instance.gameObject.activeSelf);
+					Assert.False(TutorialUI.Instance.IsPlaying);
 				}
 			}
 			finally { Environment.SetEnvironmentVariable("GAME_SERVER", null); }
