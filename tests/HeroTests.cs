@@ -140,4 +140,21 @@ public class HeroTests
 			Assert.True(Game.WaitFor(player, () => player.Server.Received.Contains("Hero_Mix_Ok"), 10));
 		}
 	}
+
+	[Fact]
+	public void TranscendenceSendsTheHeroAndItsCopyAndShowsTheResult()
+	{
+		using (Player player = InHeroManagement())
+		{
+			player.Call("HeroManageUI", "SelectHero", "1");
+			player.Call("HeroManageUI", "OnClickHeroTranscendence");
+			player.Wait(0.5f);
+			Assert.Equal("40", HeroTranscendenceUI.Instance.label_after_level.text);
+			ListCard(HeroTranscendenceUI.Instance._heroListUI, 13).OnClickCard();
+			Assert.Equal(13, HeroTranscendenceUI.Instance.material_card.Uid);
+			player.Call("HeroTranscendenceUI", "OnClickTranscendenceStart");
+			Assert.True(Game.WaitFor(player, () => ManagementPopupUI.Instance._heroTranscendenceResultPopupUI.gameObject.activeInHierarchy, 10));
+			Assert.Contains("Hero_Trans_Level", player.Server.Received);
+		}
+	}
 }

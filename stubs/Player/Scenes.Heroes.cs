@@ -41,7 +41,12 @@ public static partial class Scenes
 			Clip(m._aniMix);
 			HeroList(m._heroListUI);
 		}, false);
-		HeroTranscendenceUI trans = Add<HeroTranscendenceUI>("NGUILayer/ManagementUI/HeroTranscendenceUI", t => HeroList(t._heroListUI), false);
+		HeroTranscendenceUI trans = Add<HeroTranscendenceUI>("NGUILayer/ManagementUI/HeroTranscendenceUI", t =>
+		{
+			t.material_card.gameObject.AddComponent<BoxCollider>();
+			Slots(t, "static_labels", 7);
+			HeroList(t._heroListUI);
+		}, false);
 		ManageScreens(hub, formation, enchant, evolution, mix, trans);
 		hub._heroSkillEnchantUI.gameObject.SetActive(false);
 
@@ -61,6 +66,13 @@ public static partial class Scenes
 			Card(p._heroEnchantPopupUI._heroCardPrefab);
 			p._heroEvolutionPopupUI._subPopupPrefab.AddComponent<HeroMixPopupSub>();
 			p._heroMixPopupUI._subPopupPrefab.AddComponent<HeroMixPopupSub>();
+			Slots(p._heroTranscendenceResultPopupUI, "static_labels", 4);
+			p._heroTranscendenceResultPopupUI.skill_level_info = Enumerable.Range(0, 6).Select(i => new HeroTranscendenceResultPopupUI.SkillLevelInfo
+			{
+				sprite_icon = Add<UISprite>("PopupLayer/ManagementPopupUI/_heroTranscendenceResultPopupUI/Skill" + i + "/Icon"),
+				label_name = Add<UILabel>("PopupLayer/ManagementPopupUI/_heroTranscendenceResultPopupUI/Skill" + i + "/Name"),
+				label_skill_level = Add<UILabel>("PopupLayer/ManagementPopupUI/_heroTranscendenceResultPopupUI/Skill" + i + "/Level"),
+			}).ToArray();
 		});
 	}
 
