@@ -157,4 +157,18 @@ public class HeroTests
 			Assert.Contains("Hero_Trans_Level", player.Server.Received);
 		}
 	}
+
+	[Fact]
+	public void RandomLevelSendsTheHeroAndTakesTheRepliedLevelAndTheGems()
+	{
+		using (Player player = InHeroManagement())
+		{
+			player.Call("HeroManageUI", "SelectHero", "1");
+			player.Call("HeroManageUI", "OnClickHeroRandomLv");
+			player.Call("HeroRandomLvPopupUI", "OnClickRandomLv");
+			Assert.True(Game.WaitFor(player, () => HeroInven.Instance.GetHeroInfo(1).level == 13, 10));
+			Assert.Equal(3490, UserInfo.Instance.UserInfoData.gem);
+			Assert.True(ManagementPopupUI.Instance._heroRandomLvPopupUI._objResult.activeSelf);
+		}
+	}
 }
