@@ -156,6 +156,8 @@ public class HeroUIStateUP : HeroUIStateBase
 
 			CPacket packet = new CPacket();
 			C2S_Hero_Enchant data = new C2S_Hero_Enchant();
+			data.base_uid = baseHero;
+			data.material_uids = new int[] { materialHero };
 			packet.AddBsonPacket(data, PacketType.Hero_Enchant);
 			
 			ClientSocket.Instance.SendPacketWaitRequest(packet);

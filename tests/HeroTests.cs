@@ -171,4 +171,19 @@ public class HeroTests
 			Assert.True(ManagementPopupUI.Instance._heroRandomLvPopupUI._objResult.activeSelf);
 		}
 	}
+
+	[Fact]
+	public void SkillUpgradeSendsTheHerosSkill()
+	{
+		using (Player player = InHeroManagement())
+		{
+			player.Call("HeroManageUI", "SelectHero", "1");
+			player.Call("HeroManageUI", "OnClickHeroSkillEnchant");
+			Assert.Equal("500", HeroManageUI.Instance._heroSkillEnchantUI._lblBtnCost.text);
+			player.Call("HeroSkillEnchantUI", "OnClickSkillUpgrade");
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance.gameObject.activeSelf, 10));
+			Assert.Contains("Hero_Skill_Upgrade", player.Server.Received);
+			Assert.Equal("The skill was upgraded.", MessageBoxUI.Instance._message.text);
+		}
+	}
 }

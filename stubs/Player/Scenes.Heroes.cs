@@ -48,7 +48,21 @@ public static partial class Scenes
 			HeroList(t._heroListUI);
 		}, false);
 		ManageScreens(hub, formation, enchant, evolution, mix, trans);
-		hub._heroSkillEnchantUI.gameObject.SetActive(false);
+		HeroSkillEnchantUI skills = hub._heroSkillEnchantUI;
+		Slots(skills, "_objType", 3);
+		Slots(skills, "_label_TabType", 3);
+		Slots(skills, "_sprSkillIcon", 4);
+		Slots(skills, "_sprLockIcon", 4);
+		Slots(skills, "_sprSelectIcon", 4);
+		Slots(skills, "_toolTipLevel", 5);
+		Slots(skills, "_spr_SkillLevel", 5);
+		Slots(skills, "_spr_UpSkillLevel", 5);
+		Slots(skills, "_spr_MaxLevel", 5);
+		Slots(skills, "_obj_upSkillEffect", 6);
+		Slots(skills, "_materialIcon", 3);
+		Slots(skills, "_lblMyMaterial", 3);
+		Slots(skills, "_lblNeedMaterial", 3);
+		skills.gameObject.SetActive(false);
 
 		// the team screens that the team replies and the formation cards ask about; each hides itself
 		Add<TeamManageUI>("NGUILayer/TeamManageUI");
