@@ -2,6 +2,7 @@
 // ManagementUI registers through its _manageUIs array, and the popups of ManagementPopupUI.
 using System.Linq;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 public static partial class Scenes
 {
@@ -63,6 +64,22 @@ public static partial class Scenes
 		Slots(skills, "_lblMyMaterial", 3);
 		Slots(skills, "_lblNeedMaterial", 3);
 		skills.gameObject.SetActive(false);
+
+		// the older hero screen: its states found by type name on the first folder, the hero info with its lock
+		Add<HeroUIManager>("NGUILayer/HeroUIManager", m =>
+		{
+			HeroUIStateInfo info = Add<HeroUIStateInfo>("NGUILayer/HeroUIManager/States", st =>
+			{
+				Object.DestroyImmediate(st._manager.gameObject);
+				Object.DestroyImmediate(st._ui.gameObject);
+				st._manager = m;
+				st._ui = Add<HeroUIInfo>("NGUILayer/HeroUIManager/Info", i => { Object.DestroyImmediate(i._state.gameObject); i._state = st; }, false);
+			});
+			m._initFolders = new[] { info.gameObject };
+			m._initStates = new[] { Add<HeroTeamUI>("NGUILayer/HeroUIManager/Team").gameObject, Add<HeroListUI_OLD>("NGUILayer/HeroUIManager/List(OFF)").gameObject };
+		}, false);
+		Add<HeroUIModelManager>("NGUILayer/HeroUIModelManager");
+		Add<HeroBG>("NGUILayer/HeroBG").gameObject.SetActive(false);
 
 		// the team screens that the team replies and the formation cards ask about; each hides itself
 		Add<TeamManageUI>("NGUILayer/TeamManageUI");
