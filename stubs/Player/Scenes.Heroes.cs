@@ -76,7 +76,22 @@ public static partial class Scenes
 				st._ui = Add<HeroUIInfo>("NGUILayer/HeroUIManager/Info", i => { Object.DestroyImmediate(i._state.gameObject); i._state = st; }, false);
 			});
 			m._initFolders = new[] { info.gameObject };
-			m._initStates = new[] { Add<HeroTeamUI>("NGUILayer/HeroUIManager/Team").gameObject, Add<HeroListUI_OLD>("NGUILayer/HeroUIManager/List(OFF)").gameObject };
+			HeroTeamUI team = Add<HeroTeamUI>("NGUILayer/HeroUIManager/Team", t =>
+			{
+				Tabs(t, "_tabTeams", "OnClickTeam1", "OnClickTeam2", "OnClickTeam3");
+				Tabs(t, "_tabSorts", "OnClickSortRank", "OnClickSortLevel");
+				Tabs(t, "_tabPlacements", "OnClickAttribute", "OnClickMine", "OnClickLeather", "OnClickElixir", "OnClickSmith", "OnClickCastle");
+				Slots(t, "_heroSlotTitlePositions", 3);
+				Slots(t, "_placeHeroSlotTitlePositions", 2);
+				Slots(t, "_arrowSprites", 3);
+				Slots(t, "_arrowPlaceSprites", 2);
+			});
+			HeroListUI_OLD list = Add<HeroListUI_OLD>("NGUILayer/HeroUIManager/List(OFF)", l =>
+			{
+				l._slotPrefab.AddComponent<HeroCard>();
+				Tabs(l, "_tabSorts", "OnClickSortRank", "OnClickSortLevel", "OnClickSortAll");
+			});
+			m._initStates = new[] { team.gameObject, list.gameObject };
 		}, false);
 		Add<HeroUIModelManager>("NGUILayer/HeroUIModelManager");
 		Add<HeroBG>("NGUILayer/HeroBG").gameObject.SetActive(false);
@@ -139,6 +154,14 @@ public static partial class Scenes
 		var clip = new AnimationClip { name = animation.name, length = 3 };
 		animation.clip = clip;
 		animation.AddClip(clip, clip.name);
+	}
+
+	/// <summary>Tab toggles of an array that the scene filled, each calling its own handler when it changes.</summary>
+	static void Tabs(MonoBehaviour c, string field, params string[] handlers)
+	{
+		Slots(c, field, handlers.Length);
+		UIToggle[] tabs = (UIToggle[])c.GetType().GetField(field).GetValue(c);
+		for (int i = 0; i < tabs.Length; i++) tabs[i].onChange.Add(new EventDelegate(c, handlers[i]));
 	}
 
 	/// <summary>A hero card template: the object that the list clones, carrying its card component.</summary>
