@@ -1265,6 +1265,11 @@ public class HeroInven : MonoBehaviour
 				{
 					TeamManageUI.Instance.AfterChangeRefresh();
 				}
+				// the older team screen's own handler for this reply is never registered: it is handed the reply
+				if( HeroTeamUI.Instance != null && HeroTeamUI.Instance.gameObject.activeSelf )
+				{
+					HeroTeamUI.Instance.Recv_S2C_Hero_Team( packet );
+				}
 			}
             // The wait flag is cleared even when the reply could not be parsed.
             isWaitTeamMember = false;

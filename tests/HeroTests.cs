@@ -186,4 +186,29 @@ public class HeroTests
 			Assert.Equal("The skill was upgraded.", MessageBoxUI.Instance._message.text);
 		}
 	}
+
+	[Fact]
+	public void TheHeroInfoLocksAndUnlocksAHero()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("HeroUIManager", "Show");
+			Assert.True(Game.WaitFor(player, () => HeroListUI_OLD.Instance != null && HeroListUI_OLD.Instance.SlotList.Any(c => c.gameObject.activeSelf && c.Info != null), 10));
+			HeroCard card = HeroListUI_OLD.Instance.SlotList.First(c => c.gameObject.activeSelf && c.Info != null);
+			card.OnClickCard();
+			HeroInfo hero = HeroInven.Instance.ActiveHero;
+			Assert.Same(card.Info, hero);
+			HeroUIInfo info = HeroUIStateInfo.Instance._ui;
+
+			player.Call("HeroUIInfo", "OnClickHeroLock");
+			Assert.True(Game.WaitFor(player, () => hero.isLock, 10));
+			Assert.True(info._tglHeroLock.gameObject.activeSelf);
+			Assert.False(info._btnHeroSell.isEnabled);
+
+			player.Call("HeroUIInfo", "OnClickHeroLock");
+			Assert.True(Game.WaitFor(player, () => !hero.isLock, 10));
+			Assert.False(info._tglHeroLock.gameObject.activeSelf);
+			Assert.True(info._btnHeroSell.isEnabled);
+		}
+	}
 }

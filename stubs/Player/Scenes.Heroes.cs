@@ -73,7 +73,21 @@ public static partial class Scenes
 				Object.DestroyImmediate(st._manager.gameObject);
 				Object.DestroyImmediate(st._ui.gameObject);
 				st._manager = m;
-				st._ui = Add<HeroUIInfo>("NGUILayer/HeroUIManager/Info", i => { Object.DestroyImmediate(i._state.gameObject); i._state = st; }, false);
+				st._ui = Add<HeroUIInfo>("NGUILayer/HeroUIManager/Info", i =>
+				{
+					Object.DestroyImmediate(i._state.gameObject);
+					i._state = st;
+					Slots(i, "_teamButtons", 3);
+					Slots(i, "_teamButtonTexts", 3);
+					Slots(i, "_skillSlots", 6);
+					Slots(i, "_skillPositions", 6);
+					foreach (string equip in new[] { "_equipItems", "_labelEquipStep", "_labelItemGrades", "_tableEquipGrades", "_buttonEquips", "_spriteEnchantGrades" })
+						Slots(i, equip, 3);
+					Slots(i, "_placeButtons", 2);
+					Slots(i, "_markPossibles", 4);
+					i._skillDatas = null;	// not a serialized type: Unity leaves it unset
+				}, false);
+				st.gameObject.AddComponent<HeroUIStateEvolution>()._ui.SetActive(false);
 			});
 			m._initFolders = new[] { info.gameObject };
 			HeroTeamUI team = Add<HeroTeamUI>("NGUILayer/HeroUIManager/Team", t =>
@@ -85,16 +99,18 @@ public static partial class Scenes
 				Slots(t, "_placeHeroSlotTitlePositions", 2);
 				Slots(t, "_arrowSprites", 3);
 				Slots(t, "_arrowPlaceSprites", 2);
+				Slots(t, "_teamAndPlaceObjs", 2);
 			});
 			HeroListUI_OLD list = Add<HeroListUI_OLD>("NGUILayer/HeroUIManager/List(OFF)", l =>
 			{
 				l._slotPrefab.AddComponent<HeroCard>();
+				Slots(l, "_teamArrows", 2);
 				Tabs(l, "_tabSorts", "OnClickSortRank", "OnClickSortLevel", "OnClickSortAll");
 			});
 			m._initStates = new[] { team.gameObject, list.gameObject };
 		}, false);
-		Add<HeroUIModelManager>("NGUILayer/HeroUIModelManager");
-		Add<HeroBG>("NGUILayer/HeroBG").gameObject.SetActive(false);
+		Add<HeroUIModelManager>("NGUILayer/HeroUIModelManager", h => { Slots(h, "_herosPos", 2); Slots(h, "_circleAreas", 2); });
+		Add<HeroBG>("NGUILayer/HeroBG", b => { Slots(b, "_characterSlot", 3); Slots(b, "_PlaceCharacterSlot", 2); }).gameObject.SetActive(false);
 
 		// the team screens that the team replies and the formation cards ask about; each hides itself
 		Add<TeamManageUI>("NGUILayer/TeamManageUI");
