@@ -518,13 +518,10 @@ public class HeroManageUI : ManagementBase
 		}
 	}
 
-	/// <summary>
-	/// The skills of the selected hero; reading its skill list also sets up its skill data.
-	/// </summary>
 	public void OnClickHeroSkillEnchant()
 	{
 		HeroInfo hero = _heroCriteria.GetSelectHeroInfo();
-		if (hero != null && hero.skill_enchant_list != null && _heroSkillEnchantUI != null)
+		if (hero != null && _heroSkillEnchantUI != null)
 		{
 			_heroSkillEnchantUI.Show(hero);
 		}
