@@ -140,4 +140,75 @@ public class HeroTests
 			Assert.True(Game.WaitFor(player, () => player.Server.Received.Contains("Hero_Mix_Ok"), 10));
 		}
 	}
+
+	[Fact]
+	public void TranscendenceSendsTheHeroAndItsCopyAndShowsTheResult()
+	{
+		using (Player player = InHeroManagement())
+		{
+			player.Call("HeroManageUI", "SelectHero", "1");
+			player.Call("HeroManageUI", "OnClickHeroTranscendence");
+			player.Wait(0.5f);
+			Assert.Equal("40", HeroTranscendenceUI.Instance.label_after_level.text);
+			ListCard(HeroTranscendenceUI.Instance._heroListUI, 13).OnClickCard();
+			Assert.Equal(13, HeroTranscendenceUI.Instance.material_card.Uid);
+			player.Call("HeroTranscendenceUI", "OnClickTranscendenceStart");
+			Assert.True(Game.WaitFor(player, () => ManagementPopupUI.Instance._heroTranscendenceResultPopupUI.gameObject.activeInHierarchy, 10));
+			Assert.Contains("Hero_Trans_Level", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void RandomLevelSendsTheHeroAndTakesTheRepliedLevelAndTheGems()
+	{
+		using (Player player = InHeroManagement())
+		{
+			player.Call("HeroManageUI", "SelectHero", "1");
+			player.Call("HeroManageUI", "OnClickHeroRandomLv");
+			player.Call("HeroRandomLvPopupUI", "OnClickRandomLv");
+			Assert.True(Game.WaitFor(player, () => HeroInven.Instance.GetHeroInfo(1).level == 13, 10));
+			Assert.Equal(3490, UserInfo.Instance.UserInfoData.gem);
+			Assert.True(ManagementPopupUI.Instance._heroRandomLvPopupUI._objResult.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void SkillUpgradeSendsTheHerosSkill()
+	{
+		using (Player player = InHeroManagement())
+		{
+			player.Call("HeroManageUI", "SelectHero", "1");
+			player.Call("HeroManageUI", "OnClickHeroSkillEnchant");
+			Assert.Equal("500", HeroManageUI.Instance._heroSkillEnchantUI._lblBtnCost.text);
+			player.Call("HeroSkillEnchantUI", "OnClickSkillUpgrade");
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance.gameObject.activeSelf, 10));
+			Assert.Contains("Hero_Skill_Upgrade", player.Server.Received);
+			Assert.Equal("The skill was upgraded.", MessageBoxUI.Instance._message.text);
+		}
+	}
+
+	[Fact]
+	public void TheHeroInfoLocksAndUnlocksAHero()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("HeroUIManager", "Show");
+			Assert.True(Game.WaitFor(player, () => HeroListUI_OLD.Instance != null && HeroListUI_OLD.Instance.SlotList.Any(c => c.gameObject.activeSelf && c.Info != null), 10));
+			HeroCard card = HeroListUI_OLD.Instance.SlotList.First(c => c.gameObject.activeSelf && c.Info != null);
+			card.OnClickCard();
+			HeroInfo hero = HeroInven.Instance.ActiveHero;
+			Assert.Same(card.Info, hero);
+			HeroUIInfo info = HeroUIStateInfo.Instance._ui;
+
+			player.Call("HeroUIInfo", "OnClickHeroLock");
+			Assert.True(Game.WaitFor(player, () => hero.isLock, 10));
+			Assert.True(info._tglHeroLock.gameObject.activeSelf);
+			Assert.False(info._btnHeroSell.isEnabled);
+
+			player.Call("HeroUIInfo", "OnClickHeroLock");
+			Assert.True(Game.WaitFor(player, () => !hero.isLock, 10));
+			Assert.False(info._tglHeroLock.gameObject.activeSelf);
+			Assert.True(info._btnHeroSell.isEnabled);
+		}
+	}
 }
