@@ -7,7 +7,7 @@ public class TownInfo : MonoBehaviour
 	public static TownInfo Instance;
 
 	public S2C_Town_Info TownInfoData;
-	public S2C_Town_Battle_Info TownBattleInfoData;
+	public S2C_Town_Battle_Info TownBattleInfoData = new S2C_Town_Battle_Info();
 	public S2C_Guardian_List GuardianList;
 	public S2C_Guardian_List EnemmyGuardianList = new S2C_Guardian_List();
 	public S2C_Town_Battle_SomeoneHero TownBattleSomeoneHero = new S2C_Town_Battle_SomeoneHero();
