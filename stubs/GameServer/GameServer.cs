@@ -17,7 +17,8 @@ using Newtonsoft.Json.Linq;
 /// request's own type; an empty list: no answer), carrying the request's sequence number; then the
 /// types that "pushes" lists for it are sent unasked with sequence 0. It holds no game rules: a reply's
 /// payload is the request's own fields overlaid by the data file's "data" entry for the reply type,
-/// with result 0 unless the entry gives one. A string "$name" in an entry stands for the request's
+/// with result 0 unless the entry gives one; the data file's "after" entries for the reply type, named
+/// by a request type that has come since the start, are overlaid in turn. A string "$name" in an entry stands for the request's
 /// field "name" (left out when the request lacks it), "#name" for it as a number (true 1, false 0);
 /// "$host" and "$tcpPort" stand for this server's address.
 /// </summary>
@@ -154,10 +155,17 @@ public class GameServer : IDisposable
 	void Send(NetworkStream stream, string type, JObject request, int sequence)
 	{
 		JObject payload = (JObject)request.DeepClone();
-		if (_data["data"]?[type] is JObject entry)
-			foreach (JProperty p in entry.Properties())
-				if (Resolve(p.Value, request) is JToken value)
-					payload[p.Name] = value;
+		var entries = new List<JObject> { _data["data"]?[type] as JObject };
+		// "after": {reply type: {request type: entry}}: the account's data once such a request came
+		if (_data["after"]?[type] is JObject after)
+			foreach (JProperty a in after.Properties())
+				if (Received.Contains(a.Name))
+					entries.Add(a.Value as JObject);
+		foreach (JObject entry in entries)
+			if (entry != null)
+				foreach (JProperty p in entry.Properties())
+					if (Resolve(p.Value, request) is JToken value)
+						payload[p.Name] = value;
 		if (payload["result"] == null)
 			payload["result"] = 0;
 		CPacket reply = new CPacket();

@@ -1,5 +1,7 @@
 // The town's screens (castle lobby, buildings, guardians, constellation, town battle, missions) and
 // the guild's, and the town scenes (castle_lobby), as the code finds them.
+using System;
+using System.Reflection;
 using UnityEngine;
 
 public static partial class Scenes
@@ -25,11 +27,29 @@ public static partial class Scenes
 			Slots(c, "_costInfoIcon", 5);
 			Slots(c, "_label_CostInfo", 5);
 		});
-		Add<TownInfoUI>("NGUILayer/TownInfoUI");
-		Add<TownObjectInfoUI>("NGUILayer/TownObjectInfoUI");
+		Add<TownInfoUI>("NGUILayer/TownInfoUI", t =>
+		{
+			Slots(t, "_materielsCount", 5);
+			Slots(t, "_slots", 9);
+			foreach (TownInfoObjectSlotUI slot in t._slots)
+			{
+				slot._label_Can_Upgrade.AddComponent<UILabel>();
+				slot._label_CanNot_Upgrade.AddComponent<UILabel>();
+			}
+		});
+		Add<TownObjectInfoUI>("NGUILayer/TownObjectInfoUI", t =>
+		{
+			Slots(t, "_costInfoIcon", 5);
+			Slots(t, "_label_CostInfo", 5);
+			Slots(t, "_label_CostMaxInfo", 5);
+			Holders(t, "_resourceTownHeroSlot", 3, 5);
+			Holders(t, "_castleTownHeroSlot", 3, 5);
+			t._upgradeButton.gameObject.AddComponent<UISprite>();
+			t._upgradeButton.gameObject.AddComponent<BoxCollider>();
+		});
 		Add<TownGateInfoUI>("NGUILayer/TownGateInfoUI");
 		Add<TownCastleInfoUI>("NGUILayer/TownCastleInfoUI");
-		Add<TownObjectUpgradeUI>("PopupLayer/TownObjectUpgradeUI");
+		Add<TownObjectUpgradeUI>("PopupLayer/TownObjectUpgradeUI", t => Holders(t, "_townUpgradeMaterial", 3, 0));
 		Add<TownObjectPlacementUI>("NGUILayer/TownObjectPlacementUI");
 		Add<ItemCreateUI>("NGUILayer/ItemCreateUI");
 		Add<CastleDefenceTeamManageUI>("NGUILayer/CastleDefenceTeamManageUI");
@@ -40,6 +60,56 @@ public static partial class Scenes
 		Add<ConstellationUI>("NGUILayer/ConstellationUI");
 		Add<ConstellationPopup>("PopupLayer/ConstellationPopup");
 		Add<CastleMissionUI>("NGUILayer/CastleMissionUI");
+		Add<CastleMissionEnemyInfoUI>("NGUILayer/CastleMissionEnemyInfoUI");
+		Add<MissionGradeSelectUI>("PopupLayer/MissionGradeSelectUI");
+		Add<CastleBattleTeamUI>("NGUILayer/CastleBattleTeamUI");
+		Add<CastleTeamManageUI>("NGUILayer/CastleTeamManageUI");
+		Add<CastleMissionRewardUI>("PopupLayer/CastleMissionRewardUI");
+		Add<CastleOpenPupupUI>("PopupLayer/CastleOpenPupupUI");
+		Add<GoblinCastleListUI>("NGUILayer/GoblinCastleListUI");
+		Add<GoblinCastleEnemyInfoUI>("NGUILayer/GoblinCastleEnemyInfoUI");
+		Add<GoblinCastleOccurrence>("PopupLayer/GoblinCastleOccurrence");
+		Add<GoblinCastleResultUI>("PopupLayer/GoblinCastleResultUI");
+		Add<CastleBattleUI>("NGUILayer/CastleBattleUI");
+		Add<CastleBattleInfoUI>("NGUILayer/CastleBattleUI/CastleBattleInfoUI");
+		Add<CastleBattleEnemyInfoUI>("NGUILayer/CastleBattleEnemyInfoUI");
+		Add<TownBattleDefenceListUI>("NGUILayer/CastleBattleUI/TownBattleDefenceListUI");
+		Add<TownBattleLobbyUI>("NGUILayer/TownBattleLobbyUI");
+		Add<TownBattleInfoUI>("NGUILayer/TownBattleInfoUI");
+		Add<TownBattleDailyListUI>("NGUILayer/TownBattleDailyListUI");
+		Add<TownBattleRankUI>("NGUILayer/TownBattleRankUI");
+		Add<TownBattleEnemmyInfoUI>("NGUILayer/TownBattleEnemmyInfoUI");
+		Add<TownBattleResultUI>("PopupLayer/TownBattleResultUI");
+		Add<TownBattleUI>("NGUILayer/TownBattleUI");
+		Add<TownBattleManager>("NGUILayer/TownBattleManager");
+	}
+
+	/// <summary>Slots of an array of plain holder classes that the scene filled: each gets blank
+	/// placeholders for its widgets, and stars slots for its object arrays.</summary>
+	static void Holders(Component c, string field, int count, int stars)
+	{
+		FieldInfo f = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		Type e = f.FieldType.GetElementType();
+		Array slots = Array.CreateInstance(e, count);
+		for (int i = 0; i < count; i++)
+		{
+			object slot = Activator.CreateInstance(e);
+			foreach (FieldInfo w in e.GetFields())
+			{
+				var g = new GameObject(field + i + w.Name);
+				g.transform.SetParent(c.transform, false);
+				if (w.FieldType == typeof(GameObject)) w.SetValue(slot, g);
+				else if (typeof(Component).IsAssignableFrom(w.FieldType)) w.SetValue(slot, g.AddComponent(w.FieldType));
+				else if (w.FieldType == typeof(GameObject[]))
+				{
+					var objs = new GameObject[stars];
+					for (int j = 0; j < stars; j++) { objs[j] = new GameObject(w.Name + j); objs[j].transform.SetParent(g.transform, false); }
+					w.SetValue(slot, objs);
+				}
+			}
+			slots.SetValue(slot, i);
+		}
+		f.SetValue(c, slots);
 	}
 
 	static GameObject TownIcon(LinkObjects l, string name)

@@ -224,6 +224,9 @@ namespace UnityEngine
 				// a sound prefab is a silent audio source
 				if (path.Replace('\\', '/').Split('/').Any(p => p.Equals("sounds", StringComparison.OrdinalIgnoreCase)))
 					go.AddComponentInternal(typeof(AudioSource), false);
+				// a town building's model is animated: an animation without clips
+				if (path.Replace('\\', '/').IndexOf("Town/Objects/", StringComparison.OrdinalIgnoreCase) >= 0)
+					go.AddComponentInternal(typeof(Animation), false);
 				return go;
 			}
 			if (typeof(Component).IsAssignableFrom(type))
