@@ -1040,17 +1040,17 @@ public class ManageHeroCard : MonoBehaviour
 	/// </summary>
 	public void CheckTeamValue()
 	{
-		int[][] typeHeroUIDs = new int[(int)HeroInven.PlacementEnum.kCastle + 1][];
-		typeHeroUIDs[(int)HeroInven.PlacementEnum.kSmith] = HeroInven.Instance.GetPlaceHerosFromType(HeroInven.PlacementEnum.kSmith);
-		typeHeroUIDs[(int)HeroInven.PlacementEnum.kMine] = HeroInven.Instance.GetPlaceHerosFromType(HeroInven.PlacementEnum.kMine);
-		typeHeroUIDs[(int)HeroInven.PlacementEnum.kAttribute] = HeroInven.Instance.GetPlaceHerosFromType(HeroInven.PlacementEnum.kAttribute);
-		typeHeroUIDs[(int)HeroInven.PlacementEnum.kElixir] = HeroInven.Instance.GetPlaceHerosFromType(HeroInven.PlacementEnum.kElixir);
-		typeHeroUIDs[(int)HeroInven.PlacementEnum.kLeather] = HeroInven.Instance.GetPlaceHerosFromType(HeroInven.PlacementEnum.kLeather);
-		typeHeroUIDs[(int)HeroInven.PlacementEnum.kCastle] = HeroInven.Instance.GetPlaceHerosFromType(HeroInven.PlacementEnum.kCastle);
+		int[][] typeHeroUIDs = new int[(int)HeroInven.PlacementEnum.kMax - 1][];
+		typeHeroUIDs[(int)HeroInven.PlacementEnum.kSmith - 1] = HeroInven.Instance.GetPlaceHerosFromType(HeroInven.PlacementEnum.kSmith);
+		typeHeroUIDs[(int)HeroInven.PlacementEnum.kMine - 1] = HeroInven.Instance.GetPlaceHerosFromType(HeroInven.PlacementEnum.kMine);
+		typeHeroUIDs[(int)HeroInven.PlacementEnum.kAttribute - 1] = HeroInven.Instance.GetPlaceHerosFromType(HeroInven.PlacementEnum.kAttribute);
+		typeHeroUIDs[(int)HeroInven.PlacementEnum.kElixir - 1] = HeroInven.Instance.GetPlaceHerosFromType(HeroInven.PlacementEnum.kElixir);
+		typeHeroUIDs[(int)HeroInven.PlacementEnum.kLeather - 1] = HeroInven.Instance.GetPlaceHerosFromType(HeroInven.PlacementEnum.kLeather);
+		typeHeroUIDs[(int)HeroInven.PlacementEnum.kCastle - 1] = HeroInven.Instance.GetPlaceHerosFromType(HeroInven.PlacementEnum.kCastle);
 
 		HeroInfo card_info = HeroInven.Instance.GetHeroInfo(TempSelectUID);
 
-		if (HeroInven.Instance.CheckPartyMemberEqualTid(card_info, typeHeroUIDs[(int)HeroInven.PlacementEnum.kCastle]) == true)
+		if (HeroInven.Instance.CheckPartyMemberEqualTid(card_info, typeHeroUIDs[(int)HeroInven.PlacementEnum.kCastle - 1]) == true)
 		{
 			SelectCardTemp(false);
 			MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("HeroPlaceErrCode10"));
@@ -1070,11 +1070,11 @@ public class ManageHeroCard : MonoBehaviour
 
 		if (CastleDefenceTeamManageUI.Instance.CurDefenceTeamState == CastleDefenceTeamManageUI.DefenceTeamState.CastleTeam)
 		{
-			for (int i = 0; i < typeHeroUIDs[(int)HeroInven.PlacementEnum.kCastle].Length; i++)
+			for (int i = 0; i < typeHeroUIDs[(int)HeroInven.PlacementEnum.kCastle - 1].Length; i++)
 			{
-				if (typeHeroUIDs[(int)HeroInven.PlacementEnum.kCastle][i] == 0)
+				if (typeHeroUIDs[(int)HeroInven.PlacementEnum.kCastle - 1][i] == 0)
 				{
-					typeHeroUIDs[(int)HeroInven.PlacementEnum.kCastle][i] = TempSelectUID;
+					typeHeroUIDs[(int)HeroInven.PlacementEnum.kCastle - 1][i] = TempSelectUID;
 					HeroInven.Instance.Send_Hero_Place(typeHeroUIDs);
 					return;
 				}
@@ -1082,9 +1082,8 @@ public class ManageHeroCard : MonoBehaviour
 		}
 		else if (CastleDefenceTeamManageUI.Instance.CurDefenceTeamState == CastleDefenceTeamManageUI.DefenceTeamState.MaterialTeam)
 		{
-			// This loop reads typeHeroUIDs[0] to [4], while the duplicate check above reads enum
-			// values 1 to 5, and index 0 is never filled in this array. Each placement is expected
-			// to have at least two slots.
+			// Index i holds placement i + 1 (the layout Send_Hero_Place sends), so this loop walks the
+			// five material placements. Each placement is expected to have at least two slots.
 			for (int i = 0; i < 5; i++)
 			{
 				if (typeHeroUIDs[i][0] == 0)

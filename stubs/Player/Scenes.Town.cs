@@ -53,7 +53,12 @@ public static partial class Scenes
 		Add<TownObjectPlacementUI>("NGUILayer/TownObjectPlacementUI");
 		Add<ItemCreateUI>("NGUILayer/ItemCreateUI");
 		Add<CastleDefenceTeamManageUI>("NGUILayer/CastleDefenceTeamManageUI");
-		Add<GuardianUI>("NGUILayer/GuardianUI");
+		Add<GuardianUI>("NGUILayer/GuardianUI", g =>
+		{
+			Slots(g, "_guardianTab", 5);
+			Slots(g, "_guardianSlotObj", 3);
+			Slots(g, "_skillInfo", 2);
+		});
 		Add<GuardianUpgradePopup>("PopupLayer/GuardianUpgradePopup");
 		Add<GuardianUpgradeUI>("PopupLayer/GuardianUpgradeUI");
 		Add<GuardianInfoUI>("NGUILayer/GuardianInfoUI");
