@@ -62,7 +62,11 @@ public static partial class Scenes
 		Add<GuardianUpgradePopup>("PopupLayer/GuardianUpgradePopup");
 		Add<GuardianUpgradeUI>("PopupLayer/GuardianUpgradeUI");
 		Add<GuardianInfoUI>("NGUILayer/GuardianInfoUI");
-		Add<ConstellationUI>("NGUILayer/ConstellationUI");
+		Add<ConstellationUI>("NGUILayer/ConstellationUI", c =>
+		{
+			foreach (string stars in new[] { "_starTrans", "_starIcon", "_selectIcon", "_successEffect", "_failEffect" })
+				Slots(c, stars, 10);
+		});
 		Add<ConstellationPopup>("PopupLayer/ConstellationPopup");
 		Add<CastleMissionUI>("NGUILayer/CastleMissionUI");
 		Add<CastleMissionEnemyInfoUI>("NGUILayer/CastleMissionEnemyInfoUI");

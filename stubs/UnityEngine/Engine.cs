@@ -227,6 +227,7 @@ namespace UnityEngine
 			for (; t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(All | BindingFlags.DeclaredOnly)) yield return f;
 		}
+		static bool IsList(Type t) { return t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)); }
 		internal static void Deserialize(Component c, int depth)
 		{
 			if (c is Transform) return;
@@ -235,8 +236,9 @@ namespace UnityEngine
 				if (!Serialized(f) || f.GetValue(c) != null) continue;
 				Type ft = f.FieldType;
 				if (ft == typeof(string)) f.SetValue(c, "");
-				else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+				// Unity serializes no collection of collections: such a field stays null
+				else if (ft.IsArray && ft.GetArrayRank() == 1) { if (!IsList(ft.GetElementType())) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0)); }
+				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { if (!IsList(ft.GetGenericArguments()[0])) f.SetValue(c, Activator.CreateInstance(ft)); }
 				else if (depth < PlaceholderDepth && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)))
 				{
 					var child = new GameObject(f.Name, false);

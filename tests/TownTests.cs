@@ -1,0 +1,97 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// J24-J29: the town (castle lobby), guardians and constellation, through the program against the server stand-in.
+public class TownTests
+{
+	static Player StartInCastle()
+	{
+		Player player = Game.StartInLobby();
+		player.Call("MainLobbyUI", "OnClickCastleButton");
+		Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_lobby" && CastleLobbyUI.Instance.TownObjectList.Count == 10
+			&& player.Server.Received.Count(r => r == "Town_Info") >= 3, 20));
+		return player;
+	}
+
+	[Fact]
+	public void J24_TheCastleLobbyShowsTheBuildingsWhichAreUpgradedNormallyThenWithGems()
+	{
+		using (Player player = StartInCastle())
+		{
+			Assert.Contains(CastleLobbyUI.Instance.TownObjectList, o => o._info.tableData.Name == "Castle" && o._info.tableData.Grade == 2);
+			Assert.Equal("120/1,000", CastleLobbyUI.Instance._label_CostInfo[0].text);
+
+			player.Call("CastleLobbyUI", "OnClickCastleButton");
+			player.Call("TownInfoObjectSlotUI", "OnClickButton");
+			TownObjectInfoUI info = TownObjectInfoUI.Instance;
+			Assert.Equal("LV.1 Lumber Mill", info._label_TownObjectName.text);
+
+			player.Call("TownObjectInfoUI", "Upgrade");
+			player.Call("TownObjectUpgradeUI", "OnUpgradeClick");
+			Assert.True(Game.WaitFor(player, () => info._immediateButton.gameObject.activeSelf, 10));
+			Assert.False(info._upgradeButton.gameObject.activeSelf);
+			Assert.Equal("50m 0s", info._label_UpgradingTime.text);
+
+			player.Call("TownObjectInfoUI", "UpgradeImmediateClick");
+			player.Call("TownObjectInfoUI", "SendUpgradeImmediate");
+			Assert.True(Game.WaitFor(player, () => info._label_TownObjectName.text == "LV.2 Lumber Mill", 10));
+			Assert.Contains("Town_Object_Upgrade_Normal", player.Server.Received);
+			Assert.Contains("Town_Object_Upgrade_Cash", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void J24_ABuildingAtTheCastlesLevelCannotBeUpgraded()
+	{
+		using (Player player = StartInCastle())
+		{
+			TownObjectInfoUI.Instance.Show(TownInfo.Instance.GetTownObjectFromType(TownObjectTypeEnum.kMine));
+			Assert.Equal("Needs castle level 3.", TownObjectInfoUI.Instance._label_upgrade_conition.text);
+			player.Call("TownObjectInfoUI", "Upgrade");
+			Assert.False(TownObjectUpgradeUI.Instance.gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void J25_AGuardianIsLevelledUpAndUpgradedAndAStarOfTheConstellationOpens()
+	{
+		using (Player player = StartInCastle())
+		{
+			player.Call("CastleLobbyUI", "OnClickGuardianButton");
+			Assert.Equal("29", GuardianUI.Instance._label_level.text);
+			player.Call("GuardianUI", "OnClickLevelUp");
+			player.Call("GuardianUpgradePopup", "OkButtonClick");
+			GuardianInfo spear = TownInfo.Instance.GuardianList.guardian_list[0];
+			Assert.True(Game.WaitFor(player, () => spear.level == 30, 10));
+
+			player.Call("GuardianUpgradePopup", "OnCloseClick");
+			player.Call("GuardianUI", "Show");
+			player.Call("GuardianUI", "OnClickUpgrade");
+			player.Call("GuardianUpgradePopup", "OkButtonClick");
+			Assert.True(Game.WaitFor(player, () => GuardianUpgradeUI.Instance.gameObject.activeSelf, 10));
+			Assert.Equal(11002, spear.table_id);
+			Assert.Equal(1, spear.level);
+
+			player.Call("CastleLobbyUI", "OnClickConstellation");
+			Assert.Equal(1001, ConstellationUI.Instance.nowConstell_ID);
+			player.Call("ConstellationUI", "OnClickConstellationOpen");
+			Assert.True(Game.WaitFor(player, () => ConstellationUI.Instance.nowConstell_ID == 1002, 10));
+		}
+	}
+
+	[Fact]
+	public void J25_AnUpgradeWithTooLittleGoldShowsItsMessageAndSendsNothing()
+	{
+		using (Player player = StartInCastle())
+		{
+			player.Call("CastleLobbyUI", "OnClickGuardianButton");
+			UserInfo.Instance.UserInfoData.gold = 0;
+			GuardianUpgradePopup.Instance.ShowUpgrade(1, 5000);
+			player.Call("GuardianUpgradePopup", "OkButtonClick");
+			Assert.Equal("Not enough gold.", MessageBoxUI.Instance._message.text);
+			player.Wait(1);
+			Assert.DoesNotContain("Guardian_Upgrade", player.Server.Received);
+		}
+	}
+}
