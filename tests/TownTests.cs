@@ -54,6 +54,24 @@ public class TownTests
 	}
 
 	[Fact]
+	public void J24_AHeroIsPlacedInABuilding()
+	{
+		using (Player player = StartInCastle())
+		{
+			player.Call("CastleLobbyUI", "OnClickCastleButton");
+			player.Call("TownInfoObjectSlotUI", "OnClickButton");
+			player.Call("TownObjectInfoUI", "OnClickPetPlace");
+			Assert.True(Game.WaitFor(player, () => CastleDefenceTeamManageUI.Instance.gameObject.activeSelf, 10));
+			// a tap on the hero's card in the list
+			ManageHeroCard card = CastleDefenceTeamManageUI.Instance.GetListHeroCard(2);
+			ManageHeroCard.TempSelectUID = 2;
+			card.CheckTeamValue();
+			Assert.True(Game.WaitFor(player, () => HeroInven.Instance.GetPlaceHerosFromType(HeroInven.PlacementEnum.kAttribute)[0] == 2, 10));
+			Assert.Contains("Hero_Place", player.Server.Received);
+		}
+	}
+
+	[Fact]
 	public void J25_AGuardianIsLevelledUpAndUpgradedAndAStarOfTheConstellationOpens()
 	{
 		using (Player player = StartInCastle())

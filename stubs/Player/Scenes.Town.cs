@@ -52,7 +52,13 @@ public static partial class Scenes
 		Add<TownObjectUpgradeUI>("PopupLayer/TownObjectUpgradeUI", t => Holders(t, "_townUpgradeMaterial", 3, 0));
 		Add<TownObjectPlacementUI>("NGUILayer/TownObjectPlacementUI");
 		Add<ItemCreateUI>("NGUILayer/ItemCreateUI");
-		Add<CastleDefenceTeamManageUI>("NGUILayer/CastleDefenceTeamManageUI");
+		Add<CastleDefenceTeamManageUI>("NGUILayer/CastleDefenceTeamManageUI", c =>
+		{
+			Slots(c, "txt_townName", 5);
+			Slots(c, "event_slot_castleTeam", 3);
+			Holders(c, "event_slot_materialTeam", 5, 2);
+			c._prefabHeroCard.AddComponent<ManageHeroCard>();
+		});
 		Add<GuardianUI>("NGUILayer/GuardianUI", g =>
 		{
 			Slots(g, "_guardianTab", 5);
@@ -109,10 +115,16 @@ public static partial class Scenes
 				g.transform.SetParent(c.transform, false);
 				if (w.FieldType == typeof(GameObject)) w.SetValue(slot, g);
 				else if (typeof(Component).IsAssignableFrom(w.FieldType)) w.SetValue(slot, g.AddComponent(w.FieldType));
-				else if (w.FieldType == typeof(GameObject[]))
+				else if (w.FieldType.IsArray)
 				{
-					var objs = new GameObject[stars];
-					for (int j = 0; j < stars; j++) { objs[j] = new GameObject(w.Name + j); objs[j].transform.SetParent(g.transform, false); }
+					Type we = w.FieldType.GetElementType();
+					Array objs = Array.CreateInstance(we, stars);
+					for (int j = 0; j < stars; j++)
+					{
+						var o = new GameObject(w.Name + j);
+						o.transform.SetParent(g.transform, false);
+						objs.SetValue(we == typeof(GameObject) ? (object)o : o.AddComponent(we), j);
+					}
 					w.SetValue(slot, objs);
 				}
 			}
