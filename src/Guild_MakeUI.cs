@@ -249,13 +249,6 @@ public class Guild_MakeUI : MonoBehaviour
 				{
 				case guild_create_result.kSuccess :
 					MessageBoxUI.Instance.PushMessageBox( InGameMessageTable.GetPropertyFromLanguage("guild_create_result.kSuccess"));
-					// The created name is stored as the user's guild id until the user info
-					// refresh below replaces it.
-					if(_saveGuildName != null)
-					{
-                        UserInfo.Instance.UserInfoData.guild_id = _saveGuildName;
-					}
-
 					UserInfo.Instance.SendUserInfo();
 					GuildMainUI.Instance.Send_C2S_Guild_Info();
 					_saveGuildName = string.Empty;

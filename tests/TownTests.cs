@@ -112,4 +112,65 @@ public class TownTests
 			Assert.DoesNotContain("Guardian_Upgrade", player.Server.Received);
 		}
 	}
+
+	static Player StartInGuild()
+	{
+		Player player = Game.StartInLobby();
+		player.Call("MainLobbyUI", "OnGuildButtonClick");
+		Assert.True(Game.WaitFor(player, () => GuildMainUI.Instance.gameObject.activeSelf && player.Server.Received.Contains("Guild_List"), 10));
+		return player;
+	}
+
+	[Fact]
+	public void J28_AGuildIsCreatedAndUsed()
+	{
+		using (Player player = StartInGuild())
+		{
+			player.Call("GuildMainUI", "OnClickGuildMake");
+			player.Call("Guild_MakeUI", "OnClickMakeGuild");
+			Assert.Equal("Enter a guild name.", MessageBoxUI.Instance._message.text);
+			Assert.DoesNotContain("Guild_Create", player.Server.Received);
+
+			player.Call("MessageBoxUI", "OnCloseButtonClick");
+			Guild_MakeUI.Instance._input_GuildName.value = "Testers";
+			player.Call("Guild_MakeUI", "OnClickMakeGuild");
+			Assert.True(Game.WaitFor(player, () => GuildMainUI.Instance._guildLobby.gameObject.activeSelf, 10));
+			Assert.Equal("Testers", GuildMainUI.Instance.Guild_Info.guild_name);
+			Assert.Equal("g1001", UserInfo.Instance.UserInfoData.guild_id);
+			Assert.True(Game.WaitFor(player, () => player.Server.Received.Contains("Guild_Member_List"), 10));
+
+			player.Call("MessageBoxUI", "OnCloseButtonClick");
+			player.Call("GuildLobby", "OnClickAttend");
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text.StartsWith("Attendance checked:"), 10));
+			player.Call("MessageBoxUI", "OnCloseButtonClick");
+
+			player.Call("GuildMainUI", "OnTabShop");
+			Assert.True(Game.WaitFor(player, () => GuildMainUI.Instance._guildShop.gameObject.activeSelf, 10));
+			GuildMainUI.Instance._guildShop.Send_C2S_Guild_Shop_Purchese(1);
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "The item is bought.", 10));
+			player.Call("MessageBoxUI", "OnCloseButtonClick");
+
+			player.Call("GuildMainUI", "OnTabSkill");
+			GuildMainUI.Instance._guildSkill.Send_C2S_Guild_Skill_Up(1);
+			Assert.True(Game.WaitFor(player, () => player.Server.Received.Contains("Guild_Skill_Up"), 10));
+
+			player.Call("GuildMainUI", "OnTabRank");
+			player.Call("GuildRankList", "OnClickContributeReward");
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "The contribution reward is received.", 10));
+		}
+	}
+
+	[Fact]
+	public void J28_AnotherGuildIsSearchedAndJoined()
+	{
+		using (Player player = StartInGuild())
+		{
+			GuildMainUI.Instance._guildList._input_Search.value = "Rivals";
+			player.Call("GuildList", "OnClickSearch");
+			Assert.True(Game.WaitFor(player, () => player.Server.Received.Contains("Guild_Search"), 10));
+			GuildMainUI.Instance._guildList._listObj.GetComponentInChildren<GuildListSlot>().OnClickJoin();
+			Assert.True(Game.WaitFor(player, () => GuildMainUI.Instance.Guild_Info != null && GuildMainUI.Instance.Guild_Info.guild_name == "Rivals", 10));
+			Assert.Equal("g2002", UserInfo.Instance.UserInfoData.guild_id);
+		}
+	}
 }

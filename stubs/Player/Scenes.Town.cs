@@ -99,6 +99,69 @@ public static partial class Scenes
 		Add<TownBattleManager>("NGUILayer/TownBattleManager");
 	}
 
+	static partial void GuildScreens()
+	{
+		// the guild screen's parts stand under it and wake when it is first shown
+		Add<GuildMainUI>("NGUILayer/GuildMainUI", m =>
+		{
+			m.gameObject.AddComponent<UIStretch>();
+			Slots(m, "_tab", 7);
+			Slots(m, "_tabOn", 7);
+			Slots(m, "_tab_Text", 7);
+			m._guildList = Add<GuildList>("NGUILayer/GuildMainUI/_guildList", g =>
+			{
+				Viewports(g, "_dragCamera");
+				Tabs(g, "Txt_TabTitle", "_tabOn", "_tabArrow");
+				g._guildListSlot.AddComponent<GuildListSlot>();
+				g._guildListSlot.AddComponent<UIDragCamera>();
+			});
+			m._guildLobby = Add<GuildLobby>("NGUILayer/GuildMainUI/_guildLobby", g =>
+			{
+				Viewports(g, "_draggableCamera", "_skillDraggableCamera");
+				Tabs(g, "_tabOn", "_Txt_Tabs", "_tabs_Arrow");
+				g._skillListView.AddComponent<UITable>();
+				g._slotObj.AddComponent<GuildMemberSlot>();
+			});
+			m._guildInviteList = Add<GuildInviteList>("NGUILayer/GuildMainUI/_guildInviteList", g => { Viewports(g, "_dragCamera"); Tabs(g, "Txt_TabTitle", "_tabOn", "_tabArrow"); });
+			m._guildRankList = Add<GuildRankList>("NGUILayer/GuildMainUI/_guildRankList", g => Viewports(g, "_draggableCamera"));
+			m._guildManage = Add<GuildManage>("NGUILayer/GuildMainUI/_guildManage", g => { Viewports(g, "_draggableCamera"); Tabs(g, "_tabOn", "_Txt_Tabs", "_tabs_Arrow"); });
+			m._guildShop = Add<GuildShop>("NGUILayer/GuildMainUI/_guildShop", g => g._listSlotObj.AddComponent<GuildShopSlot>());
+			m._guildSkill = Add<GuildSkill>("NGUILayer/GuildMainUI/_guildSkill", g =>
+			{
+				Viewports(g, "_draggableCamera", "_skillDraggableCamera");
+				g._listView.AddComponent<UITable>();
+				g._skillListView.AddComponent<UITable>();
+				g._skillSlotObj.AddComponent<GuildSkillSlot>();
+			});
+		});
+		Add<Guild_MakeUI>("PopupLayer/Guild_MakeUI", g =>
+		{
+			g.gameObject.AddComponent<UIStretch>();
+			Viewports(g, "_draggableCamera");
+			g.guildMarkSlot.AddComponent<GuildMarkSlot>();
+		});
+		Add<GuildManagePopup>("PopupLayer/GuildManagePopup");
+		Add<GuildAttendPopup>("PopupLayer/GuildAttendPopup", g => Viewports(g, "_draggableCamera"));
+		Add<GuildRankPopup>("PopupLayer/GuildRankPopup", g => Tabs(g, "toggle_tapRank"));
+		Add<GuildShopPopup>("PopupLayer/GuildShopPopup", g => Slots(g, "skillInfoSlot", 2));
+		Add<GuildSkillUpPopup>("PopupLayer/GuildSkillUpPopup");
+		Add<GuildNoticePopup>("PopupLayer/GuildNoticePopup");
+	}
+
+	/// <summary>The two sort tabs of a guild list.</summary>
+	static void Tabs(Component c, params string[] fields)
+	{
+		foreach (string field in fields)
+			Slots(c, field, 2);
+	}
+
+	/// <summary>The scroll views' cameras carry the viewport that the code points at the UI camera.</summary>
+	static void Viewports(Component c, params string[] fields)
+	{
+		foreach (string field in fields)
+			((Component)c.GetType().GetField(field).GetValue(c)).gameObject.AddComponent<UIViewport>();
+	}
+
 	/// <summary>Slots of an array of plain holder classes that the scene filled: each gets blank
 	/// placeholders for its widgets, and stars slots for its object arrays.</summary>
 	static void Holders(Component c, string field, int count, int stars)
