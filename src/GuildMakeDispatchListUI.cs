@@ -100,12 +100,12 @@ public class GuildMakeDispatchListUI : GuildMakeBase
         PacketManager.Instance.AddPacket(PacketType.Guild_Make_List, Recv_S2C_Guild_Make_List);
 
         // 송신.
-        if (GuildUI.Instance != null && GuildUI.Instance.GuildInfo != null && !string.IsNullOrEmpty(GuildUI.Instance.GuildInfo.guild_id) && ClientSocket.Instance != null)
+        if (GuildMainUI.Instance != null && GuildMainUI.Instance.Guild_Info != null && !string.IsNullOrEmpty(GuildMainUI.Instance.Guild_Info.guild_id) && ClientSocket.Instance != null)
         {
             CPacket packet = new CPacket();
             C2S_Guild_Make_List prGuildMakeList = new C2S_Guild_Make_List();
 		
-			prGuildMakeList.guild_id = GuildUI.Instance.GuildInfo.guild_id;
+			prGuildMakeList.guild_id = GuildMainUI.Instance.Guild_Info.guild_id;
 			
 			packet.AddBsonPacket(prGuildMakeList, PacketType.Guild_Make_List);
 			ClientSocket.Instance.SendPacketWaitRequest(packet);

@@ -268,14 +268,14 @@ public class GuildMakeStateUI : GuildMakeBase {
 		if(PacketManager.Instance != null && PacketManager.Instance._packetEvent != null && PacketManager.Instance._packetEvent.ContainsKey(PacketType.Guild_Make_Get) == false) {
 			PacketManager.Instance.AddPacket(PacketType.Guild_Make_Get, new EventHandler(Recv_S2C_Guild_Make_Get));
 		}
-        if(GuildUI.Instance != null && 
-            GuildUI.Instance.GuildInfo != null &&
-            string.IsNullOrEmpty(GuildUI.Instance.GuildInfo.guild_id) == false &&
+        if(GuildMainUI.Instance != null && 
+            GuildMainUI.Instance.Guild_Info != null &&
+            string.IsNullOrEmpty(GuildMainUI.Instance.Guild_Info.guild_id) == false &&
             ClientSocket.Instance != null)
         {
             CPacket msg = new CPacket();
             C2S_Guild_Make_Get _getmake = new C2S_Guild_Make_Get();
-            _getmake.guild_id = GuildUI.Instance.GuildInfo.guild_id;
+            _getmake.guild_id = GuildMainUI.Instance.Guild_Info.guild_id;
             msg.AddBsonPacket(_getmake, PacketType.Guild_Make_Get);
             // The request is sent only with a known guild id and an open socket; otherwise the
             // client error code reports which precondition failed.
@@ -381,14 +381,14 @@ public class GuildMakeStateUI : GuildMakeBase {
 		}
         if (makeType != GuildMakeStartType.kUnknown)
         {
-            if (GuildUI.Instance != null &&
-                GuildUI.Instance.GuildInfo != null &&
-                string.IsNullOrEmpty(GuildUI.Instance.GuildInfo.guild_id) == false &&
+            if (GuildMainUI.Instance != null &&
+                GuildMainUI.Instance.Guild_Info != null &&
+                string.IsNullOrEmpty(GuildMainUI.Instance.Guild_Info.guild_id) == false &&
                 ClientSocket.Instance != null)
             {
                 CPacket msg = new CPacket();
                 C2S_Guild_Make_Start _startmake = new C2S_Guild_Make_Start();
-                _startmake.guild_id = GuildUI.Instance.GuildInfo.guild_id;
+                _startmake.guild_id = GuildMainUI.Instance.Guild_Info.guild_id;
                 _startmake.state = (int)makeType;
                 msg.AddBsonPacket(_startmake, PacketType.Guild_Make_Start);
                 ClientSocket.Instance.SendPacketWaitRequest(msg);

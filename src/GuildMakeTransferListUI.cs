@@ -105,11 +105,11 @@ public class GuildMakeTransferListUI : GuildMakeBase
         PacketManager.Instance.AddPacket(PacketType.Guild_Make_List, new EventHandler(Recv_S2C_Guild_Make_List));        
         // Without a guild id the request is never sent and the screen reports a client error
         // instead.
-        if (GuildUI.Instance != null && GuildUI.Instance.GuildInfo != null && !string.IsNullOrEmpty(GuildUI.Instance.GuildInfo.guild_id) && ClientSocket.Instance != null)
+        if (GuildMainUI.Instance != null && GuildMainUI.Instance.Guild_Info != null && !string.IsNullOrEmpty(GuildMainUI.Instance.Guild_Info.guild_id) && ClientSocket.Instance != null)
         {
             CPacket msg = new CPacket();
             C2S_Guild_Make_List packet = new C2S_Guild_Make_List();            
-            packet.guild_id = GuildUI.Instance.GuildInfo.guild_id;
+            packet.guild_id = GuildMainUI.Instance.Guild_Info.guild_id;
             msg.AddBsonPacket<C2S_Guild_Make_List>(packet, PacketType.Guild_Make_List);
 
             ClientSocket.Instance.SendPacketWaitRequest(msg);

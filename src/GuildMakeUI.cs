@@ -64,6 +64,7 @@ public class GuildMakeUI : MonoBehaviour
 
     public void ShowFromGuildUI()
     {   
+        gameObject.SetActive(true);
         SwitchUI(GuildMakeType.kState);
     }
 
@@ -162,14 +163,14 @@ public class GuildMakeUI : MonoBehaviour
                
         if (!string.IsNullOrEmpty(userID))
         {
-            if (GuildUI.Instance != null && GuildUI.Instance.GuildInfo != null && ClientSocket.Instance != null)
+            if (GuildMainUI.Instance != null && GuildMainUI.Instance.Guild_Info != null && ClientSocket.Instance != null)
             {
                 // Stored only when the packet is actually sent, so the reply is matched against
                 // this target.
                 _strGetRewardUserID = userID;
                 CPacket msg = new CPacket();
                 C2S_Guild_Make_Reward packet = new C2S_Guild_Make_Reward();
-                packet.guild_id = GuildUI.Instance.GuildInfo.guild_id;
+                packet.guild_id = GuildMainUI.Instance.Guild_Info.guild_id;
                 packet.transfer_user_uid = userID;
                 msg.AddBsonPacket<C2S_Guild_Make_Reward>(packet, PacketType.Guild_Make_Reward);
 

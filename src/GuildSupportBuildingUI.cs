@@ -318,12 +318,12 @@ public class GuildSupportBuildingUI : MonoBehaviour
             }
         }
 
-        if( GuildUI.Instance != null && GuildUI.Instance.GuildInfo != null && !String.IsNullOrEmpty( GuildUI.Instance.GuildInfo.guild_id ) && ClientSocket.Instance != null && _buildingDatas != null && 0 < _buildingDatas.Count )
+        if( GuildMainUI.Instance != null && GuildMainUI.Instance.Guild_Info != null && !String.IsNullOrEmpty( GuildMainUI.Instance.Guild_Info.guild_id ) && ClientSocket.Instance != null && _buildingDatas != null && 0 < _buildingDatas.Count )
         {
             CPacket packet = new CPacket();
             C2S_Guild_Support_Building body = new C2S_Guild_Support_Building();
 
-            body.guild_id = GuildUI.Instance.GuildInfo.guild_id;
+            body.guild_id = GuildMainUI.Instance.Guild_Info.guild_id;
 
             // This holds a list index first and is overwritten with the building uid only when a
             // match is found.

@@ -202,10 +202,10 @@ public class GuildSupportUI : MonoBehaviour {
 			}
 		}
 
-		if (null != GuildUI.Instance && null != GuildUI.Instance.GuildInfo && false == string.IsNullOrEmpty(GuildUI.Instance.GuildInfo.guild_id) && null != ClientSocket.Instance) {
+		if (null != GuildMainUI.Instance && null != GuildMainUI.Instance.Guild_Info && false == string.IsNullOrEmpty(GuildMainUI.Instance.Guild_Info.guild_id) && null != ClientSocket.Instance) {
 			CPacket packet = new CPacket();
 			C2S_Guild_Support_Info rec = new C2S_Guild_Support_Info();
-			rec.guild_id = GuildUI.Instance.GuildInfo.guild_id;
+			rec.guild_id = GuildMainUI.Instance.Guild_Info.guild_id;
 			packet.AddBsonPacket(rec, PacketType.Guild_Support_Info);
 			ClientSocket.Instance.SendPacketWaitRequest(packet);
 		} else {
@@ -400,10 +400,10 @@ public class GuildSupportUI : MonoBehaviour {
 			PacketManager.Instance.AddPacket(PacketType.Guild_Support_Dispatch, Recv_S2C_Guild_Support_Dispatch);
 		}
 
-		if (null != GuildUI.Instance && null != GuildUI.Instance.GuildInfo && false == string.IsNullOrEmpty(GuildUI.Instance.GuildInfo.guild_id) && null != ClientSocket.Instance) {
+		if (null != GuildMainUI.Instance && null != GuildMainUI.Instance.Guild_Info && false == string.IsNullOrEmpty(GuildMainUI.Instance.Guild_Info.guild_id) && null != ClientSocket.Instance) {
 			CPacket packet = new CPacket();
 			C2S_Guild_Support_Dispatch rec = new C2S_Guild_Support_Dispatch();
-			rec.guild_id = GuildUI.Instance.GuildInfo.guild_id;
+			rec.guild_id = GuildMainUI.Instance.Guild_Info.guild_id;
 			rec.dispatch_building = dispatchDatas;
 			rec.is_remove = false;	// 영웅서클 삭제가 아니다
 			packet.AddBsonPacket(rec, PacketType.Guild_Support_Dispatch);
@@ -423,10 +423,10 @@ public class GuildSupportUI : MonoBehaviour {
 			PacketManager.Instance.AddPacket(PacketType.Guild_Support_Dispatch, Recv_S2C_Guild_Support_Dispatch);
 		}
 
-		if (null != GuildUI.Instance && null != GuildUI.Instance.GuildInfo && false == string.IsNullOrEmpty(GuildUI.Instance.GuildInfo.guild_id) && null != ClientSocket.Instance && null != _prGuildSupportInfo) {
+		if (null != GuildMainUI.Instance && null != GuildMainUI.Instance.Guild_Info && false == string.IsNullOrEmpty(GuildMainUI.Instance.Guild_Info.guild_id) && null != ClientSocket.Instance && null != _prGuildSupportInfo) {
 			CPacket packet = new CPacket();
 			C2S_Guild_Support_Dispatch rec = new C2S_Guild_Support_Dispatch();
-			rec.guild_id = GuildUI.Instance.GuildInfo.guild_id;
+			rec.guild_id = GuildMainUI.Instance.Guild_Info.guild_id;
 
 			// The request always holds two places; a place whose hero is missing stays null.
 			rec.dispatch_building = new C2S_Guild_Support_Dispatch.DispatchData[2]; // Max 2
@@ -543,10 +543,10 @@ public class GuildSupportUI : MonoBehaviour {
 			PacketManager.Instance.AddPacket(PacketType.Guild_Support_Request, Recv_S2C_Guild_Support_Request);
 		}
 
-		if (null != GuildUI.Instance && null != GuildUI.Instance.GuildInfo && false == string.IsNullOrEmpty(GuildUI.Instance.GuildInfo.guild_id) && null != ClientSocket.Instance) {
+		if (null != GuildMainUI.Instance && null != GuildMainUI.Instance.Guild_Info && false == string.IsNullOrEmpty(GuildMainUI.Instance.Guild_Info.guild_id) && null != ClientSocket.Instance) {
 			CPacket packet = new CPacket();
 			C2S_Guild_Support_Request rec = new C2S_Guild_Support_Request();
-			rec.guild_id = GuildUI.Instance.GuildInfo.guild_id;
+			rec.guild_id = GuildMainUI.Instance.Guild_Info.guild_id;
 			packet.AddBsonPacket(rec, PacketType.Guild_Support_Request);
 			ClientSocket.Instance.SendPacketWaitRequest(packet);
 		} else {

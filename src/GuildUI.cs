@@ -1499,12 +1499,12 @@ public class GuildUI : MonoBehaviour
     {
         // The packet is only sent when guild info with an id and a login result are both present.
         // Otherwise GuildMakeUI is told about client error 1.
-        if (Instance != null && Instance.GuildInfo != null && !string.IsNullOrEmpty(Instance.GuildInfo.guild_id)
+        if (GuildMainUI.Instance != null && GuildMainUI.Instance.Guild_Info != null && !string.IsNullOrEmpty(GuildMainUI.Instance.Guild_Info.guild_id)
             && ClientSocket.Instance != null && ClientSocket.Instance._loginResult != null)
         {
             CPacket packet = new CPacket();
             C2S_Guild_Dispatch data = new C2S_Guild_Dispatch();
-            data.guild_id = Instance.GuildInfo.guild_id;
+            data.guild_id = GuildMainUI.Instance.Guild_Info.guild_id;
             data.target_userid = ClientSocket.Instance._loginResult.userID;
             data.dispatch_type = dispatchType;
             data.dispatch_hero_uid_list = dispatchHeros;

@@ -173,4 +173,51 @@ public class TownTests
 			Assert.Equal("g2002", UserInfo.Instance.UserInfoData.guild_id);
 		}
 	}
+
+	static void CreateGuild(Player player)
+	{
+		player.Call("GuildMainUI", "OnClickGuildMake");
+		Guild_MakeUI.Instance._input_GuildName.value = "Testers";
+		player.Call("Guild_MakeUI", "OnClickMakeGuild");
+		Assert.True(Game.WaitFor(player, () => GuildMainUI.Instance._guildLobby.gameObject.activeSelf, 10));
+		player.Call("MessageBoxUI", "OnCloseButtonClick");
+	}
+
+	[Fact]
+	public void J29_WithoutAGuildSupportShowsItsMessageAndSendsNothing()
+	{
+		using (Player player = StartInGuild())
+		{
+			player.Call("GuildUI", "OnClickHeroHelp");
+			Assert.Equal("Join a guild first.", MessageBoxUI.Instance._message.text);
+			player.Wait(1);
+			Assert.DoesNotContain("Guild_Support_Info", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void J29_AHeroSupportsAMemberAndAMakingIsStartedAndRewarded()
+	{
+		using (Player player = StartInGuild())
+		{
+			CreateGuild(player);
+			player.Call("GuildUI", "OnClickHeroHelp");
+			Assert.True(Game.WaitFor(player, () => GuildSupportUI.Instance.gameObject.activeSelf, 10));
+			Assert.Equal(TopInfoUI.TopInfoUIState.kGuildSupportUI, TopInfoUI.Instance._state);
+			player.Call("GuildSupportUI", "OnClickRequestSupport");
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "Your request for support is sent to the guild.", 10));
+			player.Call("MessageBoxUI", "OnCloseButtonClick");
+			player.Call("GuildSupportUI", "OnClickSupportConfirm", "2");
+			Assert.True(Game.WaitFor(player, () => player.Server.Received.Count(r => r == "Guild_Support_Info") == 2, 10));
+			Assert.Contains("Guild_Support_Dispatch", player.Server.Received);
+
+			player.Call("GuildUI", "OnClickGuildMake");
+			GuildMakeStateUI state = (GuildMakeStateUI)GuildMakeUI.Instance._guildMakeTypes[0];
+			Assert.True(Game.WaitFor(player, () => state.gameObject.activeInHierarchy && TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kGuildMakeStateUI, 10));
+			player.Call("GuildMakeStateUI", "OnStartNormalWithGuildCoin");
+			Assert.True(Game.WaitFor(player, () => state._lblGuildMakeRequireTime.text != "", 10));
+			GuildMakeUI.Instance.Send_C2S_Guild_Make_Reward("10001");
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "You received the making reward.", 10));
+		}
+	}
 }

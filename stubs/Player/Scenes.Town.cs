@@ -146,6 +146,25 @@ public static partial class Scenes
 		Add<GuildShopPopup>("PopupLayer/GuildShopPopup", g => Slots(g, "skillInfoSlot", 2));
 		Add<GuildSkillUpPopup>("PopupLayer/GuildSkillUpPopup");
 		Add<GuildNoticePopup>("PopupLayer/GuildNoticePopup");
+		// the guild's support and making screens, opened through GuildUI
+		Add<GuildUI>("NGUILayer/GuildUI");
+		Add<GuildSupportUI>("NGUILayer/GuildSupportUI", g =>
+		{
+			g._slotPrefab.AddComponent<GuildSupportSlotUI>();
+			g._slotPrefab2.AddComponent<HeroUISlotHero>();
+			Tabs(g, "_tglSorts", "_sprSortDirections");
+		});
+		Add<GuildSupportBuildingUI>("PopupLayer/GuildSupportBuildingUI");
+		Add<GuildSupportHeroInfoUI>("PopupLayer/GuildSupportHeroInfoUI");
+		Add<GuildSupportHeroConfirmUI>("PopupLayer/GuildSupportHeroConfirmUI");
+		Add<GuildMakeUI>("NGUILayer/GuildMakeUI", g => g._guildMakeTypes = new GuildMakeBase[]
+		{
+			Add<GuildMakeStateUI>("NGUILayer/GuildMakeUI/GuildMakeStateUI"),
+			Add<GuildMakeDispatchUI>("NGUILayer/GuildMakeUI/GuildMakeDispatchUI"),
+			Add<GuildMakeDispatchListUI>("NGUILayer/GuildMakeUI/GuildMakeDispatchListUI"),
+			Add<GuildMakeTransferListUI>("NGUILayer/GuildMakeUI/GuildMakeTransferListUI"),
+		});
+		Add<GuildMakeRewardUI>("PopupLayer/GuildMakeRewardUI");
 	}
 
 	/// <summary>The two sort tabs of a guild list.</summary>
