@@ -220,4 +220,44 @@ public class TownTests
 			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "You received the making reward.", 10));
 		}
 	}
+
+	[Fact]
+	public void J27_AMissionIsChosenGradedAndStartedAndAGoblinCastleIsThere()
+	{
+		using (Player player = StartInCastle())
+		{
+			Assert.True(Game.WaitFor(player, () => CastleLobbyUI.Instance._label_goblinCastle_count.text == "1", 10));
+			player.Call("CastleLobbyUI", "OnClickMissionButton");
+			Assert.True(Game.WaitFor(player, () => CastleMissionUI.Instance.gameObject.activeSelf, 10));
+			Assert.Equal(TopInfoUI.TopInfoUIState.kCastleMissionUI, TopInfoUI.Instance._state);
+			Assert.Equal("150", CastleMissionUI.Instance.label_get_total_point.text);
+
+			player.Call("CastleMissionUI", "OnClickSelectMissionGrade");
+			player.Call("MissionGradeSelectUI", "OnClickGrade1");
+			player.Call("MissionGradeSelectUI", "OnClickOk");
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "The mission grade is selected.", 10));
+			player.Call("MessageBoxUI", "OnCloseButtonClick");
+
+			player.Call("CastleMissionUI", "OnClickMissionJoin");
+			player.Call("CastleMissionEnemyInfoUI", "OnClickMissionStart");
+			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_scene01", 10));
+			Assert.Contains("Castle_Mission_Start", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void J27_AMissionStartWithAnEmptyTeamShowsItsMessage()
+	{
+		using (Player player = StartInCastle())
+		{
+			player.Call("CastleLobbyUI", "OnClickMissionButton");
+			Assert.True(Game.WaitFor(player, () => CastleMissionUI.Instance.gameObject.activeSelf, 10));
+			player.Call("CastleMissionUI", "OnClickMissionJoin");
+			HeroInven.Instance.HeroInvenData.plunder_party[0] = new int[3];
+			player.Call("CastleMissionEnemyInfoUI", "OnClickMissionStart");
+			Assert.Equal("Put a hero in the plunder team first.", MessageBoxUI.Instance._message.text);
+			player.Wait(1);
+			Assert.DoesNotContain("Castle_Mission_Start", player.Server.Received);
+		}
+	}
 }

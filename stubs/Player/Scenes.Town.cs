@@ -74,15 +74,38 @@ public static partial class Scenes
 				Slots(c, stars, 10);
 		});
 		Add<ConstellationPopup>("PopupLayer/ConstellationPopup");
-		Add<CastleMissionUI>("NGUILayer/CastleMissionUI");
-		Add<CastleMissionEnemyInfoUI>("NGUILayer/CastleMissionEnemyInfoUI");
-		Add<MissionGradeSelectUI>("PopupLayer/MissionGradeSelectUI");
+		// the loading screen shows the plunder team while a raid scene loads
+		LoadingUI loading = Make("PopupLayer/LoadingUI").GetComponent<LoadingUI>();
+		Slots(loading, "plunder_main_team", 3);
+		Slots(loading, "plunder_support_team", 3);
+		Add<CastleMissionUI>("NGUILayer/CastleMissionUI", c =>
+		{
+			Slots(c, "sp_destroy_stars", 3);
+			Slots(c, "target_heros", 3);
+			foreach (string reward in new[] { "label_gage_point", "label_takeItem", "sprite_clear", "sprite_next_reward_item" })
+				Slots(c, reward, 3);
+			Holders(c, "reward_items", 3, 0);
+		});
+		Add<CastleMissionEnemyInfoUI>("NGUILayer/CastleMissionEnemyInfoUI", c =>
+		{
+			Slots(c, "label_gate_lavel", 3);
+			Slots(c, "sprite_gate_icon", 3);
+			Slots(c, "guardian_list", 6);
+			Holders(c, "townObjectData", 6, 3);
+		});
+		Add<MissionGradeSelectUI>("PopupLayer/MissionGradeSelectUI", g => Holders(g, "missionGrades", 10, 0));
 		Add<CastleBattleTeamUI>("NGUILayer/CastleBattleTeamUI");
 		Add<CastleTeamManageUI>("NGUILayer/CastleTeamManageUI");
 		Add<CastleMissionRewardUI>("PopupLayer/CastleMissionRewardUI");
 		Add<CastleOpenPupupUI>("PopupLayer/CastleOpenPupupUI");
 		Add<GoblinCastleListUI>("NGUILayer/GoblinCastleListUI");
-		Add<GoblinCastleEnemyInfoUI>("NGUILayer/GoblinCastleEnemyInfoUI");
+		Add<GoblinCastleEnemyInfoUI>("NGUILayer/GoblinCastleEnemyInfoUI", c =>
+		{
+			Slots(c, "label_gate_lavel", 3);
+			Slots(c, "sprite_gate_icon", 3);
+			Slots(c, "guardian_list", 6);
+			Holders(c, "goblinCastleObjectData", 6, 3);
+		});
 		Add<GoblinCastleOccurrence>("PopupLayer/GoblinCastleOccurrence");
 		Add<GoblinCastleResultUI>("PopupLayer/GoblinCastleResultUI");
 		Add<CastleBattleUI>("NGUILayer/CastleBattleUI");
@@ -224,6 +247,22 @@ public static partial class Scenes
 
 	static partial void TownScene(string name, ref bool built)
 	{
+		if (name == "castle_scene01")
+		{
+			// the raided town: its camera (replaced by the battle camera), the places of its
+			// buildings and the battle's managers
+			Add<Camera>("Main Camera").tag = "MainCamera";
+			Add<TownPositionInfo>("TownPositionInfo", t =>
+			{
+				Slots(t, "TownObjectPositionObj", 11);
+				Slots(t, "PetPositionObj", 11);
+				Slots(t, "ResponsePositionObj", 3);
+			});
+			Add<CharacterManager>("CharacterManager");
+			Add<PlayerManager>("PlayerManager");
+			built = true;
+			return;
+		}
 		if (name != "castle_lobby") return;
 		Make("01_town");
 		// the town's camera plays its fly-in (blank here) before the town asks for its info
