@@ -125,9 +125,9 @@ public class TownBattleEnemmyInfoUI : MonoBehaviour
 			C2S_Town_Battle_PlayStart bson = new C2S_Town_Battle_PlayStart();
 			// A history entry is present for revenge battles; without one the server is sent no
 			// history uid.
-			if (TownBattleLobbyUI.Instance._historyInfo != null)
+			if (TownBattleManager.Instance._historyInfo != null)
 			{
-				bson.history_uid = TownBattleLobbyUI.Instance._historyInfo.history_uid;
+				bson.history_uid = TownBattleManager.Instance._historyInfo.history_uid;
 			}
 			bson.is_auto_skill = HeroUIStateTownBattle.Instance.IsAutoSkill;
 			packet.AddBsonPacket(bson, PacketType.Town_Battle_PlayStart);
@@ -226,7 +226,7 @@ public class TownBattleEnemmyInfoUI : MonoBehaviour
 
 		// Changing opponent is offered only for a normal random raid, not for revenge or daily
 		// targets.
-		if (TownBattleLobbyUI.Instance._historyInfo == null && string.IsNullOrEmpty(TownBattleLobbyUI.Instance._town_battle_daily_target_uid))
+		if (TownBattleManager.Instance._historyInfo == null && string.IsNullOrEmpty(TownBattleLobbyUI.Instance._town_battle_daily_target_uid))
 			_button_ChangeEnemmy.gameObject.SetActive(true);
 		else
 			_button_ChangeEnemmy.gameObject.SetActive(false);

@@ -12,7 +12,6 @@ public class TownBattleLobbyUI : MonoBehaviour {
 
 	public UILabel[] _label_Save_Materiel;
 
-	public TownBattleHistoryInfo _historyInfo;
 
 	// 타운배틀의 전일대비 공적포인트 변동량이 등록된 캐릭터 UID.
 	public string _town_battle_daily_target_uid = string.Empty;
@@ -36,7 +35,7 @@ public class TownBattleLobbyUI : MonoBehaviour {
 		// carries over into a normal raid.
 		_town_battle_daily_target_uid = string.Empty;
 		_town_battle_daily_target_nickname = string.Empty;
-		_historyInfo = null;
+		TownBattleManager.Instance._historyInfo = null;
 
 		if (CastleBattleInfoUI.Instance)
 		{
@@ -109,7 +108,7 @@ public class TownBattleLobbyUI : MonoBehaviour {
 	/// </summary>
 	public void SelectRevenge(TownBattleHistoryInfo historyInfo)
 	{
-		_historyInfo = historyInfo;
+		TownBattleManager.Instance._historyInfo = historyInfo;
 		OnTownBattleReady(HeroUIConst.ContentType.kTownBattleRevenge);
 	}
 

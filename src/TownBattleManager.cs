@@ -323,7 +323,7 @@ public class TownBattleManager : MonoBehaviour
 		}
 
 		//패킷 전송
-		if (TownBattleLobbyUI.Instance._historyInfo == null)
+		if (Instance._historyInfo == null)
 		{
 			if (string.IsNullOrEmpty(TownBattleLobbyUI.Instance._town_battle_daily_target_uid))
 			{

@@ -260,4 +260,42 @@ public class TownTests
 			Assert.DoesNotContain("Castle_Mission_Start", player.Server.Received);
 		}
 	}
+
+	[Fact]
+	public void J26_ATownIsRaidedAndTheDefenceHistoryDailyListAndRanksShow()
+	{
+		using (Player player = StartInCastle())
+		{
+			player.Call("CastleLobbyUI", "OnClickCastleBattle");
+			Assert.True(CastleBattleInfoUI.Instance.gameObject.activeInHierarchy);
+			Assert.Equal("Bronze", CastleBattleInfoUI.Instance._label_TownBattleGradeName.text);
+			Assert.True(Game.WaitFor(player, () => TownInfo.Instance.RankListData != null, 10));
+
+			TownBattleDefenceListUI.Instance._historyTab[2].value = false;
+			TownBattleDefenceListUI.Instance._historyTab[0].value = true;
+			player.Call("TownBattleDefenceListUI", "OnTabChanged");
+			Assert.True(Game.WaitFor(player, () => TownBattleDefenceListUI.Instance.List.Count == 1, 10));
+			player.Call("TownBattleLobbyUI", "TownDailyBattleClick");
+			Assert.True(Game.WaitFor(player, () => TownBattleDailyListUI.Instance.gameObject.activeSelf, 10));
+			TownBattleDefenceListUI.Instance.List[0].OnRevengeClick();
+			Assert.True(Game.WaitFor(player, () => TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kCastleEnemyInfoUI, 10));
+			Assert.Equal("10003", TownBattleManager.Instance._townBattleStart.uid);
+			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_scene01", 10));
+			Assert.Contains("Town_Battle_PlayStart", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void J26_AStartWithNoHeroInThePlunderTeamShowsItsMessage()
+	{
+		using (Player player = StartInCastle())
+		{
+			player.Call("CastleLobbyUI", "OnClickCastleBattle");
+			HeroInven.Instance.HeroInvenData.plunder_party[0] = new int[3];
+			player.Call("CastleBattleInfoUI", "OnClickBattleReady");
+			Assert.Equal("Put a hero in the plunder team first.", MessageBoxUI.Instance._message.text);
+			player.Wait(1);
+			Assert.DoesNotContain("Town_Battle_Start", player.Server.Received);
+		}
+	}
 }

@@ -108,18 +108,42 @@ public static partial class Scenes
 		});
 		Add<GoblinCastleOccurrence>("PopupLayer/GoblinCastleOccurrence");
 		Add<GoblinCastleResultUI>("PopupLayer/GoblinCastleResultUI");
+		Add<TownBattleManager>("NGUILayer/TownBattleManager");
 		Add<CastleBattleUI>("NGUILayer/CastleBattleUI");
 		Add<CastleBattleInfoUI>("NGUILayer/CastleBattleUI/CastleBattleInfoUI");
-		Add<CastleBattleEnemyInfoUI>("NGUILayer/CastleBattleEnemyInfoUI");
-		Add<TownBattleDefenceListUI>("NGUILayer/CastleBattleUI/TownBattleDefenceListUI");
+		Add<CastleBattleEnemyInfoUI>("NGUILayer/CastleBattleEnemyInfoUI", c =>
+		{
+			Slots(c, "label_gate_lavel", 3);
+			Slots(c, "sprite_gate_icon", 3);
+			Slots(c, "guardian_list", 6);
+			Slots(c, "labels_event_per", 6);
+			Slots(c, "sprites_event_icon", 6);
+			Holders(c, "townObjectData", 6, 3);
+		});
+		Add<TownBattleDefenceListUI>("NGUILayer/CastleBattleUI/TownBattleDefenceListUI", t =>
+		{
+			Slots(t, "_historyTab", 3);
+			Viewports(t, "_draggableCamera");
+			TownBattleDefenceSlotUI slot = t._slotRes.AddComponent<TownBattleDefenceSlotUI>();
+			Slots(slot, "_stars", 5);
+			Slots(slot, "_materielCount", 6);
+		});
 		Add<TownBattleLobbyUI>("NGUILayer/TownBattleLobbyUI");
 		Add<TownBattleInfoUI>("NGUILayer/TownBattleInfoUI");
-		Add<TownBattleDailyListUI>("NGUILayer/TownBattleDailyListUI");
+		Add<TownBattleDailyListUI>("NGUILayer/TownBattleDailyListUI", t =>
+		{
+			Slots(t, "_enemmySlot", 5);
+			Slots(t, "_staticLabel_toolTip", 3);
+		});
 		Add<TownBattleRankUI>("NGUILayer/TownBattleRankUI");
 		Add<TownBattleEnemmyInfoUI>("NGUILayer/TownBattleEnemmyInfoUI");
-		Add<TownBattleResultUI>("PopupLayer/TownBattleResultUI");
+		Add<TownBattleResultUI>("PopupLayer/TownBattleResultUI", t =>
+		{
+			foreach (string material in new[] { "_label_TownBattle_Success_GetMaterial", "labels_player_material_info", "sprites_material_icon", "labels_event_reward",
+				"_label_TownBattle_Fail_GetMaterial", "_fail_AddMateriels", "_fail_AddMaterielsCount", "_stars", "sp_mission_stars" })
+				Slots(t, material, 6);
+		});
 		Add<TownBattleUI>("NGUILayer/TownBattleUI");
-		Add<TownBattleManager>("NGUILayer/TownBattleManager");
 	}
 
 	static partial void GuildScreens()
