@@ -17,10 +17,11 @@ using Newtonsoft.Json.Linq;
 /// request's own type; an empty list: no answer), carrying the request's sequence number; then the
 /// types that "pushes" lists for it are sent unasked with sequence 0. It holds no game rules: a reply's
 /// payload is the request's own fields overlaid by the data file's "data" entry for the reply type,
-/// with result 0 unless the entry gives one; the data file's "after" entries for the reply type, named
-/// by a request type that has come since the start, are overlaid in turn. A string "$name" in an entry stands for the request's
-/// field "name" (left out when the request lacks it), "#name" for it as a number (true 1, false 0);
-/// "$host" and "$tcpPort" stand for this server's address.
+/// with result 0 unless the entry gives one; then the data file's "after" entries for the reply type that
+/// are named by a request type received since the start are overlaid in turn (the account's data after
+/// such a request). A string "$name" in an entry stands for the request's field "name" (left out when
+/// the request lacks it), "#name" for it as a number (true 1, false 0); "$host" and "$tcpPort" stand
+/// for this server's address.
 /// </summary>
 public class GameServer : IDisposable
 {
