@@ -222,11 +222,10 @@ public class TownTests
 	}
 
 	[Fact]
-	public void J27_AMissionIsChosenGradedAndStartedAndAGoblinCastleIsThere()
+	public void J27_AMissionIsChosenGradedAndStarted()
 	{
 		using (Player player = StartInCastle())
 		{
-			Assert.True(Game.WaitFor(player, () => CastleLobbyUI.Instance._label_goblinCastle_count.text == "1", 10));
 			player.Call("CastleLobbyUI", "OnClickMissionButton");
 			Assert.True(Game.WaitFor(player, () => CastleMissionUI.Instance.gameObject.activeSelf, 10));
 			Assert.Equal(TopInfoUI.TopInfoUIState.kCastleMissionUI, TopInfoUI.Instance._state);
@@ -242,6 +241,22 @@ public class TownTests
 			player.Call("CastleMissionEnemyInfoUI", "OnClickMissionStart");
 			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_scene01", 10));
 			Assert.Contains("Castle_Mission_Start", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void J27_AGoblinCastleIsListedAndItsRaidStarts()
+	{
+		using (Player player = StartInCastle())
+		{
+			Assert.True(Game.WaitFor(player, () => CastleLobbyUI.Instance._label_goblinCastle_count.text == "1", 10));
+			player.Call("CastleLobbyUI", "OnClickGoblinCastle");
+			Assert.True(Game.WaitFor(player, () => GoblinCastleListUI.Instance.gameObject.activeSelf, 10));
+			player.Call("GoblinCastleListSlot", "OnClickBattleStart");
+			Assert.True(GoblinCastleEnemyInfoUI.Instance.gameObject.activeSelf);
+			player.Call("GoblinCastleEnemyInfoUI", "OnClickBattleStart");
+			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_scene01", 10));
+			Assert.Contains("Goblin_BattleStart", player.Server.Received);
 		}
 	}
 

@@ -98,13 +98,14 @@ public static partial class Scenes
 		Add<CastleTeamManageUI>("NGUILayer/CastleTeamManageUI");
 		Add<CastleMissionRewardUI>("PopupLayer/CastleMissionRewardUI");
 		Add<CastleOpenPupupUI>("PopupLayer/CastleOpenPupupUI");
-		Add<GoblinCastleListUI>("NGUILayer/GoblinCastleListUI");
+		Add<GoblinCastleListUI>("NGUILayer/GoblinCastleListUI", g => g.slot_prefab.AddComponent<GoblinCastleListSlot>());
 		Add<GoblinCastleEnemyInfoUI>("NGUILayer/GoblinCastleEnemyInfoUI", c =>
 		{
 			Slots(c, "label_gate_lavel", 3);
 			Slots(c, "sprite_gate_icon", 3);
 			Slots(c, "guardian_list", 6);
 			Holders(c, "goblinCastleObjectData", 6, 3);
+			c._heroCardPrefabs.AddComponent<ManageHeroCard>();
 		});
 		Add<GoblinCastleOccurrence>("PopupLayer/GoblinCastleOccurrence");
 		Add<GoblinCastleResultUI>("PopupLayer/GoblinCastleResultUI");
