@@ -227,6 +227,9 @@ namespace UnityEngine
 				// a character's model is hit through its collider
 				if (path.Replace('\\', '/').IndexOf("Character/Prefab/", StringComparison.OrdinalIgnoreCase) >= 0)
 					go.AddComponentInternal(typeof(CapsuleCollider), false);
+				// a town building's model is animated: an animation without clips
+				if (path.Replace('\\', '/').IndexOf("Town/Objects/", StringComparison.OrdinalIgnoreCase) >= 0)
+					go.AddComponentInternal(typeof(Animation), false);
 				return go;
 			}
 			if (typeof(Component).IsAssignableFrom(type))

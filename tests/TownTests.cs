@@ -1,0 +1,316 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// J24-J29: the town (castle lobby), guardians and constellation, through the program against the server stand-in.
+public class TownTests
+{
+	static Player StartInCastle()
+	{
+		Player player = Game.StartInLobby();
+		player.Call("MainLobbyUI", "OnClickCastleButton");
+		Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_lobby" && CastleLobbyUI.Instance.TownObjectList.Count == 10
+			&& player.Server.Received.Count(r => r == "Town_Info") >= 3, 20));
+		return player;
+	}
+
+	[Fact]
+	public void J24_TheCastleLobbyShowsTheBuildingsWhichAreUpgradedNormallyThenWithGems()
+	{
+		using (Player player = StartInCastle())
+		{
+			Assert.Contains(CastleLobbyUI.Instance.TownObjectList, o => o._info.tableData.Name == "Castle" && o._info.tableData.Grade == 2);
+			Assert.Equal("120/1,000", CastleLobbyUI.Instance._label_CostInfo[0].text);
+
+			player.Call("CastleLobbyUI", "OnClickCastleButton");
+			player.Call("TownInfoObjectSlotUI", "OnClickButton");
+			TownObjectInfoUI info = TownObjectInfoUI.Instance;
+			Assert.Equal("LV.1 Lumber Mill", info._label_TownObjectName.text);
+
+			player.Call("TownObjectInfoUI", "Upgrade");
+			player.Call("TownObjectUpgradeUI", "OnUpgradeClick");
+			Assert.True(Game.WaitFor(player, () => info._immediateButton.gameObject.activeSelf, 10));
+			Assert.False(info._upgradeButton.gameObject.activeSelf);
+			Assert.Equal("50m 0s", info._label_UpgradingTime.text);
+
+			player.Call("TownObjectInfoUI", "UpgradeImmediateClick");
+			player.Call("TownObjectInfoUI", "SendUpgradeImmediate");
+			Assert.True(Game.WaitFor(player, () => info._label_TownObjectName.text == "LV.2 Lumber Mill", 10));
+			Assert.Contains("Town_Object_Upgrade_Normal", player.Server.Received);
+			Assert.Contains("Town_Object_Upgrade_Cash", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void J24_ABuildingAtTheCastlesLevelCannotBeUpgraded()
+	{
+		using (Player player = StartInCastle())
+		{
+			TownObjectInfoUI.Instance.Show(TownInfo.Instance.GetTownObjectFromType(TownObjectTypeEnum.kMine));
+			Assert.Equal("Needs castle level 3.", TownObjectInfoUI.Instance._label_upgrade_conition.text);
+			player.Call("TownObjectInfoUI", "Upgrade");
+			Assert.False(TownObjectUpgradeUI.Instance.gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void J24_AHeroIsPlacedInABuilding()
+	{
+		using (Player player = StartInCastle())
+		{
+			player.Call("CastleLobbyUI", "OnClickCastleButton");
+			player.Call("TownInfoObjectSlotUI", "OnClickButton");
+			player.Call("TownObjectInfoUI", "OnClickPetPlace");
+			Assert.True(Game.WaitFor(player, () => CastleDefenceTeamManageUI.Instance.gameObject.activeSelf, 10));
+			// a tap on the hero's card in the list
+			ManageHeroCard card = CastleDefenceTeamManageUI.Instance.GetListHeroCard(2);
+			ManageHeroCard.TempSelectUID = 2;
+			card.CheckTeamValue();
+			Assert.True(Game.WaitFor(player, () => HeroInven.Instance.GetPlaceHerosFromType(HeroInven.PlacementEnum.kAttribute)[0] == 2, 10));
+			Assert.Contains("Hero_Place", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void J25_AGuardianIsLevelledUpAndUpgradedAndAStarOfTheConstellationOpens()
+	{
+		using (Player player = StartInCastle())
+		{
+			player.Call("CastleLobbyUI", "OnClickGuardianButton");
+			Assert.Equal("29", GuardianUI.Instance._label_level.text);
+			player.Call("GuardianUI", "OnClickLevelUp");
+			player.Call("GuardianUpgradePopup", "OkButtonClick");
+			GuardianInfo spear = TownInfo.Instance.GuardianList.guardian_list[0];
+			Assert.True(Game.WaitFor(player, () => spear.level == 30, 10));
+
+			player.Call("GuardianUpgradePopup", "OnCloseClick");
+			player.Call("GuardianUI", "Show");
+			player.Call("GuardianUI", "OnClickUpgrade");
+			player.Call("GuardianUpgradePopup", "OkButtonClick");
+			Assert.True(Game.WaitFor(player, () => GuardianUpgradeUI.Instance.gameObject.activeSelf, 10));
+			Assert.Equal(11002, spear.table_id);
+			Assert.Equal(1, spear.level);
+
+			player.Call("CastleLobbyUI", "OnClickConstellation");
+			Assert.Equal(1001, ConstellationUI.Instance.nowConstell_ID);
+			player.Call("ConstellationUI", "OnClickConstellationOpen");
+			Assert.True(Game.WaitFor(player, () => ConstellationUI.Instance.nowConstell_ID == 1002, 10));
+		}
+	}
+
+	[Fact]
+	public void J25_AnUpgradeWithTooLittleGoldShowsItsMessageAndSendsNothing()
+	{
+		using (Player player = StartInCastle())
+		{
+			player.Call("CastleLobbyUI", "OnClickGuardianButton");
+			UserInfo.Instance.UserInfoData.gold = 0;
+			GuardianUpgradePopup.Instance.ShowUpgrade(1, 5000);
+			player.Call("GuardianUpgradePopup", "OkButtonClick");
+			Assert.Equal("Not enough gold.", MessageBoxUI.Instance._message.text);
+			player.Wait(1);
+			Assert.DoesNotContain("Guardian_Upgrade", player.Server.Received);
+		}
+	}
+
+	static Player StartInGuild()
+	{
+		Player player = Game.StartInLobby();
+		player.Call("MainLobbyUI", "OnGuildButtonClick");
+		Assert.True(Game.WaitFor(player, () => GuildMainUI.Instance.gameObject.activeSelf && player.Server.Received.Contains("Guild_List"), 10));
+		return player;
+	}
+
+	[Fact]
+	public void J28_AGuildIsCreatedAndUsed()
+	{
+		using (Player player = StartInGuild())
+		{
+			player.Call("GuildMainUI", "OnClickGuildMake");
+			player.Call("Guild_MakeUI", "OnClickMakeGuild");
+			Assert.Equal("Enter a guild name.", MessageBoxUI.Instance._message.text);
+			Assert.DoesNotContain("Guild_Create", player.Server.Received);
+
+			player.Call("MessageBoxUI", "OnCloseButtonClick");
+			Guild_MakeUI.Instance._input_GuildName.value = "Testers";
+			player.Call("Guild_MakeUI", "OnClickMakeGuild");
+			Assert.True(Game.WaitFor(player, () => GuildMainUI.Instance._guildLobby.gameObject.activeSelf, 10));
+			Assert.Equal("Testers", GuildMainUI.Instance.Guild_Info.guild_name);
+			Assert.Equal("g1001", UserInfo.Instance.UserInfoData.guild_id);
+			Assert.True(Game.WaitFor(player, () => player.Server.Received.Contains("Guild_Member_List"), 10));
+
+			player.Call("MessageBoxUI", "OnCloseButtonClick");
+			player.Call("GuildLobby", "OnClickAttend");
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text.StartsWith("Attendance checked:"), 10));
+			player.Call("MessageBoxUI", "OnCloseButtonClick");
+
+			player.Call("GuildMainUI", "OnTabShop");
+			Assert.True(Game.WaitFor(player, () => GuildMainUI.Instance._guildShop.gameObject.activeSelf, 10));
+			GuildMainUI.Instance._guildShop.Send_C2S_Guild_Shop_Purchese(1);
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "The item is bought.", 10));
+			player.Call("MessageBoxUI", "OnCloseButtonClick");
+
+			player.Call("GuildMainUI", "OnTabSkill");
+			GuildMainUI.Instance._guildSkill.Send_C2S_Guild_Skill_Up(1);
+			Assert.True(Game.WaitFor(player, () => player.Server.Received.Contains("Guild_Skill_Up"), 10));
+
+			player.Call("GuildMainUI", "OnTabRank");
+			player.Call("GuildRankList", "OnClickContributeReward");
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "The contribution reward is received.", 10));
+		}
+	}
+
+	[Fact]
+	public void J28_AnotherGuildIsSearchedAndJoined()
+	{
+		using (Player player = StartInGuild())
+		{
+			GuildMainUI.Instance._guildList._input_Search.value = "Rivals";
+			player.Call("GuildList", "OnClickSearch");
+			Assert.True(Game.WaitFor(player, () => player.Server.Received.Contains("Guild_Search"), 10));
+			GuildMainUI.Instance._guildList._listObj.GetComponentInChildren<GuildListSlot>().OnClickJoin();
+			Assert.True(Game.WaitFor(player, () => GuildMainUI.Instance.Guild_Info != null && GuildMainUI.Instance.Guild_Info.guild_name == "Rivals", 10));
+			Assert.Equal("g2002", UserInfo.Instance.UserInfoData.guild_id);
+		}
+	}
+
+	static void CreateGuild(Player player)
+	{
+		player.Call("GuildMainUI", "OnClickGuildMake");
+		Guild_MakeUI.Instance._input_GuildName.value = "Testers";
+		player.Call("Guild_MakeUI", "OnClickMakeGuild");
+		Assert.True(Game.WaitFor(player, () => GuildMainUI.Instance._guildLobby.gameObject.activeSelf, 10));
+		player.Call("MessageBoxUI", "OnCloseButtonClick");
+	}
+
+	[Fact]
+	public void J29_WithoutAGuildSupportShowsItsMessageAndSendsNothing()
+	{
+		using (Player player = StartInGuild())
+		{
+			player.Call("GuildUI", "OnClickHeroHelp");
+			Assert.Equal("Join a guild first.", MessageBoxUI.Instance._message.text);
+			player.Wait(1);
+			Assert.DoesNotContain("Guild_Support_Info", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void J29_AHeroSupportsAMemberAndAMakingIsStartedAndRewarded()
+	{
+		using (Player player = StartInGuild())
+		{
+			CreateGuild(player);
+			player.Call("GuildUI", "OnClickHeroHelp");
+			Assert.True(Game.WaitFor(player, () => GuildSupportUI.Instance.gameObject.activeSelf, 10));
+			Assert.Equal(TopInfoUI.TopInfoUIState.kGuildSupportUI, TopInfoUI.Instance._state);
+			player.Call("GuildSupportUI", "OnClickRequestSupport");
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "Your request for support is sent to the guild.", 10));
+			player.Call("MessageBoxUI", "OnCloseButtonClick");
+			player.Call("GuildSupportUI", "OnClickSupportConfirm", "2");
+			Assert.True(Game.WaitFor(player, () => player.Server.Received.Count(r => r == "Guild_Support_Info") == 2, 10));
+			Assert.Contains("Guild_Support_Dispatch", player.Server.Received);
+
+			player.Call("GuildUI", "OnClickGuildMake");
+			GuildMakeStateUI state = (GuildMakeStateUI)GuildMakeUI.Instance._guildMakeTypes[0];
+			Assert.True(Game.WaitFor(player, () => state.gameObject.activeInHierarchy && TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kGuildMakeStateUI, 10));
+			player.Call("GuildMakeStateUI", "OnStartNormalWithGuildCoin");
+			Assert.True(Game.WaitFor(player, () => state._lblGuildMakeRequireTime.text != "", 10));
+			GuildMakeUI.Instance.Send_C2S_Guild_Make_Reward("10001");
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "You received the making reward.", 10));
+		}
+	}
+
+	[Fact]
+	public void J27_AMissionIsChosenGradedAndStarted()
+	{
+		using (Player player = StartInCastle())
+		{
+			player.Call("CastleLobbyUI", "OnClickMissionButton");
+			Assert.True(Game.WaitFor(player, () => CastleMissionUI.Instance.gameObject.activeSelf, 10));
+			Assert.Equal(TopInfoUI.TopInfoUIState.kCastleMissionUI, TopInfoUI.Instance._state);
+			Assert.Equal("150", CastleMissionUI.Instance.label_get_total_point.text);
+
+			player.Call("CastleMissionUI", "OnClickSelectMissionGrade");
+			player.Call("MissionGradeSelectUI", "OnClickGrade1");
+			player.Call("MissionGradeSelectUI", "OnClickOk");
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "The mission grade is selected.", 10));
+			player.Call("MessageBoxUI", "OnCloseButtonClick");
+
+			player.Call("CastleMissionUI", "OnClickMissionJoin");
+			player.Call("CastleMissionEnemyInfoUI", "OnClickMissionStart");
+			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_scene01", 10));
+			Assert.Contains("Castle_Mission_Start", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void J27_AGoblinCastleIsListedAndItsRaidStarts()
+	{
+		using (Player player = StartInCastle())
+		{
+			Assert.True(Game.WaitFor(player, () => CastleLobbyUI.Instance._label_goblinCastle_count.text == "1", 10));
+			player.Call("CastleLobbyUI", "OnClickGoblinCastle");
+			Assert.True(Game.WaitFor(player, () => GoblinCastleListUI.Instance.gameObject.activeSelf, 10));
+			player.Call("GoblinCastleListSlot", "OnClickBattleStart");
+			Assert.True(GoblinCastleEnemyInfoUI.Instance.gameObject.activeSelf);
+			player.Call("GoblinCastleEnemyInfoUI", "OnClickBattleStart");
+			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_scene01", 10));
+			Assert.Contains("Goblin_BattleStart", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void J27_AMissionStartWithAnEmptyTeamShowsItsMessage()
+	{
+		using (Player player = StartInCastle())
+		{
+			player.Call("CastleLobbyUI", "OnClickMissionButton");
+			Assert.True(Game.WaitFor(player, () => CastleMissionUI.Instance.gameObject.activeSelf, 10));
+			player.Call("CastleMissionUI", "OnClickMissionJoin");
+			HeroInven.Instance.HeroInvenData.plunder_party[0] = new int[3];
+			player.Call("CastleMissionEnemyInfoUI", "OnClickMissionStart");
+			Assert.Equal("Put a hero in the plunder team first.", MessageBoxUI.Instance._message.text);
+			player.Wait(1);
+			Assert.DoesNotContain("Castle_Mission_Start", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void J26_ATownIsRaidedAndTheDefenceHistoryDailyListAndRanksShow()
+	{
+		using (Player player = StartInCastle())
+		{
+			player.Call("CastleLobbyUI", "OnClickCastleBattle");
+			Assert.True(CastleBattleInfoUI.Instance.gameObject.activeInHierarchy);
+			Assert.Equal("Bronze", CastleBattleInfoUI.Instance._label_TownBattleGradeName.text);
+			Assert.True(Game.WaitFor(player, () => TownInfo.Instance.RankListData != null, 10));
+
+			TownBattleDefenceListUI.Instance._historyTab[2].value = false;
+			TownBattleDefenceListUI.Instance._historyTab[0].value = true;
+			player.Call("TownBattleDefenceListUI", "OnTabChanged");
+			Assert.True(Game.WaitFor(player, () => TownBattleDefenceListUI.Instance.List.Count == 1, 10));
+			player.Call("TownBattleLobbyUI", "TownDailyBattleClick");
+			Assert.True(Game.WaitFor(player, () => TownBattleDailyListUI.Instance.gameObject.activeSelf, 10));
+			TownBattleDefenceListUI.Instance.List[0].OnRevengeClick();
+			Assert.True(Game.WaitFor(player, () => TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kCastleEnemyInfoUI, 10));
+			Assert.Equal("10003", TownBattleManager.Instance._townBattleStart.uid);
+			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_scene01", 10));
+			Assert.Contains("Town_Battle_PlayStart", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void J26_AStartWithNoHeroInThePlunderTeamShowsItsMessage()
+	{
+		using (Player player = StartInCastle())
+		{
+			player.Call("CastleLobbyUI", "OnClickCastleBattle");
+			HeroInven.Instance.HeroInvenData.plunder_party[0] = new int[3];
+			player.Call("CastleBattleInfoUI", "OnClickBattleReady");
+			Assert.Equal("Put a hero in the plunder team first.", MessageBoxUI.Instance._message.text);
+			player.Wait(1);
+			Assert.DoesNotContain("Town_Battle_Start", player.Server.Received);
+		}
+	}
+}
