@@ -12,15 +12,15 @@ public static partial class Scenes
 		FormationManageUI formation = Add<FormationManageUI>("NGUILayer/ManagementUI/FormationManageUI", f =>
 		{
 			Card(f._prefabHeroCard);
-			Toggles(f, "_tglFormationBtns", 4, "OnClickFormationToggle");
+			HeroToggles(f, "_tglFormationBtns", 4, "OnClickFormationToggle");
 			Slots(f, "_objFormations", 4);
-			Toggles(f, "_tglAdvTeams", 3, "OnClickAdvToggle");
+			HeroToggles(f, "_tglAdvTeams", 3, "OnClickAdvToggle");
 			Slots(f, "_objAdvTeams", 3);
 			Slots(f, "_eveAdvTeams", 3);
 			foreach (FormationManageEvent e in f._eveAdvTeams) Card(e._heroCardPrefab);
 			Card(f._eveAdvFormation._heroCardPrefab);
 			Slots(f, "_objPointTypes", 4);
-			Toggles(f, "_tglSortBtns", 6, "OnClickHeroToggle");
+			HeroToggles(f, "_tglSortBtns", 6, "OnClickHeroToggle");
 		}, false);
 		HeroEnchantUI enchant = Add<HeroEnchantUI>("NGUILayer/ManagementUI/HeroEnchantUI", e =>
 		{
@@ -123,8 +123,8 @@ public static partial class Scenes
 		{
 			Card(p._heroSellPopupUI._prefabHeroCard);
 			Card(p._heroSellPopupUI._slotPrefab);
-			Toggles(p._heroSellPopupUI, "_tglHeroLists", 6, "OnClickToggleHeroList");
-			Toggles(p._heroSellPopupUI, "_tglSellGrades", 3, "OnClickToggleSellGrade");
+			HeroToggles(p._heroSellPopupUI, "_tglHeroLists", 6, "OnClickToggleHeroList");
+			HeroToggles(p._heroSellPopupUI, "_tglSellGrades", 3, "OnClickToggleSellGrade");
 			Card(p._heroEnchantPopupUI._heroCardPrefab);
 			p._heroEvolutionPopupUI._subPopupPrefab.AddComponent<HeroMixPopupSub>();
 			p._heroMixPopupUI._subPopupPrefab.AddComponent<HeroMixPopupSub>();
@@ -146,7 +146,7 @@ public static partial class Scenes
 	}
 
 	/// <summary>Toggles of an array that the scene filled, each calling the handler with itself when it changes.</summary>
-	static void Toggles(MonoBehaviour c, string field, int count, string handler)
+	static void HeroToggles(MonoBehaviour c, string field, int count, string handler)
 	{
 		Slots(c, field, count);
 		foreach (UIToggle t in (UIToggle[])c.GetType().GetField(field).GetValue(c))
@@ -161,7 +161,7 @@ public static partial class Scenes
 	static void HeroList(HeroListUI list)
 	{
 		Card(list._prefabHeroCard);
-		Toggles(list, "_tglSortBtns", 6, "OnClickHeroToggle");
+		HeroToggles(list, "_tglSortBtns", 6, "OnClickHeroToggle");
 	}
 
 	/// <summary>A screen's result animation with its clip, which plays for a few seconds.</summary>

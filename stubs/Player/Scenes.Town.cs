@@ -159,20 +159,20 @@ public static partial class Scenes
 			m._guildList = Add<GuildList>("NGUILayer/GuildMainUI/_guildList", g =>
 			{
 				Viewports(g, "_dragCamera");
-				Tabs(g, "Txt_TabTitle", "_tabOn", "_tabArrow");
+				TownTabs(g, "Txt_TabTitle", "_tabOn", "_tabArrow");
 				g._guildListSlot.AddComponent<GuildListSlot>();
 				g._guildListSlot.AddComponent<UIDragCamera>();
 			});
 			m._guildLobby = Add<GuildLobby>("NGUILayer/GuildMainUI/_guildLobby", g =>
 			{
 				Viewports(g, "_draggableCamera", "_skillDraggableCamera");
-				Tabs(g, "_tabOn", "_Txt_Tabs", "_tabs_Arrow");
+				TownTabs(g, "_tabOn", "_Txt_Tabs", "_tabs_Arrow");
 				g._skillListView.AddComponent<UITable>();
 				g._slotObj.AddComponent<GuildMemberSlot>();
 			});
-			m._guildInviteList = Add<GuildInviteList>("NGUILayer/GuildMainUI/_guildInviteList", g => { Viewports(g, "_dragCamera"); Tabs(g, "Txt_TabTitle", "_tabOn", "_tabArrow"); });
+			m._guildInviteList = Add<GuildInviteList>("NGUILayer/GuildMainUI/_guildInviteList", g => { Viewports(g, "_dragCamera"); TownTabs(g, "Txt_TabTitle", "_tabOn", "_tabArrow"); });
 			m._guildRankList = Add<GuildRankList>("NGUILayer/GuildMainUI/_guildRankList", g => Viewports(g, "_draggableCamera"));
-			m._guildManage = Add<GuildManage>("NGUILayer/GuildMainUI/_guildManage", g => { Viewports(g, "_draggableCamera"); Tabs(g, "_tabOn", "_Txt_Tabs", "_tabs_Arrow"); });
+			m._guildManage = Add<GuildManage>("NGUILayer/GuildMainUI/_guildManage", g => { Viewports(g, "_draggableCamera"); TownTabs(g, "_tabOn", "_Txt_Tabs", "_tabs_Arrow"); });
 			m._guildShop = Add<GuildShop>("NGUILayer/GuildMainUI/_guildShop", g => g._listSlotObj.AddComponent<GuildShopSlot>());
 			m._guildSkill = Add<GuildSkill>("NGUILayer/GuildMainUI/_guildSkill", g =>
 			{
@@ -190,7 +190,7 @@ public static partial class Scenes
 		});
 		Add<GuildManagePopup>("PopupLayer/GuildManagePopup");
 		Add<GuildAttendPopup>("PopupLayer/GuildAttendPopup", g => Viewports(g, "_draggableCamera"));
-		Add<GuildRankPopup>("PopupLayer/GuildRankPopup", g => Tabs(g, "toggle_tapRank"));
+		Add<GuildRankPopup>("PopupLayer/GuildRankPopup", g => TownTabs(g, "toggle_tapRank"));
 		Add<GuildShopPopup>("PopupLayer/GuildShopPopup", g => Slots(g, "skillInfoSlot", 2));
 		Add<GuildSkillUpPopup>("PopupLayer/GuildSkillUpPopup");
 		Add<GuildNoticePopup>("PopupLayer/GuildNoticePopup");
@@ -200,7 +200,7 @@ public static partial class Scenes
 		{
 			g._slotPrefab.AddComponent<GuildSupportSlotUI>();
 			g._slotPrefab2.AddComponent<HeroUISlotHero>();
-			Tabs(g, "_tglSorts", "_sprSortDirections");
+			TownTabs(g, "_tglSorts", "_sprSortDirections");
 		});
 		Add<GuildSupportBuildingUI>("PopupLayer/GuildSupportBuildingUI");
 		Add<GuildSupportHeroInfoUI>("PopupLayer/GuildSupportHeroInfoUI");
@@ -216,7 +216,7 @@ public static partial class Scenes
 	}
 
 	/// <summary>The two sort tabs of a guild list.</summary>
-	static void Tabs(Component c, params string[] fields)
+	static void TownTabs(Component c, params string[] fields)
 	{
 		foreach (string field in fields)
 			Slots(c, field, 2);
