@@ -75,7 +75,6 @@ public static partial class Scenes
 	/// built the hero screens: its equipment panels, hidden by HeroUIEquip, and the item list.</summary>
 	static void ItemInvenScreens()
 	{
-		if (HeroUIManager.Instance != null) return;
 		GameObject folder = Make("NGUILayer/HeroUIManager/InitFolder");
 		HeroUIEquip equip = Add<HeroUIEquip>("NGUILayer/HeroUIManager/InitFolder/HeroUIEquip", e =>
 		{
@@ -111,6 +110,17 @@ public static partial class Scenes
 		});
 		folder.AddComponent<HeroUIStateInfo>();
 		folder.AddComponent<HeroUIStateEquip>()._ui = equip;
+		HeroUIManager manager = Make("NGUILayer/HeroUIManager").GetComponent<HeroUIManager>();
+		if (manager != null && manager._initFolders.Length > 0)
+		{
+			// the hero part built the older hero screen: its state folder gets the equipment state too
+			manager._initFolders[0].AddComponent<HeroUIStateEquip>()._ui = equip;
+			manager._initFolders = manager._initFolders.Concat(new[] { folder }).ToArray();
+			// woken once for its Instance, which the lobby's item button asks for, then hidden
+			manager.gameObject.SetActive(true);
+			manager.gameObject.SetActive(false);
+			return;
+		}
 		// the old hero list, woken once for its Instance and then hidden as HeroUIManager keeps it
 		GameObject heroList = Add<HeroListUI_OLD>("NGUILayer/HeroUIManager/List(OFF)").gameObject;
 		heroList.SetActive(false);
