@@ -1,0 +1,89 @@
+// The battle part of the player's scenes: the adventure, tower and raid screens of the UI scene, and
+// the battle scenes with the named anchors that only the scene files gave.
+using System;
+using System.Reflection;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static partial void BattleScreens()
+	{
+		// the lobby screen's areas and difficulty toggles, as its scene filled them
+		QuestLobbyUI lobby = Make("NGUILayer/QuestLobbyUI").GetComponent<QuestLobbyUI>();
+		Items(lobby, "_area_info", 6);
+		Slots(lobby, "_toggle_difficulty", 3);
+		Add<QuestManager>("QuestManager");
+		Add<CharacterManager>("CharacterManager");
+		Add<PlayerManager>("NGUILayer/PlayerManager");
+		Add<HeroUIValidation>("NGUILayer/HeroUIValidation");
+		Add<StageDataPanel>("NGUILayer/QuestLobbyUI/StageDataPanel", s =>
+		{
+			Prefab(s.obj_stage_list_slot).AddComponent<UIDragCamera>();
+			s.obj_stage_list_slot.AddComponent<AdvStageSllot>();
+		});
+		Add<ShardUI>("NGUILayer/QuestLobbyUI/ShardUI");
+		Add<AdvShardPanelUI>("NGUILayer/AdvShardPanelUI");
+		Add<AdvReadyUI>("NGUILayer/AdvReadyUI", a =>
+		{
+			a._friendDraggableCamera.gameObject.AddComponent<UIViewport>();
+			Slots(a, "sprite_stars", 3);
+			Slots(a, "TeamSlot", 3);
+			Slots(a, "leaderArrow", 3);
+			Slots(a, "_portionPositions", 4);
+			Slots(a, "_potionToolTipPositions", 4);
+			Prefab(a._heroCardPrefabs).AddComponent<ManageHeroCard>();
+			Prefab(a._portionPrefab).AddComponent<HeroPortionCard>();
+			Prefab(a.obj_reward_item_list_slot).AddComponent<AdvReadyRewardItemSlot>();
+			a.obj_reward_item_list_root.AddComponent<UITable>();
+		});
+		Add<AdvQuestUI>("NGUILayer/AdvQuestUI");
+		Add<BattleStartUI>("NGUILayer/BattleStartUI");
+		Add<BossAppearUI>("NGUILayer/BossAppearUI");
+		Add<AdvQuestClearPanel>("NGUILayer/AdvQuestClearPanel");
+		Add<AdvQuestFail>("NGUILayer/AdvQuestFail");
+		Add<AdvQuestResultUI>("NGUILayer/AdvQuestResultUI");
+		Add<AdvQuestClear>("NGUILayer/AdvQuestClear");
+		Add<AdvCleanUpResultPopup>("PopupLayer/AdvCleanUpResultPopup");
+		Add<AdvScenarioUI>("AdvScenarioUI");
+		Add<ScenarioTutorialManager>("ScenarioTutorialManager");
+		Add<GameOptionsUI>("PopupLayer/GameOptionsUI");
+		Add<LinkObjects>("NGUILayer/LinkObjects", l =>
+		{
+			// the star reward row of the adventure lobby
+			l.AdvStarReward.AddComponent<AccumulateRewarItem>();
+			l.AdvStarReward.AddComponent<UIDragCamera>();
+		});
+	}
+
+	/// <summary>A list template that the code copies: a prefab outside the screens, so that only its
+	/// copies are live (kept under an inactive holder that survives scene loads).</summary>
+	static GameObject Prefab(GameObject template)
+	{
+		GameObject holder = Make("NGUILayer/Prefabs");
+		holder.SetActive(false);
+		template.transform.SetParent(holder.transform, false);
+		return template;
+	}
+
+	/// <summary>Entries of an array of plain serialized records that the scene filled: each record's
+	/// component and object fields point at blank placeholders under the component.</summary>
+	static void Items(Component c, string field, int count)
+	{
+		FieldInfo f = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		Type e = f.FieldType.GetElementType();
+		Array items = Array.CreateInstance(e, count);
+		for (int i = 0; i < count; i++)
+		{
+			object item = Activator.CreateInstance(e);
+			foreach (FieldInfo m in e.GetFields())
+			{
+				if (!typeof(Component).IsAssignableFrom(m.FieldType) && m.FieldType != typeof(GameObject)) continue;
+				var g = new GameObject(m.Name);
+				g.transform.SetParent(c.transform, false);
+				m.SetValue(item, m.FieldType == typeof(GameObject) ? (object)g : m.FieldType == typeof(Transform) ? g.transform : g.AddComponent(m.FieldType));
+			}
+			items.SetValue(item, i);
+		}
+		f.SetValue(c, items);
+	}
+}
