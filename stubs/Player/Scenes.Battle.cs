@@ -12,6 +12,8 @@ public static partial class Scenes
 		QuestLobbyUI lobby = Make("NGUILayer/QuestLobbyUI").GetComponent<QuestLobbyUI>();
 		Items(lobby, "_area_info", 6);
 		Slots(lobby, "_toggle_difficulty", 3);
+		// the scene data of Main: the anchor where a battle scene places the party
+		Main.Instance.responePosition = "StartPosition";
 		Add<QuestManager>("QuestManager");
 		Add<CharacterManager>("CharacterManager");
 		Add<PlayerManager>("NGUILayer/PlayerManager");
@@ -52,7 +54,39 @@ public static partial class Scenes
 			// the star reward row of the adventure lobby
 			l.AdvStarReward.AddComponent<AccumulateRewarItem>();
 			l.AdvStarReward.AddComponent<UIDragCamera>();
+			// the boss's HP bar of the battle screen
+			l.BossHpBar.AddComponent<BossHpBar>();
 		});
+	}
+
+	static partial void BattleScene(string name, ref bool built)
+	{
+		// the adventure stages (AdvStageTable SceneName): a main camera, the party's start and the
+		// camera prefabs that the quest puts in place of the scene camera
+		if (name.StartsWith("adv_"))
+		{
+			MainCamera("Main Camera");
+			Make("StartPosition");
+			CameraPrefab("resources/camera/BattleMainCamera");
+			CameraPrefab("resources/camera/bosscam");
+			built = true;
+		}
+	}
+
+	static Camera MainCamera(string path)
+	{
+		GameObject g = Make(path);
+		g.tag = "MainCamera";
+		g.AddComponent<Animation>();
+		return g.AddComponent<Camera>();
+	}
+
+	/// <summary>A camera prefab of the battles (an object with a camera and its blank clips), as
+	/// ResourceManager hands it out once loaded.</summary>
+	static void CameraPrefab(string key)
+	{
+		GameObject g = Prefab(MainCamera("NGUILayer/Prefabs/" + key.Substring(key.LastIndexOf('/') + 1)).gameObject);
+		ResourceManager.Instance.m_resourceMap[key.ToLower()] = g;
 	}
 
 	/// <summary>A list template that the code copies: a prefab outside the screens, so that only its

@@ -224,6 +224,9 @@ namespace UnityEngine
 				// a sound prefab is a silent audio source
 				if (path.Replace('\\', '/').Split('/').Any(p => p.Equals("sounds", StringComparison.OrdinalIgnoreCase)))
 					go.AddComponentInternal(typeof(AudioSource), false);
+				// a character prefab is a model with its (clipless) Animation
+				if (path.Replace('\\', '/').IndexOf("Character/Prefab/", StringComparison.OrdinalIgnoreCase) >= 0)
+					go.AddComponentInternal(typeof(Animation), false);
 				return go;
 			}
 			if (typeof(Component).IsAssignableFrom(type))
