@@ -38,13 +38,32 @@ public static partial class Scenes
 			Prefab(a.obj_reward_item_list_slot).AddComponent<AdvReadyRewardItemSlot>();
 			a.obj_reward_item_list_root.AddComponent<UITable>();
 		});
-		Add<AdvQuestUI>("NGUILayer/AdvQuestUI");
+		Add<AdvQuestUI>("NGUILayer/AdvQuestUI", a =>
+		{
+			a.gameObject.AddComponent<BoxCollider>();
+			Slots(a, "_skillButton", 4);
+			Slots(a, "_joySkillButton", 4);
+			Slots(a, "_partyHeroSlot", 3);
+			Slots(a, "_friendHeroStar", 6);
+			Slots(a, "_sprite_Clear_Star", 3);
+			Slots(a, "_sprite_Clear_StarBG", 3);
+			Slots(a, "_buffSlot_Obj", 6);
+			Prefab(a._prefabGuildBuffUI).AddComponent<GuildBuffToolTip>();
+		});
 		Add<BattleStartUI>("NGUILayer/BattleStartUI");
 		Add<BossAppearUI>("NGUILayer/BossAppearUI");
 		Add<AdvQuestClearPanel>("NGUILayer/AdvQuestClearPanel");
 		Add<AdvQuestFail>("NGUILayer/AdvQuestFail");
-		Add<AdvQuestResultUI>("NGUILayer/AdvQuestResultUI");
+		Add<AdvQuestResultUI>("NGUILayer/AdvQuestResultUI", r =>
+		{
+			Slots(r, "_getItem", 3);
+			Slots(r, "_successHeroSlot", 3);
+			Slots(r, "_getStar", 3);
+			Slots(r, "_getStarBG", 3);
+		});
 		Add<AdvQuestClear>("NGUILayer/AdvQuestClear");
+		Add<QuestClearRewardUI>("NGUILayer/QuestClearRewardUI");
+		Add<AccountLevelUpPopup>("PopupLayer/AccountLevelUpPopup");
 		Add<AdvCleanUpResultPopup>("PopupLayer/AdvCleanUpResultPopup");
 		Add<AdvScenarioUI>("AdvScenarioUI");
 		Add<ScenarioTutorialManager>("ScenarioTutorialManager");
@@ -56,6 +75,7 @@ public static partial class Scenes
 			l.AdvStarReward.AddComponent<UIDragCamera>();
 			// the boss's HP bar of the battle screen
 			l.BossHpBar.AddComponent<BossHpBar>();
+			l.HPBarPanel.AddComponent<HpBarUI>();
 		});
 	}
 

@@ -218,15 +218,19 @@ namespace UnityEngine
 		internal static Object Placeholder(string path, Type type)
 		{
 			string name = Path.GetFileName(path);
+			// a character's clip (Arts/Character/Animation/...): blank, without length or events
+			if (type == typeof(Object) && path.Replace('\\', '/').IndexOf("Character/Animation/", StringComparison.OrdinalIgnoreCase) >= 0)
+				return new AnimationClip { name = name };
 			if (type == typeof(Object) || type == typeof(GameObject))
 			{
 				var go = new GameObject(name, false);
 				// a sound prefab is a silent audio source
 				if (path.Replace('\\', '/').Split('/').Any(p => p.Equals("sounds", StringComparison.OrdinalIgnoreCase)))
 					go.AddComponentInternal(typeof(AudioSource), false);
-				// a character prefab is a model with its (clipless) Animation
+				// a character prefab is a model with its (clipless) Animation, its agent and its collider
 				if (path.Replace('\\', '/').IndexOf("Character/Prefab/", StringComparison.OrdinalIgnoreCase) >= 0)
-					go.AddComponentInternal(typeof(Animation), false);
+					foreach (Type part in new[] { typeof(Animation), typeof(NavMeshAgent), typeof(CapsuleCollider) })
+						go.AddComponentInternal(part, false);
 				return go;
 			}
 			if (typeof(Component).IsAssignableFrom(type))
