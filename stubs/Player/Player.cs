@@ -107,7 +107,7 @@ public class Player : IDisposable
 			if (line == "" || line.StartsWith("#")) continue;
 			if (line == "quit") break;
 			try { Command(line); }
-			catch (Exception e) { Out.WriteLine("error: " + (e is TargetInvocationException ? e.InnerException : e)); }
+			catch (Exception e) { Out.WriteLine("error: " + (e is TargetInvocationException ? e.InnerException : e).Message); }
 		}
 	}
 

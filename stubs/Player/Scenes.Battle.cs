@@ -21,7 +21,7 @@ public static partial class Scenes
 		Add<StageDataPanel>("NGUILayer/QuestLobbyUI/StageDataPanel", s =>
 		{
 			Prefab(s.obj_stage_list_slot).AddComponent<UIDragCamera>();
-			s.obj_stage_list_slot.AddComponent<AdvStageSllot>();
+			Slots(s.obj_stage_list_slot.AddComponent<AdvStageSllot>(), "sprite_star_icon", 3);
 		});
 		Add<ShardUI>("NGUILayer/QuestLobbyUI/ShardUI");
 		Add<AdvShardPanelUI>("NGUILayer/AdvShardPanelUI");
