@@ -67,4 +67,23 @@ public class BattleTests
 			Assert.Contains("Adv_Star_Reward", player.Server.Received);
 		}
 	}
+
+	[Fact]
+	public void TheFightSpawnsFindsTargetsWalksUpSwingsAndCastsASkill()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			ToReadyScreen(player);
+			player.Call("AdvReadyUI", "OnClickStartAdv");
+			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "adv_01_01" && AdvQuestUI.Instance._label_Clear_Time.text == "00:01", 25));
+			Assert.Equal(2, CharacterManager.Instance.GetCharacters().Count(c => c._isEnemy));
+			Character hero = PlayerManager.Instance.GetPlayCharacter();
+			// auto play finds a monster, walks up to it and swings (the clip is blank: no hit lands)
+			Assert.True(Game.WaitFor(player, () => hero._target != null && hero._currentState.StateType == CharacterStateType.eAttack, 20));
+			Assert.True(Game.WaitFor(player, () => hero.transform.position != Vector3.zero, 5));
+			// a skill from the skill button
+			player.Call("AdvQuestUI", "OnSkill1");
+			Assert.True(Game.WaitFor(player, () => hero._currentState.StateType == CharacterStateType.eSkill, 5));
+		}
+	}
 }

@@ -315,7 +315,7 @@ namespace UnityEngine
 		public void ResetPath() { _hasPath = false; }
 		public bool Warp(Vector3 p) { transform.position = p; _hasPath = false; return true; }
 		public void Move(Vector3 offset) { transform.position += offset; }
-		void Update()
+		internal void Update()
 		{
 			if (!_hasPath || !updatePosition) return;
 			Vector3 pos = transform.position;

@@ -55,6 +55,8 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in behaviours) if (Live(b)) CallByName(b, "FixedUpdate", null, false);
 			StepCoroutines(w => w is WaitForFixedUpdate);
 			foreach (MonoBehaviour b in behaviours) if (Live(b) && b.started) CallByName(b, "Update", null, false);
+			// the built-in navigation moves its agents after the scripts have set their destinations
+			foreach (NavMeshAgent a in AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<NavMeshAgent>().ToList()) if (Live(a)) a.Update();
 			foreach (Invocation inv in invokes.ToArray())
 			{
 				if (inv.done || Time.time < inv.at) continue;
