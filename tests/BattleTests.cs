@@ -86,4 +86,41 @@ public class BattleTests
 			Assert.True(Game.WaitFor(player, () => hero._currentState.StateType == CharacterStateType.eSkill, 5));
 		}
 	}
+
+	[Fact]
+	public void APvpTeamMatchIsStartedFoughtToTheClockAndItsPointsShown()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			// the lobby's PvP button asks for the team battle check, whose reply opens the PvP screen
+			player.Call("AccountUI", "SendCheckTeamBattleJoin");
+			Assert.True(Game.WaitFor(player, () => PvpModeUI.Instance.gameObject.activeSelf, 10));
+			Assert.Equal(5, PvpTeamManager.Instance._pvpTeamInfo.pvp_play_point);
+			player.Call("PvpTeamUI", "OnPvpTeamStartClick");
+			Assert.True(Game.WaitFor(player, () => PvpTeamManager.Instance._enemmyParty.Count > 0, 25));
+			Assert.Equal(BattleTypeEnum.kPvpTeam, BattleManager.Instance.GetCurrentBattleType());
+			Assert.Equal(2, PvpTeamManager.Instance._enemmyParty.Count);
+			// no hit lands on the stand-in: the match runs to its clock and ends in a draw
+			Assert.True(Game.WaitFor(player, () => PvpTeamResultUI.Instance.gameObject.activeSelf, 40));
+			Assert.Equal(PvpTeamIsWin.kDraw, PvpTeamManager.Instance._isWin);
+			Assert.Equal(1010, PvpTeamManager.Instance._pvpTeamEnd.current_point);
+			Assert.StartsWith("1,010", PvpTeamResultUI.Instance._label_PvpTeamResulCurScore_Win.text);
+		}
+	}
+
+	[Fact]
+	public void APvpTeamStartWithTooFewHeroesShowsItsMessage()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			// the lobby's PvP button asks for the team battle check, whose reply opens the PvP screen
+			player.Call("AccountUI", "SendCheckTeamBattleJoin");
+			Assert.True(Game.WaitFor(player, () => PvpModeUI.Instance.gameObject.activeSelf, 10));
+			HeroInven.Instance.HeroInvenData.teamBattle_party = new int[6];
+			player.Call("PvpTeamUI", "OnPvpTeamStartClick");
+			player.Wait(1);
+			Assert.StartsWith("The PvP team needs", MessageBoxUI.Instance._message.text);
+			Assert.DoesNotContain("Pvp_Team_Battle_Start", player.Server.Received);
+		}
+	}
 }

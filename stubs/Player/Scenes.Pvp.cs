@@ -1,0 +1,57 @@
+// The PvP part of the player's scenes: the PvP team and arena screens of the UI scene, the arena's
+// second connection, and the arena scene PVP_8 with its positions.
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static partial void PvpScreens()
+	{
+		Add<ArenaSocket>("ArenaSocket");
+		Add<PvpTeamUI>("NGUILayer/PvpTeamUI");
+		Add<PvpTeamInfoUI>("NGUILayer/PvpTeamUI/PvpTeamInfoUI");
+		Add<PvpTeamRankUI>("NGUILayer/PvpTeamRankUI");
+		Add<PvpTeamReadyUI>("NGUILayer/PvpTeamReadyUI", r =>
+		{
+			Items(r, "myHero_slot", 3);
+			Items(r, "enemyHero_slot", 3);
+			Slots(r, "myHero_position", 3);
+			Slots(r, "enemyHero_position", 3);
+		});
+		Add<PvpTeamManageUI>("NGUILayer/PvpTeamManageUI");
+		Add<PvpTeamBattleUI>("NGUILayer/PvpTeamBattleUI", b =>
+		{
+			Slots(b, "_playerTeamSlot", 3);
+			Slots(b, "_enemmyTeamSlot", 3);
+		});
+		Add<PvpTeamResultUI>("NGUILayer/PvpTeamResultUI", r =>
+		{
+			// each result animation carries its jingle
+			r._pvpTeamResultAni_Win.gameObject.AddComponent<UIPlaySound>();
+			r._pvpTeamResultAni_Defeat.gameObject.AddComponent<UIPlaySound>();
+			r._pvpTeamResultAni_Draw.gameObject.AddComponent<UIPlaySound>();
+		});
+		Add<PvpTeamRewardList>("NGUILayer/PvpTeamRewardList");
+		Add<PvpTeamRewardPopup>("PopupLayer/PvpTeamRewardPopup");
+		Add<PvpArenaUI>("NGUILayer/PvpArenaUI");
+		Add<PvpArenaInfoUI>("NGUILayer/PvpArenaUI/PvpArenaInfoUI");
+		Add<PvpArenaRankUI>("NGUILayer/PvpArenaRankUI");
+		Add<PvpArenaBattleUI>("NGUILayer/PvpArenaBattleUI");
+		Add<PvpArenaResultUI>("NGUILayer/PvpArenaResultUI");
+		Add<PvpArenaMyReward>("NGUILayer/PvpArenaMyReward");
+		Add<PvpArenaRewardList>("NGUILayer/PvpArenaRewardList");
+		Add<PvpArenaResponUI>("NGUILayer/PvpArenaResponUI");
+		Add<PvpArenaMatchingInfoUI>("NGUILayer/PvpArenaMatchingInfoUI");
+	}
+
+	static partial void PvpScene(string name, ref bool built)
+	{
+		// the PvP team's arena (LoadingUI.PVP_TEAM_SCENE): a camera and each side's start
+		if (name == LoadingUI.PVP_TEAM_SCENE)
+		{
+			MainCamera("Main Camera");
+			Make("PvpTeamStartPos_1");
+			Make("PvpTeamStartPos_2").transform.position = new Vector3(6, 0, 0);
+			built = true;
+		}
+	}
+}
