@@ -123,4 +123,18 @@ public class BattleTests
 			Assert.DoesNotContain("Pvp_Team_Battle_Start", player.Server.Received);
 		}
 	}
+
+	[Fact]
+	public void AnAccountBelowTheTowersLevelGetsItsMessage()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("MainLobbyUI", "OnAdventureLobbyClick");
+			UserInfo.Instance.UserInfoData.accountInfo.level = 1;
+			player.Call("QuestLobbyUI", "OnClickedChallenge");
+			player.Wait(1);
+			Assert.Equal(string.Format("The challenge tower opens at account level {0}.", Table<GlobalTableData>.GetProperty("ChallengeOpenLevel").Note), MessageBoxUI.Instance._message.text);
+			Assert.DoesNotContain("Challenge_ModeInfo", player.Server.Received);
+		}
+	}
 }

@@ -68,6 +68,16 @@ public static partial class Scenes
 		Add<AdvScenarioUI>("AdvScenarioUI");
 		Add<ScenarioTutorialManager>("ScenarioTutorialManager");
 		Add<GameOptionsUI>("PopupLayer/GameOptionsUI");
+		// the challenge tower and the world boss raid
+		Add<ChallengeTowerSelectUI>("NGUILayer/ChallengeTowerSelectUI", c => c.gameObject.SetActive(false));
+		Add<ChallengeTowerUI>("NGUILayer/ChallengeTowerUI");
+		Add<ChallengeResult>("NGUILayer/ChallengeResult");
+		Add<BossRaidInfoUI>("NGUILayer/BossRaidInfoUI");
+		Add<BossRaidReadyUI>("NGUILayer/BossRaidReadyUI");
+		Add<BossRaidRankUI>("NGUILayer/BossRaidRankUI");
+		Add<BossRaidRewardUI>("NGUILayer/BossRaidRewardUI");
+		Add<BossRaidStore>("NGUILayer/BossRaidStore");
+		Add<BossRaidbattleUI>("NGUILayer/BossRaidbattleUI");
 		Add<LinkObjects>("NGUILayer/LinkObjects", l =>
 		{
 			// the star reward row of the adventure lobby
@@ -76,6 +86,9 @@ public static partial class Scenes
 			// the boss's HP bar of the battle screen
 			l.BossHpBar.AddComponent<BossHpBar>();
 			l.HPBarPanel.AddComponent<HpBarUI>();
+			// a row of the rank lists (arena, raid)
+			l.RankSlotUI.AddComponent<UIDragCamera>();
+			l.RankSlotUI.AddComponent<RankSlotUI>();
 		});
 	}
 

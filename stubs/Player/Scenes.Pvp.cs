@@ -53,5 +53,18 @@ public static partial class Scenes
 			Make("PvpTeamStartPos_2").transform.position = new Vector3(6, 0, 0);
 			built = true;
 		}
+		// the arena of eight (PvpArenaManager): a camera, the battle camera prefab, each player's
+		// start zone and the buff spot
+		if (name == "PVP_8")
+		{
+			MainCamera("Main Camera");
+			CameraPrefab("resources/camera/BattleMainCamera");
+			Add<PvpArenaPositionInfo>("PvpArenaPositionInfo", p =>
+			{
+				Slots(p, "StartPosition", 8);
+				for (int i = 0; i < 8; i++) p.StartPosition[i].transform.position = new Vector3(8 * Mathf.Cos(i * Mathf.PI / 4), 0, 8 * Mathf.Sin(i * Mathf.PI / 4));
+			});
+			built = true;
+		}
 	}
 }
