@@ -137,4 +137,39 @@ public class BattleTests
 			Assert.DoesNotContain("Challenge_ModeInfo", player.Server.Received);
 		}
 	}
+
+	[Fact]
+	public void AnArenaBattleIsJoinedOverItsSecondConnectionAndItsPushedEndShown()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("AccountUI", "SendCheckTeamBattleJoin");
+			Assert.True(Game.WaitFor(player, () => PvpModeUI.Instance.gameObject.activeSelf, 10));
+			player.Call("PvpModeUI", "OnPvpArenaClick");
+			Assert.True(Game.WaitFor(player, () => PvpArenaUI.Instance.gameObject.activeSelf && PvpArenaManager.Instance._pvpArenaInfo != null, 10));
+			player.Call("PvpArenaUI", "OnPvpArenaStartClick");
+			Assert.True(Game.WaitFor(player, () => PvpArenaResultUI.Instance.gameObject.activeSelf, 30));
+			Assert.Equal("PVP_8", Application.loadedLevelName);
+			var sent = player.Server.Received;
+			foreach (string type in new[] { "Pvp_Arena_Battle_Join", "Pvp_Arena_Battle_Ready", "Pvp_Arena_Battle_Start" })
+				Assert.Contains(type, sent);
+		}
+	}
+
+	[Fact]
+	public void AnArenaStartWithoutTicketsShowsItsMessage()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("AccountUI", "SendCheckTeamBattleJoin");
+			Assert.True(Game.WaitFor(player, () => PvpModeUI.Instance.gameObject.activeSelf, 10));
+			player.Call("PvpModeUI", "OnPvpArenaClick");
+			Assert.True(Game.WaitFor(player, () => PvpArenaUI.Instance.gameObject.activeSelf && PvpArenaManager.Instance._pvpArenaInfo != null, 10));
+			PvpArenaManager.Instance._pvpArenaInfo.pvp_arena_play_point = 0;
+			player.Call("PvpArenaUI", "OnPvpArenaStartClick");
+			player.Wait(1);
+			Assert.StartsWith("No arena tickets left.", MessageBoxUI.Instance._message.text);
+			Assert.DoesNotContain("Pvp_Arena_Battle_Join", player.Server.Received);
+		}
+	}
 }

@@ -7,6 +7,7 @@ public static partial class Scenes
 	static partial void PvpScreens()
 	{
 		Add<ArenaSocket>("ArenaSocket");
+		Add<TeamManageUI>("NGUILayer/TeamManageUI");
 		Add<PvpTeamUI>("NGUILayer/PvpTeamUI");
 		Add<PvpTeamInfoUI>("NGUILayer/PvpTeamUI/PvpTeamInfoUI");
 		Add<PvpTeamRankUI>("NGUILayer/PvpTeamRankUI");
@@ -35,7 +36,13 @@ public static partial class Scenes
 		Add<PvpArenaUI>("NGUILayer/PvpArenaUI");
 		Add<PvpArenaInfoUI>("NGUILayer/PvpArenaUI/PvpArenaInfoUI");
 		Add<PvpArenaRankUI>("NGUILayer/PvpArenaRankUI");
-		Add<PvpArenaBattleUI>("NGUILayer/PvpArenaBattleUI");
+		Add<PvpArenaBattleUI>("NGUILayer/PvpArenaBattleUI", b =>
+		{
+			Slots(b, "_skillButton", 4);
+			Slots(b, "_joystickSkillButton", 4);
+			Slots(b, "_partyHeroSlot", 3);
+			Slots(b, "_arenaBattleRankList", 8);
+		});
 		Add<PvpArenaResultUI>("NGUILayer/PvpArenaResultUI");
 		Add<PvpArenaMyReward>("NGUILayer/PvpArenaMyReward");
 		Add<PvpArenaRewardList>("NGUILayer/PvpArenaRewardList");
