@@ -1,0 +1,175 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// J18-J23: the adventure, the fight, the tower, the world boss and the PvP modes, through the program.
+public class BattleTests
+{
+	static void ToReadyScreen(Player player)
+	{
+		player.Call("MainLobbyUI", "OnAdventureLobbyClick");
+		Assert.True(Game.WaitFor(player, () => QuestLobbyUI.Instance.AdvInfoData != null, 10));
+		player.Call("QuestLobbyUI", "OnClickArea0");
+		player.Call("AdvStageSllot", "OnCliCkQuestButton");
+		Assert.True(Game.WaitFor(player, () => AdvReadyUI.Instance.gameObject.activeSelf, 10));
+	}
+
+	[Fact]
+	public void AnAdventureStageIsStartedFoughtGivenUpAndItsResultShown()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			ToReadyScreen(player);
+			Assert.Equal("3/6", QuestLobbyUI.Instance._area_info[0].label_star_count.text);
+			player.Call("AdvReadyUI", "OnClickStartAdv");
+			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "adv_01_01" && QuestManager.Instance.GetQuestState() == QuestState.kPlaying, 20));
+			Assert.Equal(BattleTypeEnum.kAdvQuest, BattleManager.Instance.GetCurrentBattleType());
+			Assert.Equal(101001, QuestManager.Instance._currentQuestIdx);
+			Assert.Equal(3, PlayerManager.Instance.Heros.Count);
+			// the play clock runs once the start banner hands the fight to the player
+			Assert.True(Game.WaitFor(player, () => AdvQuestUI.Instance._label_Clear_Time.text == "00:03", 15));
+
+			// no hit lands on the stand-in (clips carry no events): the player gives the stage up
+			player.Wait(3.5f);
+			player.Call("AdvQuestUI", "OnBackButtonClick");
+			player.Call("AdvQuestUI", "StopAdvQuest");
+			Assert.True(Game.WaitFor(player, () => AdvQuestResultUI.Instance != null && AdvQuestResultUI.Instance.gameObject.activeSelf, 15));
+			Assert.True(AdvQuestResultUI.Instance._failPanel.activeSelf);
+			Assert.Equal(150, AdvQuestUI.Instance._advClear.getGold);
+			Assert.Contains("Adv_Clear", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void AStartWithAnEmptyPartyShowsItsMessageAndSendsNothing()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			ToReadyScreen(player);
+			HeroInven.Instance.HeroInvenData.party[0] = new int[3];
+			player.Call("AdvReadyUI", "OnClickStartAdv");
+			player.Wait(1);
+			Assert.Equal(InGameMessageTable.GetPropertyFromLanguage("_valueHeroAdv_CheckMember"), MessageBoxUI.Instance._message.text);
+			Assert.DoesNotContain("Adv_Start", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void AStarRewardReachesTheAccount()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("MainLobbyUI", "OnAdventureLobbyClick");
+			Assert.True(Game.WaitFor(player, () => QuestLobbyUI.Instance.AdvInfoData != null, 10));
+			player.Call("QuestLobbyUI", "GetStarRewardClick");
+			Assert.True(Game.WaitFor(player, () => QuestLobbyUI.Instance._starReward_Popup.activeSelf, 10));
+			Assert.Equal(1, UserInfo.Instance.UserInfoData.adv_star_reward);
+			Assert.Contains("Adv_Star_Reward", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void TheFightSpawnsFindsTargetsWalksUpSwingsAndCastsASkill()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			ToReadyScreen(player);
+			player.Call("AdvReadyUI", "OnClickStartAdv");
+			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "adv_01_01" && AdvQuestUI.Instance._label_Clear_Time.text == "00:01", 25));
+			Assert.Equal(2, CharacterManager.Instance.GetCharacters().Count(c => c._isEnemy));
+			Character hero = PlayerManager.Instance.GetPlayCharacter();
+			// auto play finds a monster, walks up to it and swings (the clip is blank: no hit lands)
+			Assert.True(Game.WaitFor(player, () => hero._target != null && hero._currentState.StateType == CharacterStateType.eAttack, 20));
+			Assert.True(Game.WaitFor(player, () => hero.transform.position != Vector3.zero, 5));
+			// a skill from the skill button
+			player.Call("AdvQuestUI", "OnSkill1");
+			Assert.True(Game.WaitFor(player, () => hero._currentState.StateType == CharacterStateType.eSkill, 5));
+		}
+	}
+
+	[Fact]
+	public void APvpTeamMatchIsStartedFoughtToTheClockAndItsPointsShown()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			// the lobby's PvP button asks for the team battle check, whose reply opens the PvP screen
+			player.Call("AccountUI", "SendCheckTeamBattleJoin");
+			Assert.True(Game.WaitFor(player, () => PvpModeUI.Instance.gameObject.activeSelf, 10));
+			Assert.Equal(5, PvpTeamManager.Instance._pvpTeamInfo.pvp_play_point);
+			player.Call("PvpTeamUI", "OnPvpTeamStartClick");
+			Assert.True(Game.WaitFor(player, () => PvpTeamManager.Instance._enemmyParty.Count > 0, 25));
+			Assert.Equal(BattleTypeEnum.kPvpTeam, BattleManager.Instance.GetCurrentBattleType());
+			Assert.Equal(2, PvpTeamManager.Instance._enemmyParty.Count);
+			// no hit lands on the stand-in: the match runs to its clock and ends in a draw
+			Assert.True(Game.WaitFor(player, () => PvpTeamResultUI.Instance.gameObject.activeSelf, 40));
+			Assert.Equal(PvpTeamIsWin.kDraw, PvpTeamManager.Instance._isWin);
+			Assert.Equal(1010, PvpTeamManager.Instance._pvpTeamEnd.current_point);
+			Assert.StartsWith("1,010", PvpTeamResultUI.Instance._label_PvpTeamResulCurScore_Win.text);
+		}
+	}
+
+	[Fact]
+	public void APvpTeamStartWithTooFewHeroesShowsItsMessage()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			// the lobby's PvP button asks for the team battle check, whose reply opens the PvP screen
+			player.Call("AccountUI", "SendCheckTeamBattleJoin");
+			Assert.True(Game.WaitFor(player, () => PvpModeUI.Instance.gameObject.activeSelf, 10));
+			HeroInven.Instance.HeroInvenData.teamBattle_party = new int[6];
+			player.Call("PvpTeamUI", "OnPvpTeamStartClick");
+			player.Wait(1);
+			Assert.StartsWith("The PvP team needs", MessageBoxUI.Instance._message.text);
+			Assert.DoesNotContain("Pvp_Team_Battle_Start", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void AnAccountBelowTheTowersLevelGetsItsMessage()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("MainLobbyUI", "OnAdventureLobbyClick");
+			UserInfo.Instance.UserInfoData.accountInfo.level = 1;
+			player.Call("QuestLobbyUI", "OnClickedChallenge");
+			player.Wait(1);
+			Assert.Equal(string.Format("The challenge tower opens at account level {0}.", Table<GlobalTableData>.GetProperty("ChallengeOpenLevel").Note), MessageBoxUI.Instance._message.text);
+			Assert.DoesNotContain("Challenge_ModeInfo", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void AnArenaBattleIsJoinedOverItsSecondConnectionAndItsPushedEndShown()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("AccountUI", "SendCheckTeamBattleJoin");
+			Assert.True(Game.WaitFor(player, () => PvpModeUI.Instance.gameObject.activeSelf, 10));
+			player.Call("PvpModeUI", "OnPvpArenaClick");
+			Assert.True(Game.WaitFor(player, () => PvpArenaUI.Instance.gameObject.activeSelf && PvpArenaManager.Instance._pvpArenaInfo != null, 10));
+			player.Call("PvpArenaUI", "OnPvpArenaStartClick");
+			Assert.True(Game.WaitFor(player, () => PvpArenaResultUI.Instance.gameObject.activeSelf, 30));
+			Assert.Equal("PVP_8", Application.loadedLevelName);
+			var sent = player.Server.Received;
+			foreach (string type in new[] { "Pvp_Arena_Battle_Join", "Pvp_Arena_Battle_Ready", "Pvp_Arena_Battle_Start" })
+				Assert.Contains(type, sent);
+		}
+	}
+
+	[Fact]
+	public void AnArenaStartWithoutTicketsShowsItsMessage()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("AccountUI", "SendCheckTeamBattleJoin");
+			Assert.True(Game.WaitFor(player, () => PvpModeUI.Instance.gameObject.activeSelf, 10));
+			player.Call("PvpModeUI", "OnPvpArenaClick");
+			Assert.True(Game.WaitFor(player, () => PvpArenaUI.Instance.gameObject.activeSelf && PvpArenaManager.Instance._pvpArenaInfo != null, 10));
+			PvpArenaManager.Instance._pvpArenaInfo.pvp_arena_play_point = 0;
+			player.Call("PvpArenaUI", "OnPvpArenaStartClick");
+			player.Wait(1);
+			Assert.StartsWith("No arena tickets left.", MessageBoxUI.Instance._message.text);
+			Assert.DoesNotContain("Pvp_Arena_Battle_Join", player.Server.Received);
+		}
+	}
+}
