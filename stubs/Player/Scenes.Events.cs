@@ -6,7 +6,7 @@ using UnityEngine;
 public static partial class Scenes
 {
 	/// <summary>A list template: active itself (its copies are), kept out of sight under an inactive holder.</summary>
-	static void Prefab(GameObject template)
+	static void EventPrefab(GameObject template)
 	{
 		GameObject holder = new GameObject("Prefabs");
 		holder.SetActive(false);
@@ -32,7 +32,7 @@ public static partial class Scenes
 			a._slotRoot.transform.SetParent(a._stages[0].transform, false);
 			a._progressRoot.transform.SetParent(a._stages[0].transform, false);
 			a._btnNewSign.transform.SetParent(a._progressRoot.transform, false);
-			Prefab(a._slotPrefab);
+			EventPrefab(a._slotPrefab);
 			AchievementUISlot slot = a._slotPrefab.AddComponent<AchievementUISlot>();
 			Slots(slot, "_stages", 3);
 			slot._btnReward.transform.SetParent(slot._stages[1].transform, false);
@@ -48,7 +48,7 @@ public static partial class Scenes
 		{
 			e.draggable_camera.gameObject.AddComponent<UIViewport>();
 			e.draggable_camera.gameObject.AddComponent<SpringPosition>();
-			Prefab(e._eventSlotRes);
+			EventPrefab(e._eventSlotRes);
 			e._eventSlotRes.AddComponent<EventSlotUI>();
 		});
 		// the collect event: one tab per EventGatherType, nine steps of rewards, the ranking in _obj_Rank
@@ -77,13 +77,13 @@ public static partial class Scenes
 			Slots(m, "_spr_tabDay", 7);
 			Slots(m, "_lbl_tabDay", 7);
 			for (int i = 0; i < 7; i++) m._spr_tabDay[i].name = "Btn_Day" + (i + 1);
-			Prefab(m._slotObj);
+			EventPrefab(m._slotObj);
 			m._slotObj.AddComponent<EventMissionSlot>();
 		});
 		// the bingo board, built by Scenes.cs: its number template and line rewards
 		Add<BingoEventUI>("PopupLayer/BingoEventUI", b =>
 		{
-			Prefab(b._obj_BingoNumber);
+			EventPrefab(b._obj_BingoNumber);
 			b._obj_BingoNumber.AddComponent<BingoNumber>();
 			Slots(b, "_bingoLineReward", 15);
 		});
@@ -107,10 +107,10 @@ public static partial class Scenes
 				p._tabs[i].onChange.Add(new EventDelegate(p, "OnClickTab" + (i + 1)));
 				p._slotTable[i].transform.SetParent(p._stages[0].transform, false);
 			}
-			Prefab(p._slotPrefab);
+			EventPrefab(p._slotPrefab);
 			p._slotPrefab.AddComponent<BoxCollider>();
 			p._slotPrefab.AddComponent<PictureBookUISlotCharacter>();
-			Prefab(p._subTitleObj);
+			EventPrefab(p._subTitleObj);
 			foreach (Type t in new[] { typeof(UILabel), typeof(UISprite) })
 				new GameObject(t.Name, t).transform.SetParent(p._subTitleObj.transform, false);
 			p._assessmentPanel.transform.SetParent(p._stages[1].transform, false);
@@ -126,7 +126,7 @@ public static partial class Scenes
 				a._sortToggle[i].group = 171;
 				a._sortToggle[i].onChange.Add(new EventDelegate(a, "OnToggleChange" + (i + 1)));
 			}
-			Prefab(a._assessmentItem_Obj);
+			EventPrefab(a._assessmentItem_Obj);
 			a._assessmentItem_Obj.AddComponent<AssessmentItem>()._bgSprite.gameObject.AddComponent<UIDragCamera>();
 		});
 		// the atlases of reward icons; it hides itself in Awake
@@ -141,7 +141,7 @@ public static partial class Scenes
 			foreach (DailyRewardUISlot r in d._rewardObjs2) r.transform.SetParent(d._stages[1].transform, false);
 			d._dailyPosition.transform.SetParent(d._stages[0].transform, false);
 			d._dailyRewardPrefabTable = d._dailyPosition.AddComponent<UITable>();
-			Prefab(d._dailyRewardPrefab);
+			EventPrefab(d._dailyRewardPrefab);
 			Slots(d._dailyRewardPrefab.AddComponent<DailyRewardUISlot>(), "_dayImgaes", 3);
 			d._touchClose.SetActive(false);
 		}, false);
@@ -150,7 +150,7 @@ public static partial class Scenes
 		{
 			a.gameObject.AddComponent<UIStretch>();
 			a._draggableCamera.gameObject.AddComponent<UIViewport>();
-			Prefab(a.slotObj);
+			EventPrefab(a.slotObj);
 			a.slotObj.AddComponent<AttendEventSlot>().buttonObj.gameObject.AddComponent<UISprite>();
 			a.slotObj.AddComponent<UIDragCamera>();
 		});
