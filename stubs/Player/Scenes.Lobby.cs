@@ -18,7 +18,6 @@ public static partial class Scenes
 		// show request messages, and its end resets the battle managers (a second copy of one destroys itself)
 		Add<ScenarioTutorialManager>("ScenarioTutorialManager");
 		Add<RequestMessageUI>("PopupLayer/RequestMessageUI");
-		Add<QuestManager>("NGUILayer/QuestManager");
 		Add<PlayerManager>("NGUILayer/PlayerManager");
 		Add<CharacterManager>("NGUILayer/CharacterManager");
 		Add<TownBattleManager>("NGUILayer/TownBattleManager");
