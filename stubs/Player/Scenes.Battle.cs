@@ -16,7 +16,6 @@ public static partial class Scenes
 		Main.Instance.responePosition = "StartPosition";
 		Add<QuestManager>("QuestManager");
 		Add<CharacterManager>("CharacterManager");
-		Add<PlayerManager>("NGUILayer/PlayerManager");
 		Add<HeroUIValidation>("NGUILayer/HeroUIValidation");
 		Add<StageDataPanel>("NGUILayer/QuestLobbyUI/StageDataPanel", s =>
 		{
@@ -66,8 +65,6 @@ public static partial class Scenes
 		Add<AccountLevelUpPopup>("PopupLayer/AccountLevelUpPopup");
 		Add<AdvCleanUpResultPopup>("PopupLayer/AdvCleanUpResultPopup");
 		Add<AdvScenarioUI>("AdvScenarioUI");
-		Add<ScenarioTutorialManager>("ScenarioTutorialManager");
-		Add<GameOptionsUI>("PopupLayer/GameOptionsUI");
 		// the challenge tower and the world boss raid
 		Add<ChallengeTowerSelectUI>("NGUILayer/ChallengeTowerSelectUI", c => c.gameObject.SetActive(false));
 		Add<ChallengeTowerUI>("NGUILayer/ChallengeTowerUI");
