@@ -31,6 +31,7 @@ public static partial class Scenes
 				bool built = false;
 				BattleScene(name, ref built);
 				PvpScene(name, ref built);
+				TowerScene(name, ref built);
 				TownScene(name, ref built);
 				if (!built) Debug.LogWarning("The player has no scene " + name);
 				break;
@@ -165,6 +166,7 @@ public static partial class Scenes
 		ShopScreens();
 		EventScreens();
 		BattleScreens();
+		TowerScreens();
 		PvpScreens();
 		TownScreens();
 		GuildScreens();
@@ -190,11 +192,13 @@ public static partial class Scenes
 	static partial void ShopScreens();
 	static partial void EventScreens();
 	static partial void BattleScreens();
+	static partial void TowerScreens();
 	static partial void PvpScreens();
 	static partial void TownScreens();
 	static partial void GuildScreens();
 	static partial void BattleScene(string name, ref bool built);
 	static partial void PvpScene(string name, ref bool built);
+	static partial void TowerScene(string name, ref bool built);
 	static partial void TownScene(string name, ref bool built);
 
 	static void MainLobby()
