@@ -85,7 +85,7 @@ public class ItemTests
 		}
 	}
 
-	[Fact(Skip = "fails since the parts were merged; to be mended (see the session note)")]
+	[Fact]
 	public void ItemsAreListedWithTheirCountsAndOneIsSold()
 	{
 		using (Player player = Game.StartInLobby())
@@ -109,15 +109,15 @@ public class ItemTests
 
 	static void OpenCrafting(Player player)
 	{
-		player.Call("ItemCreateUI", "Show");
+		player.Call("MainLobbyUI", "OnCreateItemClick");
 		Assert.True(Game.WaitFor(player, () => TownInfo.Instance.TownInfoData != null && TownInfo.Instance.TownInfoData.town_objects.Length > 0, 10));
 		player.Call("ItemCreateUI", "_tabClickSet", "kTab_1");
 		player.Call("CastleMakeItemSetSlot", "OnClickSlot_1");
 		Assert.Equal("Iron Sword", ItemCreateUI.Instance._label_MakeItem_Name.text);
-		Assert.Equal("[ffffff]20[-] / 5", ItemCreateUI.Instance._label_material_count[0].text);
+		Assert.Equal("[ffffff]80[-] / 20", ItemCreateUI.Instance._label_material_count[0].text);
 	}
 
-	[Fact(Skip = "fails since the parts were merged; to be mended (see the session note)")]
+	[Fact]
 	public void ACraftWithEnoughStoredMaterialsIsSentAndShowsTheMadeItem()
 	{
 		using (Player player = Game.StartInLobby())
@@ -132,14 +132,14 @@ public class ItemTests
 		}
 	}
 
-	[Fact(Skip = "fails since the parts were merged; to be mended (see the session note)")]
+	[Fact]
 	public void ACraftWithTooFewStoredMaterialsShowsItsMessageAndSendsNothing()
 	{
 		using (Player player = Game.StartInLobby())
 		{
 			OpenCrafting(player);
 			for (int i = 0; i < 4; i++) player.Call("ItemCreateUI", "IncreaseCount");
-			Assert.Equal("[ff0000]20[-] / 25", ItemCreateUI.Instance._label_material_count[0].text);
+			Assert.Equal("[ff0000]80[-] / 100", ItemCreateUI.Instance._label_material_count[0].text);
 			player.Call("ItemCreateUI", "OnClickMakeButton");
 			Assert.Equal("Not enough stored materials.", MessageBoxUI.Instance._message.text);
 			player.Wait(1);

@@ -71,10 +71,12 @@ public static partial class Scenes
 		});
 	}
 
-	/// <summary>The item inventory of the hero screens (HeroUIManager's equipment state), if no other part
-	/// built the hero screens: its equipment panels, hidden by HeroUIEquip, and the item list.</summary>
+	/// <summary>The item inventory of the older hero screen (HeroUIManager, which the hero part builds): the
+	/// equipment state on its state folder, and a folder of its own with the equipment panels, hidden by
+	/// HeroUIEquip, and the item list.</summary>
 	static void ItemInvenScreens()
 	{
+		HeroUIManager manager = Make("NGUILayer/HeroUIManager").GetComponent<HeroUIManager>();
 		GameObject folder = Make("NGUILayer/HeroUIManager/InitFolder");
 		HeroUIEquip equip = Add<HeroUIEquip>("NGUILayer/HeroUIManager/InitFolder/HeroUIEquip", e =>
 		{
@@ -108,25 +110,14 @@ public static partial class Scenes
 				Add<HeroUIEquipInfoHero>("NGUILayer/HeroUIManager/InitFolder/HeroUIEquip/InfoHero"),
 			};
 		});
-		folder.AddComponent<HeroUIStateInfo>();
-		folder.AddComponent<HeroUIStateEquip>()._ui = equip;
-		HeroUIManager manager = Make("NGUILayer/HeroUIManager").GetComponent<HeroUIManager>();
-		if (manager != null && manager._initFolders.Length > 0)
-		{
-			// the hero part built the older hero screen: its state folder gets the equipment state too
-			manager._initFolders[0].AddComponent<HeroUIStateEquip>()._ui = equip;
-			manager._initFolders = manager._initFolders.Concat(new[] { folder }).ToArray();
-			// woken once for its Instance, which the lobby's item button asks for, then hidden
-			manager.gameObject.SetActive(true);
-			manager.gameObject.SetActive(false);
-			return;
-		}
-		// the old hero list, woken once for its Instance and then hidden as HeroUIManager keeps it
-		GameObject heroList = Add<HeroListUI_OLD>("NGUILayer/HeroUIManager/List(OFF)").gameObject;
-		heroList.SetActive(false);
-		GameObject team = Add<HeroTeamUI>("NGUILayer/HeroUIManager/Team").gameObject;
-		team.SetActive(false);
-		Add<HeroUIManager>("NGUILayer/HeroUIManager", m => { m._initFolders = new[] { folder }; m._initStates = new[] { heroList, team }; });
+		// the state's own placeholder screen would wake first and take HeroUIEquip.Instance from this one
+		HeroUIStateEquip state = manager._initFolders[0].AddComponent<HeroUIStateEquip>();
+		Object.DestroyImmediate(state._ui.gameObject);
+		state._ui = equip;
+		manager._initFolders = manager._initFolders.Concat(new[] { folder }).ToArray();
+		// woken once for its Instance, which the lobby's item button asks for, then hidden
+		manager.gameObject.SetActive(true);
+		manager.gameObject.SetActive(false);
 	}
 
 	/// <summary>The costume screens: the hero list and one hero's costumes under CostumeUI. All three hide
@@ -149,10 +140,11 @@ public static partial class Scenes
 		Add<CostumeUI>("NGUILayer/CostumeUI");
 	}
 
-	/// <summary>The crafting screen of the castle and its result; both hide themselves in Awake.</summary>
+	/// <summary>The crafting screen of the castle and its result; both hide themselves in Awake. The screen
+	/// stands where the town part asks for it, so that both parts find this one.</summary>
 	static void CraftScreens()
 	{
-		Add<ItemCreateUI>("PopupLayer/ItemCreateUI", c =>
+		Add<ItemCreateUI>("NGUILayer/ItemCreateUI", c =>
 		{
 			c._draggableCamera.gameObject.AddComponent<UICamera>();
 			Fill(c._makeItemSlot.AddComponent<CastleMakeItemSetSlot>());
