@@ -196,7 +196,7 @@ public class LobbyTests
 		}
 	}
 
-	[Fact(Skip = "fails since the parts were merged; to be mended (see the session note)")]
+	[Fact]
 	public void ANewAccountPlaysTheScenarioThenTheLobbyTutorial()
 	{
 		// an account that has cleared no tutorial
