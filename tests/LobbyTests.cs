@@ -36,6 +36,72 @@ public class LobbyTests
 	}
 
 	[Fact]
+	public void EachLobbyButtonOpensItsScreen()
+	{
+		var buttons = new (string type, string method, string screen, Func<GameObject> open)[]
+		{
+			("MainLobbyUI", "OnAdventureLobbyClick", "QuestLobbyUI", () => QuestLobbyUI.Instance.gameObject),
+			("MainLobbyUI", "OnBattleButtonClick", "PvpModeUI", () => PvpModeUI.Instance.gameObject),
+			("MainLobbyUI", "OnClickHeroManagement", "ManagementUI", () => ManagementUI.Instance.gameObject),
+			("MainLobbyUI", "OnClickTeamManagement", "ManagementUI", () => ManagementUI.Instance.gameObject),
+			("MainLobbyUI", "OnClickItemManagement", "PictureBookUI", () => PictureBookUI.Instance.gameObject),
+			("MainLobbyUI", "OnClickShopButton", "ShopUI", () => ShopUI.Instance.gameObject),
+			("MainLobbyUI", "OnClickGachaButton", "ShopUI", () => ShopUI.Instance.gameObject),
+			("MainLobbyUI", "OnGuildButtonClick", "GuildMainUI", () => GuildMainUI.Instance.gameObject),
+			("MainLobbyUI", "OnFriendButtonClick", "FriendUI", () => FriendUI.Instance.gameObject),
+			("MainLobbyUI", "OnAchievementButtonClick", "AchievementUI", () => AchievementUI.Instance.gameObject),
+			("MainLobbyUI", "OnStartGameOption", "GameOptionsUI", () => GameOptionsUI.Instance.gameObject),
+			("MainLobbyUI", "OnEventButtonClick", "EventUI", () => EventUI.Instance.gameObject),
+			("MainLobbyUI", "OnAttendanceClick", "DailyRewardUI", () => DailyRewardUI.Instance.gameObject),
+			("MainLobbyUI", "OnVipButtonClick", "VipUI", () => VipUI.Instance.gameObject),
+			("MainLobbyUI", "OnCustumeButtonClick", "CostumeUI", () => CostumeUI.Instance.gameObject),
+			("MainLobbyUI", "OnClickAttendEvent", "AttendEventPopupUI", () => AttendEventPopupUI.Instance.gameObject),
+			("MainLobbyUI", "OnClickConstellation", "ConstellationUI", () => ConstellationUI.Instance.gameObject),
+			("MainLobbyUI", "OnCreateItemClick", "ItemCreateUI", () => ItemCreateUI.Instance.gameObject),
+			("TopInfoUI", "OnMailButtonClick", "MailUI", () => MailUI.Instance.gameObject),
+			("TopInfoUI", "OnOptionButtonClick", "GameOptionsUI", () => GameOptionsUI.Instance.gameObject),
+			("TopInfoUI", "OnKeyButtonClick", "ShopUI", () => ShopUI.Instance.gameObject),
+			("TopInfoUI", "OnGoldButtonClick", "ShopUI", () => ShopUI.Instance.gameObject),
+			("TopInfoUI", "OnJewelButtonClick", "ShopUI", () => ShopUI.Instance.gameObject),
+			("TopInfoUI", "OnChatButtonClick", "ChattingUI", () => ChattingUI.Instance._chatWindows[0]),
+		};
+		using (Player player = Game.StartInLobby())
+		{
+			foreach (var b in buttons)
+			{
+				player.Call(b.type, b.method);
+				Assert.True(Game.WaitFor(player, () => b.open().activeInHierarchy, 5), b.method);
+				// closed, back to the lobby for the next button
+				player.Wait(1);
+				player.Call(b.screen, b.screen == "AttendEventPopupUI" ? "OnClickClose" : "Hide");
+				TopInfoUI.Instance.ChangeState(TopInfoUI.TopInfoUIState.kMainLobbyUI);
+				Assert.True(Game.WaitFor(player, () => MainLobbyUI.Instance.gameObject.activeInHierarchy, 2), "back after " + b.method);
+			}
+
+			// the web notice without notices, the lock notices (2 s), the sub menus, the castle
+			player.Call("MainLobbyUI", "OnWebEventButtonClick");
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance.gameObject.activeSelf, 5));
+			Assert.Equal("There are no notices.", MessageBoxUI.Instance._message.text);
+			MessageBoxUI.Instance.Hide();
+			MainLobbyUI lobby = MainLobbyUI.Instance;
+			player.Call("MainLobbyUI", "OnClickPvpLock");
+			player.Call("MainLobbyUI", "OnClickCastleLock");
+			player.Call("MainLobbyUI", "OnClickRaidLock");
+			player.Wait(0.5f);
+			Assert.True(lobby._obj_pvp_lock_notice.activeSelf && lobby._obj_castle_lock_notice.activeSelf && lobby._obj_raid_lock_notice.activeSelf);
+			Assert.True(Game.WaitFor(player, () => !lobby._obj_pvp_lock_notice.activeSelf, 3));
+			lobby.tgl_shop.value = true;
+			player.Call("MainLobbyUI", "OnClickToggleShop");
+			Assert.True(lobby.obj_shop_sub_menu.activeSelf);
+			lobby.tgl_castle.value = true;
+			player.Call("MainLobbyUI", "OnClickToggleCastle");
+			Assert.True(lobby.obj_castle_sub_menu.activeSelf && !lobby.obj_shop_sub_menu.activeSelf);
+			player.Call("MainLobbyUI", "OnClickCastleButton");
+			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_lobby", 20));
+		}
+	}
+
+	[Fact]
 	public void TheCastleButtonBelowTheCastleLevelShowsItsConditionAndSendsNothing()
 	{
 		using (Player player = Game.StartInLobby())
