@@ -21,6 +21,8 @@ public class LobbyTests
 			Assert.Equal("5", AccountUI.Instance._accountLavel.text);
 			Assert.Contains("Arthur", MainLobbyUI.Instance.heroUiDatas[0].name.text);
 			Assert.True(MainLobbyUI.Instance._spriteNewAchievements[0].gameObject.activeSelf);
+			Assert.True(MainLobbyUI.Instance.EventListButtonObj.activeSelf);
+			Assert.True(Game.WaitFor(player, () => TopInfoUI.Instance._spriteLobbyNoticeSign.gameObject.activeSelf, 5));	// mail waiting (Mail_New)
 			InGameNoticeUI notice = UnityEngine.Object.FindObjectOfType<InGameNoticeUI>();
 			Assert.True(Game.WaitFor(player, () => notice._noticeLabel.text == "Welcome to the test server.", 5));
 
