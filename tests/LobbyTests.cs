@@ -21,6 +21,8 @@ public class LobbyTests
 			Assert.Equal("5", AccountUI.Instance._accountLavel.text);
 			Assert.Contains("Arthur", MainLobbyUI.Instance.heroUiDatas[0].name.text);
 			Assert.True(MainLobbyUI.Instance._spriteNewAchievements[0].gameObject.activeSelf);
+			Assert.True(MainLobbyUI.Instance.EventListButtonObj.activeSelf);
+			Assert.True(Game.WaitFor(player, () => TopInfoUI.Instance._spriteLobbyNoticeSign.gameObject.activeSelf, 5));	// mail waiting (Mail_New)
 			InGameNoticeUI notice = UnityEngine.Object.FindObjectOfType<InGameNoticeUI>();
 			Assert.True(Game.WaitFor(player, () => notice._noticeLabel.text == "Welcome to the test server.", 5));
 
@@ -32,6 +34,72 @@ public class LobbyTests
 			player.Call("MainLobbyUI", "OnAdventureLobbyClick");
 			Assert.True(QuestLobbyUI.Instance.gameObject.activeSelf);
 			Assert.Equal(TopInfoUI.TopInfoUIState.kQuestLobby, TopInfoUI.Instance._state);
+		}
+	}
+
+	[Fact]
+	public void EachLobbyButtonOpensItsScreen()
+	{
+		var buttons = new (string type, string method, string screen, Func<GameObject> open)[]
+		{
+			("MainLobbyUI", "OnAdventureLobbyClick", "QuestLobbyUI", () => QuestLobbyUI.Instance.gameObject),
+			("MainLobbyUI", "OnBattleButtonClick", "PvpModeUI", () => PvpModeUI.Instance.gameObject),
+			("MainLobbyUI", "OnClickHeroManagement", "ManagementUI", () => ManagementUI.Instance.gameObject),
+			("MainLobbyUI", "OnClickTeamManagement", "ManagementUI", () => ManagementUI.Instance.gameObject),
+			("MainLobbyUI", "OnClickItemManagement", "PictureBookUI", () => PictureBookUI.Instance.gameObject),
+			("MainLobbyUI", "OnClickShopButton", "ShopUI", () => ShopUI.Instance.gameObject),
+			("MainLobbyUI", "OnClickGachaButton", "ShopUI", () => ShopUI.Instance.gameObject),
+			("MainLobbyUI", "OnGuildButtonClick", "GuildMainUI", () => GuildMainUI.Instance.gameObject),
+			("MainLobbyUI", "OnFriendButtonClick", "FriendUI", () => FriendUI.Instance.gameObject),
+			("MainLobbyUI", "OnAchievementButtonClick", "AchievementUI", () => AchievementUI.Instance.gameObject),
+			("MainLobbyUI", "OnStartGameOption", "GameOptionsUI", () => GameOptionsUI.Instance.gameObject),
+			("MainLobbyUI", "OnEventButtonClick", "EventUI", () => EventUI.Instance.gameObject),
+			("MainLobbyUI", "OnAttendanceClick", "DailyRewardUI", () => DailyRewardUI.Instance.gameObject),
+			("MainLobbyUI", "OnVipButtonClick", "VipUI", () => VipUI.Instance.gameObject),
+			("MainLobbyUI", "OnCustumeButtonClick", "CostumeUI", () => CostumeUI.Instance.gameObject),
+			("MainLobbyUI", "OnClickAttendEvent", "AttendEventPopupUI", () => AttendEventPopupUI.Instance.gameObject),
+			("MainLobbyUI", "OnClickConstellation", "ConstellationUI", () => ConstellationUI.Instance.gameObject),
+			("MainLobbyUI", "OnCreateItemClick", "ItemCreateUI", () => ItemCreateUI.Instance.gameObject),
+			("TopInfoUI", "OnMailButtonClick", "MailUI", () => MailUI.Instance.gameObject),
+			("TopInfoUI", "OnOptionButtonClick", "GameOptionsUI", () => GameOptionsUI.Instance.gameObject),
+			("TopInfoUI", "OnKeyButtonClick", "ShopUI", () => ShopUI.Instance.gameObject),
+			("TopInfoUI", "OnGoldButtonClick", "ShopUI", () => ShopUI.Instance.gameObject),
+			("TopInfoUI", "OnJewelButtonClick", "ShopUI", () => ShopUI.Instance.gameObject),
+			("TopInfoUI", "OnChatButtonClick", "ChattingUI", () => ChattingUI.Instance._chatWindows[0]),
+		};
+		using (Player player = Game.StartInLobby())
+		{
+			foreach (var b in buttons)
+			{
+				player.Call(b.type, b.method);
+				Assert.True(Game.WaitFor(player, () => b.open().activeInHierarchy, 5), b.method);
+				// closed, back to the lobby for the next button
+				player.Wait(1);
+				player.Call(b.screen, b.screen == "AttendEventPopupUI" ? "OnClickClose" : "Hide");
+				TopInfoUI.Instance.ChangeState(TopInfoUI.TopInfoUIState.kMainLobbyUI);
+				Assert.True(Game.WaitFor(player, () => MainLobbyUI.Instance.gameObject.activeInHierarchy, 2), "back after " + b.method);
+			}
+
+			// the web notice without notices, the lock notices (2 s), the sub menus, the castle
+			player.Call("MainLobbyUI", "OnWebEventButtonClick");
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance.gameObject.activeSelf, 5));
+			Assert.Equal("There are no notices.", MessageBoxUI.Instance._message.text);
+			MessageBoxUI.Instance.Hide();
+			MainLobbyUI lobby = MainLobbyUI.Instance;
+			player.Call("MainLobbyUI", "OnClickPvpLock");
+			player.Call("MainLobbyUI", "OnClickCastleLock");
+			player.Call("MainLobbyUI", "OnClickRaidLock");
+			player.Wait(0.5f);
+			Assert.True(lobby._obj_pvp_lock_notice.activeSelf && lobby._obj_castle_lock_notice.activeSelf && lobby._obj_raid_lock_notice.activeSelf);
+			Assert.True(Game.WaitFor(player, () => !lobby._obj_pvp_lock_notice.activeSelf, 3));
+			lobby.tgl_shop.value = true;
+			player.Call("MainLobbyUI", "OnClickToggleShop");
+			Assert.True(lobby.obj_shop_sub_menu.activeSelf);
+			lobby.tgl_castle.value = true;
+			player.Call("MainLobbyUI", "OnClickToggleCastle");
+			Assert.True(lobby.obj_castle_sub_menu.activeSelf && !lobby.obj_shop_sub_menu.activeSelf);
+			player.Call("MainLobbyUI", "OnClickCastleButton");
+			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_lobby", 20));
 		}
 	}
 
@@ -196,7 +264,7 @@ public class LobbyTests
 		}
 	}
 
-	[Fact(Skip = "fails since the parts were merged; to be mended (see the session note)")]
+	[Fact]
 	public void ANewAccountPlaysTheScenarioThenTheLobbyTutorial()
 	{
 		// an account that has cleared no tutorial
