@@ -333,15 +333,14 @@ public class TutorialUI : MonoBehaviour
 
         if (isNext == true || checkFlag == true)
         {
-            // The first time step 300101 is reached, the box flag is cleared and play re-enters
-            // once with a fresh search, before this call goes on.
+            // The first time step 300101 is reached, the player is asked to play the tutorial or to
+            // skip it (OnPlayTutorialCheck); its OK plays on through Tutorial_Start.
             if (_activeTutorialData != null && _activeTutorialData.ID == 300101 && _isCheckTutorialPlay == false)
             {
-                _isCheckTutorialPlay = true;
-
                 Main.Instance._isTutorialSecondBoxShow = false;
 
-                Play(false);
+                OnPlayTutorialCheck();
+                return;
             }
 
             if (_bFirstPlay == true)

@@ -322,4 +322,29 @@ public class LobbyTests
 			finally { Environment.SetEnvironmentVariable("GAME_SERVER", null); }
 		}
 	}
+
+	[Fact]
+	public void TheLobbyTutorialsSecondStepAsksAndTwoRefusalsSkipItAll()
+	{
+		// the scenario and the first lobby step are cleared; the next step asks before it plays
+		using (GameServer server = ServerWith("\"tutorial\": -1,", "\"tutorial\": 3,"))
+		{
+			try
+			{
+				using (Player player = Game.StartInLobby())
+				{
+					Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance.gameObject.activeSelf, 10));
+					Assert.Equal("Play the tutorial?", MessageBoxUI.Instance._message.text);
+					Assert.False(TutorialUI.Instance.IsPlaying);
+					// Cancel asks again; its OK skips every step
+					player.Call("Main", "OnTutorialSkipSecondQuestion");
+					Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "Replay the tutorial?", 5));
+					player.Call("Main", "Tutorial_Skip");
+					Assert.True(Game.WaitFor(player, () => server.Received.Contains("Tutorial_Skip"), 10));
+					Assert.Equal(0, TutorialUI.Instance._scenarioStep[1]);
+				}
+			}
+			finally { Environment.SetEnvironmentVariable("GAME_SERVER", null); }
+		}
+	}
 }
