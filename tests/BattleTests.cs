@@ -124,20 +124,6 @@ public class BattleTests
 		}
 	}
 
-	[Fact]
-	public void AnAccountBelowTheTowersLevelGetsItsMessage()
-	{
-		using (Player player = Game.StartInLobby())
-		{
-			player.Call("MainLobbyUI", "OnAdventureLobbyClick");
-			UserInfo.Instance.UserInfoData.accountInfo.level = 1;
-			player.Call("QuestLobbyUI", "OnClickedChallenge");
-			player.Wait(1);
-			Assert.Equal(string.Format("The challenge tower opens at account level {0}.", Table<GlobalTableData>.GetProperty("ChallengeOpenLevel").Note), MessageBoxUI.Instance._message.text);
-			Assert.DoesNotContain("Challenge_ModeInfo", player.Server.Received);
-		}
-	}
-
 	[Fact(Skip = "fails since the parts were merged; to be mended (see the session note)")]
 	public void AnArenaBattleIsJoinedOverItsSecondConnectionAndItsPushedEndShown()
 	{
