@@ -78,4 +78,73 @@ public class TowerTests
 			Assert.DoesNotContain("Challenge_ModeInfo", player.Server.Received);
 		}
 	}
+	static void ToRaidInfo(Player player)
+	{
+		player.Call("MainLobbyUI", "OnAdventureLobbyClick");
+		player.Call("QuestLobbyUI", "OnClickBossRaid");
+		Assert.True(Game.WaitFor(player, () => BossRaidInfoUI.Instance.gameObject.activeSelf, 10));
+	}
+
+	[Fact]
+	public void ARaidStartsWithTheAccountsPartyRunsAndEndsWithItsReward()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			ToRaidInfo(player);
+			Assert.Equal("Slime King Raid", BossRaidInfoUI.Instance._label_BossName.text);
+			Assert.Equal(TopInfoUI.TopInfoUIState.kBossRaidInfoUI, TopInfoUI.Instance._state);
+			player.Call("BossRaidInfoUI", "OnClickReady");
+			Assert.True(BossRaidReadyUI.Instance.gameObject.activeSelf);
+			player.Call("BossRaidReadyUI", "OnClickRaidStart");
+			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "raid_01" && BossRaidbattleUI.Instance.gameObject.activeSelf, 25));
+			Assert.Equal(BattleTypeEnum.kBossRaid, BattleManager.Instance.GetCurrentBattleType());
+			Assert.Equal(3, BossRaidManager.Instance._playerParty.Count);
+			Assert.True(BossRaidbattleUI.Instance.raidTeamSlot.All(t => t.gameObject.activeSelf));
+			// the raid's clock counts up until the player stops it
+			Assert.True(Game.WaitFor(player, () => BossRaidbattleUI.Instance._label_Time.text.StartsWith("00:03"), 10));
+			player.Call("BossRaidbattleUI", "OnBackButtonClick");
+			player.Call("BossRaidbattleUI", "StopBossRaid");
+			Assert.True(Game.WaitFor(player, () => BossRaidRewardUI.Instance.gameObject.activeSelf, 15));
+			Assert.Contains("WorldBossraid_End", player.Server.Received);
+			Assert.Equal(BossRaidbattleUI.Instance._score.Get().ToString("N0"), BossRaidRewardUI.Instance._label_NowDamage.text);
+			Assert.Equal("5,000", BossRaidRewardUI.Instance._label_BestDamage.text);
+			Assert.Equal("[ffffff]Red Coin[-] x10", BossRaidRewardUI.Instance._label_reward.text);
+		}
+	}
+
+	[Fact]
+	public void TheRaidRanksAndStoreListTheirRowsAndAPurchaseSpendsRedCoins()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			ToRaidInfo(player);
+			player.Call("BossRaidInfoUI", "OnClickRankList");
+			Assert.True(Game.WaitFor(player, () => BossRaidRankUI.Instance._rankTable.GetComponentsInChildren<RankSlotUI>().Length == 2, 10));
+			player.Call("BossRaidInfoUI", "OnClickRaidStore");
+			Assert.True(BossRaidStore.Instance.gameObject.activeSelf);
+			Assert.Equal("120", TopInfoUI.Instance.label_secretKey_count.text);
+			ShopUIAosSlot[] goods = BossRaidStore.Instance._table.GetComponentsInChildren<ShopUIAosSlot>();
+			Assert.Equal(2, goods.Length);
+			goods[0].OnClickProduct();
+			player.Wait(0.5f);
+			MessageBoxUI.Instance._okButtonMessage.OnClick();
+			Assert.True(Game.WaitFor(player, () => BossRaidStore.Instance.label_red_coin.text == "70", 10));
+			Assert.Contains("Raid_Shop_Purchase", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void ARaidStartWithNoHeroInTheRaidPartyShowsItsMessage()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			ToRaidInfo(player);
+			player.Call("BossRaidInfoUI", "OnClickReady");
+			HeroInven.Instance.HeroInvenData.worldboss_party = new[] { new int[3], new int[3] };
+			player.Call("BossRaidReadyUI", "OnClickRaidStart");
+			player.Wait(1);
+			Assert.Equal("Put at least one hero in the raid party.", MessageBoxUI.Instance._message.text);
+			Assert.DoesNotContain("WorldBossraid_Start", player.Server.Received);
+		}
+	}
 }
