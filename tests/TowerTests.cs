@@ -43,6 +43,9 @@ public class TowerTests
 				Assert.Equal(2, ChallengeTowerUI.Instance.returnFloor);
 			else
 				Assert.True(AdvQuestResultUI.Instance._challengeFailButtonObj.activeSelf);
+			// the floors button leads back to the tower in the lobby
+			player.Call("AdvQuestUI", "ChallengeToTowerUI");
+			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "main_lobby_01" && ChallengeTowerUI.Instance.gameObject.activeSelf, 15));
 		}
 	}
 
@@ -109,6 +112,8 @@ public class TowerTests
 			Assert.Equal(BossRaidbattleUI.Instance._score.Get().ToString("N0"), BossRaidRewardUI.Instance._label_NowDamage.text);
 			Assert.Equal("5,000", BossRaidRewardUI.Instance._label_BestDamage.text);
 			Assert.Equal("[ffffff]Red Coin[-] x10", BossRaidRewardUI.Instance._label_reward.text);
+			player.Call("BossRaidManager", "BossRaidToLobby");
+			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "main_lobby_01" && !BossRaidRewardUI.Instance.gameObject.activeSelf, 15));
 		}
 	}
 

@@ -1,5 +1,6 @@
 // The tower and raid part of the player's scenes: what the challenge tower's and the world boss
-// raid's screens need of the UI scene (their slots and list templates), and the tower's floor scene.
+// raid's screens need of the UI scene (their slots and list templates, the lobby's UI camera, the
+// raid manager), the tower's floor scene and the boss's arena with its named anchors.
 using System.Linq;
 using UnityEngine;
 
