@@ -16,10 +16,11 @@ public static partial class Scenes
 
 		// persistent (DontDestroyOnLoad in Awake), there when LobbyBridge asks whether to play it; its rows
 		// show request messages, and its end resets the battle managers (one copy each: a second destroys
-		// itself and clears Instance; the battle part builds the character manager)
+		// itself and clears Instance)
 		Add<ScenarioTutorialManager>("ScenarioTutorialManager");
 		Add<RequestMessageUI>("PopupLayer/RequestMessageUI");
 		Add<PlayerManager>("NGUILayer/PlayerManager");
+		Add<CharacterManager>("NGUILayer/CharacterManager");
 		Add<TownBattleManager>("NGUILayer/TownBattleManager");
 
 		SelectHeroScreens();
