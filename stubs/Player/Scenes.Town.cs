@@ -144,7 +144,17 @@ public static partial class Scenes
 				"_label_TownBattle_Fail_GetMaterial", "_fail_AddMateriels", "_fail_AddMaterielsCount", "_stars", "sp_mission_stars" })
 				Slots(t, material, 6);
 		});
-		Add<TownBattleUI>("NGUILayer/TownBattleUI");
+		Add<TownBattleUI>("NGUILayer/TownBattleUI", t =>
+		{
+			foreach (string material in new[] { "_label_Material", "_materialGetEffect" })
+				Slots(t, material, 6);
+			foreach (string stars in new[] { "_stars", "_finishStars" })
+				Slots(t, stars, 5);
+			foreach (string skills in new[] { "_skillButton", "_skillJoyButton" })
+				Slots(t, skills, 4);
+			Slots(t, "_townBattleHeroSlotUI", 3);
+			Slots(t, "_partyHeroSlot", 3);
+		});
 	}
 
 	static partial void GuildScreens()
@@ -276,15 +286,17 @@ public static partial class Scenes
 		{
 			// the raided town: its camera (replaced by the battle camera), the places of its
 			// buildings and the battle's managers
-			Add<Camera>("Main Camera").tag = "MainCamera";
+			MainCamera("Main Camera");
+			if (!ResourceManager.Instance.m_resourceMap.ContainsKey("resources/camera/battlemaincamera"))
+				CameraPrefab("resources/camera/BattleMainCamera");
 			Add<TownPositionInfo>("TownPositionInfo", t =>
 			{
 				Slots(t, "TownObjectPositionObj", 11);
 				Slots(t, "PetPositionObj", 11);
-				Slots(t, "ResponsePositionObj", 3);
+				Slots(t, "ResponsePositionObj", 4);
 			});
-			Add<CharacterManager>("CharacterManager");
-			Add<PlayerManager>("PlayerManager");
+			// the battle's character list, unless one lives on from the UI scene
+			if (CharacterManager.Instance == null) Add<CharacterManager>("CharacterManager");
 			built = true;
 			return;
 		}
