@@ -108,7 +108,16 @@ public static partial class Scenes
 			c._heroCardPrefabs.AddComponent<ManageHeroCard>();
 		});
 		Add<GoblinCastleOccurrence>("PopupLayer/GoblinCastleOccurrence");
-		Add<GoblinCastleResultUI>("PopupLayer/GoblinCastleResultUI");
+		Add<GoblinCastleResultUI>("PopupLayer/GoblinCastleResultUI", g =>
+		{
+			Holders(g, "normalReward", 5, 0);
+			g.specialReward = new GoblinCastleResultUI.GoblinCastleRewardItem
+			{
+				obj_reward = Make("PopupLayer/GoblinCastleResultUI/specialReward"),
+				sprite_rewardIcon = Add<UISprite>("PopupLayer/GoblinCastleResultUI/specialReward/icon"),
+				label_rewardCount = Add<UILabel>("PopupLayer/GoblinCastleResultUI/specialReward/count"),
+			};
+		});
 		Add<TownBattleManager>("NGUILayer/TownBattleManager");
 		Add<CastleBattleUI>("NGUILayer/CastleBattleUI");
 		Add<CastleBattleInfoUI>("NGUILayer/CastleBattleUI/CastleBattleInfoUI");
@@ -286,11 +295,14 @@ public static partial class Scenes
 		{
 			// the raided town: its camera (replaced by the battle camera), the places of its
 			// buildings and the battle's managers
-			MainCamera("Main Camera");
-			if (!ResourceManager.Instance.m_resourceMap.ContainsKey("resources/camera/battlemaincamera"))
-				CameraPrefab("resources/camera/BattleMainCamera");
+			Camera camera = MainCamera("Main Camera");
+			// the battle camera prefab, made once (each load clears the resource map)
+			Transform prefab = Make("NGUILayer/Prefabs").transform.Find("BattleMainCamera");
+			if (prefab == null) CameraPrefab("resources/camera/BattleMainCamera");
+			else ResourceManager.Instance.m_resourceMap["resources/camera/battlemaincamera"] = prefab.gameObject;
 			Add<TownPositionInfo>("TownPositionInfo", t =>
 			{
+				t._mainCamera = camera;
 				Slots(t, "TownObjectPositionObj", 11);
 				Slots(t, "PetPositionObj", 11);
 				Slots(t, "ResponsePositionObj", 4);
