@@ -222,7 +222,7 @@ public class TownTests
 	}
 
 	[Fact]
-	public void J27_AMissionIsChosenGradedAndStarted()
+	public void J27_AMissionIsChosenGradedStartedFoughtAndRewarded()
 	{
 		using (Player player = StartInCastle())
 		{
@@ -239,8 +239,15 @@ public class TownTests
 
 			player.Call("CastleMissionUI", "OnClickMissionJoin");
 			player.Call("CastleMissionEnemyInfoUI", "OnClickMissionStart");
-			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_scene01", 10));
+			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_scene01" && TownBattleManager.Instance.State == TownBattleState.kPlaying, 10));
 			Assert.Contains("Castle_Mission_Start", player.Server.Received);
+
+			// the fight runs to its clock, then the mission's end reply gives its points and reward
+			Assert.True(Game.WaitFor(player, () => CastleMissionRewardUI.Instance.gameObject.activeSelf, 20));
+			Assert.Contains("Castle_Mission_End", player.Server.Received);
+			Assert.Equal("190 Point", TownBattleResultUI.Instance.label_mission_get_total_point.text);
+			Assert.Equal("[ffffff]Wood[-] x50", CastleMissionRewardUI.Instance.lable_item_count.text);
+			Assert.Equal("item_wood", CastleMissionRewardUI.Instance.sprite_item.spriteName);
 		}
 	}
 
@@ -261,6 +268,28 @@ public class TownTests
 	}
 
 	[Fact]
+	public void J27_AGoblinCastleOccursAfterARaidIsFoughtAndItsResultShows()
+	{
+		using (Player player = StartInCastle())
+		{
+			Raid(player);
+			player.Call("TownBattleUI", "GoBack");
+			Assert.True(Game.WaitFor(player, () => GoblinCastleOccurrence.Instance.gameObject.activeSelf, 15));
+			Assert.Equal("castle_lobby", Application.loadedLevelName);
+			Assert.Contains("Goblin_Occurrence", player.Server.Received);
+
+			player.Call("GoblinCastleOccurrence", "OnClickBattleStart");
+			player.Call("GoblinCastleEnemyInfoUI", "OnClickBattleStart");
+			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_scene01" && TownBattleManager.Instance.State == TownBattleState.kPlaying, 10));
+			Assert.True(Game.WaitFor(player, () => GoblinCastleResultUI.Instance.gameObject.activeSelf, 20));
+			Assert.Contains("Goblin_BattleEnd", player.Server.Received);
+			Assert.Equal("2/5", GoblinCastleResultUI.Instance.label_normalBox_count.text);
+			Assert.Equal("30", GoblinCastleResultUI.Instance.normalReward[0].label_rewardCount.text);
+			Assert.Equal("1/1", GoblinCastleResultUI.Instance.label_specialBox_count.text);
+		}
+	}
+
+	[Fact]
 	public void J27_AMissionStartWithAnEmptyTeamShowsItsMessage()
 	{
 		using (Player player = StartInCastle())
@@ -277,7 +306,7 @@ public class TownTests
 	}
 
 	[Fact]
-	public void J26_ATownIsRaidedAndTheDefenceHistoryDailyListAndRanksShow()
+	public void J26_TheDefenceHistoryDailyListAndRanksShowAndARevengeStarts()
 	{
 		using (Player player = StartInCastle())
 		{
@@ -295,8 +324,35 @@ public class TownTests
 			TownBattleDefenceListUI.Instance.List[0].OnRevengeClick();
 			Assert.True(Game.WaitFor(player, () => TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kCastleEnemyInfoUI, 10));
 			Assert.Equal("10003", TownBattleManager.Instance._townBattleStart.uid);
+			player.Call("CastleBattleEnemyInfoUI", "OnClickBattlePlayStart");
 			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_scene01", 10));
 			Assert.Contains("Town_Battle_PlayStart", player.Server.Received);
+		}
+	}
+
+	/// <summary>A raid on the offered town, fought to its clock, up to its result.</summary>
+	static void Raid(Player player)
+	{
+		player.Call("CastleLobbyUI", "OnClickCastleBattle");
+		player.Call("CastleBattleInfoUI", "OnClickBattleReady");
+		Assert.True(Game.WaitFor(player, () => CastleBattleEnemyInfoUI.Instance.gameObject.activeSelf, 10));
+		Assert.Equal("Rival", TownBattleManager.Instance._townBattleStart.nickname);
+		player.Call("CastleBattleEnemyInfoUI", "OnClickBattlePlayStart");
+		Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_scene01" && TownBattleManager.Instance.State == TownBattleState.kPlaying, 10));
+		Assert.True(Game.WaitFor(player, () => TownBattleResultUI.Instance._townBattleResultPanel.activeInHierarchy, 20));
+	}
+
+	[Fact]
+	public void J26_ATownIsRaidedToItsClockAndTheResultShowsTheLoot()
+	{
+		using (Player player = StartInCastle())
+		{
+			Raid(player);
+			Assert.Equal(new[] { "Town_Battle_Start", "Town_Battle_PlayStart", "Guardian_List", "Town_Battle_SomeoneHero", "Town_Battle_End" },
+				player.Server.Received.Where(r => r.StartsWith("Town_Battle_") || r == "Guardian_List").SkipWhile(r => r != "Town_Battle_Start"));
+			Assert.Equal("60 taken", TownBattleResultUI.Instance._label_TownBattle_Success_GetMaterial[0].text);
+			Assert.Equal("90 taken", TownBattleResultUI.Instance._label_TownBattle_Success_GetMaterial[1].text);
+			Assert.Equal("25points", TownBattleResultUI.Instance.label_get_score.text);
 		}
 	}
 
