@@ -330,13 +330,15 @@ public class TownTests
 		}
 	}
 
-	/// <summary>A raid on the offered town, fought to its clock, up to its result.</summary>
+	/// <summary>A raid on the town offered after one change, fought to its clock, up to its result.</summary>
 	static void Raid(Player player)
 	{
 		player.Call("CastleLobbyUI", "OnClickCastleBattle");
 		player.Call("CastleBattleInfoUI", "OnClickBattleReady");
 		Assert.True(Game.WaitFor(player, () => CastleBattleEnemyInfoUI.Instance.gameObject.activeSelf, 10));
-		Assert.Equal("Rival", TownBattleManager.Instance._townBattleStart.nickname);
+		Assert.Equal("Rival", CastleBattleEnemyInfoUI.Instance.label_user_nick.text);
+		player.Call("CastleBattleEnemyInfoUI", "OnClickEnemyChange");
+		Assert.True(Game.WaitFor(player, () => CastleBattleEnemyInfoUI.Instance.label_user_nick.text == "Rowan", 10));
 		player.Call("CastleBattleEnemyInfoUI", "OnClickBattlePlayStart");
 		Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_scene01" && TownBattleManager.Instance.State == TownBattleState.kPlaying, 10));
 		Assert.True(Game.WaitFor(player, () => TownBattleResultUI.Instance._townBattleResultPanel.activeInHierarchy, 20));
@@ -348,7 +350,7 @@ public class TownTests
 		using (Player player = StartInCastle())
 		{
 			Raid(player);
-			Assert.Equal(new[] { "Town_Battle_Start", "Town_Battle_PlayStart", "Guardian_List", "Town_Battle_SomeoneHero", "Town_Battle_End" },
+			Assert.Equal(new[] { "Town_Battle_Start", "Town_Battle_EnemmyChange", "Town_Battle_PlayStart", "Guardian_List", "Town_Battle_SomeoneHero", "Town_Battle_End" },
 				player.Server.Received.Where(r => r.StartsWith("Town_Battle_") || r == "Guardian_List").SkipWhile(r => r != "Town_Battle_Start"));
 			Assert.Equal("60 taken", TownBattleResultUI.Instance._label_TownBattle_Success_GetMaterial[0].text);
 			Assert.Equal("90 taken", TownBattleResultUI.Instance._label_TownBattle_Success_GetMaterial[1].text);
