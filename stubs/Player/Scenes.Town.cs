@@ -1,6 +1,7 @@
 // The town's screens (castle lobby, buildings, guardians, constellation, town battle, missions) and
 // the guild's, and the town scenes (castle_lobby), as the code finds them.
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -94,8 +95,18 @@ public static partial class Scenes
 			Holders(c, "townObjectData", 6, 3);
 		});
 		Add<MissionGradeSelectUI>("PopupLayer/MissionGradeSelectUI", g => Holders(g, "missionGrades", 10, 0));
-		Add<CastleBattleTeamUI>("NGUILayer/CastleBattleTeamUI");
-		Add<CastleTeamManageUI>("NGUILayer/CastleTeamManageUI");
+		Add<CastleBattleTeamUI>("NGUILayer/CastleBattleTeamUI", c =>
+		{
+			Slots(c, "_mainTeamHeros", 3);
+			Slots(c, "_supportTeamHeros", 3);
+		});
+		Add<CastleTeamManageUI>("NGUILayer/CastleTeamManageUI", c =>
+		{
+			Slots(c, "event_slot_mainTeam", 3);
+			Slots(c, "event_slot_subTeam", 3);
+			foreach (FormationManageEvent e in c.event_slot_mainTeam.Concat(c.event_slot_subTeam)) Card(e._heroCardPrefab);
+			c._prefabHeroCard.AddComponent<ManageHeroCard>();
+		});
 		Add<CastleMissionRewardUI>("PopupLayer/CastleMissionRewardUI");
 		Add<CastleOpenPupupUI>("PopupLayer/CastleOpenPupupUI");
 		Add<GoblinCastleListUI>("NGUILayer/GoblinCastleListUI", g => g.slot_prefab.AddComponent<GoblinCastleListSlot>());
