@@ -1,6 +1,7 @@
 // The town's screens (castle lobby, buildings, guardians, constellation, town battle, missions) and
 // the guild's, and the town scenes (castle_lobby), as the code finds them.
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -94,8 +95,18 @@ public static partial class Scenes
 			Holders(c, "townObjectData", 6, 3);
 		});
 		Add<MissionGradeSelectUI>("PopupLayer/MissionGradeSelectUI", g => Holders(g, "missionGrades", 10, 0));
-		Add<CastleBattleTeamUI>("NGUILayer/CastleBattleTeamUI");
-		Add<CastleTeamManageUI>("NGUILayer/CastleTeamManageUI");
+		Add<CastleBattleTeamUI>("NGUILayer/CastleBattleTeamUI", c =>
+		{
+			Slots(c, "_mainTeamHeros", 3);
+			Slots(c, "_supportTeamHeros", 3);
+		});
+		Add<CastleTeamManageUI>("NGUILayer/CastleTeamManageUI", c =>
+		{
+			Slots(c, "event_slot_mainTeam", 3);
+			Slots(c, "event_slot_subTeam", 3);
+			foreach (FormationManageEvent e in c.event_slot_mainTeam.Concat(c.event_slot_subTeam)) Card(e._heroCardPrefab);
+			c._prefabHeroCard.AddComponent<ManageHeroCard>();
+		});
 		Add<CastleMissionRewardUI>("PopupLayer/CastleMissionRewardUI");
 		Add<CastleOpenPupupUI>("PopupLayer/CastleOpenPupupUI");
 		Add<GoblinCastleListUI>("NGUILayer/GoblinCastleListUI", g => g.slot_prefab.AddComponent<GoblinCastleListSlot>());
@@ -108,7 +119,16 @@ public static partial class Scenes
 			c._heroCardPrefabs.AddComponent<ManageHeroCard>();
 		});
 		Add<GoblinCastleOccurrence>("PopupLayer/GoblinCastleOccurrence");
-		Add<GoblinCastleResultUI>("PopupLayer/GoblinCastleResultUI");
+		Add<GoblinCastleResultUI>("PopupLayer/GoblinCastleResultUI", g =>
+		{
+			Holders(g, "normalReward", 5, 0);
+			g.specialReward = new GoblinCastleResultUI.GoblinCastleRewardItem
+			{
+				obj_reward = Make("PopupLayer/GoblinCastleResultUI/specialReward"),
+				sprite_rewardIcon = Add<UISprite>("PopupLayer/GoblinCastleResultUI/specialReward/icon"),
+				label_rewardCount = Add<UILabel>("PopupLayer/GoblinCastleResultUI/specialReward/count"),
+			};
+		});
 		Add<TownBattleManager>("NGUILayer/TownBattleManager");
 		Add<CastleBattleUI>("NGUILayer/CastleBattleUI");
 		Add<CastleBattleInfoUI>("NGUILayer/CastleBattleUI/CastleBattleInfoUI");
@@ -144,7 +164,17 @@ public static partial class Scenes
 				"_label_TownBattle_Fail_GetMaterial", "_fail_AddMateriels", "_fail_AddMaterielsCount", "_stars", "sp_mission_stars" })
 				Slots(t, material, 6);
 		});
-		Add<TownBattleUI>("NGUILayer/TownBattleUI");
+		Add<TownBattleUI>("NGUILayer/TownBattleUI", t =>
+		{
+			foreach (string material in new[] { "_label_Material", "_materialGetEffect" })
+				Slots(t, material, 6);
+			foreach (string stars in new[] { "_stars", "_finishStars" })
+				Slots(t, stars, 5);
+			foreach (string skills in new[] { "_skillButton", "_skillJoyButton" })
+				Slots(t, skills, 4);
+			Slots(t, "_townBattleHeroSlotUI", 3);
+			Slots(t, "_partyHeroSlot", 3);
+		});
 	}
 
 	static partial void GuildScreens()
@@ -276,15 +306,20 @@ public static partial class Scenes
 		{
 			// the raided town: its camera (replaced by the battle camera), the places of its
 			// buildings and the battle's managers
-			Add<Camera>("Main Camera").tag = "MainCamera";
+			Camera camera = MainCamera("Main Camera");
+			// the battle camera prefab, made once (each load clears the resource map)
+			Transform prefab = Make("NGUILayer/Prefabs").transform.Find("BattleMainCamera");
+			if (prefab == null) CameraPrefab("resources/camera/BattleMainCamera");
+			else ResourceManager.Instance.m_resourceMap["resources/camera/battlemaincamera"] = prefab.gameObject;
 			Add<TownPositionInfo>("TownPositionInfo", t =>
 			{
+				t._mainCamera = camera;
 				Slots(t, "TownObjectPositionObj", 11);
 				Slots(t, "PetPositionObj", 11);
-				Slots(t, "ResponsePositionObj", 3);
+				Slots(t, "ResponsePositionObj", 4);
 			});
-			Add<CharacterManager>("CharacterManager");
-			Add<PlayerManager>("PlayerManager");
+			// the battle's character list, unless one lives on from the UI scene
+			if (CharacterManager.Instance == null) Add<CharacterManager>("CharacterManager");
 			built = true;
 			return;
 		}
