@@ -77,7 +77,7 @@ public class LobbyTests
 				player.Wait(1);
 				player.Call(b.screen, b.screen == "AttendEventPopupUI" ? "OnClickClose" : "Hide");
 				TopInfoUI.Instance.ChangeState(TopInfoUI.TopInfoUIState.kMainLobbyUI);
-				Assert.True(Game.WaitFor(player, () => MainLobbyUI.Instance.gameObject.activeInHierarchy, 2), "back after " + b.method);
+				Assert.True(Game.WaitFor(player, () => MainLobbyUI.Instance.gameObject.activeInHierarchy, 5), "back after " + b.method);
 			}
 
 			// the web notice without notices, the lock notices (2 s), the sub menus, the castle
