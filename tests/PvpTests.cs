@@ -1,0 +1,78 @@
+using UnityEngine;
+using Xunit;
+
+// J22-J23: the PvP team and the PvP arena, through the program.
+public class PvpTests
+{
+	[Fact]
+	public void APvpTeamMatchIsStartedFoughtToTheClockAndItsPointsShown()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			// the lobby's PvP button asks for the team battle check, whose reply opens the PvP screen
+			player.Call("AccountUI", "SendCheckTeamBattleJoin");
+			Assert.True(Game.WaitFor(player, () => PvpModeUI.Instance.gameObject.activeSelf, 10));
+			Assert.Equal(5, PvpTeamManager.Instance._pvpTeamInfo.pvp_play_point);
+			player.Call("PvpTeamUI", "OnPvpTeamStartClick");
+			Assert.True(Game.WaitFor(player, () => PvpTeamManager.Instance._enemmyParty.Count > 0, 25));
+			Assert.Equal(BattleTypeEnum.kPvpTeam, BattleManager.Instance.GetCurrentBattleType());
+			Assert.Equal(2, PvpTeamManager.Instance._enemmyParty.Count);
+			// no hit lands on the stand-in: the match runs to its clock and ends in a draw
+			Assert.True(Game.WaitFor(player, () => PvpTeamResultUI.Instance.gameObject.activeSelf, 40));
+			Assert.Equal(PvpTeamIsWin.kDraw, PvpTeamManager.Instance._isWin);
+			Assert.Equal(1010, PvpTeamManager.Instance._pvpTeamEnd.current_point);
+			Assert.StartsWith("1,010", PvpTeamResultUI.Instance._label_PvpTeamResulCurScore_Win.text);
+		}
+	}
+
+	[Fact]
+	public void APvpTeamStartWithTooFewHeroesShowsItsMessage()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			// the lobby's PvP button asks for the team battle check, whose reply opens the PvP screen
+			player.Call("AccountUI", "SendCheckTeamBattleJoin");
+			Assert.True(Game.WaitFor(player, () => PvpModeUI.Instance.gameObject.activeSelf, 10));
+			HeroInven.Instance.HeroInvenData.teamBattle_party = new int[6];
+			player.Call("PvpTeamUI", "OnPvpTeamStartClick");
+			player.Wait(1);
+			Assert.Equal("Set up your team first.", MessageBoxUI.Instance._message.text);
+			Assert.DoesNotContain("Pvp_Team_Battle_Start", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void AnArenaBattleIsJoinedOverItsSecondConnectionAndItsPushedEndShown()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("AccountUI", "SendCheckTeamBattleJoin");
+			Assert.True(Game.WaitFor(player, () => PvpModeUI.Instance.gameObject.activeSelf, 10));
+			player.Call("PvpModeUI", "OnPvpArenaClick");
+			Assert.True(Game.WaitFor(player, () => PvpArenaUI.Instance.gameObject.activeSelf && PvpArenaManager.Instance._pvpArenaInfo != null, 10));
+			player.Call("PvpArenaUI", "OnPvpArenaStartClick");
+			Assert.True(Game.WaitFor(player, () => PvpArenaResultUI.Instance.gameObject.activeSelf, 30));
+			Assert.Equal("PVP_8", Application.loadedLevelName);
+			var sent = player.Server.Received;
+			foreach (string type in new[] { "Pvp_Arena_Battle_Join", "Pvp_Arena_Battle_Ready", "Pvp_Arena_Battle_Start" })
+				Assert.Contains(type, sent);
+		}
+	}
+
+	[Fact]
+	public void AnArenaStartWithoutTicketsShowsItsMessage()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("AccountUI", "SendCheckTeamBattleJoin");
+			Assert.True(Game.WaitFor(player, () => PvpModeUI.Instance.gameObject.activeSelf, 10));
+			player.Call("PvpModeUI", "OnPvpArenaClick");
+			Assert.True(Game.WaitFor(player, () => PvpArenaUI.Instance.gameObject.activeSelf && PvpArenaManager.Instance._pvpArenaInfo != null, 10));
+			PvpArenaManager.Instance._pvpArenaInfo.pvp_arena_play_point = 0;
+			player.Call("PvpArenaUI", "OnPvpArenaStartClick");
+			player.Wait(1);
+			Assert.StartsWith("No arena tickets left.", MessageBoxUI.Instance._message.text);
+			Assert.DoesNotContain("Pvp_Arena_Battle_Join", player.Server.Received);
+		}
+	}
+}
