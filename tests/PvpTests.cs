@@ -51,10 +51,19 @@ public class PvpTests
 			player.Call("PvpModeUI", "OnPvpArenaClick");
 			Assert.True(Game.WaitFor(player, () => PvpArenaUI.Instance.gameObject.activeSelf && PvpArenaManager.Instance._pvpArenaInfo != null, 10));
 			player.Call("PvpArenaUI", "OnPvpArenaStartClick");
-			Assert.True(Game.WaitFor(player, () => PvpArenaResultUI.Instance.gameObject.activeSelf, 30));
+			// the battle runs in PVP_8 over a second connection, its clock counting down from the start's 24 s
+			Assert.True(Game.WaitFor(player, () => PvpArenaBattleUI.Instance._label_CountDownTime.text == "0:22", 30));
 			Assert.Equal("PVP_8", Application.loadedLevelName);
+			Assert.Equal(BattleTypeEnum.kPvpArena, BattleManager.Instance.GetCurrentBattleType());
+			Assert.Equal(2, player.Server.Connections);
+			// at 20 s left the clock asks for the end time, and the server pushes the end
+			Assert.True(Game.WaitFor(player, () => PvpArenaResultUI.Instance.gameObject.activeSelf, 15));
+			// the result shows after its time-over banner
+			Assert.True(Game.WaitFor(player, () => PvpArenaResultUI.Instance._label_variable_pointPlus.text == "10p", 5));
+			Assert.Equal(BattleTypeEnum.kBattleTypeNone, BattleManager.Instance.GetCurrentBattleType());
+			Assert.True(Game.WaitFor(player, () => player.Server.Connections == 1, 5));
 			var sent = player.Server.Received;
-			foreach (string type in new[] { "Pvp_Arena_Battle_Join", "Pvp_Arena_Battle_Ready", "Pvp_Arena_Battle_Start" })
+			foreach (string type in new[] { "Pvp_Arena_Battle_Join", "Pvp_Arena_Battle_Ready", "Pvp_Arena_Battle_Start", "Pvp_Arena_Battle_EndTime" })
 				Assert.Contains(type, sent);
 		}
 	}

@@ -47,6 +47,9 @@ public class GameServer : IDisposable
 	/// <summary>The request type names received so far, in arrival order (the ping is not counted).</summary>
 	public List<string> Received { get { lock (_received) return new List<string>(_received); } }
 
+	/// <summary>The connections open now (HTTP and TCP; the PvP arena opens a second TCP one).</summary>
+	public int Connections { get { lock (_clients) return _clients.Count; } }
+
 	/// <summary>Listens on host; a port of 0 takes a free one (see HttpPort, TcpPort).</summary>
 	public void Start(string host = "127.0.0.1", int httpPort = 0, int tcpPort = 0)
 	{

@@ -15,7 +15,6 @@ public static partial class Scenes
 		// the scene data of Main: the anchor where a battle scene places the party
 		Main.Instance.responePosition = "StartPosition";
 		Add<QuestManager>("QuestManager");
-		Add<CharacterManager>("CharacterManager");
 		Add<HeroUIValidation>("NGUILayer/HeroUIValidation");
 		Add<StageDataPanel>("NGUILayer/QuestLobbyUI/StageDataPanel", s =>
 		{

@@ -6,7 +6,9 @@ public static partial class Scenes
 {
 	static partial void PvpScreens()
 	{
-		Add<ArenaSocket>("ArenaSocket");
+		// beside the game connection, whose socket is read before the loading screen's frame: a
+		// reply to what a scene's start sends arrives after the loading is over
+		Add<ArenaSocket>("ClientSocket/ArenaSocket");
 		Add<TeamManageUI>("NGUILayer/TeamManageUI");
 		Add<PvpTeamUI>("NGUILayer/PvpTeamUI");
 		Add<PvpTeamInfoUI>("NGUILayer/PvpTeamUI/PvpTeamInfoUI");
