@@ -35,6 +35,7 @@ public class PvpTeamManager : MonoBehaviour
 		PacketManager.Instance.AddPacket(PacketType.Pvp_Team_Info, Recv_S2C_PvpInfo);
 		PacketManager.Instance.AddPacket(PacketType.Pvp_Team_Battle_Start, PvpTeamStart_Recv);
 		PacketManager.Instance.AddPacket(PacketType.Pvp_Team_Battle_End, Recv_S2C_PvpTeamEnd);
+		PacketManager.Instance.AddPacket(PacketType.Pvp_Team_Reward_List, Recv_S2C_Pvp_Team_reward_List);
 	}
 
 	void Update()
@@ -89,6 +90,14 @@ public class PvpTeamManager : MonoBehaviour
 		CPacket send_packet = new CPacket();
 		send_packet.AddBsonPacket(data, PacketType.Pvp_Team_Reward_List);
 		ClientSocket.Instance.SendPacketWaitRequest(send_packet);
+	}
+
+	// The reward list screen builds its rows for the tab it shows once the list has come.
+	void Recv_S2C_Pvp_Team_reward_List(CPacket packet)
+	{
+		S2C_PvpTeamRewardList rewardList = packet.GetBsonPacket<S2C_PvpTeamRewardList>();
+		PvpTeamRewardList.Instance._rewardListCount = rewardList.reward_item.Length;
+		PvpTeamRewardList.Instance.SwitchState(PvpTeamRewardList.Instance._state);
 	}
 
 	public void Send_C2S_PvpTeamStart()

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -12,7 +13,18 @@ public class PvpTests
 			// the lobby's PvP button asks for the team battle check, whose reply opens the PvP screen
 			player.Call("AccountUI", "SendCheckTeamBattleJoin");
 			Assert.True(Game.WaitFor(player, () => PvpModeUI.Instance.gameObject.activeSelf, 10));
-			Assert.Equal(5, PvpTeamManager.Instance._pvpTeamInfo.pvp_play_point);
+			// the team battle's button: its season info and the ranks
+			player.Call("PvpModeUI", "OnPvpTeamClick");
+			Assert.True(Game.WaitFor(player, () => PvpTeamInfoUI.Instance._label_PvpTeamPlayPoint.text == "Tickets 5/5", 10));
+			Assert.True(Game.WaitFor(player, () => PvpTeamRankUI.Instance.GetComponentsInChildren<RankSlotUI>().Any(r => r._label_NickName.text == "Rival"), 5));
+			// the reward list: the rank rewards of the season's group
+			player.Call("PvpTeamUI", "OnPvpTeamRewardClick");
+			Assert.True(Game.WaitFor(player, () => PvpTeamRewardList.Instance._listRankTable.GetComponentsInChildren<PvpTeamRewardListItem>().Length == 4, 5));
+			Assert.Equal("[ffffff]Gem[-] x500", PvpTeamRewardList.Instance._listRankTable.GetComponentsInChildren<PvpTeamRewardListItem>()[0]._label_Reward.text);
+			// readied against the matched team, then started
+			player.Call("PvpTeamUI", "OnClickPvpTeamReady");
+			Assert.True(Game.WaitFor(player, () => PvpTeamReadyUI.Instance.label_enemyNick.text == "Rival", 10));
+			Assert.Equal("Lv.8(+0)", PvpTeamReadyUI.Instance.enemyHero_slot[0].label_hero_level.text);
 			player.Call("PvpTeamUI", "OnPvpTeamStartClick");
 			Assert.True(Game.WaitFor(player, () => PvpTeamManager.Instance._enemmyParty.Count > 0, 25));
 			Assert.Equal(BattleTypeEnum.kPvpTeam, BattleManager.Instance.GetCurrentBattleType());

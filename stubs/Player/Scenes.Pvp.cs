@@ -17,7 +17,14 @@ public static partial class Scenes
 		{
 			Items(r, "myHero_slot", 3);
 			Items(r, "enemyHero_slot", 3);
-			Slots(r, "myHero_position", 3);
+			// each slot's grade stars
+			for (int i = 0; i < 3; i++)
+			{
+				r.myHero_slot[i].sprite_grade = Stars("NGUILayer/PvpTeamReadyUI/myHero_star" + i);
+				r.enemyHero_slot[i].sprite_grade = Stars("NGUILayer/PvpTeamReadyUI/enemyHero_star" + i);
+			}
+			// a place per entry of the team's party (six)
+			Slots(r, "myHero_position", 6);
 			Slots(r, "enemyHero_position", 3);
 		});
 		Add<PvpTeamManageUI>("NGUILayer/PvpTeamManageUI");
@@ -33,7 +40,17 @@ public static partial class Scenes
 			r._pvpTeamResultAni_Defeat.gameObject.AddComponent<UIPlaySound>();
 			r._pvpTeamResultAni_Draw.gameObject.AddComponent<UIPlaySound>();
 		});
-		Add<PvpTeamRewardList>("NGUILayer/PvpTeamRewardList");
+		Add<PvpTeamRewardList>("NGUILayer/PvpTeamRewardList", r =>
+		{
+			// the tabs, told apart by their names, the lists' drag areas and the row template
+			r._tab_GroupRank.name = "Tab_GroupRank";
+			r._tab_GroupRank.AddComponent<UIToggle>();
+			r._tab_AllRank.name = "Tab_AllRank";
+			r._tab_AllRank.AddComponent<UIToggle>();
+			Add<BoxCollider>("NGUILayer/PvpTeamRewardList/_groupRankList/ViewportDummy");
+			Add<BoxCollider>("NGUILayer/PvpTeamRewardList/_allRankList/ViewportDummy");
+			Prefab(r._itemPrefab).AddComponent<PvpTeamRewardListItem>();
+		});
 		Add<PvpTeamRewardPopup>("PopupLayer/PvpTeamRewardPopup");
 		Add<PvpArenaUI>("NGUILayer/PvpArenaUI");
 		Add<PvpArenaInfoUI>("NGUILayer/PvpArenaUI/PvpArenaInfoUI");
@@ -50,6 +67,13 @@ public static partial class Scenes
 		Add<PvpArenaRewardList>("NGUILayer/PvpArenaRewardList");
 		Add<PvpArenaResponUI>("NGUILayer/PvpArenaResponUI");
 		Add<PvpArenaMatchingInfoUI>("NGUILayer/PvpArenaMatchingInfoUI");
+	}
+
+	static UISprite[] Stars(string path)
+	{
+		var stars = new UISprite[5];
+		for (int i = 0; i < stars.Length; i++) stars[i] = Add<UISprite>(path + "/" + i);
+		return stars;
 	}
 
 	static partial void PvpScene(string name, ref bool built)
