@@ -61,14 +61,18 @@ public static partial class Scenes
 			Slots(b, "_joystickSkillButton", 4);
 			Slots(b, "_partyHeroSlot", 3);
 			Slots(b, "_arenaBattleRankList", 8);
+			// a slot points at a player's buff only while the battle runs
+			b._arenaBattleRankListPlayer._buffScript = None(b._arenaBattleRankListPlayer._buffScript);
+			foreach (PvpArenaPlayerSlot slot in b._arenaBattleRankList) slot._buffScript = None(slot._buffScript);
 		});
-		Add<PvpArenaResultUI>("NGUILayer/PvpArenaResultUI");
+		Add<PvpArenaResultUI>("NGUILayer/PvpArenaResultUI", r => Slots(r, "_resultRankSlots", PvpArenaResultUI.kRankMax));
 		Add<PvpArenaMyReward>("NGUILayer/PvpArenaMyReward");
 		Add<PvpArenaRewardList>("NGUILayer/PvpArenaRewardList");
 		Add<PvpArenaResponUI>("NGUILayer/PvpArenaResponUI");
 		Add<PvpArenaMatchingInfoUI>("NGUILayer/PvpArenaMatchingInfoUI");
 	}
 
+	/// <summary>The five grade stars of a hero slot, under path.</summary>
 	static UISprite[] Stars(string path)
 	{
 		var stars = new UISprite[5];
