@@ -6,7 +6,9 @@ public static partial class Scenes
 {
 	static partial void PvpScreens()
 	{
-		Add<ArenaSocket>("ArenaSocket");
+		// beside the game connection, whose socket is read before the loading screen's frame: a
+		// reply to what a scene's start sends arrives after the loading is over
+		Add<ArenaSocket>("ClientSocket/ArenaSocket");
 		Add<TeamManageUI>("NGUILayer/TeamManageUI");
 		Add<PvpTeamUI>("NGUILayer/PvpTeamUI");
 		Add<PvpTeamInfoUI>("NGUILayer/PvpTeamUI/PvpTeamInfoUI");
@@ -15,7 +17,14 @@ public static partial class Scenes
 		{
 			Items(r, "myHero_slot", 3);
 			Items(r, "enemyHero_slot", 3);
-			Slots(r, "myHero_position", 3);
+			// each slot's grade stars
+			for (int i = 0; i < 3; i++)
+			{
+				r.myHero_slot[i].sprite_grade = Stars("NGUILayer/PvpTeamReadyUI/myHero_star" + i);
+				r.enemyHero_slot[i].sprite_grade = Stars("NGUILayer/PvpTeamReadyUI/enemyHero_star" + i);
+			}
+			// a place per entry of the team's party (six)
+			Slots(r, "myHero_position", 6);
 			Slots(r, "enemyHero_position", 3);
 		});
 		Add<PvpTeamManageUI>("NGUILayer/PvpTeamManageUI");
@@ -31,7 +40,17 @@ public static partial class Scenes
 			r._pvpTeamResultAni_Defeat.gameObject.AddComponent<UIPlaySound>();
 			r._pvpTeamResultAni_Draw.gameObject.AddComponent<UIPlaySound>();
 		});
-		Add<PvpTeamRewardList>("NGUILayer/PvpTeamRewardList");
+		Add<PvpTeamRewardList>("NGUILayer/PvpTeamRewardList", r =>
+		{
+			// the tabs, told apart by their names, the lists' drag areas and the row template
+			r._tab_GroupRank.name = "Tab_GroupRank";
+			r._tab_GroupRank.AddComponent<UIToggle>();
+			r._tab_AllRank.name = "Tab_AllRank";
+			r._tab_AllRank.AddComponent<UIToggle>();
+			Add<BoxCollider>("NGUILayer/PvpTeamRewardList/_groupRankList/ViewportDummy");
+			Add<BoxCollider>("NGUILayer/PvpTeamRewardList/_allRankList/ViewportDummy");
+			Prefab(r._itemPrefab).AddComponent<PvpTeamRewardListItem>();
+		});
 		Add<PvpTeamRewardPopup>("PopupLayer/PvpTeamRewardPopup");
 		Add<PvpArenaUI>("NGUILayer/PvpArenaUI");
 		Add<PvpArenaInfoUI>("NGUILayer/PvpArenaUI/PvpArenaInfoUI");
@@ -42,12 +61,23 @@ public static partial class Scenes
 			Slots(b, "_joystickSkillButton", 4);
 			Slots(b, "_partyHeroSlot", 3);
 			Slots(b, "_arenaBattleRankList", 8);
+			// a slot points at a player's buff only while the battle runs
+			b._arenaBattleRankListPlayer._buffScript = None(b._arenaBattleRankListPlayer._buffScript);
+			foreach (PvpArenaPlayerSlot slot in b._arenaBattleRankList) slot._buffScript = None(slot._buffScript);
 		});
-		Add<PvpArenaResultUI>("NGUILayer/PvpArenaResultUI");
+		Add<PvpArenaResultUI>("NGUILayer/PvpArenaResultUI", r => Slots(r, "_resultRankSlots", PvpArenaResultUI.kRankMax));
 		Add<PvpArenaMyReward>("NGUILayer/PvpArenaMyReward");
 		Add<PvpArenaRewardList>("NGUILayer/PvpArenaRewardList");
 		Add<PvpArenaResponUI>("NGUILayer/PvpArenaResponUI");
 		Add<PvpArenaMatchingInfoUI>("NGUILayer/PvpArenaMatchingInfoUI");
+	}
+
+	/// <summary>The five grade stars of a hero slot, under path.</summary>
+	static UISprite[] Stars(string path)
+	{
+		var stars = new UISprite[5];
+		for (int i = 0; i < stars.Length; i++) stars[i] = Add<UISprite>(path + "/" + i);
+		return stars;
 	}
 
 	static partial void PvpScene(string name, ref bool built)

@@ -1,0 +1,99 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// J22-J23: the PvP team and the PvP arena, through the program.
+public class PvpTests
+{
+	[Fact]
+	public void APvpTeamMatchIsStartedFoughtToTheClockAndItsPointsShown()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			// the lobby's PvP button asks for the team battle check, whose reply opens the PvP screen
+			player.Call("AccountUI", "SendCheckTeamBattleJoin");
+			Assert.True(Game.WaitFor(player, () => PvpModeUI.Instance.gameObject.activeSelf, 10));
+			// the team battle's button: its season info and the ranks
+			player.Call("PvpModeUI", "OnPvpTeamClick");
+			Assert.True(Game.WaitFor(player, () => PvpTeamInfoUI.Instance._label_PvpTeamPlayPoint.text == "Tickets 5/5", 10));
+			Assert.True(Game.WaitFor(player, () => PvpTeamRankUI.Instance.GetComponentsInChildren<RankSlotUI>().Any(r => r._label_NickName.text == "Rival"), 5));
+			// the reward list: the rank rewards of the season's group
+			player.Call("PvpTeamUI", "OnPvpTeamRewardClick");
+			Assert.True(Game.WaitFor(player, () => PvpTeamRewardList.Instance._listRankTable.GetComponentsInChildren<PvpTeamRewardListItem>().Length == 4, 5));
+			Assert.Equal("[ffffff]Gem[-] x500", PvpTeamRewardList.Instance._listRankTable.GetComponentsInChildren<PvpTeamRewardListItem>()[0]._label_Reward.text);
+			// readied against the matched team, then started
+			player.Call("PvpTeamUI", "OnClickPvpTeamReady");
+			Assert.True(Game.WaitFor(player, () => PvpTeamReadyUI.Instance.label_enemyNick.text == "Rival", 10));
+			Assert.Equal("Lv.8(+0)", PvpTeamReadyUI.Instance.enemyHero_slot[0].label_hero_level.text);
+			player.Call("PvpTeamUI", "OnPvpTeamStartClick");
+			Assert.True(Game.WaitFor(player, () => PvpTeamManager.Instance._enemmyParty.Count > 0, 25));
+			Assert.Equal(BattleTypeEnum.kPvpTeam, BattleManager.Instance.GetCurrentBattleType());
+			Assert.Equal(2, PvpTeamManager.Instance._enemmyParty.Count);
+			// no hit lands on the stand-in: the match runs to its clock and ends in a draw
+			Assert.True(Game.WaitFor(player, () => PvpTeamResultUI.Instance.gameObject.activeSelf, 40));
+			Assert.Equal(PvpTeamIsWin.kDraw, PvpTeamManager.Instance._isWin);
+			Assert.Equal(1010, PvpTeamManager.Instance._pvpTeamEnd.current_point);
+			Assert.StartsWith("1,010", PvpTeamResultUI.Instance._label_PvpTeamResulCurScore_Win.text);
+		}
+	}
+
+	[Fact]
+	public void APvpTeamStartWithTooFewHeroesShowsItsMessage()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			// the lobby's PvP button asks for the team battle check, whose reply opens the PvP screen
+			player.Call("AccountUI", "SendCheckTeamBattleJoin");
+			Assert.True(Game.WaitFor(player, () => PvpModeUI.Instance.gameObject.activeSelf, 10));
+			HeroInven.Instance.HeroInvenData.teamBattle_party = new int[6];
+			player.Call("PvpTeamUI", "OnPvpTeamStartClick");
+			player.Wait(1);
+			Assert.Equal("Set up your team first.", MessageBoxUI.Instance._message.text);
+			Assert.DoesNotContain("Pvp_Team_Battle_Start", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void AnArenaBattleIsJoinedOverItsSecondConnectionAndItsPushedEndShown()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("AccountUI", "SendCheckTeamBattleJoin");
+			Assert.True(Game.WaitFor(player, () => PvpModeUI.Instance.gameObject.activeSelf, 10));
+			player.Call("PvpModeUI", "OnPvpArenaClick");
+			Assert.True(Game.WaitFor(player, () => PvpArenaUI.Instance.gameObject.activeSelf && PvpArenaManager.Instance._pvpArenaInfo != null, 10));
+			player.Call("PvpArenaUI", "OnPvpArenaStartClick");
+			// the battle runs in PVP_8 over a second connection, its clock counting down from the start's 24 s
+			Assert.True(Game.WaitFor(player, () => PvpArenaBattleUI.Instance._label_CountDownTime.text == "0:22", 30));
+			Assert.Equal("PVP_8", Application.loadedLevelName);
+			Assert.Equal(BattleTypeEnum.kPvpArena, BattleManager.Instance.GetCurrentBattleType());
+			Assert.Equal(2, player.Server.Connections);
+			// at 20 s left the clock asks for the end time, and the server pushes the end
+			Assert.True(Game.WaitFor(player, () => PvpArenaResultUI.Instance.gameObject.activeSelf, 15));
+			// the result shows after its time-over banner
+			Assert.True(Game.WaitFor(player, () => PvpArenaResultUI.Instance._label_variable_pointPlus.text == "10p", 5));
+			Assert.Equal(BattleTypeEnum.kBattleTypeNone, BattleManager.Instance.GetCurrentBattleType());
+			Assert.True(Game.WaitFor(player, () => player.Server.Connections == 1, 5));
+			var sent = player.Server.Received;
+			foreach (string type in new[] { "Pvp_Arena_Battle_Join", "Pvp_Arena_Battle_Ready", "Pvp_Arena_Battle_Start", "Pvp_Arena_Battle_EndTime" })
+				Assert.Contains(type, sent);
+		}
+	}
+
+	[Fact]
+	public void AnArenaStartWithoutTicketsShowsItsMessage()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("AccountUI", "SendCheckTeamBattleJoin");
+			Assert.True(Game.WaitFor(player, () => PvpModeUI.Instance.gameObject.activeSelf, 10));
+			player.Call("PvpModeUI", "OnPvpArenaClick");
+			Assert.True(Game.WaitFor(player, () => PvpArenaUI.Instance.gameObject.activeSelf && PvpArenaManager.Instance._pvpArenaInfo != null, 10));
+			PvpArenaManager.Instance._pvpArenaInfo.pvp_arena_play_point = 0;
+			player.Call("PvpArenaUI", "OnPvpArenaStartClick");
+			player.Wait(1);
+			Assert.StartsWith("No arena tickets left.", MessageBoxUI.Instance._message.text);
+			Assert.DoesNotContain("Pvp_Arena_Battle_Join", player.Server.Received);
+		}
+	}
+}
