@@ -14,7 +14,7 @@ public class BattleTests
 		Assert.True(Game.WaitFor(player, () => AdvReadyUI.Instance.gameObject.activeSelf, 10));
 	}
 
-	[Fact(Skip = "fails since the parts were merged; to be mended (see the session note)")]
+	[Fact]
 	public void AnAdventureStageIsStartedFoughtGivenUpAndItsResultShown()
 	{
 		using (Player player = Game.StartInLobby())
@@ -68,7 +68,7 @@ public class BattleTests
 		}
 	}
 
-	[Fact(Skip = "fails since the parts were merged; to be mended (see the session note)")]
+	[Fact]
 	public void TheFightSpawnsFindsTargetsWalksUpSwingsAndCastsASkill()
 	{
 		using (Player player = Game.StartInLobby())

@@ -15,7 +15,6 @@ public static partial class Scenes
 		// the scene data of Main: the anchor where a battle scene places the party
 		Main.Instance.responePosition = "StartPosition";
 		Add<QuestManager>("QuestManager");
-		Add<CharacterManager>("CharacterManager");
 		Add<HeroUIValidation>("NGUILayer/HeroUIValidation");
 		Add<StageDataPanel>("NGUILayer/QuestLobbyUI/StageDataPanel", s =>
 		{
@@ -35,6 +34,7 @@ public static partial class Scenes
 			Prefab(a._heroCardPrefabs).AddComponent<ManageHeroCard>();
 			Prefab(a._portionPrefab).AddComponent<HeroPortionCard>();
 			Prefab(a.obj_reward_item_list_slot).AddComponent<AdvReadyRewardItemSlot>();
+			Prefab(a._advFriendSlotUIRes).AddComponent<AdvFriendSlotUI>();
 			a.obj_reward_item_list_root.AddComponent<UITable>();
 		});
 		Add<AdvQuestUI>("NGUILayer/AdvQuestUI", a =>

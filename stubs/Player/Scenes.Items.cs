@@ -133,7 +133,7 @@ public static partial class Scenes
 	/// themselves in Awake, so each is built active, the parts before their parent.</summary>
 	static void CostumeScreens()
 	{
-		if (LinkObjects.Instance == null) Add<LinkObjects>("LinkObjects");
+		if (LinkObjects.Instance == null) Add<LinkObjects>("NGUILayer/LinkObjects");
 		Add<CostumeListUI>("NGUILayer/CostumeUI/CostumeListUI", l =>
 		{
 			l.objListSlot.AddComponent<UIDragCamera>();
