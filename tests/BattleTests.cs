@@ -69,6 +69,25 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void AShardDrawReachesTheAccount()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("MainLobbyUI", "OnAdventureLobbyClick");
+			Assert.True(Game.WaitFor(player, () => QuestLobbyUI.Instance.AdvInfoData != null, 10));
+			player.Call("ShardUI", "OnClickShardPanel");
+			Assert.Equal("25", ShardUI.Instance._TextMyShardCount.text);
+			ShardUI.Instance.OnClickGetMonster(ShardUI.Instance._getNormalShardButton_sprite.gameObject);
+			MessageBoxUI.Instance._okButtonMessage.OnClick();
+			// the drawn hero is shown, and the panel shows the account's shards after the draw
+			Assert.True(Game.WaitFor(player, () => ShardUI.Instance._TextMyShardCount.text == "15", 10));
+			Assert.Contains("Arthur", CommonUI.Instance._modelName.text);
+			Assert.Equal(1, UserInfo.Instance.UserInfoData.areaBossShard[0].getCountNormal);
+			Assert.Contains("Shard_Get_Normal", player.Server.Received);
+		}
+	}
+
+	[Fact]
 	public void TheFightSpawnsFindsTargetsWalksUpSwingsAndCastsASkill()
 	{
 		using (Player player = Game.StartInLobby())

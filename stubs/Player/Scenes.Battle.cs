@@ -1,6 +1,7 @@
 // The battle part of the player's scenes: the adventure, tower and raid screens of the UI scene, and
 // the battle scenes with the named anchors that only the scene files gave.
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -21,7 +22,19 @@ public static partial class Scenes
 			Prefab(s.obj_stage_list_slot).AddComponent<UIDragCamera>();
 			Slots(s.obj_stage_list_slot.AddComponent<AdvStageSllot>(), "sprite_star_icon", 3);
 		});
-		Add<ShardUI>("NGUILayer/QuestLobbyUI/ShardUI");
+		Add<ShardUI>("NGUILayer/QuestLobbyUI/ShardUI", s =>
+		{
+			// the six area tabs (named as OnClickTab reads them): a toggle with its name label each
+			s._TabArea = Enumerable.Range(0, 6).Select(i => Make("NGUILayer/QuestLobbyUI/ShardUI/Tab_ShardMenu_Group" + i)).ToArray();
+			s._tabAreaName = s._TabArea.Select(t =>
+			{
+				t.AddComponent<UIToggle>();
+				return Add<UILabel>("NGUILayer/QuestLobbyUI/ShardUI/" + t.name + "/Name");
+			}).ToArray();
+			// the claim buttons, told apart by their names
+			s._getNormalShardButton_sprite.name = "GetNormalButton";
+			s._getBossShardButton_sprite.name = "GetBossButton";
+		});
 		Add<AdvShardPanelUI>("NGUILayer/AdvShardPanelUI");
 		Add<AdvReadyUI>("NGUILayer/AdvReadyUI", a =>
 		{
