@@ -106,6 +106,53 @@ public class BattleTests
 		}
 	}
 
+	[Fact]
+	public void HitsBuffsAndDeathsFollowTheCharactersRulesUntilTheStageIsCleared()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			ToReadyScreen(player);
+			player.Call("AdvReadyUI", "OnClickStartAdv");
+			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "adv_01_01" && AdvQuestUI.Instance._label_Clear_Time.text == "00:01", 25));
+			Character hero = PlayerManager.Instance.GetPlayCharacter();
+
+			// a skill's buff option: its damage cut holds for the option's time (2 s), then the buff is gone
+			hero.AddBuff(ActiveSkillLevelTable.GetPropertySkillData(10012, 1), 0);
+			Assert.Equal(3000, hero.GetBuffOptionPoint(OptionTypeEnum.kDAMAGE_DOWN));
+			player.Wait(2.5f);
+			Assert.Equal(0, hero.GetBuffOptionPoint(OptionTypeEnum.kDAMAGE_DOWN));
+			Assert.Empty(hero.GetComponents<Buff>());
+
+			// the art's clips carry the hit frames: here the test plays each swing's hit event
+			CharacterAnimationEvent clip = hero.GetComponent<CharacterAnimationEvent>();
+			Assert.True(Game.WaitFor(player, () => hero._target != null && hero._currentState.StateType == CharacterStateType.eAttack, 20));
+			Character first = hero._target;
+			clip.SetAnimationEvent(AnimationEventType.Attacked);
+			Assert.True(first._hp < first._maxHp);
+			// a second hit event in the same swing deals nothing (the base attack hits on its first)
+			int hp = first._hp;
+			clip.SetAnimationEvent(AnimationEventType.Attacked);
+			Assert.Equal(hp, (int)first._hp);
+			for (int i = 0; i < 200 && !first.IsDead; i++)
+			{
+				player.Wait(0.1f);
+				if (hero._target == first && hero.HitCount == 0) clip.SetAnimationEvent(AnimationEventType.Attacked);
+			}
+			// the dead monster leaves the roster; the boss is next, and its death clears the stage
+			Assert.Equal(CharacterStateType.eDead, first._currentState.StateType);
+			Assert.DoesNotContain(first, CharacterManager.Instance.GetCharacters());
+			for (int i = 0; i < 400 && !(AdvQuestResultUI.Instance.gameObject.activeSelf); i++)
+			{
+				player.Wait(0.1f);
+				if (hero._target != null && hero.HitCount == 0) clip.SetAnimationEvent(AnimationEventType.Attacked);
+			}
+			Assert.True(Game.WaitFor(player, () => AdvQuestResultUI.Instance.gameObject.activeSelf, 15));
+			Assert.True(AdvQuestResultUI.Instance._successPanel.activeSelf);
+			Assert.Equal(AdvQuestUI.Instance._advClear.getGold.ToString("N0"), AdvQuestResultUI.Instance._label_Success_Gold.text);
+			Assert.Contains("Adv_Clear", player.Server.Received);
+		}
+	}
+
 	[Fact(Skip = "fails since the parts were merged; to be mended (see the session note)")]
 	public void APvpTeamMatchIsStartedFoughtToTheClockAndItsPointsShown()
 	{

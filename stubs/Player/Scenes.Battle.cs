@@ -56,6 +56,7 @@ public static partial class Scenes
 			Slots(a, "_skillButton", 4);
 			Slots(a, "_joySkillButton", 4);
 			Slots(a, "_partyHeroSlot", 3);
+			foreach (PartyHeroSlot p in a._partyHeroSlot) p._buff_Slot.AddComponent<UITable>();
 			Slots(a, "_friendHeroStar", 6);
 			Slots(a, "_sprite_Clear_Star", 3);
 			Slots(a, "_sprite_Clear_StarBG", 3);
@@ -96,6 +97,8 @@ public static partial class Scenes
 			// the boss's HP bar of the battle screen
 			l.BossHpBar.AddComponent<BossHpBar>();
 			l.HPBarPanel.AddComponent<HpBarUI>();
+			// a buff icon of the party slot
+			l.AdvHeroSlotBuff.AddComponent<AdvHeroSlotBuffIcon>();
 			// a row of the rank lists (arena, raid)
 			l.RankSlotUI.AddComponent<UIDragCamera>();
 			l.RankSlotUI.AddComponent<RankSlotUI>();

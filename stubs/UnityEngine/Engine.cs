@@ -116,7 +116,8 @@ namespace UnityEngine
 			co.stack.Push(routine);
 			Step(co);
 			if (!co.done) coroutines.Add(co);
-			return co;
+			// as in Unity, a routine that ends before its first yield gives no handle
+			return co.done ? null : co;
 		}
 		internal static void StopCoroutines(MonoBehaviour owner, string name)
 		{

@@ -76,7 +76,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool persistent;
+		internal bool persistent, copied;
 		bool _active = true;
 		public string tag = "Untagged";
 		int _layer;
@@ -165,7 +165,9 @@ namespace UnityEngine
 					if (need != null && GetComponent(need) == null && !need.IsAbstract) AddComponentInternal(need, lifecycle);
 			if (lifecycle)
 			{
-				Engine.Deserialize(c, 0);
+				// a copy holds only what its original had: a component added to it at run time gets
+				// nothing deserialised into its references (no placeholders)
+				Engine.Deserialize(c, copied ? Engine.PlaceholderDepth : 0);
 				if (c is Behaviour b && activeInHierarchy) b.OnHierarchyActive();
 			}
 			return c;
@@ -265,7 +267,7 @@ namespace UnityEngine
 		}
 		GameObject CloneTree(Transform parent, Dictionary<object, object> map)
 		{
-			var g = new GameObject(name, false) { tag = tag, _layer = _layer, _active = _active };
+			var g = new GameObject(name, false) { tag = tag, _layer = _layer, _active = _active, copied = true };
 			map[this] = g;
 			map[transform] = g.transform;
 			g.transform.CopyLocal(transform);
