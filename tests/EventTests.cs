@@ -178,8 +178,8 @@ public class EventTests
 
 			review.OnClickPointStar4();
 			review.OnClickSendAssessmentScore();
-			Assert.True(Game.WaitFor(player, () => review._assessmentTotalScore.text == "4" && review._gradePointStarImages[3].spriteName == "window_icon_star01", 10));
-			Assert.Contains("Book_Hero_Assess_Score", player.Server.Received);
+			Assert.True(Game.WaitFor(player, () => review._assessmentTotalScore.text == "4" && review._gradePointStarImages[3].spriteName == "window_icon_star01"
+				&& player.Server.Received.Contains("Book_Hero_Assess_Score"), 10));
 		}
 	}
 }
