@@ -1,6 +1,7 @@
 // The battle part of the player's scenes: the adventure, tower and raid screens of the UI scene, and
 // the battle scenes with the named anchors that only the scene files gave.
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -21,7 +22,19 @@ public static partial class Scenes
 			Prefab(s.obj_stage_list_slot).AddComponent<UIDragCamera>();
 			Slots(s.obj_stage_list_slot.AddComponent<AdvStageSllot>(), "sprite_star_icon", 3);
 		});
-		Add<ShardUI>("NGUILayer/QuestLobbyUI/ShardUI");
+		Add<ShardUI>("NGUILayer/QuestLobbyUI/ShardUI", s =>
+		{
+			// the six area tabs (named as OnClickTab reads them): a toggle with its name label each
+			s._TabArea = Enumerable.Range(0, 6).Select(i => Make("NGUILayer/QuestLobbyUI/ShardUI/Tab_ShardMenu_Group" + i)).ToArray();
+			s._tabAreaName = s._TabArea.Select(t =>
+			{
+				t.AddComponent<UIToggle>();
+				return Add<UILabel>("NGUILayer/QuestLobbyUI/ShardUI/" + t.name + "/Name");
+			}).ToArray();
+			// the claim buttons, told apart by their names
+			s._getNormalShardButton_sprite.name = "GetNormalButton";
+			s._getBossShardButton_sprite.name = "GetBossButton";
+		});
 		Add<AdvShardPanelUI>("NGUILayer/AdvShardPanelUI");
 		Add<AdvReadyUI>("NGUILayer/AdvReadyUI", a =>
 		{
@@ -34,6 +47,7 @@ public static partial class Scenes
 			Prefab(a._heroCardPrefabs).AddComponent<ManageHeroCard>();
 			Prefab(a._portionPrefab).AddComponent<HeroPortionCard>();
 			Prefab(a.obj_reward_item_list_slot).AddComponent<AdvReadyRewardItemSlot>();
+			Prefab(a._advFriendSlotUIRes).AddComponent<AdvFriendSlotUI>();
 			a.obj_reward_item_list_root.AddComponent<UITable>();
 		});
 		Add<AdvQuestUI>("NGUILayer/AdvQuestUI", a =>
@@ -42,6 +56,7 @@ public static partial class Scenes
 			Slots(a, "_skillButton", 4);
 			Slots(a, "_joySkillButton", 4);
 			Slots(a, "_partyHeroSlot", 3);
+			foreach (PartyHeroSlot p in a._partyHeroSlot) p._buff_Slot.AddComponent<UITable>();
 			Slots(a, "_friendHeroStar", 6);
 			Slots(a, "_sprite_Clear_Star", 3);
 			Slots(a, "_sprite_Clear_StarBG", 3);
@@ -82,6 +97,8 @@ public static partial class Scenes
 			// the boss's HP bar of the battle screen
 			l.BossHpBar.AddComponent<BossHpBar>();
 			l.HPBarPanel.AddComponent<HpBarUI>();
+			// a buff icon of the party slot
+			l.AdvHeroSlotBuff.AddComponent<AdvHeroSlotBuffIcon>();
 			// a row of the rank lists (arena, raid)
 			l.RankSlotUI.AddComponent<UIDragCamera>();
 			l.RankSlotUI.AddComponent<RankSlotUI>();
