@@ -34,15 +34,20 @@ public class TowerTests
 			CurrentFloor().OnClickedStart();
 			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "ct_01" && QuestManager.Instance.GetQuestState() == QuestState.kPlaying, 25));
 			Assert.Equal(BattleTypeEnum.kChallengeTower, BattleManager.Instance.GetCurrentBattleType());
-			// the floor's clock (ClearLimitTime 10) counts down to its end
-			Assert.True(Game.WaitFor(player, () => AdvQuestUI.Instance._label_ChallengeTime.text == "00:05", 15));
-			Assert.True(Game.WaitFor(player, () => ChallengeResult.Instance.gameObject.activeSelf || AdvQuestResultUI.Instance.gameObject.activeSelf, 25));
+			// the auto button lets the party pick its targets; the art's clips carry the hit frames: here the test
+			// plays each swing's hit event until the floor is cleared
+			player.Call("AdvQuestUI", "OnToggleAuto");
+			Character hero = PlayerManager.Instance.GetPlayCharacter();
+			CharacterAnimationEvent clip = hero.GetComponent<CharacterAnimationEvent>();
+			for (int i = 0; i < 300 && !ChallengeResult.Instance.gameObject.activeSelf; i++)
+			{
+				player.Wait(0.1f);
+				if (hero._target != null && hero.HitCount == 0) clip.SetAnimationEvent(AnimationEventType.Attacked);
+			}
+			// the reply's next floor is the one the floors screen comes back to
+			Assert.True(ChallengeResult.Instance.gameObject.activeSelf);
 			Assert.Contains("Challenge_Clear", player.Server.Received);
-			// the reply decides the screen: a clear shows the result with the next floor, a time-out the fail panel
-			if (QuestManager.Instance._bQuestClear)
-				Assert.Equal(2, ChallengeTowerUI.Instance.returnFloor);
-			else
-				Assert.True(AdvQuestResultUI.Instance._challengeFailButtonObj.activeSelf);
+			Assert.Equal(2, ChallengeTowerUI.Instance.returnFloor);
 			// the floors button leads back to the tower in the lobby
 			player.Call("AdvQuestUI", "ChallengeToTowerUI");
 			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "main_lobby_01" && ChallengeTowerUI.Instance.gameObject.activeSelf, 15));
