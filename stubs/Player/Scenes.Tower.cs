@@ -78,15 +78,6 @@ public static partial class Scenes
 
 	static partial void TowerScene(string name, ref bool built)
 	{
-		// the tower's floors (ChallengeLevelTable SceneName): laid out as the adventure stages
-		if (name.StartsWith("ct_"))
-		{
-			MainCamera("Main Camera");
-			Make("StartPosition");
-			CameraPrefab("resources/camera/BattleMainCamera");
-			CameraPrefab("resources/camera/bosscam");
-			built = true;
-		}
 		// the world boss's arena (DungeonModeTable SceneName): the main camera with its intro clip,
 		// the camera's anchor, the party's and reserve's places, the boss's and the minions'
 		if (name.StartsWith("raid_"))

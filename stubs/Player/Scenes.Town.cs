@@ -318,8 +318,6 @@ public static partial class Scenes
 				Slots(t, "PetPositionObj", 11);
 				Slots(t, "ResponsePositionObj", 4);
 			});
-			// the battle's character list, unless one lives on from the UI scene
-			if (CharacterManager.Instance == null) Add<CharacterManager>("CharacterManager");
 			built = true;
 			return;
 		}
