@@ -47,43 +47,33 @@ public class EventTests
 	public void DailyRewardShowsAndAttendanceIsClaimed()
 	{
 		// a login that carries the day's reward: the test account's data with the Login reply's reward set
-		string data = Path.Combine(Path.GetTempPath(), "account-" + Guid.NewGuid() + ".json");
-		File.WriteAllText(data, File.ReadAllText(Path.Combine(Player.RepoRoot(), "stubs", "GameServer", "account.json")).Replace("\"reward\": false", "\"reward\": true"));
-		using (var server = new GameServer(data))
+		using (GameServer server = Game.ServerWith("\"reward\": false", "\"reward\": true"))
+		using (Player player = Game.StartInLobby(server))
 		{
-			server.Start();
-			Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + server.HttpPort);
-			try
-			{
-				using (Player player = Game.StartInLobby())
-				{
-					DailyRewardUI daily = DailyRewardUI.Instance;
-					Assert.True(Game.WaitFor(player, () => daily.gameObject.activeSelf && daily._dailyPosition.transform.childCount == 7, 10));
-					Assert.Equal("Login rewards", daily._titleLabel.text);
-					DailyRewardUISlot[] days = daily._dailyPosition.GetComponentsInChildren<DailyRewardUISlot>();
-					Assert.True(days[1]._rewardDoneSprite.activeSelf);	// day 2 stamped
-					Assert.True(days[2]._dayImgaes[2].gameObject.activeSelf);	// day 3 is today (login_count 3)
-					daily.TouchClose();
-					Assert.Equal("Iron Ore", daily._rewardObjs2[0]._rewardNameLabel.text);
-					daily.TouchClose();
-					Assert.False(daily.gameObject.activeSelf);
+			DailyRewardUI daily = DailyRewardUI.Instance;
+			Assert.True(Game.WaitFor(player, () => daily.gameObject.activeSelf && daily._dailyPosition.transform.childCount == 7, 10));
+			Assert.Equal("Login rewards", daily._titleLabel.text);
+			DailyRewardUISlot[] days = daily._dailyPosition.GetComponentsInChildren<DailyRewardUISlot>();
+			Assert.True(days[1]._rewardDoneSprite.activeSelf);	// day 2 stamped
+			Assert.True(days[2]._dayImgaes[2].gameObject.activeSelf);	// day 3 is today (login_count 3)
+			daily.TouchClose();
+			Assert.Equal("Iron Ore", daily._rewardObjs2[0]._rewardNameLabel.text);
+			daily.TouchClose();
+			Assert.False(daily.gameObject.activeSelf);
 
-					player.Call("MainLobbyUI", "OnClickAttendEvent");
-					AttendEventPopupUI popup = AttendEventPopupUI.Instance;
-					Assert.True(Game.WaitFor(player, () => popup.gameObject.activeSelf, 10));
-					Assert.Equal("Attendance", popup.label_Title.text);
-					Assert.Equal(6, popup.viewObj.GetComponentsInChildren<AttendEventSlot>().Length);
-					// the final day is not reached: its button is disabled and a click sends nothing
-					Assert.False(popup.attend_button.isEnabled);
-					int asked = server.Received.Count(r => r == "Attend_Event");
-					popup.OnClickLastDayAttend();
-					popup.viewObj.GetComponentsInChildren<AttendEventSlot>()[0].OnClickAttend();
-					Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "The attendance reward was claimed.", 10));
-					Assert.Equal(new[] { 1 }, server.Received.Where(r => r == "attend_reward").Select(r => 1));
-					Assert.True(Game.WaitFor(player, () => server.Received.Count(r => r == "Attend_Event") > asked, 10));
-				}
-			}
-			finally { Environment.SetEnvironmentVariable("GAME_SERVER", null); }
+			player.Call("MainLobbyUI", "OnClickAttendEvent");
+			AttendEventPopupUI popup = AttendEventPopupUI.Instance;
+			Assert.True(Game.WaitFor(player, () => popup.gameObject.activeSelf, 10));
+			Assert.Equal("Attendance", popup.label_Title.text);
+			Assert.Equal(6, popup.viewObj.GetComponentsInChildren<AttendEventSlot>().Length);
+			// the final day is not reached: its button is disabled and a click sends nothing
+			Assert.False(popup.attend_button.isEnabled);
+			int asked = server.Received.Count(r => r == "Attend_Event");
+			popup.OnClickLastDayAttend();
+			popup.viewObj.GetComponentsInChildren<AttendEventSlot>()[0].OnClickAttend();
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "The attendance reward was claimed.", 10));
+			Assert.Equal(new[] { 1 }, server.Received.Where(r => r == "attend_reward").Select(r => 1));
+			Assert.True(Game.WaitFor(player, () => server.Received.Count(r => r == "Attend_Event") > asked, 10));
 		}
 	}
 

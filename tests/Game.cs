@@ -15,10 +15,12 @@ public static class Game
 		return done();
 	}
 
-	/// <summary>A first start with fresh saved data, up to the login panel.</summary>
-	public static Player Start()
+	/// <summary>A first start with fresh saved data, up to the login panel, on the given server stand-in
+	/// (else on the player's own).</summary>
+	public static Player Start(GameServer server = null)
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid()));
+		Environment.SetEnvironmentVariable("GAME_SERVER", server == null ? null : "127.0.0.1:" + server.HttpPort);
 		var player = new Player { Out = TextWriter.Null };
 		player.Start();
 		if (!WaitFor(player, () => SocialLoginPanel.Instance != null && SocialLoginPanel.Instance.gameObject.activeSelf, 20))
@@ -30,11 +32,27 @@ public static class Game
 	}
 
 	/// <summary>A first start, logged in as a guest, in the lobby.</summary>
-	public static Player StartInLobby()
+	public static Player StartInLobby(GameServer server = null)
 	{
-		Player player = Start();
+		Player player = Start(server);
 		player.Call("SocialLoginPanel", "GuestLogin");
 		Assert.True(WaitFor(player, () => Application.loadedLevelName == "main_lobby_01" && MainLobbyUI.Instance != null && MainLobbyUI.Instance.gameObject.activeInHierarchy, 20));
 		return player;
+	}
+
+	/// <summary>The server stand-in with the test account's data, entries changed (each followed by its change), for Start.</summary>
+	public static GameServer ServerWith(params string[] changes)
+	{
+		string data = Path.Combine(Path.GetTempPath(), "account-" + Guid.NewGuid() + ".json");
+		string account = File.ReadAllText(Path.Combine(Player.RepoRoot(), "stubs", "GameServer", "account.json"));
+		for (int i = 0; i < changes.Length; i += 2)
+		{
+			Assert.Contains(changes[i], account);
+			account = account.Replace(changes[i], changes[i + 1]);
+		}
+		File.WriteAllText(data, account);
+		var server = new GameServer(data);
+		server.Start();
+		return server;
 	}
 }

@@ -170,46 +170,23 @@ public class LobbyTests
 	public void ANewAccountGetsItsNicknameAfterAnEmptyOneIsRefused()
 	{
 		// a Login reply for an account without a nickname
-		using (GameServer server = ServerWith("\"result\": 0, \"userID\"", "\"result\": 1, \"userID\""))
+		using (GameServer server = Game.ServerWith("\"result\": 0, \"userID\"", "\"result\": 1, \"userID\""))
+		using (Player player = Game.Start(server))
 		{
-			try
-			{
-				using (Player player = Game.Start())
-				{
-					player.Call("SocialLoginPanel", "GuestLogin");
-					Assert.True(Game.WaitFor(player, () => MakeNicknameUI.Instance.gameObject.activeSelf, 10));
-					player.Call("MakeNicknameUI", "OnLoginButtonClick");
-					Assert.Equal("Please enter a nickname.", MessageBoxUI.Instance._message.text);
-					player.Wait(1);
-					Assert.DoesNotContain("User_Nickname", server.Received);
-					MessageBoxUI.Instance.Hide();
+			player.Call("SocialLoginPanel", "GuestLogin");
+			Assert.True(Game.WaitFor(player, () => MakeNicknameUI.Instance.gameObject.activeSelf, 10));
+			player.Call("MakeNicknameUI", "OnLoginButtonClick");
+			Assert.Equal("Please enter a nickname.", MessageBoxUI.Instance._message.text);
+			player.Wait(1);
+			Assert.DoesNotContain("User_Nickname", server.Received);
+			MessageBoxUI.Instance.Hide();
 
-					MakeNicknameUI.Instance._nicknameInput.value = "Tester";
-					player.Call("MakeNicknameUI", "OnLoginButtonClick");
-					Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "main_lobby_01" && MainLobbyUI.Instance != null, 30));
-					Assert.Equal(new[] { "User_Nickname", "User_Info" }, server.Received.SkipWhile(r => r != "User_Nickname").Take(2));
-					Assert.Equal("Tester", AccountUI.Instance._userNickName.text);
-				}
-			}
-			finally { Environment.SetEnvironmentVariable("GAME_SERVER", null); }
+			MakeNicknameUI.Instance._nicknameInput.value = "Tester";
+			player.Call("MakeNicknameUI", "OnLoginButtonClick");
+			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "main_lobby_01" && MainLobbyUI.Instance != null, 30));
+			Assert.Equal(new[] { "User_Nickname", "User_Info" }, server.Received.SkipWhile(r => r != "User_Nickname").Take(2));
+			Assert.Equal("Tester", AccountUI.Instance._userNickName.text);
 		}
-	}
-
-	/// <summary>The server stand-in with the test account's data, entries changed (each followed by its change), for the player to use.</summary>
-	static GameServer ServerWith(params string[] changes)
-	{
-		string data = Path.Combine(Path.GetTempPath(), "account-" + Guid.NewGuid() + ".json");
-		string account = File.ReadAllText(Path.Combine(Player.RepoRoot(), "stubs", "GameServer", "account.json"));
-		for (int i = 0; i < changes.Length; i += 2)
-		{
-			Assert.Contains(changes[i], account);
-			account = account.Replace(changes[i], changes[i + 1]);
-		}
-		File.WriteAllText(data, account);
-		var server = new GameServer(data);
-		server.Start();
-		Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + server.HttpPort);
-		return server;
 	}
 
 	/// <summary>Opens the mail and clicks the select-hero box's fetch button: its cards.</summary>
@@ -245,22 +222,16 @@ public class LobbyTests
 	[Fact]
 	public void AClaimWithAFullHeroInventoryShowsItsMessageAndLeavesTheMail()
 	{
-		using (GameServer server = ServerWith("\"Select_Hero\": { \"attribute\": 0 }", "\"Select_Hero\": { \"result\": 1, \"attribute\": 0 }"))
+		using (GameServer server = Game.ServerWith("\"Select_Hero\": { \"attribute\": 0 }", "\"Select_Hero\": { \"result\": 1, \"attribute\": 0 }"))
+		using (Player player = Game.StartInLobby(server))
 		{
-			try
-			{
-				using (Player player = Game.StartInLobby())
-				{
-					OpenSelectHeroMail(player);
-					player.Call("SelectPluckUI", "OnClickSelectHero");
-					Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance.gameObject.activeSelf, 10));
-					Assert.Equal("Your hero inventory is full.", MessageBoxUI.Instance._message.text);
-					player.Wait(1);
-					Assert.DoesNotContain("Mail_Fetch", server.Received);
-					Assert.True(SelectPluckUI.Instance.gameObject.activeSelf);
-				}
-			}
-			finally { Environment.SetEnvironmentVariable("GAME_SERVER", null); }
+			OpenSelectHeroMail(player);
+			player.Call("SelectPluckUI", "OnClickSelectHero");
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance.gameObject.activeSelf, 10));
+			Assert.Equal("Your hero inventory is full.", MessageBoxUI.Instance._message.text);
+			player.Wait(1);
+			Assert.DoesNotContain("Mail_Fetch", server.Received);
+			Assert.True(SelectPluckUI.Instance.gameObject.activeSelf);
 		}
 	}
 
@@ -268,38 +239,32 @@ public class LobbyTests
 	public void ANewAccountPlaysTheScenarioThenTheLobbyTutorial()
 	{
 		// an account that has cleared no tutorial
-		using (GameServer server = ServerWith("\"tutorial\": -1,", "\"tutorial\": 0,"))
+		using (GameServer server = Game.ServerWith("\"tutorial\": -1,", "\"tutorial\": 0,"))
+		using (Player player = Game.Start(server))
 		{
-			try
-			{
-				using (Player player = Game.Start())
-				{
-					player.Call("SocialLoginPanel", "GuestLogin");
-					Assert.True(Game.WaitFor(player, () => ScenarioTutorialManager.Instance != null && ScenarioTutorialManager.Instance.gameObject.activeSelf && ScenarioTutorialManager.Instance._dialogObj.activeSelf, 20));
-					ScenarioTutorialManager scenario = ScenarioTutorialManager.Instance;
-					Assert.Equal("Chapter 1: The Goblin Raid", scenario._label_Title.text);
-					Assert.Equal("Goblins are at the gate!", scenario._label_Dialog_Text_Left.text);
-					for (int i = 0; i < 3 && scenario.gameObject.activeSelf; i++)
-						player.Call("ScenarioTutorialManager", "OnDialogClick");
-					Assert.False(scenario.gameObject.activeSelf);
-					Assert.False(scenario._isScenarioTutorialPlay);
-					Assert.Equal(1f, Time.timeScale);
+			player.Call("SocialLoginPanel", "GuestLogin");
+			Assert.True(Game.WaitFor(player, () => ScenarioTutorialManager.Instance != null && ScenarioTutorialManager.Instance.gameObject.activeSelf && ScenarioTutorialManager.Instance._dialogObj.activeSelf, 20));
+			ScenarioTutorialManager scenario = ScenarioTutorialManager.Instance;
+			Assert.Equal("Chapter 1: The Goblin Raid", scenario._label_Title.text);
+			Assert.Equal("Goblins are at the gate!", scenario._label_Dialog_Text_Left.text);
+			for (int i = 0; i < 3 && scenario.gameObject.activeSelf; i++)
+				player.Call("ScenarioTutorialManager", "OnDialogClick");
+			Assert.False(scenario.gameObject.activeSelf);
+			Assert.False(scenario._isScenarioTutorialPlay);
+			Assert.Equal(1f, Time.timeScale);
 
-					// the lobby comes, and its tutorial's first step
-					Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "main_lobby_01" && TutorialUI.Instance._npcTextLabel_Left.text != "", 20));
-					Assert.Contains("Tutorial", server.Received);
-					Assert.Equal("Welcome to the castle, Tester.", TutorialUI.Instance._npcTextLabel_Left.text);
-					Assert.Equal(300001, TutorialUI.Instance._scenarioStep[0]);
-					for (int i = 0; i < 3 && TutorialUI.Instance.gameObject.activeSelf; i++)
-					{
-						player.Call("TutorialUI", "ClickDialogue");
-						player.Wait(1);
-					}
-					Assert.True(Game.WaitFor(player, () => server.Received.Count(r => r == "Tutorial") == 2, 10));
-					Assert.Equal(0, TutorialUI.Instance._scenarioStep[0]);
-				}
+			// the lobby comes, and its tutorial's first step
+			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "main_lobby_01" && TutorialUI.Instance._npcTextLabel_Left.text != "", 20));
+			Assert.Contains("Tutorial", server.Received);
+			Assert.Equal("Welcome to the castle, Tester.", TutorialUI.Instance._npcTextLabel_Left.text);
+			Assert.Equal(300001, TutorialUI.Instance._scenarioStep[0]);
+			for (int i = 0; i < 3 && TutorialUI.Instance.gameObject.activeSelf; i++)
+			{
+				player.Call("TutorialUI", "ClickDialogue");
+				player.Wait(1);
 			}
-			finally { Environment.SetEnvironmentVariable("GAME_SERVER", null); }
+			Assert.True(Game.WaitFor(player, () => server.Received.Count(r => r == "Tutorial") == 2, 10));
+			Assert.Equal(0, TutorialUI.Instance._scenarioStep[0]);
 		}
 	}
 
@@ -307,19 +272,13 @@ public class LobbyTests
 	public void ALobbyTutorialStepAboveTheAccountLevelIsNotStarted()
 	{
 		// the scenario and the first lobby step are cleared; the next step needs level 3, the account is 2
-		using (GameServer server = ServerWith("\"tutorial\": -1,", "\"tutorial\": 3,", "\"accountInfo\": { \"level\": 5,", "\"accountInfo\": { \"level\": 2,"))
+		using (GameServer server = Game.ServerWith("\"tutorial\": -1,", "\"tutorial\": 3,", "\"accountInfo\": { \"level\": 5,", "\"accountInfo\": { \"level\": 2,"))
+		using (Player player = Game.StartInLobby(server))
 		{
-			try
-			{
-				using (Player player = Game.StartInLobby())
-				{
-					player.Wait(3);
-					Assert.Equal(300101, TutorialUI.Instance._scenarioStep[1]);
-					Assert.False(TutorialUI.Instance.gameObject.activeSelf);
-					Assert.False(TutorialUI.Instance.IsPlaying);
-				}
-			}
-			finally { Environment.SetEnvironmentVariable("GAME_SERVER", null); }
+			player.Wait(3);
+			Assert.Equal(300101, TutorialUI.Instance._scenarioStep[1]);
+			Assert.False(TutorialUI.Instance.gameObject.activeSelf);
+			Assert.False(TutorialUI.Instance.IsPlaying);
 		}
 	}
 
@@ -327,24 +286,18 @@ public class LobbyTests
 	public void TheLobbyTutorialsSecondStepAsksAndTwoRefusalsSkipItAll()
 	{
 		// the scenario and the first lobby step are cleared; the next step asks before it plays
-		using (GameServer server = ServerWith("\"tutorial\": -1,", "\"tutorial\": 3,"))
+		using (GameServer server = Game.ServerWith("\"tutorial\": -1,", "\"tutorial\": 3,"))
+		using (Player player = Game.StartInLobby(server))
 		{
-			try
-			{
-				using (Player player = Game.StartInLobby())
-				{
-					Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance.gameObject.activeSelf, 10));
-					Assert.Equal("Play the tutorial?", MessageBoxUI.Instance._message.text);
-					Assert.False(TutorialUI.Instance.IsPlaying);
-					// Cancel asks again; its OK skips every step
-					player.Call("Main", "OnTutorialSkipSecondQuestion");
-					Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "Replay the tutorial?", 5));
-					player.Call("Main", "Tutorial_Skip");
-					Assert.True(Game.WaitFor(player, () => server.Received.Contains("Tutorial_Skip"), 10));
-					Assert.Equal(0, TutorialUI.Instance._scenarioStep[1]);
-				}
-			}
-			finally { Environment.SetEnvironmentVariable("GAME_SERVER", null); }
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance.gameObject.activeSelf, 10));
+			Assert.Equal("Play the tutorial?", MessageBoxUI.Instance._message.text);
+			Assert.False(TutorialUI.Instance.IsPlaying);
+			// Cancel asks again; its OK skips every step
+			player.Call("Main", "OnTutorialSkipSecondQuestion");
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "Replay the tutorial?", 5));
+			player.Call("Main", "Tutorial_Skip");
+			Assert.True(Game.WaitFor(player, () => server.Received.Contains("Tutorial_Skip"), 10));
+			Assert.Equal(0, TutorialUI.Instance._scenarioStep[1]);
 		}
 	}
 }
