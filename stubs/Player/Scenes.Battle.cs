@@ -129,10 +129,13 @@ public static partial class Scenes
 	}
 
 	/// <summary>A camera prefab of the battles (an object with a camera and its blank clips), as
-	/// ResourceManager hands it out once loaded.</summary>
+	/// ResourceManager hands it out once loaded: made once, handed to it again on each scene load
+	/// (a load clears its map).</summary>
 	static void CameraPrefab(string key)
 	{
-		GameObject g = Prefab(MainCamera("NGUILayer/Prefabs/" + key.Substring(key.LastIndexOf('/') + 1)).gameObject);
+		string name = key.Substring(key.LastIndexOf('/') + 1);
+		Transform made = Make("NGUILayer/Prefabs").transform.Find(name);
+		GameObject g = made != null ? made.gameObject : Prefab(MainCamera("NGUILayer/Prefabs/" + name).gameObject);
 		ResourceManager.Instance.m_resourceMap[key.ToLower()] = g;
 	}
 

@@ -307,10 +307,7 @@ public static partial class Scenes
 			// the raided town: its camera (replaced by the battle camera), the places of its
 			// buildings and the battle's managers
 			Camera camera = MainCamera("Main Camera");
-			// the battle camera prefab, made once (each load clears the resource map)
-			Transform prefab = Make("NGUILayer/Prefabs").transform.Find("BattleMainCamera");
-			if (prefab == null) CameraPrefab("resources/camera/BattleMainCamera");
-			else ResourceManager.Instance.m_resourceMap["resources/camera/battlemaincamera"] = prefab.gameObject;
+			CameraPrefab("resources/camera/BattleMainCamera");
 			Add<TownPositionInfo>("TownPositionInfo", t =>
 			{
 				t._mainCamera = camera;
