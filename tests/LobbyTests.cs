@@ -72,7 +72,8 @@ public class LobbyTests
 			foreach (var b in buttons)
 			{
 				player.Call(b.type, b.method);
-				Assert.True(Game.WaitFor(player, () => b.open().activeInHierarchy, 5), b.method);
+				// open, with the replies it waits for come (a late one would open it again)
+				Assert.True(Game.WaitFor(player, () => b.open().activeInHierarchy && PacketManager.Instance._recvWaitPacket.Count == 0, 5), b.method);
 				// closed, back to the lobby for the next button
 				player.Wait(1);
 				player.Call(b.screen, b.screen == "AttendEventPopupUI" ? "OnClickClose" : "Hide");
