@@ -46,6 +46,12 @@ public static partial class Scenes
 			p._equipPopupUI._prefabItemCard.AddComponent<ManageHeroEquipCard>();
 			p._itemPopupUI._prefabItemCard.AddComponent<ManageItemCard>();
 			p._equipOptionPopupUI._objEquipCardPrefab.AddComponent<ManageItemCard>();
+			// each option row of the result: name and value before the change, name, value and increase after it
+			for (int i = 1; i <= 6; i++)
+			{
+				Slots(p._equipOptionPopupUI, "_lblOptions" + i + "A", 2);
+				Slots(p._equipOptionPopupUI, "_lblOptions" + i + "B", 3);
+			}
 			// sell all: one check box per kind, rarity and grade, each telling the popup that it changed
 			Slots(p._equipSellAllPopupUI, "_tglCheckBoxs", (int)EquipSellAllPopupUI.CheckBoxType.kMax - 1);
 			foreach (UIToggle box in p._equipSellAllPopupUI._tglCheckBoxs)
