@@ -89,7 +89,13 @@ public static partial class Scenes
 			e.heroUIEquipStates = new HeroUIEquipBase[]
 			{
 				Add<HeroUIEquipInfo>("NGUILayer/HeroUIManager/InitFolder/HeroUIEquip/Info", i => Fill(i._slotPrefab.AddComponent<HeroEquipCard>())),
-				Add<HeroUIEquipUp>("NGUILayer/HeroUIManager/InitFolder/HeroUIEquip/Up"),
+				Add<HeroUIEquipUp>("NGUILayer/HeroUIManager/InitFolder/HeroUIEquip/Up", u =>
+				{
+					// the base and the material card, each in its place
+					Slots(u, "_itemCardUpPositions", 2);
+					Fill(u._itemCardUpPrefab.AddComponent<HeroItemCardSmall>());
+					Fill(u);
+				}),
 				Add<HeroUIEquipMix>("NGUILayer/HeroUIManager/InitFolder/HeroUIEquip/Mix"),
 			};
 			e.heroUIEquipSubStates = new HeroUIEquipBase[]
@@ -112,7 +118,8 @@ public static partial class Scenes
 					Slots(l, "_toggles", 6);
 					EventDelegate.Add(l._toggles[HeroUIEquipList.AllList].onChange, l.OnClickAllList);
 				}),
-				Add<HeroUIEquipModel>("NGUILayer/HeroUIManager/InitFolder/HeroUIEquip/Model"),
+				// the base and the material model of an enchant
+				Add<HeroUIEquipModel>("NGUILayer/HeroUIManager/InitFolder/HeroUIEquip/Model", m => Slots(m, "_itemModels", 2)),
 				Add<HeroUIEquipInfoHero>("NGUILayer/HeroUIManager/InitFolder/HeroUIEquip/InfoHero"),
 			};
 		});
