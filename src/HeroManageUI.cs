@@ -399,6 +399,19 @@ public class HeroManageUI : ManagementBase
 			_lblEquipCount.color = maxCount <= equipCount ? Color.red : Color.white;
 		}
 	}
+
+	/// <summary>
+	/// Sale of the equipment chosen by kind, rarity and grade.
+	/// </summary>
+	public void OnClickEquipSellAll()
+	{
+		ManagementPopupUI.Instance.ShowEquipSellAll();
+	}
+
+	public void OnClickEquipBuyInven()
+	{
+		ManagementPopupUI.Instance.ShowEquipBuyInven();
+	}
 	#endregion
 
 	#region Menus

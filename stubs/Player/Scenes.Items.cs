@@ -68,6 +68,10 @@ public static partial class Scenes
 				// the prefix option sits in its own row, the option change text on its button
 				Under(info._lblPrefixOption, "PrefixRow");
 				Under(info._txtChangeOption, "ChangeOptionButton").AddComponent<UIButton>();
+				// the card of an attribute mix's or replace's result, with its own parts
+				GameObject resultCard = info.result_item_card.gameObject;
+				Object.DestroyImmediate(info.result_item_card);
+				info.result_item_card = resultCard.AddComponent<ManageItemCard>();
 			}
 			foreach (MonoBehaviour popup in new MonoBehaviour[] { p._equipPopupUI, p._itemPopupUI, p._equipEnchantPopupUI, p._equipOptionPopupUI, p._equipSellAllPopupUI, p._equipBuyInvenPopupUI })
 			{
