@@ -1,4 +1,5 @@
 using System.Linq;
+using CustomExtensions;
 using UnityEngine;
 using Xunit;
 
@@ -12,15 +13,21 @@ public class ItemTests
 		MessageBoxUI.Instance.OnCloseButtonClick();
 	}
 
+	/// <summary>The hero screen on its inventory tab, from the lobby's hero button.</summary>
+	static void OpenEquipInventory(Player player)
+	{
+		player.Call("MainLobbyUI", "set_ManageTgl", "1");
+		player.Call("MainLobbyUI", "OnClickHeroManagement");
+		Assert.True(Game.WaitFor(player, () => HeroManageUI.Instance != null && HeroManageUI.Instance._equipListUI.gameObject.activeInHierarchy, 10));
+	}
+
 	[Fact]
 	public void EquipmentIsListedEquippedEnchantedRerolledAndSold()
 	{
 		using (Player player = Game.StartInLobby())
 		{
-			player.Call("MainLobbyUI", "set_ManageTgl", "1");
-			player.Call("MainLobbyUI", "OnClickHeroManagement");
-			Assert.True(Game.WaitFor(player, () => HeroManageUI.Instance != null && HeroManageUI.Instance._equipListUI.gameObject.activeInHierarchy, 10));
-			var cards = HeroManageUI.Instance._equipListUI.GetComponentsInChildren<ManageItemCard>().Where(c => c.Uid > 0).ToList();
+			OpenEquipInventory(player);
+			var cards = HeroManageUI.Instance._equipListUI.GetComponentsInChildren<ManageItemCard>().Where(c => c.Uid > 0 && c.EquipPlace != EquipEnum.Place.kAttribute).ToList();
 			Assert.Equal(new[] { "equip_iron_sword", "equip_leather_armor" }, cards.Select(c => c._imgIcon.spriteName).OrderBy(n => n));
 			Assert.All(cards, c => Assert.Equal("C", c._lblEnchantQuality.text));
 
@@ -53,6 +60,12 @@ public class ItemTests
 			ClickOk();
 			Assert.True(Game.WaitFor(player, () => EquipInven.Instance.InfoLists[1].sub_option_1 == OptionTypeEnum.kDEFENCE_PLUS, 10));
 			Assert.True(Game.WaitFor(player, () => UserInfo.Instance.UserInfoData.gem == 3470, 10));
+			// the result popup shows the options before and after, the new one marked
+			EquipOptionPopupUI result = ManagementPopupUI.Instance._equipOptionPopupUI;
+			Assert.True(result.gameObject.activeInHierarchy);
+			Assert.Equal(new[] { "Attack", "15" }, result._lblOptions1A.Select(l => l.text));
+			Assert.Equal("[ffd700]Defense[-]", result._lblOptions2B[0].text);
+			Assert.Equal("[ffd700]5[-]", result._lblOptions2B[1].text);
 			ManagementUI.Instance.CloseManageUI();
 			ManagementPopupUI.Instance.HideAll();
 
@@ -82,6 +95,82 @@ public class ItemTests
 			player.Wait(1);
 			Assert.Equal("Not enough gold to enchant.", MessageBoxUI.Instance._message.text);
 			Assert.DoesNotContain("Equip_Enchant", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void TheInventoryTabSellsTheChosenKindsAndGradesAndExtendsTheInventory()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			OpenEquipInventory(player);
+			HeroManageUI.Instance.OnClickEquipSellAll();
+			EquipSellAllPopupUI sellAll = ManagementPopupUI.Instance._equipSellAllPopupUI;
+			player.Wait(0.5f);
+			// nothing chosen: the popup asks for a choice and sells nothing
+			sellAll.OnClickSellAll();
+			Assert.Equal("Choose the kinds and grades to sell.", sellAll._txtExplain.text);
+			Assert.Equal("0", sellAll._lblSellAmount.text);
+			// weapons of grade C: the iron sword
+			sellAll._tglCheckBoxs[EquipSellAllPopupUI.CheckBoxType.kWeapon.ToIndex()].OnClick();
+			sellAll._tglCheckBoxs[EquipSellAllPopupUI.CheckBoxType.kNormal.ToIndex()].OnClick();
+			Assert.Equal("100", sellAll._lblSellAmount.text);
+			Assert.Equal("1 items", sellAll._lblSellCount.text);
+			sellAll.OnClickSellAll();
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance.gameObject.activeSelf && !EquipInven.Instance.InfoLists.ContainsKey(1), 10));
+			Assert.Equal("The selected items were sold.", MessageBoxUI.Instance._message.text);
+			Assert.Equal(new[] { "Equip_Sell" }, player.Server.Received.Where(r => r.StartsWith("Equip_Sell")));
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			// the equipment inventory extended from 50 to 60
+			HeroManageUI.Instance.OnClickEquipBuyInven();
+			EquipBuyInvenPopupUI extend = ManagementPopupUI.Instance._equipBuyInvenPopupUI;
+			Assert.Equal("60", extend._lblAfter.text);
+			extend.OnClickExtend();
+			Assert.True(Game.WaitFor(player, () => UserInfo.Instance.UserInfoData.accountInfo.EquipInvenCount == 60, 10));
+			Assert.Equal("The inventory was extended.", MessageBoxUI.Instance._message.text);
+			Assert.Contains("Equip_Inven_Extend", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void TenFireShardsAreMixedIntoAFireStone()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			OpenEquipInventory(player);
+			ManagementPopupUI.Instance.ShowItemInfo(3);
+			EquipInfoPopupUI info = ManagementPopupUI.Instance._itemPopupUI;
+			Assert.Equal("10/10", info._lblAttributeCount.text);
+			info.OnClickAttributeMix();
+			Assert.Equal("Fire Stone", info._lblAttributeMixItemNameB.text);
+			info.OnClickMixAttribute();
+			Assert.True(Game.WaitFor(player, () => info._lblAttributeReplaceFinish.text == "Fire Stone was made.", 10));
+			Assert.Equal("attribute_fire_stone", info.result_item_card._imgIconAttribute.spriteName);
+			Assert.Contains("Equip_Attribute_Mix", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void AnItemIsEnchantedWithAnotherAsMaterial()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("MainLobbyUI", "OnItemInvenButtonClick");
+			Assert.True(Game.WaitFor(player, () => HeroUIEquipList.Instance != null && HeroUIEquipList.Instance._slotRoot.activeInHierarchy, 10));
+			// the ore enchanted with the crystal: 70% for 100 gold
+			HeroUIEquipList.Instance.GetSlotCard(1).OnClickItem();
+			HeroUIEquipList.Instance._itemPopup.OnClickPopupEnchant();
+			HeroUIEquipList.Instance.GetSlotCard(2).OnClickItem();
+			HeroUIEquipList.Instance._itemPopup.OnClickPopupMaterial();
+			Assert.Equal("70%", HeroUIEquipUp.Instance._successRateLabel.text);
+			Assert.Equal("100", HeroUIEquipUp.Instance._priceLabel.text);
+			HeroUIEquipUp.Instance.OnClickItemUPBegin();
+			HeroUIEquipUp.Instance.OnClickEquipUpProgress();
+			Assert.True(Game.WaitFor(player, () => HeroUIEquipUp.Instance._itemAfterValues[0].text == "+1", 10));
+			Assert.Equal("[ffffff]Iron Ore[-]", HeroUIEquipUp.Instance._itemName.text);
+			Assert.Equal(1, ItemInven.Instance.GetItemInfo(1).enchant);
+			Assert.Contains("Item_Enchant", player.Server.Received);
 		}
 	}
 
