@@ -85,6 +85,9 @@ public class InAppManager : MonoBehaviour
             switch((InAppResult)_prInAppPurcase.result)
             {
                 case InAppResult.kSuccess:
+                    // A gift bought for a friend goes to its recipient before the recipient is cleared.
+                    if (!string.IsNullOrEmpty(toUserId))
+                        ShopUI.Instance.Send_ShopUI_Present();
                     // Clears the recipient and product id before the follow-up UI and reports run.
                     InitLocalData();
                     if(PlatformHelper.Instance != null){

@@ -966,6 +966,7 @@ public class ShopUI : MonoBehaviour
                 case ItemTypeEnum.kCash:
                     if (_activeProductData.Gift_Type == 1)
                     {
+                        ShopUIPresentPanel.Instance.Show();
                     }
 
                     else

@@ -351,6 +351,10 @@ public class UserInfo : MonoBehaviour
 		{
 			GameFriendUI.Instance.UpdateSearchFriendList();
 		}
+		if (ShopUIPresentPanel.Instance && ShopUIPresentPanel.Instance.gameObject.activeSelf)
+		{
+			ShopUIPresentPanel.Instance.UpdateFriendList();
+		}
 	}
 
 	public void Send_C2S_RecommandFriendList()

@@ -44,6 +44,35 @@ public class EventTests
 	}
 
 	[Fact]
+	public void AnEventPopupShowsOnTheWayIntoTheLobbyItsLinkOpensItAndItsBuyStaysUnpaid()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			BigSizeEventPopupUI popup = BigSizeEventPopupUI.Instance;
+			Assert.True(Game.WaitFor(player, () => popup._uiObj.activeSelf && Count(player, "Event_Confirm") == 1, 10));
+			Assert.Equal("1,200 won", popup._label_Type_0_btn.text);
+			Assert.True(popup._PopupType[0].activeSelf);
+
+			// the buy asks the shop to verify, then billing, which never answers: nothing is given
+			int gems = UserInfo.Instance.UserInfoData.gem;
+			popup.OnClickProduct(popup._btn_Event[0]);
+			Assert.True(Game.WaitFor(player, () => Count(player, "Shop_Purchase") == 1 && PacketManager.Instance._recvWaitPacket.Count == 0, 10));
+			player.Wait(1);
+			Assert.Equal(0, Count(player, "Inapp_Purchase"));
+			Assert.Equal(gems, UserInfo.Instance.UserInfoData.gem);
+			popup.OnClickExit();
+			Assert.False(popup._uiObj.activeSelf);
+
+			// the lobby's event links list the table's link, which opens its popup again
+			player.Call("MainLobbyUI", "OnClickEventPackage");
+			EventLinkItem link = EventLinkUI.Instance._TableObj.GetComponentsInChildren<EventLinkItem>().Single();
+			Assert.Equal("Starter Pack", link._label_Name.text);
+			link.OnClick();
+			Assert.True(Game.WaitFor(player, () => popup._uiObj.activeSelf && Count(player, "Event_Confirm") == 2, 10));
+		}
+	}
+
+	[Fact]
 	public void DailyRewardShowsAndAttendanceIsClaimed()
 	{
 		// a login that carries the day's reward: the test account's data with the Login reply's reward set

@@ -121,7 +121,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void TheOptionsChangeTheirSettingsAndTheLanguageChangeRestartsTheGame()
+	public void TheOptionsChangeTheirSettingsAndOfferOnlyTheLanguagesThatShip()
 	{
 		using (Player player = Game.StartInLobby())
 		{
@@ -157,13 +157,15 @@ public class LobbyTests
 			Assert.Equal("The coupon was used. Check your mailbox.", MessageBoxUI.Instance._message.text);
 			MessageBoxUI.Instance.Hide();
 
+			// the language list offers the languages whose tables ship: Japanese, the one in use, so
+			// choosing it changes nothing
 			player.Call("GameOptionsUI", "OnClickedLanguageSetting");
-			GameOptionSlotRegion english = o.table_Country.GetComponentsInChildren<GameOptionSlotRegion>().First(r => r.COUNTRY_ID == (int)LanguageEnum.kEnglish);
-			english._toggleSlot.OnClick();
-			english.OnClickedSlot();
+			GameOptionSlotRegion japanese = o.table_Country.GetComponentsInChildren<GameOptionSlotRegion>().Single();
+			Assert.Equal((int)LanguageEnum.kJapanese, japanese.COUNTRY_ID);
+			japanese.OnClickedSlot();
 			player.Call("GameOptionsUI", "OnClickedCountryChange");
-			Assert.Equal((int)LanguageEnum.kEnglish, PlayerPrefs.GetInt("HKLanguage"));
-			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "Login", 5));
+			player.Wait(1);
+			Assert.Equal("main_lobby_01", Application.loadedLevelName);
 		}
 	}
 

@@ -160,6 +160,9 @@ public class ShopTests
 		{
 			player.Call("TopInfoUI", "OnChatButtonClick");
 			Assert.True(Game.WaitFor(player, () => ChattingUI.Instance._channelLabel.text == "Channel 1", 10), ChattingUI.Instance._channelLabel.text);
+			ChattingUI.Instance._channelChangeInput.value = "7";
+			player.Call("ChattingUI", "OnChatChannelChange");
+			Assert.True(Game.WaitFor(player, () => ChattingUI.Instance._channelLabel.text == "Channel 7", 10), ChattingUI.Instance._channelLabel.text);
 
 			// a line typed and sent comes back from the server as a received line
 			Type(player, "Hello there");
@@ -188,6 +191,39 @@ public class ShopTests
 			Assert.True(Game.WaitFor(player, () => SentSince(player, count).Contains("Chat_Send"), 10));
 			player.Wait(1);
 			Assert.Equal("Rival is blocked.", Line(0)._msgTypes[(int)ChattingUISlot.MsgType.kSystemMsg].text);
+		}
+	}
+
+	[Fact]
+	public void AGiftProductIsSentToAFriendOnceTheStorePaysForIt()
+	{
+		// the purchase server accepts the store's receipt
+		using (GameServer server = Game.ServerWith("\"Inapp_Purchase\": { \"result\": 1 }", "\"Inapp_Purchase\": { \"result\": 0 }"))
+		using (Player player = Game.StartInLobby(server))
+		{
+			player.Call("ShopUI", "OnClickTopJewelButton");
+			Assert.True(Game.WaitFor(player, () => ShopUI.Instance._Txt_ShopTitle.text == "Gems", 10));
+			player.Call("ShopUI", "OnClickProduct", "3009");
+			ShopUIPresentPanel panel = ShopUIPresentPanel.Instance;
+			Assert.True(Game.WaitFor(player, () => panel.gameObject.activeSelf && panel.GetComponentsInChildren<ShopUIPresentSlot>().Length == 1, 10));
+			Assert.Equal("Friend", panel.GetComponentsInChildren<ShopUIPresentSlot>()[0]._userData.nickname);
+
+			// a friend found by name is asked about, and the OK goes to billing, which does not pay by itself
+			panel._inputField.value = "Friend";
+			player.Call("ShopUI", "OnClickSearchFriend");
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "Send 90 Gems Gift to Friend?", 10));
+			Assert.False(panel.gameObject.activeSelf);
+			ConfirmBox();
+			player.Wait(1);
+			Assert.True(InAppManager.Instance.isBuying);
+			Assert.DoesNotContain("Shop_Present", server.Received);
+
+			// the store's callbacks for a paid order: the receipt goes to the server, then the present
+			PlatformHelper.Instance.BuyStart("{\"orderId\": \"GPA.1\"}");
+			PlatformHelper.Instance.BuyEnd("signature");
+			Assert.True(Game.WaitFor(player, () => server.Received.Contains("Shop_Present") && MessageBoxUI.Instance._message.text == "The purchase is complete.", 10));
+			Assert.True(server.Received.IndexOf("Inapp_Purchase") < server.Received.IndexOf("Shop_Present"));
+			Assert.Equal("", InAppManager.Instance.toUserId);
 		}
 	}
 
@@ -256,6 +292,10 @@ public class ShopTests
 			Assert.True(Game.WaitFor(player, () => TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kSomeoneUI, 15));
 			Assert.Equal("Friend", SomeoneUI.Instance._label_nickName.text);
 			Assert.Equal(new[] { 1, 1, 0 }, new[] { "CH01", "CH02", "CH03" }.Select(p => GameObject.Find("CH_Position_Group").transform.Find(p).GetComponentsInChildren<UICharacter>().Length));
+			player.Call("SomeoneUI", "OnClickHeroButton");
+			Assert.True(SomeoneHeroInfo.Instance.gameObject.activeSelf);
+			Assert.Equal(SomeoneUI.Instance._prSomeoneHero.heros.Length.ToString(), SomeoneHeroInfo.Instance._label_heroCount.text);
+			Assert.Equal(SomeoneHeroInfo.Instance.select_Hero_Card._info.tableData.Name, SomeoneHeroInfo.Instance._label_heroName.text);
 		}
 	}
 }

@@ -154,5 +154,12 @@ public static partial class Scenes
 			a.slotObj.AddComponent<AttendEventSlot>().buttonObj.gameObject.AddComponent<UISprite>();
 			a.slotObj.AddComponent<UIDragCamera>();
 		});
+		// the event links, from the lobby's event package button (hides itself in Awake); its items
+		// are copies of a template
+		Add<EventLinkUI>("PopupLayer/EventLinkUI", l =>
+		{
+			EventPrefab(l._itemSlotObj);
+			l._itemSlotObj.AddComponent<EventLinkItem>();
+		});
 	}
 }

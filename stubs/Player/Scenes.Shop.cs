@@ -1,5 +1,6 @@
 // The player's scenes, the shop part (see Scenes.cs): the shop with its product and gacha templates,
-// the billing receiver, the VIP screen, the mailbox, the chat, the friends and someone's heroes.
+// the gift's friend picker, the billing receiver, the VIP screen, the mailbox, the chat, the friends
+// and someone's heroes.
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -41,6 +42,18 @@ public static partial class Scenes
 			foreach (UIButton close in c._closeButtons)
 				close.onClick.Add(new EventDelegate(c, "OnClickCloseButton"));
 		});
+		// a gift product's friend picker (hidden until a gift is chosen): the friends' rows are copies of a
+		// template, laid out by the table under the list
+		ShopUIPresentSlot present = Add<ShopUIPresentSlot>("NGUILayer/ShopUI/Prefabs/PresentSlot", p =>
+		{
+			p.gameObject.AddComponent<UIDragCamera>();
+			Add<UILabel>("NGUILayer/ShopUI/Prefabs/PresentSlot/Label_User_NickName");
+		});
+		Add<ShopUIPresentPanel>("PopupLayer/ShopUIPresentPanel", p =>
+		{
+			p._slotUI = present.gameObject;
+			p._friendListPanel.AddComponent<UITable>();
+		}).gameObject.SetActive(false);
 		Add<InAppManager>("InAppManager");
 		// hides itself in Awake; reads the colliders of its detail boxes every frame
 		Add<VipUI>("PopupLayer/VipUI", v =>
@@ -113,6 +126,22 @@ public static partial class Scenes
 		// someone's heroes, visited from a friend or a name in the chat (hides itself in Awake),
 		// seen through its own UI camera
 		Add<SomeoneUI>("NGUILayer/SomeoneUI", s => s._someoneCamera.gameObject.AddComponent<UICamera>());
+		// the visit's heroes (hides itself in Awake): the cards are copies of a template, the stat
+		// labels are caption and value pairs, and its list is seen through a camera of its own
+		Make("NGUILayer/SomeoneHeroInfo/Prefabs").SetActive(false);
+		SomeOneHeroCard card = Add<SomeOneHeroCard>("NGUILayer/SomeoneHeroInfo/Prefabs/HeroCard", c => c.gameObject.AddComponent<UIDragCamera>());
+		Add<SomeoneHeroInfo>("NGUILayer/SomeoneHeroInfo", h =>
+		{
+			Slots(h, "_tglSortType", 7);
+			Slots(h, "_label_sortType", 6);
+			foreach (string array in new[] { "_lblHeroFullAttack", "_lblHeroFullDefense", "_lblHeroFullHPs", "_lblHeroFullAttackSpeeds", "_lblHeroFullMoveSpeeds",
+				"_lblHeroFullCriticalDamages", "_lblHeroFullCriticalRates", "_lblHeroFullAccuracys", "_lblHeroFullEvasions" })
+				Slots(h, array, 2);
+			h._slotPrefabs = card.gameObject;
+			h._draggCamera.gameObject.AddComponent<Camera>();
+			h._draggCamera.gameObject.AddComponent<UICamera>();
+			h._draggCamera.gameObject.AddComponent<UIViewport>();
+		});
 		// the friend screen hides itself in Awake, so its tabs awake at its first Show; the rows
 		// of its lists are copies of templates
 		Make("NGUILayer/FriendUI/Prefabs").SetActive(false);

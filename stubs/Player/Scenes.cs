@@ -153,7 +153,21 @@ public static partial class Scenes
 		Add<QuestLobbyUI>("NGUILayer/QuestLobbyUI");
 		Add<ShopUI>("NGUILayer/ShopUI");
 		Add<PictureBookUI>("NGUILayer/PictureBookUI");
-		Add<BigSizeEventPopupUI>("PopupLayer/BigSizeEventPopupUI");
+		// the event popup: a layout per Pop_Type, the buy buttons' sprites under the names that the
+		// buy handler tells apart, and the picture that it downloads
+		Add<BigSizeEventPopupUI>("PopupLayer/BigSizeEventPopupUI", b =>
+		{
+			Slots(b, "_PopupType", 3);
+			Slots(b, "_label_Type_1_btn", 3);
+			Slots(b, "_btn_Event", 5);
+			string[] buttons = { "Btn_Package", "Btn_First_0", "Btn_First_1", "Btn_First_2", "Btn_Type2" };
+			for (int i = 0; i < buttons.Length; i++)
+			{
+				b._btn_Event[i].name = buttons[i];
+				b._btn_Event[i].AddComponent<UISprite>();
+			}
+			b._image_Popup_Main.gameObject.AddComponent<UITexture>();
+		});
 		Add<DailyRewardUI>("PopupLayer/DailyRewardUI");
 		Add<LootedHistoryUI>("PopupLayer/LootedHistoryUI");
 		Add<BingoEventUI>("PopupLayer/BingoEventUI");
