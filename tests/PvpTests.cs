@@ -54,6 +54,27 @@ public class PvpTests
 	}
 
 	[Fact]
+	public void ThePvpTeamSetupListsTheHeroesAndATappedTeamCardLeavesTheTeam()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("AccountUI", "SendCheckTeamBattleJoin");
+			Assert.True(Game.WaitFor(player, () => PvpModeUI.Instance.gameObject.activeSelf, 10));
+			player.Call("PvpModeUI", "OnPvpTeamClick");
+			player.Call("PvpTeamUI", "OnClickTeamManage");
+			// the inventories are asked for first, then the list shows each of the six heroes
+			Assert.True(Game.WaitFor(player, () => PvpTeamManageUI.Instance._slotHeroRoot.GetComponentsInChildren<ManageHeroCard>().Length == 6, 10));
+			Assert.Equal("Lv.5", PvpTeamManageUI.Instance.event_slot[2].HeroCard._lblLevel.text);
+			// a tap on the third member's card takes the hero out of the team
+			PvpTeamManageUI.Instance.event_slot[2].HeroCard.OnClickCard();
+			Assert.True(Game.WaitFor(player, () => HeroInven.Instance.HeroInvenData.teamBattle_party[2] == 0, 10));
+			Assert.Contains("Pvp_Team_team", player.Server.Received);
+			Assert.Equal(new[] { 1, 2, 0, 0, 0, 0 }, HeroInven.Instance.HeroInvenData.teamBattle_party);
+			Assert.False(PvpTeamManageUI.Instance.event_slot[2].HeroCard.gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
 	public void AnArenaBattleIsJoinedOverItsSecondConnectionAndItsPushedEndShown()
 	{
 		using (Player player = Game.StartInLobby())

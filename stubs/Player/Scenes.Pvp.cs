@@ -27,7 +27,19 @@ public static partial class Scenes
 			Slots(r, "myHero_position", 6);
 			Slots(r, "enemyHero_position", 3);
 		});
-		Add<PvpTeamManageUI>("NGUILayer/PvpTeamManageUI");
+		// the team setup (under the PvP screen, as the hero screens built it): its hero card template,
+		// the list's drop area and the six places of the team, each its own card type
+		Add<PvpTeamManageUI>("NGUILayer/PvpTeamUI/PvpTeamManageUI", m =>
+		{
+			Card(Prefab(m._prefabHeroCard));
+			m.event_dragnDrop._dragDropType = ManageHeroCard.HeroCardType.kFormationList;
+			Slots(m, "event_slot", 6);
+			for (int i = 0; i < 6; i++)
+			{
+				m.event_slot[i]._dragDropType = ManageHeroCard.HeroCardType.kTeamBattleMember1 + i;
+				Card(Prefab(m.event_slot[i]._heroCardPrefab));
+			}
+		});
 		Add<PvpTeamBattleUI>("NGUILayer/PvpTeamBattleUI", b =>
 		{
 			Slots(b, "_playerTeamSlot", 3);

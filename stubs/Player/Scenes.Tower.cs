@@ -53,6 +53,7 @@ public static partial class Scenes
 		Add<BossRaidRankUI>("NGUILayer/BossRaidRankUI", r =>
 		{
 			r._draggableCamera.gameObject.AddComponent<UIViewport>();
+			r._rankTable.columns = 1;
 			Slots(r, "static_labels", 1);
 			Prefab(r._rankSlotUI).AddComponent<RankSlotUI>();
 			r._rankSlotUI.AddComponent<BoxCollider>();
