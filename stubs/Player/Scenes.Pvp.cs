@@ -78,8 +78,28 @@ public static partial class Scenes
 			foreach (PvpArenaPlayerSlot slot in b._arenaBattleRankList) slot._buffScript = None(slot._buffScript);
 		});
 		Add<PvpArenaResultUI>("NGUILayer/PvpArenaResultUI", r => Slots(r, "_resultRankSlots", PvpArenaResultUI.kRankMax));
-		Add<PvpArenaMyReward>("NGUILayer/PvpArenaMyReward");
-		Add<PvpArenaRewardList>("NGUILayer/PvpArenaRewardList");
+		// last season's two reward slots of each list
+		Add<PvpArenaMyReward>("NGUILayer/PvpArenaMyReward", r =>
+		{
+			foreach (string slots in new[] { "_preSeasonAllRewardText", "_preSeasonGroupRewardText", "_preSeasonAllRewardImage", "_preSeasonGroupRewardImage" })
+				Slots(r, slots, 2);
+		});
+		// as the team reward list, and the ten grades with their labels and icons
+		Add<PvpArenaRewardList>("NGUILayer/PvpArenaRewardList", r =>
+		{
+			r._tab_GroupRank.name = "Tab_GroupRank";
+			r._tab_GroupRank.AddComponent<UIToggle>();
+			r._tab_AllRank.name = "Tab_AllRank";
+			r._tab_AllRank.AddComponent<UIToggle>();
+			r._tab_RankGrade.name = "Tab_RankGrade";
+			r._tab_RankGrade.AddComponent<UIToggle>();
+			Add<BoxCollider>("NGUILayer/PvpArenaRewardList/_groupRankList/ViewportDummy");
+			Add<BoxCollider>("NGUILayer/PvpArenaRewardList/_allRankList/ViewportDummy");
+			Prefab(r._itemPrefab).AddComponent<PvpTeamRewardListItem>();
+			Slots(r, "_label_grade_name", 10);
+			Slots(r, "_label_grade_score", 10);
+			Slots(r, "_gradeIconTransforms", 10);
+		});
 		Add<PvpArenaResponUI>("NGUILayer/PvpArenaResponUI");
 		Add<PvpArenaMatchingInfoUI>("NGUILayer/PvpArenaMatchingInfoUI");
 	}
