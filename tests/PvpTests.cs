@@ -75,6 +75,45 @@ public class PvpTests
 	}
 
 	[Fact]
+	public void LastSeasonsTeamRewardShowsOnTheWayIntoTheLobby()
+	{
+		// an account with last season's team reward to collect (the data file's has none: the popup holds up the lobby's tutorial)
+		using (GameServer server = Game.ServerWith("\"PvP_Reward\": { \"result\": 1 }", "\"PvP_Reward\": { \"pvpReward\": { \"rank\": 5, \"rank_per\": 20, \"joinCount\": 12, \"guildContribute\": 1010 } }"))
+		using (Player player = Game.StartInLobby(server))
+		{
+			Assert.True(Game.WaitFor(player, () => PvpTeamRewardPopup.Instance.gameObject.activeSelf, 15));
+			PvpTeamRewardPopup popup = PvpTeamRewardPopup.Instance;
+			Assert.Equal("Rank 5", popup._label_PvpRanking.text);
+			Assert.Equal("1010 points", popup._label_PvpTeam_Score.text);
+			Assert.Equal("[ffffff]Gold[-] 10000", popup._label_PvpTeam_RankReward.text);
+			Assert.Equal("You did not take part last season.", popup._txt_pvpArena_noJoinHistory.text);
+			player.Call("PvpTeamRewardPopup", "OnClickBack");
+			Assert.False(popup.gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void TheArenaListsItsRanksItsRewardsWithTheirGradesAndLastSeasonsReward()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("AccountUI", "SendCheckTeamBattleJoin");
+			Assert.True(Game.WaitFor(player, () => PvpModeUI.Instance.gameObject.activeSelf, 10));
+			player.Call("PvpModeUI", "OnPvpArenaClick");
+			Assert.True(Game.WaitFor(player, () => PvpArenaRankUI.Instance.GetComponentsInChildren<RankSlotUI>().Any(r => r._label_NickName.text == "Rival"), 10));
+			player.Call("PvpArenaUI", "OnPvpArenaRewardClick");
+			Assert.Equal("Bronze", PvpArenaRewardList.Instance._label_grade_name[0].text);
+			Assert.Equal("[ffffff]Gem[-] x300", PvpArenaRewardList.Instance._groupListTable.GetComponentsInChildren<PvpTeamRewardListItem>()[0]._label_Reward.text);
+			player.Call("PvpArenaRewardList", "OnClickBack");
+			player.Call("PvpArenaUI", "OnPvpArenaGetRewardClick");
+			Assert.True(Game.WaitFor(player, () => PvpArenaMyReward.Instance.gameObject.activeSelf, 10));
+			Assert.Equal("1250", PvpArenaMyReward.Instance._myRankScore.text);
+			Assert.Equal("300", PvpArenaMyReward.Instance._preSeasonAllRewardText[0].text);
+			Assert.Equal("Gold", PvpArenaMyReward.Instance._preSeasonAllRewardText[1].text);
+		}
+	}
+
+	[Fact]
 	public void AnArenaBattleIsJoinedOverItsSecondConnectionAndItsPushedEndShown()
 	{
 		using (Player player = Game.StartInLobby())

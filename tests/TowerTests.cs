@@ -130,6 +130,10 @@ public class TowerTests
 			ToRaidInfo(player);
 			player.Call("BossRaidInfoUI", "OnClickRankList");
 			Assert.True(Game.WaitFor(player, () => BossRaidRankUI.Instance._rankTable.GetComponentsInChildren<RankSlotUI>().Length == 2, 10));
+			// dragged past the page's last row, the list asks for the next page and goes back to its top
+			BossRaidRankUI.Instance._draggableCamera.transform.localPosition = new Vector3(0, 5600, 0);
+			Assert.True(Game.WaitFor(player, () => player.Server.Received.Count(r => r == "WorldBossRaid_Rank_All") == 2, 5));
+			Assert.Equal(0, BossRaidRankUI.Instance._draggableCamera.transform.localPosition.y);
 			player.Call("BossRaidInfoUI", "OnClickRaidStore");
 			Assert.True(BossRaidStore.Instance.gameObject.activeSelf);
 			Assert.Equal("120", TopInfoUI.Instance.label_secretKey_count.text);
