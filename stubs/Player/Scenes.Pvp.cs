@@ -84,7 +84,7 @@ public static partial class Scenes
 			foreach (string slots in new[] { "_preSeasonAllRewardText", "_preSeasonGroupRewardText", "_preSeasonAllRewardImage", "_preSeasonGroupRewardImage" })
 				Slots(r, slots, 2);
 		});
-		// as the team reward list, and the ten grades with their labels and icons
+		// as the team reward list, and the ten grades' names and icons
 		Add<PvpArenaRewardList>("NGUILayer/PvpArenaRewardList", r =>
 		{
 			r._tab_GroupRank.name = "Tab_GroupRank";
@@ -97,7 +97,6 @@ public static partial class Scenes
 			Add<BoxCollider>("NGUILayer/PvpArenaRewardList/_allRankList/ViewportDummy");
 			Prefab(r._itemPrefab).AddComponent<PvpTeamRewardListItem>();
 			Slots(r, "_label_grade_name", 10);
-			Slots(r, "_label_grade_score", 10);
 			Slots(r, "_gradeIconTransforms", 10);
 		});
 		Add<PvpArenaResponUI>("NGUILayer/PvpArenaResponUI");
