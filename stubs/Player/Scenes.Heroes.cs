@@ -113,7 +113,14 @@ public static partial class Scenes
 		Add<HeroBG>("NGUILayer/HeroBG", b => { Slots(b, "_characterSlot", 3); Slots(b, "_PlaceCharacterSlot", 2); }).gameObject.SetActive(false);
 
 		// the team screens that the team replies and the formation cards ask about; each hides itself
-		Add<TeamManageUI>("NGUILayer/TeamManageUI");
+		Add<TeamManageUI>("NGUILayer/TeamManageUI", t =>
+		{
+			Card(t._prefabHeroCard);
+			HeroToggles(t, "_tglHeroTypeTabs", 6, "OnClickHeroToggle");
+			Slots(t, "txt_heroTypeTabs", 2);
+			Slots(t, "event_slot", 3);
+			foreach (FormationManageEvent e in t.event_slot) Card(e._heroCardPrefab);
+		});
 		Add<PvpTeamUI>("NGUILayer/PvpTeamUI");
 		Add<PvpTeamManageUI>("NGUILayer/PvpTeamUI/PvpTeamManageUI");
 		Add<CastleTeamManageUI>("NGUILayer/CastleTeamManageUI");
@@ -126,7 +133,7 @@ public static partial class Scenes
 			HeroToggles(p._heroSellPopupUI, "_tglHeroLists", 6, "OnClickToggleHeroList");
 			HeroToggles(p._heroSellPopupUI, "_tglSellGrades", 3, "OnClickToggleSellGrade");
 			Card(p._heroEnchantPopupUI._heroCardPrefab);
-			p._heroEvolutionPopupUI._subPopupPrefab.AddComponent<HeroMixPopupSub>();
+			Slots(p._heroEvolutionPopupUI._subPopupPrefab.AddComponent<HeroMixPopupSub>(), "_skillInfoSlots", 6);	// a hero's six skills
 			p._heroMixPopupUI._subPopupPrefab.AddComponent<HeroMixPopupSub>();
 			Slots(p._heroTranscendenceResultPopupUI, "static_labels", 4);
 			p._heroTranscendenceResultPopupUI.skill_level_info = Enumerable.Range(0, 6).Select(i => new HeroTranscendenceResultPopupUI.SkillLevelInfo
