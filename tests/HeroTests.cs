@@ -64,6 +64,41 @@ public class HeroTests
 		}
 	}
 
+	[Fact]
+	public void TheAdventureTeamScreenSetsALeaderAndTheAutoTeamRefillsATappedOutSlot()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("MainLobbyUI", "OnAdventureLobbyClick");
+			Assert.True(Game.WaitFor(player, () => QuestLobbyUI.Instance.AdvInfoData != null, 10));
+			player.Call("QuestLobbyUI", "OnClickArea0");
+			player.Call("AdvStageSllot", "OnCliCkQuestButton");
+			Assert.True(Game.WaitFor(player, () => AdvReadyUI.Instance.gameObject.activeSelf, 10));
+			player.Call("AdvReadyUI", "OnClickTeamManagement");
+			Assert.True(Game.WaitFor(player, () => TeamManageUI.Instance.gameObject.activeSelf, 10));
+			FormationManageEvent[] slots = TeamManageUI.Instance.event_slot;
+			Assert.Equal(new[] { 1, 2, 3 }, slots.Select(s => s.GetUID));
+			Assert.True(slots[0].HeroCard._obj_leader.activeSelf);
+
+			// the second slot's hero becomes the leader, and stays so after the inventory is read again
+			player.Call("TeamManageUI", "OnClickLeaderSetting");
+			slots[1].HeroCard.OnClickCard();
+			player.Call("TeamManageUI", "OnClickLeaderDecision");
+			Assert.True(Game.WaitFor(player, () => HeroInven.Instance.GetTeamLeaderHeroUID(BattleTypeEnum.kAdvQuest) == 2, 10));
+			Assert.Equal(new[] { "Hero_Leader", "User_Info", "Hero_Inven" }, player.Server.Received.SkipWhile(r => r != "Hero_Leader").Take(3));
+			Assert.Equal(new[] { false, true, false }, slots.Select(s => s.HeroCard._obj_leader.activeSelf));
+
+			// a tap on the third slot's card takes its hero out of the team; the auto team fills the slot again
+			slots[2].HeroCard.OnClickCard();
+			Assert.True(Game.WaitFor(player, () => slots[2].GetUID == 0 && !slots[2].HeroCard.gameObject.activeSelf, 10));
+			player.Call("TeamManageUI", "OnClickAutoTeamSet");
+			Assert.True(Game.WaitFor(player, () => slots[2].GetUID != 0, 10));
+			Assert.Equal(HeroInven.Instance.HeroInvenData.party[0], slots.Select(s => s.GetUID));
+			Assert.DoesNotContain(0, HeroInven.Instance.HeroInvenData.party[0]);
+			Assert.True(slots.First(s => s.GetUID == 2).HeroCard._obj_leader.activeSelf);
+		}
+	}
+
 	/// <summary>Frame by frame, for replies that a later refresh of the inventory overwrites.</summary>
 	static bool Frames(Player player, System.Func<bool> done, int frames)
 	{
@@ -73,7 +108,12 @@ public class HeroTests
 
 	static ManageHeroCard ListCard(HeroListUI list, int uid)
 	{
-		return list._slotHeroRoot.GetComponentsInChildren<ManageHeroCard>().First(c => c.Uid == uid);
+		return ListCards(list).First(c => c.Uid == uid);
+	}
+
+	static ManageHeroCard[] ListCards(HeroListUI list)
+	{
+		return list._slotHeroRoot.GetComponentsInChildren<ManageHeroCard>().Where(c => c.gameObject.activeSelf).ToArray();
 	}
 
 	[Fact]
@@ -98,9 +138,12 @@ public class HeroTests
 			player.Call("HeroEnchantUI", "OnClickEnchant");
 			Assert.DoesNotContain("Hero_Enchant", player.Server.Received);
 			Confirm();
-			Assert.True(Frames(player, () => !HeroInven.Instance.InfoLists.ContainsKey(12), 300));
-			Assert.Equal(1, HeroInven.Instance.GetHeroInfo(1).enchant);
 			Assert.True(Game.WaitFor(player, () => ManagementPopupUI.Instance._heroEnchantPopupUI.gameObject.activeInHierarchy, 10));
+			Assert.True(Game.WaitFor(player, () => ManagementPopupUI.Instance._heroEnchantPopupUI._lblEnchantStep.text == "+1", 10));
+			Assert.Equal(1, HeroInven.Instance.GetHeroInfo(1).enchant);
+			// the material is gone, from the inventory read again and from the material list
+			Assert.False(HeroInven.Instance.InfoLists.ContainsKey(12));
+			Assert.DoesNotContain(ListCards(HeroEnchantUI.Instance._heroListUI), c => c.Uid == 12);
 		}
 	}
 
@@ -118,6 +161,10 @@ public class HeroTests
 			player.Call("HeroEvolutionUI", "OnClickEvolution");
 			Assert.True(Game.WaitFor(player, () => ManagementPopupUI.Instance._heroEvolutionPopupUI.gameObject.activeInHierarchy, 10));
 			Assert.Contains("Hero_Evolution", player.Server.Received);
+			HeroMixPopupSub result = ManagementPopupUI.Instance._heroEvolutionPopupUI._resultPopupRoot.GetComponentInChildren<HeroMixPopupSub>();
+			Assert.Equal("[7cfc00]Elaine the Sage[-]", result._lblName.text);
+			Assert.Equal("skill_10031", result._skillInfoSlots[2]._sprite_Icon.spriteName);
+			Assert.False(HeroInven.Instance.InfoLists.ContainsKey(11));
 		}
 	}
 
@@ -155,6 +202,9 @@ public class HeroTests
 			player.Call("HeroTranscendenceUI", "OnClickTranscendenceStart");
 			Assert.True(Game.WaitFor(player, () => ManagementPopupUI.Instance._heroTranscendenceResultPopupUI.gameObject.activeInHierarchy, 10));
 			Assert.Contains("Hero_Trans_Level", player.Server.Received);
+			HeroTranscendenceResultPopupUI result = ManagementPopupUI.Instance._heroTranscendenceResultPopupUI;
+			Assert.Equal(new[] { "0", "1", "30", "40" }, new[] { result.label_old_step.text, result.label_new_step.text, result.label_old_level.text, result.label_new_level.text });
+			Assert.DoesNotContain(ListCards(HeroTranscendenceUI.Instance._heroListUI), c => c.Uid == 13);
 		}
 	}
 

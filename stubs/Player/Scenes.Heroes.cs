@@ -120,6 +120,7 @@ public static partial class Scenes
 			Slots(t, "txt_heroTypeTabs", 2);
 			Slots(t, "event_slot", 3);
 			foreach (FormationManageEvent e in t.event_slot) Card(e._heroCardPrefab);
+			t.event_dragnDrop._dragDropType = ManageHeroCard.HeroCardType.kFormationList;	// the list's drop area: a team card dropped there leaves the team
 		});
 		Add<PvpTeamUI>("NGUILayer/PvpTeamUI");
 		Add<PvpTeamManageUI>("NGUILayer/PvpTeamUI/PvpTeamManageUI");
