@@ -35,7 +35,7 @@ public class HeroTests
 			Confirm();
 			Assert.True(Game.WaitFor(player, () => !HeroInven.Instance.InfoLists.ContainsKey(11), 10));
 			Assert.Equal("1 heroes sold for 100 gold.", MessageBoxUI.Instance._message.text);
-			Assert.True(Game.WaitFor(player, () => player.Server.Received.Skip(player.Server.Received.IndexOf("Hero_Sell_Series")).Contains("User_Info"), 10));
+			Assert.True(Game.WaitFor(player, () => UserInfo.Instance.UserInfoData.gold == 125100, 10));
 			player.Call("MessageBoxUI", "OnCloseButtonClick");
 
 			// an extension that costs more gems than the account has shows its message and sends nothing
@@ -113,7 +113,7 @@ public class HeroTests
 
 	static ManageHeroCard[] ListCards(HeroListUI list)
 	{
-		return list._slotHeroRoot.GetComponentsInChildren<ManageHeroCard>().Where(c => c.gameObject.activeSelf).ToArray();
+		return list._slotHeroRoot.GetComponentsInChildren<ManageHeroCard>();
 	}
 
 	[Fact]

@@ -217,6 +217,15 @@ public class LobbyTests
 			Assert.True(Game.WaitFor(player, () => !SelectPluckUI.Instance.gameObject.activeSelf, 10));
 			Assert.Equal(new[] { "Select_Hero", "Mail_Fetch" }, player.Server.Received.SkipWhile(r => r != "Select_Hero").Take(2));
 			Assert.Contains("Borin", CommonUI.Instance._modelName.text);
+
+			// the mail is gone from the list read again, and the hero management lists the new hero
+			Assert.True(Game.WaitFor(player, () => MailUI.Instance.GetComponentsInChildren<MailUISlot>().All(m => m._mailInfo.uid != 2), 10));
+			player.Call("CommonUI", "OnClickCloseButton");
+			player.Call("TopInfoUI", "OnBackButtonClick");
+			player.Call("MainLobbyUI", "OnClickHeroManagement");
+			Assert.True(Game.WaitFor(player, () => HeroManageUI.Instance != null && HeroManageUI.Instance.gameObject.activeInHierarchy, 10));
+			Assert.Equal("7/30", HeroManageUI.Instance._lblHeroCount.text);
+			Assert.Equal(1002, HeroManageUI.Instance._slotHeroRoot.GetComponentsInChildren<ManageHeroCard>().Single(c => c.Uid == 14).Tid);
 		}
 	}
 
