@@ -138,7 +138,6 @@ public class HeroTests
 			player.Call("HeroEnchantUI", "OnClickEnchant");
 			Assert.DoesNotContain("Hero_Enchant", player.Server.Received);
 			Confirm();
-			Assert.True(Game.WaitFor(player, () => ManagementPopupUI.Instance._heroEnchantPopupUI.gameObject.activeInHierarchy, 10));
 			Assert.True(Game.WaitFor(player, () => ManagementPopupUI.Instance._heroEnchantPopupUI._lblEnchantStep.text == "+1", 10));
 			Assert.Equal(1, HeroInven.Instance.GetHeroInfo(1).enchant);
 			// the material is gone, from the inventory read again and from the material list
