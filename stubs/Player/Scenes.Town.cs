@@ -199,6 +199,7 @@ public static partial class Scenes
 				TownTabs(g, "_tabOn", "_Txt_Tabs", "_tabs_Arrow");
 				g._skillListView.AddComponent<UITable>();
 				g._slotObj.AddComponent<GuildMemberSlot>();
+				g._skillIconObj.AddComponent<GuildSkillIcon>();
 			});
 			m._guildInviteList = Add<GuildInviteList>("NGUILayer/GuildMainUI/_guildInviteList", g => { Viewports(g, "_dragCamera"); TownTabs(g, "Txt_TabTitle", "_tabOn", "_tabArrow"); });
 			m._guildRankList = Add<GuildRankList>("NGUILayer/GuildMainUI/_guildRankList", g => Viewports(g, "_draggableCamera"));
@@ -210,6 +211,7 @@ public static partial class Scenes
 				g._listView.AddComponent<UITable>();
 				g._skillListView.AddComponent<UITable>();
 				g._skillSlotObj.AddComponent<GuildSkillSlot>();
+				g._skillIconObj.AddComponent<GuildSkillIcon>();
 			});
 		});
 		Add<Guild_MakeUI>("PopupLayer/Guild_MakeUI", g =>
@@ -224,8 +226,10 @@ public static partial class Scenes
 		Add<GuildShopPopup>("PopupLayer/GuildShopPopup", g => Slots(g, "skillInfoSlot", 2));
 		Add<GuildSkillUpPopup>("PopupLayer/GuildSkillUpPopup");
 		Add<GuildNoticePopup>("PopupLayer/GuildNoticePopup");
-		// the guild's support and making screens, opened through GuildUI
-		Add<GuildUI>("NGUILayer/GuildUI");
+		// the guild's support and making screens, opened through GuildUI: the guild lobby's two buttons call its entries
+		GuildUI guildUI = Add<GuildUI>("NGUILayer/GuildUI");
+		Add<UIButton>("NGUILayer/GuildMainUI/_guildLobby/GuildSupportButton").onClick.Add(new EventDelegate(guildUI, "OnClickHeroHelp"));
+		Add<UIButton>("NGUILayer/GuildMainUI/_guildLobby/GuildMakeButton").onClick.Add(new EventDelegate(guildUI, "OnClickGuildMake"));
 		Add<GuildSupportUI>("NGUILayer/GuildSupportUI", g =>
 		{
 			g._slotPrefab.AddComponent<GuildSupportSlotUI>();
