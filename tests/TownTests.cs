@@ -143,20 +143,41 @@ public class TownTests
 			player.Call("GuildLobby", "OnClickAttend");
 			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text.StartsWith("Attendance checked:"), 10));
 			player.Call("MessageBoxUI", "OnCloseButtonClick");
-
-			player.Call("GuildMainUI", "OnTabShop");
-			Assert.True(Game.WaitFor(player, () => GuildMainUI.Instance._guildShop.gameObject.activeSelf, 10));
-			GuildMainUI.Instance._guildShop.Send_C2S_Guild_Shop_Purchese(1);
-			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "The item is bought.", 10));
+			Assert.True(Game.WaitFor(player, () => GuildMainUI.Instance.Guild_Info.isAttend, 10));
+			player.Call("GuildLobby", "OnClickAttend");
+			Assert.Equal("You have already checked in today.", MessageBoxUI.Instance._message.text);
 			player.Call("MessageBoxUI", "OnCloseButtonClick");
 
 			player.Call("GuildMainUI", "OnTabSkill");
-			GuildMainUI.Instance._guildSkill.Send_C2S_Guild_Skill_Up(1);
-			Assert.True(Game.WaitFor(player, () => player.Server.Received.Contains("Guild_Skill_Up"), 10));
+			GuildMainUI.Instance._guildSkill._listView.GetComponentInChildren<GuildSkillSlot>().OnClickSkillUp();
+			player.Call("GuildSkillUpPopup", "OnClickSkillUp");
+			Assert.True(Game.WaitFor(player, () => player.Server.Received.Contains("Guild_Skill_Up") && GuildMainUI.Instance.Guild_Info.guildPoint == 0, 10));
+
+			player.Call("GuildMainUI", "OnTabManage");
+			Assert.True(Game.WaitFor(player, () => GuildMainUI.Instance._guildManage._label_InviteCount.text == "Join requests 0/10", 10));
 
 			player.Call("GuildMainUI", "OnTabRank");
 			player.Call("GuildRankList", "OnClickContributeReward");
 			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "The contribution reward is received.", 10));
+		}
+	}
+
+	[Fact]
+	public void J28_AGuildShopItemIsBoughtThroughItsPopup()
+	{
+		using (Player player = StartInGuild())
+		{
+			CreateGuild(player);
+			player.Call("GuildMainUI", "OnTabShop");
+			Assert.True(Game.WaitFor(player, () => GuildMainUI.Instance._guildShop.gameObject.activeSelf, 10));
+			GuildMainUI.Instance._guildShop._viewList.GetComponentInChildren<GuildShopSlot>().OnClickBuy();
+			Assert.Equal("Buy this item?", GuildShopPopup.Instance.Txt_Buy.text);
+			player.Call("GuildShopPopup", "OnClickBuy");
+			MessageBoxUI.Instance._okButtonMessage.OnClick();
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "The item is bought." && UserInfo.Instance.UserInfoData.guild_coin == 90, 10));
+			Assert.Contains("Guild_Shop_Purchase", player.Server.Received);
+			Assert.False(GuildShopPopup.Instance.gameObject.activeSelf);
 		}
 	}
 
@@ -201,7 +222,9 @@ public class TownTests
 		using (Player player = StartInGuild())
 		{
 			CreateGuild(player);
-			player.Call("GuildUI", "OnClickHeroHelp");
+			UIButton support = GuildMainUI.Instance._guildLobby.transform.Find("GuildSupportButton").GetComponent<UIButton>();
+			Assert.True(support.gameObject.activeInHierarchy);
+			support.OnClick();
 			Assert.True(Game.WaitFor(player, () => GuildSupportUI.Instance.gameObject.activeSelf, 10));
 			Assert.Equal(TopInfoUI.TopInfoUIState.kGuildSupportUI, TopInfoUI.Instance._state);
 			player.Call("GuildSupportUI", "OnClickRequestSupport");
@@ -211,7 +234,7 @@ public class TownTests
 			Assert.True(Game.WaitFor(player, () => player.Server.Received.Count(r => r == "Guild_Support_Info") == 2, 10));
 			Assert.Contains("Guild_Support_Dispatch", player.Server.Received);
 
-			player.Call("GuildUI", "OnClickGuildMake");
+			GuildMainUI.Instance._guildLobby.transform.Find("GuildMakeButton").GetComponent<UIButton>().OnClick();
 			GuildMakeStateUI state = (GuildMakeStateUI)GuildMakeUI.Instance._guildMakeTypes[0];
 			Assert.True(Game.WaitFor(player, () => state.gameObject.activeInHierarchy && TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kGuildMakeStateUI, 10));
 			player.Call("GuildMakeStateUI", "OnStartNormalWithGuildCoin");
