@@ -479,7 +479,7 @@ public partial class Character : MonoBehaviour {
             for (int i = 0; i < skill.OptionCodeData.Length; ++i) {
                 // Each option is checked on its own against the hit count, so different options
                 // can fire on different hits of the same skill.
-                if (skill.OptionHappenCheck(i, HitCount) == false) {
+                if (skill.OptionCodeData[i] == null || skill.OptionHappenCheck(i, HitCount) == false) {
                     continue;
                 }
 
