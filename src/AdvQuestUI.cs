@@ -951,6 +951,12 @@ public class AdvQuestUI : MonoBehaviour
             QuestManager.Instance.IsAuto = false;
             BattleManager.Instance.EndBattle();
         }
+        else
+        {
+            // A clean-up: the reply carries one clear result per run
+            AdvCleanUpResultPopup.Instance.Show(packet.GetBsonPacket<S2C_AdvCleanUp>());
+            UserInfo.Instance.SendUserInfo();
+        }
     }
     
     public void S2C_CtopClear_Recv(CPacket packet)

@@ -845,6 +845,19 @@ public class AdvReadyUI : MonoBehaviour
         }
     }
     
+    // The clean-up buttons: clear the stage 1 or 5 times without a fight
+    public void OnClickCleanUp_1()
+    {
+        QuestStagePanel.Instance._startType = QuestStagePanel.StartType.CleanUp_1;
+        OnClickStartAdv();
+    }
+
+    public void OnClickCleanUp_5()
+    {
+        QuestStagePanel.Instance._startType = QuestStagePanel.StartType.CleanUp_5;
+        OnClickStartAdv();
+    }
+
     // 포션 셋팅 끝난 걸 리턴해 줍니다.
     public int[] GetSelectPortion()
     {

@@ -9,9 +9,10 @@ public static partial class Scenes
 {
 	static partial void BattleScreens()
 	{
-		// the lobby screen's areas and difficulty toggles, as its scene filled them
+		// the lobby screen's areas, their last-played flags and difficulty toggles, as its scene filled them
 		QuestLobbyUI lobby = Make("NGUILayer/QuestLobbyUI").GetComponent<QuestLobbyUI>();
 		Items(lobby, "_area_info", 6);
+		Slots(lobby, "sprite_flag", 6);
 		Slots(lobby, "_toggle_difficulty", 3);
 		// the scene data of Main: the anchor where a battle scene places the party
 		Main.Instance.responePosition = "StartPosition";
@@ -77,7 +78,17 @@ public static partial class Scenes
 		Add<AdvQuestClear>("NGUILayer/AdvQuestClear");
 		Add<QuestClearRewardUI>("NGUILayer/QuestClearRewardUI");
 		Add<AccountLevelUpPopup>("PopupLayer/AccountLevelUpPopup");
-		Add<AdvCleanUpResultPopup>("PopupLayer/AdvCleanUpResultPopup");
+		Add<AdvCleanUpResultPopup>("PopupLayer/AdvCleanUpResultPopup", p =>
+		{
+			// the party's slots and a reward row per run (up to five), laid out by the table under the rows' holder
+			Slots(p, "_advQeust_Hero_Slot", 3);
+			foreach (AdvQuestResultHeroSlot h in p._advQeust_Hero_Slot) Prefab(h._cardPrefab).AddComponent<ManageHeroCard>();
+			Slots(p, "_result_Five_Item", 5);
+			foreach (AdvCleanUpResultItem r in p._result_Five_Item) Slots(r, "advCleanUpItemSlot", 3);
+			var table = new GameObject("Table");
+			table.transform.SetParent(p._result_Five_Obj.transform, false);
+			table.AddComponent<UITable>();
+		});
 		Add<AdvScenarioUI>("AdvScenarioUI");
 		// the challenge tower and the world boss raid
 		Add<ChallengeTowerSelectUI>("NGUILayer/ChallengeTowerSelectUI", c => c.gameObject.SetActive(false));
