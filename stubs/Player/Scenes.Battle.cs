@@ -119,12 +119,13 @@ public static partial class Scenes
 	static partial void BattleScene(string name, ref bool built)
 	{
 		// the adventure stages (AdvStageTable SceneName) and the tower's floors (ChallengeLevelTable
-		// SceneName): a main camera, the party's start and the camera prefabs that the quest puts in
-		// place of the scene camera
+		// SceneName): a main camera, the party's start (the tutorial's own anchor too) and the camera
+		// prefabs that the quest puts in place of the scene camera
 		if (name.StartsWith("adv_") || name.StartsWith("ct_"))
 		{
 			MainCamera("Main Camera");
 			Make("StartPosition");
+			Make("Summon_Position_0");
 			CameraPrefab("resources/camera/BattleMainCamera");
 			CameraPrefab("resources/camera/bosscam");
 			built = true;
