@@ -41,6 +41,41 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void ACleanUpOfFiveThenOfOneShowsEachRunsRewards()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			ToReadyScreen(player);
+			Assert.True(Game.WaitFor(player, () => AdvReadyUI.Instance.AdvClearRewardInfo != null, 5));
+			Assert.Equal(2, AdvReadyUI.Instance.AdvClearRewardInfo.repeat_clear_count);
+			AdvCleanUpResultPopup popup = AdvCleanUpResultPopup.Instance;
+			player.Call("AdvReadyUI", "OnClickCleanUp_5");
+			Assert.True(Game.WaitFor(player, () => popup.gameObject.activeSelf, 10));
+			Assert.Equal("750", popup._label_Get_Gold.text);
+			Assert.Equal("item_magic_crystal", popup._result_Five_Item[3].advCleanUpItemSlot[0]._iconSprite.spriteName);
+			Assert.True(popup._result_Five_Item[4].gameObject.activeSelf);
+			Assert.Equal(new[] { "Adv_Start", "Adv_Clear" }, player.Server.Received.Where(r => r == "Adv_Start" || r == "Adv_Clear"));
+
+			// closed (after its follow-up wait), the ready screen is back for a single clean-up
+			player.Wait(2.5f);
+			player.Call("AdvCleanUpResultPopup", "OnCloseButtonClick");
+			Assert.True(AdvReadyUI.Instance.gameObject.activeSelf);
+			player.Call("AdvReadyUI", "OnClickCleanUp_1");
+			Assert.True(Game.WaitFor(player, () => popup.gameObject.activeSelf && popup._label_Get_Gold.text == "150", 10));
+			Assert.Equal("item_iron_ore", popup._result_Five_Item[0].advCleanUpItemSlot[0]._iconSprite.spriteName);
+			Assert.False(popup._result_Five_Item[1].gameObject.activeSelf);
+			Assert.Equal(2, player.Server.Received.Count(r => r == "Adv_Clear"));
+
+			// back from the ready screen, the adventure lobby opens again, flagging the area last played
+			player.Wait(2.5f);
+			player.Call("AdvCleanUpResultPopup", "OnCloseButtonClick");
+			player.Call("TopInfoUI", "OnBackButtonClick");
+			Assert.True(QuestLobbyUI.Instance.gameObject.activeSelf);
+			Assert.True(QuestLobbyUI.Instance.sprite_flag[0].gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
 	public void AStartWithAnEmptyPartyShowsItsMessageAndSendsNothing()
 	{
 		using (Player player = Game.StartInLobby())

@@ -270,6 +270,29 @@ public class LobbyTests
 	}
 
 	[Fact]
+	public void AnAccountAtTutorialOnePlaysTheSecondScenarioInItsQuestBattle()
+	{
+		// the first scenario is cleared, the second not
+		using (GameServer server = Game.ServerWith("\"tutorial\": -1,", "\"tutorial\": 1,"))
+		using (Player player = Game.Start(server))
+		{
+			player.Call("SocialLoginPanel", "GuestLogin");
+			ScenarioTutorialManager scenario = null;
+			Assert.True(Game.WaitFor(player, () => (scenario = ScenarioTutorialManager.Instance) != null && scenario._dialogObj.activeSelf, 25));
+			Assert.Equal("adv_01_01", Application.loadedLevelName);
+			Assert.Equal(BattleTypeEnum.kAdvQuest, BattleManager.Instance.GetCurrentBattleType());
+			Assert.NotNull(PlayerManager.Instance.GetPlayCharacter());
+			Assert.Equal("Now we strike back!", scenario._label_Dialog_Text_Left.text);
+			for (int i = 0; i < 3 && scenario.gameObject.activeSelf; i++)
+				player.Call("ScenarioTutorialManager", "OnDialogClick");
+			Assert.False(scenario._isScenarioTutorialPlay);
+			// both steps are reported (0 on the battle's load, 1 at the end) and the lobby comes
+			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "main_lobby_01", 20));
+			Assert.Equal(2, server.Received.Count(r => r == "Tutorial"));
+		}
+	}
+
+	[Fact]
 	public void ALobbyTutorialStepAboveTheAccountLevelIsNotStarted()
 	{
 		// the scenario and the first lobby step are cleared; the next step needs level 3, the account is 2
