@@ -145,6 +145,13 @@ public class AdvReadyUI : MonoBehaviour
 
         this.gameObject.SetActive(false);
         PacketManager.Instance.AddPacket(PacketType.Adv_FriendList, new EventHandler(Recv_S2C_AdvFriendList));
+        PacketManager.Instance.AddPacket(PacketType.Adv_Repeat_Info, new EventHandler(Recv_S2C_AdvRepeatInfo));
+    }
+
+    // The stage's repeat-clear state, kept for AdvClearRewardInfo.
+    void Recv_S2C_AdvRepeatInfo(CPacket packet)
+    {
+        _clear_reward_info = packet.GetBsonPacket<S2C_Adv_Repeat_Info>();
     }
 
     // Use this for initialization
@@ -293,6 +300,10 @@ public class AdvReadyUI : MonoBehaviour
         C2S_AdvFriendList p = new C2S_AdvFriendList();
         packet.AddBsonPacket(p, PacketType.Adv_FriendList);
         ClientSocket.Instance.SendPacket(packet);
+
+        CPacket repeatPacket = new CPacket();
+        repeatPacket.AddBsonPacket(new C2S_Adv_Repeat_Info { stage_id = stageIdx }, PacketType.Adv_Repeat_Info);
+        ClientSocket.Instance.SendPacket(repeatPacket);
         
         // event popup
         if (BigSizeEventPopupUI.Instance != null)
@@ -845,6 +856,19 @@ public class AdvReadyUI : MonoBehaviour
         }
     }
     
+    // The clean-up buttons: clear the stage 1 or 5 times without a fight
+    public void OnClickCleanUp_1()
+    {
+        QuestStagePanel.Instance._startType = QuestStagePanel.StartType.CleanUp_1;
+        OnClickStartAdv();
+    }
+
+    public void OnClickCleanUp_5()
+    {
+        QuestStagePanel.Instance._startType = QuestStagePanel.StartType.CleanUp_5;
+        OnClickStartAdv();
+    }
+
     // 포션 셋팅 끝난 걸 리턴해 줍니다.
     public int[] GetSelectPortion()
     {
