@@ -90,6 +90,24 @@ public static partial class Scenes
 		return g;
 	}
 
+	/// <summary>The message box as its prefab built it: on the OK button a button message that closes the
+	/// box, then the one that the code points at the box's target, so that a click on OK does both (and a
+	/// box that the target opens stays up); and the objects of the basic box, which ClearMessageBox shows
+	/// again after a box that hid them.</summary>
+	static void MessageBox(string path)
+	{
+		Add<MessageBoxUI>(path, b =>
+		{
+			GameObject ok = b._okButton.gameObject;
+			UIButtonMessage close = ok.AddComponent<UIButtonMessage>();
+			close.target = b.gameObject;
+			close.functionName = "OnCloseButtonClick";
+			Object.DestroyImmediate(b._okButtonMessage.gameObject);
+			b._okButtonMessage = ok.AddComponent<UIButtonMessage>();
+			b._basicMessageObjs = new[] { b._message.gameObject, ok, b._cancelButton.gameObject, Make(path + "/Background"), Make(path + "/BackgroundMesh") };
+		});
+	}
+
 	static void Login()
 	{
 		// the scene holds no target character yet: one is set when a battle starts
@@ -112,7 +130,7 @@ public static partial class Scenes
 
 		Add<LoginMain>("LoginUI/LoginMain");
 		Add<ConnectUI>("LoginUI/ConnectUI");
-		Add<MessageBoxUI>("LoginUI/MessageBoxUI");
+		MessageBox("LoginUI/MessageBoxUI");
 		Add<ExitMessageBoxUI>("LoginUI/ExitMessageBoxUI");
 		Add<SocialLoginPanel>("LoginUI/SocialLoginPanel");
 		Add<MakeNicknameUI>("LoginUI/MakeNicknameUI");
@@ -129,7 +147,7 @@ public static partial class Scenes
 		// the managers that the screens ask about outside battles
 		Add<BattleManager>("NGUILayer/BattleManager");
 		Add<ConnectUI>("MessageBoxLayer/ConnectUI");
-		Add<MessageBoxUI>("MessageBoxLayer/MessageBoxUI");
+		MessageBox("MessageBoxLayer/MessageBoxUI");
 		Add<ExitMessageBoxUI>("MessageBoxLayer/ExitMessageBoxUI");
 		Add<LoadingUI>("PopupLayer/LoadingUI");
 		Add<JoyStickManager>("NGUILayer/JoyStickManager", j => j._character = None(j._character));
