@@ -491,7 +491,7 @@ public class TownInfo : MonoBehaviour
 
 	public void LoadTownWithAdvLobby()
 	{
-		LoadingUI.Instance.LoadSecene(LoadingUI.kMAIN_LOBBY, LoadingUI.LoadingUIState.kAdvLobby);
+		LoadingUI.Instance.LoadSecene(LoadingUI.kMAIN_LOBBY, LoadingUI.LoadingUIState.kSelectStage);
 	}
 
 	public void LoadTownWithAdvReplay()

@@ -77,8 +77,8 @@ public class EventTests
 		}
 	}
 
-	/// <summary>The box's OK as a click gives it: its message to the target, and the box closes.</summary>
-	static void Ok() { MessageBoxUI.Instance._okButtonMessage.OnClick(); MessageBoxUI.Instance.OnCloseButtonClick(); }
+	/// <summary>A click on the box's OK: the box closes and its message goes to the target.</summary>
+	static void Ok() { MessageBoxUI.Instance._okButton.SendMessage("OnClick"); }
 
 	static bool Says(string text) { return MessageBoxUI.Instance.gameObject.activeSelf && MessageBoxUI.Instance._message.text == text; }
 

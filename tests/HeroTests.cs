@@ -5,8 +5,8 @@ using Xunit;
 // J5 and J6: the hero screens, opened from the lobby as a player does, against the server stand-in.
 public class HeroTests
 {
-	// the OK button of a box: its message, then the box closes
-	static void Confirm() { MessageBoxUI.Instance._okButtonMessage.OnClick(); MessageBoxUI.Instance.OnCloseButtonClick(); }
+	// a click on the OK button of a box: the box closes, then its message
+	static void Confirm() { MessageBoxUI.Instance._okButton.SendMessage("OnClick"); }
 
 	static Player InHeroManagement()
 	{

@@ -5,11 +5,10 @@ using Xunit;
 // J7-J9: equipment, items and crafting, costumes, through the program as it joins itself.
 public class ItemTests
 {
-	/// <summary>The message box's OK button, as a click gives it: its handler, then the box closes.</summary>
+	/// <summary>A click on the message box's OK button: the box closes and its handler runs.</summary>
 	static void ClickOk()
 	{
-		MessageBoxUI.Instance._okButtonMessage.OnClick();
-		MessageBoxUI.Instance.OnCloseButtonClick();
+		MessageBoxUI.Instance._okButton.SendMessage("OnClick");
 	}
 
 	[Fact]

@@ -13,11 +13,10 @@ public class ShopTests
 		return player.Server.Received.Skip(count).ToList();
 	}
 
-	/// <summary>The box's OK button: it closes the box and calls what the box was opened for.</summary>
+	/// <summary>A click on the box's OK button: it closes the box and calls what the box was opened for.</summary>
 	static void ConfirmBox()
 	{
-		MessageBoxUI.Instance.OnCloseButtonClick();
-		MessageBoxUI.Instance._okButtonMessage.OnClick();
+		MessageBoxUI.Instance._okButton.SendMessage("OnClick");
 	}
 
 	static void CloseBox()
@@ -194,6 +193,22 @@ public class ShopTests
 	static T[] Rows<T>(UIPanel list) where T : Component
 	{
 		return list.GetComponentsInChildren<T>();
+	}
+
+	[Fact]
+	public void OneOkClosesTheDeleteQuestionAndTheReplyIsShown()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("MainLobbyUI", "OnFriendButtonClick");
+			FriendUI.Instance._toggle[0].OnClick();
+			UIPanel list = FriendUI.Instance._gameFriendUI._friendListPanel;
+			Assert.True(Game.WaitFor(player, () => Rows<FriendSlotUI>(list).Length == 1, 10));
+			Rows<FriendSlotUI>(list)[0].DeleteButtonClick();
+			ConfirmBox();
+			Assert.False(MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance.gameObject.activeSelf && MessageBoxUI.Instance._message.text == "The friend was deleted.", 10));
+		}
 	}
 
 	[Fact]

@@ -13,6 +13,8 @@ public static partial class Scenes
 		QuestLobbyUI lobby = Make("NGUILayer/QuestLobbyUI").GetComponent<QuestLobbyUI>();
 		Items(lobby, "_area_info", 6);
 		Slots(lobby, "_toggle_difficulty", 3);
+		// the flag on the area last played, shown again when the lobby comes back from a stage
+		Slots(lobby, "sprite_flag", 6);
 		// the scene data of Main: the anchor where a battle scene places the party
 		Main.Instance.responePosition = "StartPosition";
 		Add<QuestManager>("QuestManager");
