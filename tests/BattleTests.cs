@@ -37,6 +37,11 @@ public class BattleTests
 			Assert.True(AdvQuestResultUI.Instance._failPanel.activeSelf);
 			Assert.Equal(150, AdvQuestUI.Instance._advClear.getGold);
 			Assert.Contains("Adv_Clear", player.Server.Received);
+
+			// the result's Lobby button: the lobby scene again, with the adventure lobby and its top bar
+			player.Call("AdvQuestUI", "GoBack");
+			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "main_lobby_01" && QuestLobbyUI.Instance.gameObject.activeSelf, 20));
+			Assert.True(TopInfoUI.Instance.gameObject.activeSelf && TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kQuestLobby);
 		}
 	}
 

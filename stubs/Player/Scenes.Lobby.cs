@@ -45,19 +45,14 @@ public static partial class Scenes
 		});
 	}
 
-	// the select-hero box of a mail (J30): the mail screen's tabs, stages and slot template (what the mail
-	// job's part of the scene gives it too), and the card picker with the UIStretch its Awake reads
+	// the select-hero box of a mail (J30): the mail screen's tab icons and labels (its tabs, stages and
+	// slot template are the mail part's, Scenes.Shop.cs), and the card picker with the UIStretch its
+	// Awake reads
 	static void SelectHeroScreens()
 	{
 		MailUI mail = Make("NGUILayer/MailUI").GetComponent<MailUI>();
-		Slots(mail, "_stages", 3);
-		Slots(mail, "_staticLabels", 13);
-		Toggles(mail, "_tabs", 904, "OnClickTab1", "OnClickTab2", "OnClickTab3", "OnClickTab4");
-		Slots(mail, "_tabNewSprites", MailUI.MaxMailTabs);
-		Slots(mail, "_tabHaveSprites", MailUI.MaxMailTabs);
 		Slots(mail, "_tabIconSprites", MailUI.MaxMailTabs);
 		Slots(mail, "_tabLabels", MailUI.MaxMailTabs);
-		Template<MailUISlot>(mail._slotPrefab);
 
 		// the claimed hero is shown by CommonUI, which points its three close buttons at its close handler
 		CommonUI common = Make("NGUILayer/CommonUI").GetComponent<CommonUI>();

@@ -135,7 +135,5 @@ public static partial class Scenes
 			f._followFriendUI._serchFriendSlotUIRes = found.gameObject;
 			f._followFriendUI._answerWaitSlotUIRes = asking.gameObject;
 		});
-		// the lobby's friend button marks new friends and waiting requests
-		Slots(Make("NGUILayer/MainLobbyUI").GetComponent<MainLobbyUI>(), "_spriteNewFriends", 2);
 	}
 }
