@@ -308,6 +308,9 @@ public static partial class Scenes
 			// buildings and the battle's managers
 			Camera camera = MainCamera("Main Camera");
 			CameraPrefab("resources/camera/BattleMainCamera");
+			// the battle camera's start shake, which plays before the raid hands the fight to the party
+			var shake = new AnimationClip { name = "Shake_TownBattle_Start", length = 1 };
+			((GameObject)ResourceManager.Instance.m_resourceMap["resources/camera/battlemaincamera"]).GetComponent<Animation>().AddClip(shake, shake.name);
 			Add<TownPositionInfo>("TownPositionInfo", t =>
 			{
 				t._mainCamera = camera;

@@ -261,6 +261,8 @@ namespace UnityEngine
 		{
 			if (src is Transform) return;
 			if (src is Behaviour sb) ((Behaviour)dst).enabledField = sb.enabledField;
+			// an Animation's clips are serialised with it, so a copy holds them too
+			if (src is Animation sa) foreach (AnimationState s in sa) ((Animation)dst).AddClip(s.clip, s.name);
 			foreach (FieldInfo f in Fields(src.GetType()))
 				if (Serialized(f)) f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));
 		}
