@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 // Team battle (and friend battle): season info, the match start, the two parties of the fight
@@ -196,6 +197,18 @@ public class PvpTeamManager : MonoBehaviour
 		}
 
 		_isPvpTeamStart = true;
+		StartCoroutine(WaitStart());
+	}
+
+	// Both sides wait until the start banner has closed itself, then are handed to the fight.
+	IEnumerator WaitStart()
+	{
+		yield return new WaitForSeconds(.1f);
+		while (BattleStartUI.Instance.gameObject.activeSelf)
+		{
+			yield return new WaitForSeconds(.1f);
+		}
+		CharacterManager.Instance.SetAllCharacterWaitFree();
 	}
 
 	HeroCharacter CreateHero(HeroTableData heroTableData, CostumeTableData ct, GameObject pos)

@@ -29,6 +29,9 @@ public class PvpTests
 			Assert.True(Game.WaitFor(player, () => PvpTeamManager.Instance._enemmyParty.Count > 0, 25));
 			Assert.Equal(BattleTypeEnum.kPvpTeam, BattleManager.Instance.GetCurrentBattleType());
 			Assert.Equal(2, PvpTeamManager.Instance._enemmyParty.Count);
+			// both sides are freed once the start banner closes: the heroes find a foe, walk up and swing
+			HeroCharacter hero = PvpTeamManager.Instance._playerParty[0];
+			Assert.True(Game.WaitFor(player, () => hero._target != null && hero._target._isEnemy && hero._currentState.StateType == CharacterStateType.eAttack, 5));
 			// no hit lands on the stand-in: the match runs to its clock and ends in a draw
 			Assert.True(Game.WaitFor(player, () => PvpTeamResultUI.Instance.gameObject.activeSelf, 40));
 			Assert.Equal(PvpTeamIsWin.kDraw, PvpTeamManager.Instance._isWin);
@@ -63,8 +66,15 @@ public class PvpTests
 			player.Call("PvpModeUI", "OnPvpArenaClick");
 			Assert.True(Game.WaitFor(player, () => PvpArenaUI.Instance.gameObject.activeSelf && PvpArenaManager.Instance._pvpArenaInfo != null, 10));
 			player.Call("PvpArenaUI", "OnPvpArenaStartClick");
-			// the battle runs in PVP_8 over a second connection, its clock counting down from the start's 24 s
-			Assert.True(Game.WaitFor(player, () => PvpArenaBattleUI.Instance._label_CountDownTime.text == "0:22", 30));
+			// the battle runs in PVP_8 over a second connection, the server's other player placed in its start zone
+			Assert.True(Game.WaitFor(player, () => CharacterManager.Instance.GetPvpCharacter(20002) is Character r && r._currentState != null, 30));
+			Character rival = CharacterManager.Instance.GetPvpCharacter(20002), hero = PlayerManager.Instance.GetPlayCharacter();
+			// the attack button: the hero takes the rival, walks up and swings; the rival walks as the server's moves say
+			player.Call("PvpArenaBattleUI", "OnBaseAttackClick");
+			Assert.True(Game.WaitFor(player, () => hero._target == rival && hero._currentState.StateType == CharacterStateType.eAttack, 3));
+			Assert.True(Game.WaitFor(player, () => Vector3.Distance(rival.transform.position, new Vector3(7, 0, 3)) < 0.1f, 3));
+			// its clock counts down from the start's 24 s
+			Assert.True(Game.WaitFor(player, () => PvpArenaBattleUI.Instance._label_CountDownTime.text == "0:21", 3));
 			Assert.Equal("PVP_8", Application.loadedLevelName);
 			Assert.Equal(BattleTypeEnum.kPvpArena, BattleManager.Instance.GetCurrentBattleType());
 			Assert.Equal(2, player.Server.Connections);

@@ -241,6 +241,7 @@ public class TownTests
 			player.Call("CastleMissionEnemyInfoUI", "OnClickMissionStart");
 			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_scene01" && TownBattleManager.Instance.State == TownBattleState.kPlaying, 10));
 			Assert.Contains("Castle_Mission_Start", player.Server.Received);
+			PartyFights(player);
 
 			// the fight runs to its clock, then the mission's end reply gives its points and reward
 			Assert.True(Game.WaitFor(player, () => CastleMissionRewardUI.Instance.gameObject.activeSelf, 20));
@@ -264,6 +265,7 @@ public class TownTests
 			player.Call("GoblinCastleEnemyInfoUI", "OnClickBattleStart");
 			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_scene01", 10));
 			Assert.Contains("Goblin_BattleStart", player.Server.Received);
+			PartyFights(player);
 		}
 	}
 
@@ -341,7 +343,15 @@ public class TownTests
 		Assert.True(Game.WaitFor(player, () => CastleBattleEnemyInfoUI.Instance.label_user_nick.text == "Rowan", 10));
 		player.Call("CastleBattleEnemyInfoUI", "OnClickBattlePlayStart");
 		Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_scene01" && TownBattleManager.Instance.State == TownBattleState.kPlaying, 10));
+		PartyFights(player);
 		Assert.True(Game.WaitFor(player, () => TownBattleResultUI.Instance._townBattleResultPanel.activeInHierarchy, 20));
+	}
+
+	/// <summary>The lead hero, freed after the camera's start shake, finds a guardian, walks up and swings.</summary>
+	static void PartyFights(Player player)
+	{
+		Character hero = PlayerManager.Instance.GetPlayCharacter();
+		Assert.True(Game.WaitFor(player, () => hero._target != null && hero._target._isEnemy && hero._currentState.StateType == CharacterStateType.eAttack, 5));
 	}
 
 	[Fact]
