@@ -68,6 +68,14 @@ public class TownTests
 			card.CheckTeamValue();
 			Assert.True(Game.WaitFor(player, () => HeroInven.Instance.GetPlaceHerosFromType(HeroInven.PlacementEnum.kAttribute)[0] == 2, 10));
 			Assert.Contains("Hero_Place", player.Server.Received);
+			FormationManageEvent slot = CastleDefenceTeamManageUI.Instance.event_slot_materialTeam[0].event_slot[0];
+			Assert.Equal(2, slot.GetUID);
+			Assert.True(slot.HeroCard.gameObject.activeSelf);
+
+			player.Call("CastleDefenceTeamManageUI", "HideCheck");
+			player.Call("CastleLobbyUI", "OnClickCastleButton");
+			player.Call("TownInfoObjectSlotUI", "OnClickButton");
+			Assert.Equal(HeroInven.Instance.GetHeroInfo(2).tableData.IconID, TownObjectInfoUI.Instance._resourceTownHeroSlot[0].sprite_heroIcon.spriteName);
 		}
 	}
 

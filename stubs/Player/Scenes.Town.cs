@@ -58,6 +58,7 @@ public static partial class Scenes
 			Slots(c, "txt_townName", 5);
 			Slots(c, "event_slot_castleTeam", 3);
 			Holders(c, "event_slot_materialTeam", 5, 2);
+			foreach (FormationManageEvent e in c.event_slot_castleTeam.Concat(c.event_slot_materialTeam.SelectMany(m => m.event_slot))) Card(e._heroCardPrefab);
 			c._prefabHeroCard.AddComponent<ManageHeroCard>();
 		});
 		Add<GuardianUI>("NGUILayer/GuardianUI", g =>
