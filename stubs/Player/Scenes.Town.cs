@@ -51,7 +51,18 @@ public static partial class Scenes
 		Add<TownGateInfoUI>("NGUILayer/TownGateInfoUI");
 		Add<TownCastleInfoUI>("NGUILayer/TownCastleInfoUI");
 		Add<TownObjectUpgradeUI>("PopupLayer/TownObjectUpgradeUI", t => Holders(t, "_townUpgradeMaterial", 3, 0));
-		Add<TownObjectPlacementUI>("NGUILayer/TownObjectPlacementUI");
+		Add<TownObjectPlacementUI>("NGUILayer/TownObjectPlacementUI", t =>
+		{
+			// one toggle, name and stock per material building, one arrow per place; the first toggle starts on
+			foreach (string material in new[] { "_toggle", "_txtMaterials", "_txtMaterialsOn", "_materiels", "_arrows" })
+				Slots(t, material, 5);
+			t._toggle[0].value = true;
+			foreach (UIToggle toggle in t._toggle)
+			{
+				toggle.group = 45;
+				toggle.onChange.Add(new EventDelegate(t, "OnToggleClick"));
+			}
+		});
 		Add<ItemCreateUI>("NGUILayer/ItemCreateUI");
 		Add<CastleDefenceTeamManageUI>("NGUILayer/CastleDefenceTeamManageUI", c =>
 		{
