@@ -80,6 +80,25 @@ public class TownTests
 	}
 
 	[Fact]
+	public void J24_ABuildingIsMovedOnThePlacementScreen()
+	{
+		using (Player player = StartInCastle())
+		{
+			player.Call("CastleLobbyUI", "OnPlacementButtonClick");
+			TownObjectPlacementUI placement = TownObjectPlacementUI.Instance;
+			Assert.Equal("Lumber Mill", placement._txtMaterials[0].text);
+			Assert.Equal("120", placement._materiels[0].text);
+			Assert.False(placement._arrows[0].enabled);
+
+			player.Call("TownObjectPlacementUI", "OnClickPosition2");
+			Assert.False(placement._arrows[2].enabled);
+			player.Call("TownObjectPlacementUI", "OnSaveButtonClick");
+			Assert.True(Game.WaitFor(player, () => player.Server.Received.Contains("Town_Object_Place"), 10));
+			Assert.Equal(2, TownInfo.Instance.GetTownObjectFromType(TownObjectTypeEnum.kTree).town_place_index);
+		}
+	}
+
+	[Fact]
 	public void J25_AGuardianIsLevelledUpAndUpgradedAndAStarOfTheConstellationOpens()
 	{
 		using (Player player = StartInCastle())

@@ -308,7 +308,9 @@ public static partial class Scenes
 	static GameObject TownIcon(LinkObjects l, string name)
 	{
 		GameObject g = Make("NGUILayer/LinkObjects/" + name);
-		g.AddComponent<TownObjectIcon>();
+		TownObjectIcon icon = g.AddComponent<TownObjectIcon>();
+		// the gauge stands on its background, which the icon hides and shows with it
+		icon._filledSprite_Guage.transform.SetParent(icon._filledSprite_GuageBG.transform, false);
 		return g;
 	}
 
