@@ -108,6 +108,11 @@ public class TownInfo : MonoBehaviour
 			if (info != null)
 				TownCastleInfoUI.Instance.UpdateInfo(info);
 		}
+
+		if (GuardianUI.Instance != null && GuardianUI.Instance.gameObject.activeSelf && GuardianUI.Instance._mainGuardianInfo != null)
+		{
+			GuardianUI.Instance.ResetGuadianInfo(GuardianUI.Instance._mainGuardianInfo._tableData);
+		}
 	}
 
 	public void Send_C2S_Town_Object_Update()

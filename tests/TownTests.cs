@@ -108,10 +108,11 @@ public class TownTests
 			player.Call("GuardianUI", "OnClickLevelUp");
 			player.Call("GuardianUpgradePopup", "OkButtonClick");
 			GuardianInfo spear = TownInfo.Instance.GuardianList.guardian_list[0];
-			Assert.True(Game.WaitFor(player, () => spear.level == 30, 10));
+			Assert.True(Game.WaitFor(player, () => GuardianUI.Instance._label_level.text == "30", 10));
+			Assert.Equal(30, spear.level);
 
+			// the open screen follows the reply and offers the upgrade
 			player.Call("GuardianUpgradePopup", "OnCloseClick");
-			player.Call("GuardianUI", "Show");
 			player.Call("GuardianUI", "OnClickUpgrade");
 			player.Call("GuardianUpgradePopup", "OkButtonClick");
 			Assert.True(Game.WaitFor(player, () => GuardianUpgradeUI.Instance.gameObject.activeSelf, 10));

@@ -86,7 +86,12 @@ public static partial class Scenes
 			foreach (string stars in new[] { "_starTrans", "_starIcon", "_selectIcon", "_successEffect", "_failEffect" })
 				Slots(c, stars, 10);
 		});
-		Add<ConstellationPopup>("PopupLayer/ConstellationPopup");
+		Add<ConstellationPopup>("PopupLayer/ConstellationPopup", c =>
+		{
+			// a title and a value per stat of the popup's list
+			Slots(c, "Txt_StatTitle", 12);
+			Slots(c, "_label_Stat", 12);
+		});
 		// the loading screen shows the plunder team while a raid scene loads
 		LoadingUI loading = Make("PopupLayer/LoadingUI").GetComponent<LoadingUI>();
 		Slots(loading, "plunder_main_team", 3);
