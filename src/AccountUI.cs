@@ -212,6 +212,8 @@ public class AccountUI : MonoBehaviour
 			if( _townBattleJoin.result == 1 )
 			{
 				TownInfo.Instance.Send_C2S_Town_Battle_Info();
+				TownBattleLobbyUI.Instance.Show();
+				TownBattleInfoUI.Instance.Show();
 			}
 			else
 			{

@@ -178,7 +178,7 @@ public class TownBattleRankUI : MonoBehaviour
 		_pvpTeamRankDraggableCamera.currentMomentum = new Vector2(0f, 0f);
 	}
 
-	private void TownBattleRankList_Recv(CPacket packet)
+	public void TownBattleRankList_Recv(CPacket packet)
 	{
 		int currentStartRankIndex = 0;
 		// Both tabs share this handler; the current _state, not the packet type, decides which

@@ -386,6 +386,11 @@ public class TownInfo : MonoBehaviour
 		{
 			CastleBattleInfoUI.Instance.UpdateInfo();
 		}
+
+		if (TownBattleInfoUI.Instance != null && TownBattleInfoUI.Instance.gameObject.activeInHierarchy)
+		{
+			TownBattleInfoUI.Instance.UpdateInfo();
+		}
 	}
 
 	public void Send_C2S_Town_Battle_History(bool is_attack)
@@ -409,7 +414,8 @@ public class TownInfo : MonoBehaviour
 	}
 
 	// Ranking of all castles, shown in the rank tab of the defence list. The rank list screen
-	// registers Town_Battle_Rank_All for itself, so the handler is taken over for this request.
+	// registers Town_Battle_Rank_All for itself, so the handler is taken over for this request
+	// and hands the rank list screen its replies.
 	public void Send_C2S_Castle_Battle_Rank(int startRank, int rankSize)
 	{
 		C2S_Town_Battle_RankList data = new C2S_Town_Battle_RankList();
@@ -433,6 +439,12 @@ public class TownInfo : MonoBehaviour
 		if (TownBattleDefenceListUI.Instance != null && TownBattleDefenceListUI.Instance.gameObject.activeInHierarchy)
 		{
 			TownBattleDefenceListUI.Instance.RankingUpdateUI();
+		}
+
+		// The rank list screen's own request is answered here too, so the reply is handed on.
+		if (TownBattleRankUI.Instance != null && TownBattleRankUI.Instance.gameObject.activeInHierarchy)
+		{
+			TownBattleRankUI.Instance.TownBattleRankList_Recv(packet);
 		}
 	}
 

@@ -358,6 +358,26 @@ public class TownTests
 		}
 	}
 
+	[Fact]
+	public void J26_TheLobbysTownBattleButtonOpensItsInfoDailyListAndRanks()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("MainLobbyUI", "OnTownBattleLobbyClick");
+			Assert.True(Game.WaitFor(player, () => TownBattleInfoUI.Instance != null && TownBattleInfoUI.Instance.gameObject.activeInHierarchy
+				&& TownBattleInfoUI.Instance._label_TownBattleGradeName.text == "Bronze", 10));
+			Assert.Equal("5/5", TownBattleInfoUI.Instance._label_TownBattlePlayPoint.text);
+
+			player.Call("TownBattleLobbyUI", "TownDailyBattleClick");
+			Assert.True(Game.WaitFor(player, () => TownBattleDailyListUI.Instance.gameObject.activeSelf, 10));
+			Assert.Equal("Alder", TownBattleDailyListUI.Instance._enemmySlot[0]._label_Nickname.text);
+
+			player.Call("TownBattleInfoUI", "RankShow");
+			Assert.True(Game.WaitFor(player, () => TownBattleRankUI.Instance._rankListObj.GetComponentsInChildren<RankSlotUI>().Length == 2, 10));
+			Assert.Equal("Rowan", TownBattleRankUI.Instance._rankListObj.GetComponentsInChildren<RankSlotUI>()[1]._label_NickName.text);
+		}
+	}
+
 	/// <summary>A raid on the town offered after one change, fought to its clock, up to its result.</summary>
 	static void Raid(Player player)
 	{

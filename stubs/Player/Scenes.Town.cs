@@ -147,7 +147,7 @@ public static partial class Scenes
 			};
 		});
 		Add<TownBattleManager>("NGUILayer/TownBattleManager");
-		Add<CastleBattleUI>("NGUILayer/CastleBattleUI");
+		// the battle holder's panels wake before it hides itself: the town battle lobby shows them too
 		Add<CastleBattleInfoUI>("NGUILayer/CastleBattleUI/CastleBattleInfoUI");
 		Add<CastleBattleEnemyInfoUI>("NGUILayer/CastleBattleEnemyInfoUI", c =>
 		{
@@ -166,14 +166,16 @@ public static partial class Scenes
 			Slots(slot, "_stars", 5);
 			Slots(slot, "_materielCount", 6);
 		});
-		Add<TownBattleLobbyUI>("NGUILayer/TownBattleLobbyUI");
-		Add<TownBattleInfoUI>("NGUILayer/TownBattleInfoUI");
+		Add<CastleBattleUI>("NGUILayer/CastleBattleUI");
+		// the town battle lobby holds its info panel and the rank list that replaces it
+		Add<TownBattleLobbyUI>("NGUILayer/TownBattleLobbyUI", t => Slots(t, "_label_Save_Materiel", 6));
+		Add<TownBattleInfoUI>("NGUILayer/TownBattleLobbyUI/TownBattleInfoUI");
 		Add<TownBattleDailyListUI>("NGUILayer/TownBattleDailyListUI", t =>
 		{
 			Slots(t, "_enemmySlot", 5);
 			Slots(t, "_staticLabel_toolTip", 3);
 		});
-		Add<TownBattleRankUI>("NGUILayer/TownBattleRankUI");
+		Add<TownBattleRankUI>("NGUILayer/TownBattleLobbyUI/TownBattleRankUI");
 		Add<TownBattleEnemmyInfoUI>("NGUILayer/TownBattleEnemmyInfoUI");
 		Add<TownBattleResultUI>("PopupLayer/TownBattleResultUI", t =>
 		{
