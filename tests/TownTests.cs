@@ -68,6 +68,33 @@ public class TownTests
 			card.CheckTeamValue();
 			Assert.True(Game.WaitFor(player, () => HeroInven.Instance.GetPlaceHerosFromType(HeroInven.PlacementEnum.kAttribute)[0] == 2, 10));
 			Assert.Contains("Hero_Place", player.Server.Received);
+			FormationManageEvent slot = CastleDefenceTeamManageUI.Instance.event_slot_materialTeam[0].event_slot[0];
+			Assert.Equal(2, slot.GetUID);
+			Assert.True(slot.HeroCard.gameObject.activeSelf);
+
+			player.Call("CastleDefenceTeamManageUI", "HideCheck");
+			player.Call("CastleLobbyUI", "OnClickCastleButton");
+			player.Call("TownInfoObjectSlotUI", "OnClickButton");
+			Assert.Equal(HeroInven.Instance.GetHeroInfo(2).tableData.IconID, TownObjectInfoUI.Instance._resourceTownHeroSlot[0].sprite_heroIcon.spriteName);
+		}
+	}
+
+	[Fact]
+	public void J24_ABuildingIsMovedOnThePlacementScreen()
+	{
+		using (Player player = StartInCastle())
+		{
+			player.Call("CastleLobbyUI", "OnPlacementButtonClick");
+			TownObjectPlacementUI placement = TownObjectPlacementUI.Instance;
+			Assert.Equal("Lumber Mill", placement._txtMaterials[0].text);
+			Assert.Equal("120", placement._materiels[0].text);
+			Assert.False(placement._arrows[0].enabled);
+
+			player.Call("TownObjectPlacementUI", "OnClickPosition2");
+			Assert.False(placement._arrows[2].enabled);
+			player.Call("TownObjectPlacementUI", "OnSaveButtonClick");
+			Assert.True(Game.WaitFor(player, () => player.Server.Received.Contains("Town_Object_Place"), 10));
+			Assert.Equal(2, TownInfo.Instance.GetTownObjectFromType(TownObjectTypeEnum.kTree).town_place_index);
 		}
 	}
 
@@ -81,10 +108,11 @@ public class TownTests
 			player.Call("GuardianUI", "OnClickLevelUp");
 			player.Call("GuardianUpgradePopup", "OkButtonClick");
 			GuardianInfo spear = TownInfo.Instance.GuardianList.guardian_list[0];
-			Assert.True(Game.WaitFor(player, () => spear.level == 30, 10));
+			Assert.True(Game.WaitFor(player, () => GuardianUI.Instance._label_level.text == "30", 10));
+			Assert.Equal(30, spear.level);
 
+			// the open screen follows the reply and offers the upgrade
 			player.Call("GuardianUpgradePopup", "OnCloseClick");
-			player.Call("GuardianUI", "Show");
 			player.Call("GuardianUI", "OnClickUpgrade");
 			player.Call("GuardianUpgradePopup", "OkButtonClick");
 			Assert.True(Game.WaitFor(player, () => GuardianUpgradeUI.Instance.gameObject.activeSelf, 10));
@@ -352,6 +380,26 @@ public class TownTests
 			player.Call("CastleBattleEnemyInfoUI", "OnClickBattlePlayStart");
 			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_scene01", 10));
 			Assert.Contains("Town_Battle_PlayStart", player.Server.Received);
+		}
+	}
+
+	[Fact]
+	public void J26_TheLobbysTownBattleButtonOpensItsInfoDailyListAndRanks()
+	{
+		using (Player player = Game.StartInLobby())
+		{
+			player.Call("MainLobbyUI", "OnTownBattleLobbyClick");
+			Assert.True(Game.WaitFor(player, () => TownBattleInfoUI.Instance != null && TownBattleInfoUI.Instance.gameObject.activeInHierarchy
+				&& TownBattleInfoUI.Instance._label_TownBattleGradeName.text == "Bronze", 10));
+			Assert.Equal("5/5", TownBattleInfoUI.Instance._label_TownBattlePlayPoint.text);
+
+			player.Call("TownBattleLobbyUI", "TownDailyBattleClick");
+			Assert.True(Game.WaitFor(player, () => TownBattleDailyListUI.Instance.gameObject.activeSelf, 10));
+			Assert.Equal("Alder", TownBattleDailyListUI.Instance._enemmySlot[0]._label_Nickname.text);
+
+			player.Call("TownBattleInfoUI", "RankShow");
+			Assert.True(Game.WaitFor(player, () => TownBattleRankUI.Instance._rankListObj.GetComponentsInChildren<RankSlotUI>().Length == 2, 10));
+			Assert.Equal("Rowan", TownBattleRankUI.Instance._rankListObj.GetComponentsInChildren<RankSlotUI>()[1]._label_NickName.text);
 		}
 	}
 

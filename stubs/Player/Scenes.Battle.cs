@@ -12,7 +12,6 @@ public static partial class Scenes
 		// the lobby screen's areas, their last-played flags and difficulty toggles, as its scene filled them
 		QuestLobbyUI lobby = Make("NGUILayer/QuestLobbyUI").GetComponent<QuestLobbyUI>();
 		Items(lobby, "_area_info", 6);
-		Slots(lobby, "sprite_flag", 6);
 		Slots(lobby, "_toggle_difficulty", 3);
 		// the flag on the area last played, shown again when the lobby comes back from a stage
 		Slots(lobby, "sprite_flag", 6);

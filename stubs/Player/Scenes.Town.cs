@@ -51,13 +51,25 @@ public static partial class Scenes
 		Add<TownGateInfoUI>("NGUILayer/TownGateInfoUI");
 		Add<TownCastleInfoUI>("NGUILayer/TownCastleInfoUI");
 		Add<TownObjectUpgradeUI>("PopupLayer/TownObjectUpgradeUI", t => Holders(t, "_townUpgradeMaterial", 3, 0));
-		Add<TownObjectPlacementUI>("NGUILayer/TownObjectPlacementUI");
+		Add<TownObjectPlacementUI>("NGUILayer/TownObjectPlacementUI", t =>
+		{
+			// one toggle, name and stock per material building, one arrow per place; the first toggle starts on
+			foreach (string material in new[] { "_toggle", "_txtMaterials", "_txtMaterialsOn", "_materiels", "_arrows" })
+				Slots(t, material, 5);
+			t._toggle[0].value = true;
+			foreach (UIToggle toggle in t._toggle)
+			{
+				toggle.group = 45;
+				toggle.onChange.Add(new EventDelegate(t, "OnToggleClick"));
+			}
+		});
 		Add<ItemCreateUI>("NGUILayer/ItemCreateUI");
 		Add<CastleDefenceTeamManageUI>("NGUILayer/CastleDefenceTeamManageUI", c =>
 		{
 			Slots(c, "txt_townName", 5);
 			Slots(c, "event_slot_castleTeam", 3);
 			Holders(c, "event_slot_materialTeam", 5, 2);
+			foreach (FormationManageEvent e in c.event_slot_castleTeam.Concat(c.event_slot_materialTeam.SelectMany(m => m.event_slot))) Card(e._heroCardPrefab);
 			c._prefabHeroCard.AddComponent<ManageHeroCard>();
 		});
 		Add<GuardianUI>("NGUILayer/GuardianUI", g =>
@@ -74,7 +86,12 @@ public static partial class Scenes
 			foreach (string stars in new[] { "_starTrans", "_starIcon", "_selectIcon", "_successEffect", "_failEffect" })
 				Slots(c, stars, 10);
 		});
-		Add<ConstellationPopup>("PopupLayer/ConstellationPopup");
+		Add<ConstellationPopup>("PopupLayer/ConstellationPopup", c =>
+		{
+			// a title and a value per stat of the popup's list
+			Slots(c, "Txt_StatTitle", 12);
+			Slots(c, "_label_Stat", 12);
+		});
 		// the loading screen shows the plunder team while a raid scene loads
 		LoadingUI loading = Make("PopupLayer/LoadingUI").GetComponent<LoadingUI>();
 		Slots(loading, "plunder_main_team", 3);
@@ -130,7 +147,7 @@ public static partial class Scenes
 			};
 		});
 		Add<TownBattleManager>("NGUILayer/TownBattleManager");
-		Add<CastleBattleUI>("NGUILayer/CastleBattleUI");
+		// the battle holder's panels wake before it hides itself: the town battle lobby shows them too
 		Add<CastleBattleInfoUI>("NGUILayer/CastleBattleUI/CastleBattleInfoUI");
 		Add<CastleBattleEnemyInfoUI>("NGUILayer/CastleBattleEnemyInfoUI", c =>
 		{
@@ -149,14 +166,16 @@ public static partial class Scenes
 			Slots(slot, "_stars", 5);
 			Slots(slot, "_materielCount", 6);
 		});
-		Add<TownBattleLobbyUI>("NGUILayer/TownBattleLobbyUI");
-		Add<TownBattleInfoUI>("NGUILayer/TownBattleInfoUI");
+		Add<CastleBattleUI>("NGUILayer/CastleBattleUI");
+		// the town battle lobby holds its info panel and the rank list that replaces it
+		Add<TownBattleLobbyUI>("NGUILayer/TownBattleLobbyUI", t => Slots(t, "_label_Save_Materiel", 6));
+		Add<TownBattleInfoUI>("NGUILayer/TownBattleLobbyUI/TownBattleInfoUI");
 		Add<TownBattleDailyListUI>("NGUILayer/TownBattleDailyListUI", t =>
 		{
 			Slots(t, "_enemmySlot", 5);
 			Slots(t, "_staticLabel_toolTip", 3);
 		});
-		Add<TownBattleRankUI>("NGUILayer/TownBattleRankUI");
+		Add<TownBattleRankUI>("NGUILayer/TownBattleLobbyUI/TownBattleRankUI");
 		Add<TownBattleEnemmyInfoUI>("NGUILayer/TownBattleEnemmyInfoUI");
 		Add<TownBattleResultUI>("PopupLayer/TownBattleResultUI", t =>
 		{
@@ -300,7 +319,9 @@ public static partial class Scenes
 	static GameObject TownIcon(LinkObjects l, string name)
 	{
 		GameObject g = Make("NGUILayer/LinkObjects/" + name);
-		g.AddComponent<TownObjectIcon>();
+		TownObjectIcon icon = g.AddComponent<TownObjectIcon>();
+		// the gauge stands on its background, which the icon hides and shows with it
+		icon._filledSprite_Guage.transform.SetParent(icon._filledSprite_GuageBG.transform, false);
 		return g;
 	}
 
