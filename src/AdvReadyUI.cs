@@ -145,13 +145,6 @@ public class AdvReadyUI : MonoBehaviour
 
         this.gameObject.SetActive(false);
         PacketManager.Instance.AddPacket(PacketType.Adv_FriendList, new EventHandler(Recv_S2C_AdvFriendList));
-        PacketManager.Instance.AddPacket(PacketType.Adv_Repeat_Info, new EventHandler(Recv_S2C_AdvRepeatInfo));
-    }
-
-    // The stage's repeat-clear state, kept for AdvClearRewardInfo.
-    void Recv_S2C_AdvRepeatInfo(CPacket packet)
-    {
-        _clear_reward_info = packet.GetBsonPacket<S2C_Adv_Repeat_Info>();
     }
 
     // Use this for initialization
@@ -300,10 +293,6 @@ public class AdvReadyUI : MonoBehaviour
         C2S_AdvFriendList p = new C2S_AdvFriendList();
         packet.AddBsonPacket(p, PacketType.Adv_FriendList);
         ClientSocket.Instance.SendPacket(packet);
-
-        CPacket repeatPacket = new CPacket();
-        repeatPacket.AddBsonPacket(new C2S_Adv_Repeat_Info { stage_id = stageIdx }, PacketType.Adv_Repeat_Info);
-        ClientSocket.Instance.SendPacket(repeatPacket);
         
         // event popup
         if (BigSizeEventPopupUI.Instance != null)

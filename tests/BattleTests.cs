@@ -51,8 +51,6 @@ public class BattleTests
 		using (Player player = Game.StartInLobby())
 		{
 			ToReadyScreen(player);
-			Assert.True(Game.WaitFor(player, () => AdvReadyUI.Instance.AdvClearRewardInfo != null, 5));
-			Assert.Equal(2, AdvReadyUI.Instance.AdvClearRewardInfo.repeat_clear_count);
 			AdvCleanUpResultPopup popup = AdvCleanUpResultPopup.Instance;
 			player.Call("AdvReadyUI", "OnClickCleanUp_5");
 			Assert.True(Game.WaitFor(player, () => popup.gameObject.activeSelf, 10));
