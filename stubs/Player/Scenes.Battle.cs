@@ -144,12 +144,13 @@ public static partial class Scenes
 	/// <summary>A camera prefab of the battles (an object with a camera and its blank clips), as
 	/// ResourceManager hands it out once loaded: made once, handed to it again on each scene load
 	/// (a load clears its map).</summary>
-	static void CameraPrefab(string key)
+	static GameObject CameraPrefab(string key)
 	{
 		string name = key.Substring(key.LastIndexOf('/') + 1);
 		Transform made = Make("NGUILayer/Prefabs").transform.Find(name);
 		GameObject g = made != null ? made.gameObject : Prefab(MainCamera("NGUILayer/Prefabs/" + name).gameObject);
 		ResourceManager.Instance.m_resourceMap[key.ToLower()] = g;
+		return g;
 	}
 
 	/// <summary>A list template that the code copies: a prefab outside the screens, so that only its

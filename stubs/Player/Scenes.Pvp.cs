@@ -52,17 +52,8 @@ public static partial class Scenes
 			r._pvpTeamResultAni_Defeat.gameObject.AddComponent<UIPlaySound>();
 			r._pvpTeamResultAni_Draw.gameObject.AddComponent<UIPlaySound>();
 		});
-		Add<PvpTeamRewardList>("NGUILayer/PvpTeamRewardList", r =>
-		{
-			// the tabs, told apart by their names, the lists' drag areas and the row template
-			r._tab_GroupRank.name = "Tab_GroupRank";
-			r._tab_GroupRank.AddComponent<UIToggle>();
-			r._tab_AllRank.name = "Tab_AllRank";
-			r._tab_AllRank.AddComponent<UIToggle>();
-			Add<BoxCollider>("NGUILayer/PvpTeamRewardList/_groupRankList/ViewportDummy");
-			Add<BoxCollider>("NGUILayer/PvpTeamRewardList/_allRankList/ViewportDummy");
-			Prefab(r._itemPrefab).AddComponent<PvpTeamRewardListItem>();
-		});
+		Add<PvpTeamRewardList>("NGUILayer/PvpTeamRewardList", r => RewardList("NGUILayer/PvpTeamRewardList", r._itemPrefab,
+			(r._tab_GroupRank, "Tab_GroupRank"), (r._tab_AllRank, "Tab_AllRank")));
 		Add<PvpTeamRewardPopup>("PopupLayer/PvpTeamRewardPopup");
 		Add<PvpArenaUI>("NGUILayer/PvpArenaUI");
 		Add<PvpArenaInfoUI>("NGUILayer/PvpArenaUI/PvpArenaInfoUI");
@@ -87,15 +78,8 @@ public static partial class Scenes
 		// as the team reward list, and the ten grades' names and icons
 		Add<PvpArenaRewardList>("NGUILayer/PvpArenaRewardList", r =>
 		{
-			r._tab_GroupRank.name = "Tab_GroupRank";
-			r._tab_GroupRank.AddComponent<UIToggle>();
-			r._tab_AllRank.name = "Tab_AllRank";
-			r._tab_AllRank.AddComponent<UIToggle>();
-			r._tab_RankGrade.name = "Tab_RankGrade";
-			r._tab_RankGrade.AddComponent<UIToggle>();
-			Add<BoxCollider>("NGUILayer/PvpArenaRewardList/_groupRankList/ViewportDummy");
-			Add<BoxCollider>("NGUILayer/PvpArenaRewardList/_allRankList/ViewportDummy");
-			Prefab(r._itemPrefab).AddComponent<PvpTeamRewardListItem>();
+			RewardList("NGUILayer/PvpArenaRewardList", r._itemPrefab,
+				(r._tab_GroupRank, "Tab_GroupRank"), (r._tab_AllRank, "Tab_AllRank"), (r._tab_RankGrade, "Tab_RankGrade"));
 			Slots(r, "_label_grade_name", 10);
 			Slots(r, "_gradeIconTransforms", 10);
 		});
@@ -109,6 +93,19 @@ public static partial class Scenes
 		var stars = new UISprite[5];
 		for (int i = 0; i < stars.Length; i++) stars[i] = Add<UISprite>(path + "/" + i);
 		return stars;
+	}
+
+	/// <summary>A reward list: its tabs, told apart by their names, its lists' drag areas and its row template.</summary>
+	static void RewardList(string path, GameObject itemPrefab, params (GameObject tab, string name)[] tabs)
+	{
+		foreach (var t in tabs)
+		{
+			t.tab.name = t.name;
+			t.tab.AddComponent<UIToggle>();
+		}
+		Add<BoxCollider>(path + "/_groupRankList/ViewportDummy");
+		Add<BoxCollider>(path + "/_allRankList/ViewportDummy");
+		Prefab(itemPrefab).AddComponent<PvpTeamRewardListItem>();
 	}
 
 	static partial void PvpScene(string name, ref bool built)

@@ -332,10 +332,9 @@ public static partial class Scenes
 			// the raided town: its camera (replaced by the battle camera), the places of its
 			// buildings and the battle's managers
 			Camera camera = MainCamera("Main Camera");
-			CameraPrefab("resources/camera/BattleMainCamera");
 			// the battle camera's start shake, which plays before the raid hands the fight to the party
 			var shake = new AnimationClip { name = "Shake_TownBattle_Start", length = 1 };
-			((GameObject)ResourceManager.Instance.m_resourceMap["resources/camera/battlemaincamera"]).GetComponent<Animation>().AddClip(shake, shake.name);
+			CameraPrefab("resources/camera/BattleMainCamera").GetComponent<Animation>().AddClip(shake, shake.name);
 			Add<TownPositionInfo>("TownPositionInfo", t =>
 			{
 				t._mainCamera = camera;
