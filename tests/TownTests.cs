@@ -93,8 +93,9 @@ public class TownTests
 			player.Call("TownObjectPlacementUI", "OnClickPosition2");
 			Assert.False(placement._arrows[2].enabled);
 			player.Call("TownObjectPlacementUI", "OnSaveButtonClick");
-			Assert.True(Game.WaitFor(player, () => player.Server.Received.Contains("Town_Object_Place"), 10));
-			Assert.Equal(2, TownInfo.Instance.GetTownObjectFromType(TownObjectTypeEnum.kTree).town_place_index);
+			// the new place comes with the reply, which may land a frame after the server has the request
+			Assert.True(Game.WaitFor(player, () => player.Server.Received.Contains("Town_Object_Place")
+				&& TownInfo.Instance.GetTownObjectFromType(TownObjectTypeEnum.kTree).town_place_index == 2, 10));
 		}
 	}
 
