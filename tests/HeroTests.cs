@@ -139,6 +139,9 @@ public class HeroTests
 			Assert.DoesNotContain("Hero_Enchant", player.Server.Received);
 			Confirm();
 			Assert.True(Game.WaitFor(player, () => ManagementPopupUI.Instance._heroEnchantPopupUI._lblEnchantStep.text == "+1", 10));
+			// the inventory is read again after the reply, so its new state may come some frames later
+			Assert.True(Game.WaitFor(player, () => HeroInven.Instance.GetHeroInfo(1).enchant == 1 && !HeroInven.Instance.InfoLists.ContainsKey(12)
+				&& !ListCards(HeroEnchantUI.Instance._heroListUI).Any(c => c.Uid == 12), 10));
 			Assert.Equal(1, HeroInven.Instance.GetHeroInfo(1).enchant);
 			// the material is gone, from the inventory read again and from the material list
 			Assert.False(HeroInven.Instance.InfoLists.ContainsKey(12));
