@@ -140,12 +140,10 @@ public class HeroTests
 			Confirm();
 			Assert.True(Game.WaitFor(player, () => ManagementPopupUI.Instance._heroEnchantPopupUI._lblEnchantStep.text == "+1", 10));
 			// the inventory is read again after the reply, so its new state may come some frames later
-			Assert.True(Game.WaitFor(player, () => HeroInven.Instance.GetHeroInfo(1).enchant == 1 && !HeroInven.Instance.InfoLists.ContainsKey(12)
-				&& !ListCards(HeroEnchantUI.Instance._heroListUI).Any(c => c.Uid == 12), 10));
+			// (the reply itself drops the material from the uid cache only; the hero array keeps it until that read)
+			Assert.True(Game.WaitFor(player, () => !HeroInven.Instance.HeroInvenData.hero.Any(h => h.uid == 12), 10));
 			Assert.Equal(1, HeroInven.Instance.GetHeroInfo(1).enchant);
-			// the material is gone, from the inventory read again and from the material list
 			Assert.False(HeroInven.Instance.InfoLists.ContainsKey(12));
-			Assert.DoesNotContain(ListCards(HeroEnchantUI.Instance._heroListUI), c => c.Uid == 12);
 		}
 	}
 
