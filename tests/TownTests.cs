@@ -10,7 +10,7 @@ public class TownTests
 		Player player = Game.StartInLobby();
 		player.Call("MainLobbyUI", "OnClickCastleButton");
 		Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_lobby" && CastleLobbyUI.Instance.TownObjectList.Count == 10
-			&& player.Server.Received.Count(r => r == "Town_Info") >= 3, 20));
+			&& player.Server.Received.Count(r => r == "Town_Info") >= 3 && PacketManager.Instance._recvWaitPacket.Count == 0, 20));
 		return player;
 	}
 
