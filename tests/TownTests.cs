@@ -93,7 +93,7 @@ public class TownTests
 			player.Call("TownObjectPlacementUI", "OnClickPosition2");
 			Assert.False(placement._arrows[2].enabled);
 			player.Call("TownObjectPlacementUI", "OnSaveButtonClick");
-			// the new place comes with the reply, which may land a frame after the server has the request
+			// the move changed the place in the client's data; the save sends it and the reply changes nothing back
 			Assert.True(Game.WaitFor(player, () => player.Server.Received.Contains("Town_Object_Place")
 				&& TownInfo.Instance.GetTownObjectFromType(TownObjectTypeEnum.kTree).town_place_index == 2, 10));
 		}
