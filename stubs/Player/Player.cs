@@ -2,6 +2,7 @@
 // names another, as host:port of its HTTP side), builds each scene the game loads (Scenes.cs), runs
 // frames in real time, and reads typed commands as its input device:
 //   call Component.Method [arguments]   what a click or a typed value calls, on the live object
+//   click Name                           the click on the active object of that name (OnClick to each component)
 //   wait N                               N seconds of frames
 //   show [Name]                          the active objects under Name with their widget state
 //   quit
@@ -124,7 +125,8 @@ public class Player : IDisposable
 				object result = Call(words[1].Substring(0, dot), words[1].Substring(dot + 1), words.Skip(2).ToArray());
 				Out.WriteLine(result == null ? "ok" : "ok: " + result);
 				break;
-			default: throw new ArgumentException("unknown command " + words[0] + " (call, wait, show, quit)");
+			case "click": Click(words[1]); Out.WriteLine("ok"); break;
+			default: throw new ArgumentException("unknown command " + words[0] + " (call, click, wait, show, quit)");
 		}
 	}
 
@@ -143,6 +145,14 @@ public class Player : IDisposable
 		object r = m.Invoke(m.IsStatic ? null : target, values);
 		if (r is IEnumerator routine && target is MonoBehaviour mb) { mb.StartCoroutine(routine); return null; }
 		return r;
+	}
+
+	/// <summary>The click on the active object of that name, as NGUI's camera sends it: OnClick to each of its components.</summary>
+	public void Click(string name)
+	{
+		GameObject target = Engine.AllObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+		if (target == null) throw new ArgumentException("no active " + name);
+		target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 	}
 
 	static object Convert(string s, Type t)
