@@ -150,7 +150,7 @@ public class Player : IDisposable
 	/// <summary>The click on the active object of that name, as NGUI's camera sends it: OnClick to each of its components.</summary>
 	public void Click(string name)
 	{
-		GameObject target = Engine.AllObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+		GameObject target = GameObject.Find(name);
 		if (target == null) throw new ArgumentException("no active " + name);
 		target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 	}
