@@ -75,7 +75,7 @@ public class AccountLevelUpPopup : MonoBehaviour
 
 
 		AccountLevelTableData[] accountLevelData = AccountLevelTable.GetAccountLevelList(beforLevel, nowLevel );
-		if (accountLevelData != null)
+		if (accountLevelData != null && accountLevelData.Length > 0)
 		{
 			int getJewelCount = 0;	//보석
 			// Inventory gains are the difference between the last and first rows, e.g. 20 slots at
