@@ -54,7 +54,7 @@ public class AccountUI : MonoBehaviour
 		// level.
 		accountlevel = UserInfo.Instance.UserInfoData.accountInfo.level;
 
-		// Only the team battle reply handler is registered here.
+		// The team and town battle reply handlers are registered here.
 		PacketManager.Instance.AddPacket( PacketType.Account_Check_TeamBattle,	new EventHandler( RecvCheckTeamBattleJoin ) );
 		PacketManager.Instance.AddPacket( PacketType.Account_Check_TownBattle,	new EventHandler( RecvCheckTownBattleJoin ) );
 	}	
