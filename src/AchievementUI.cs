@@ -403,9 +403,13 @@ public class AchievementUI : MonoBehaviour
 											// next mission. Sub steps are looked up by position,
 											// so the table must list a chain's sub steps right
 											// after its main step; a chain whose last listed entry
-											// is complete with a next mission runs past the end of
+											// is complete with a next mission stops at the end of
 											// the list.
 											j++;
+											if(_slotDataOriginal.Count <= i+j)
+											{
+												break;
+											}
 
 											k = temp._data.NextMission;
 											temp =  _slotDataOriginal[i+j];
@@ -450,6 +454,10 @@ public class AchievementUI : MonoBehaviour
 										 do
 										 {
 											j++;
+											if(_slotDataOriginal.Count <= i+j)
+											{
+												break;
+											}
 
 											k = temp._data.NextMission;
 											temp =  _slotDataOriginal[i+j];
@@ -491,6 +499,10 @@ public class AchievementUI : MonoBehaviour
 										 do
 										 {
 											j++;
+											if(_slotDataOriginal.Count <= i+j)
+											{
+												break;
+											}
 
 											k = temp._data.NextMission;
 											temp =  _slotDataOriginal[i+j];
@@ -539,6 +551,10 @@ public class AchievementUI : MonoBehaviour
 										 do
 										 {
 											j++;
+											if(_slotDataOriginal.Count <= i+j)
+											{
+												break;
+											}
 
 											k = temp._data.NextMission;
 											temp =  _slotDataOriginal[i+j];
@@ -700,11 +716,11 @@ public class AchievementUI : MonoBehaviour
 					{
 						progressInfo = _slotDataProgressList.Find( infoData => infoData.id == progressInfo._data.NextMission);
 
-						// A next mission id missing from the progress list hides the slot root and
+						// A next mission id missing from the progress list hides the progress panel and
 						// stops without updating the progress bar.
 						if(progressInfo == null)
 						{
-							this._slotRoot.SetActive(false);
+							this._progressRoot.gameObject.SetActive(false);
 							return;
 						}
 					}
