@@ -134,7 +134,7 @@ public class	AdvHeroSlotBuffIcon : MonoBehaviour
 		{
 			tweenAlpha.enabled = true;
 		}
-		else if(tweenAlpha != null && tweenAlpha.enabled)
+		else if(_lifeTime >= 5f && tweenAlpha != null && tweenAlpha.enabled)
 		{
 			tweenAlpha.enabled = false;
 		}
