@@ -80,6 +80,11 @@ public class AdvQuestClear : MonoBehaviour
 
     private void OnDestroy()
     {
+        if (Instance != this)
+        {
+            return;
+        }
+
         // Remove the reply handler added in Start so a destroyed screen gets no packets.
         if (PacketManager.Instance != null)
         {
