@@ -399,7 +399,7 @@ public class AdvQuestResultUI : MonoBehaviour
 		}
         
 		//이벤트 창 보여주기
-    	if (getItemCount > 0 && AdvQuestUI.Instance._advClear.eventGartherItemCount > 0 && getItemCount == 0) {
+    	if (AdvQuestUI.Instance._advClear.eventGartherItemCount > 0) {
 			GatherEventInfo gatherInfo = UserInfo.Instance.GetGatherEventInfo (EventGatherType.kAdventure);
 			_getItem [getItemCount].Show ("item", gatherInfo.gather_item_table_id, AdvQuestUI.Instance._advClear.eventGartherItemCount);
 			_getItem [getItemCount].animation.Play ("AdvReward_A");
