@@ -445,8 +445,10 @@ public class AdvReadyUI : MonoBehaviour
         // The last argument selects the reward table type: 0 is hero, 1 is equipment item, 2 is
         // item.
         SetRewardItemData(_advStageData._RewardInfo_Hero, 0);
+        _keepRewardSlots = true;
         SetRewardItemData(_advStageData._RewardInfo_EquipItem, 1);
         SetRewardItemData(_advStageData._RewardInfo_Item, 2);
+        _keepRewardSlots = false;
 
         // 포션 던 데이타
         SetPotionData();
@@ -556,14 +558,15 @@ public class AdvReadyUI : MonoBehaviour
 
     AdvReadyRewardItemSlot[] tempItemInfoSlot;
     GameObject obj;
+    private bool _keepRewardSlots = false;
     /// <summary>
-    /// Reward slots for one reward kind. Because existing slots are destroyed first, each call
-    /// replaces the list.
+    /// Reward slots for one reward kind. Unless Setup is adding further reward kinds, existing
+    /// slots are destroyed first, so each call replaces the list.
     /// </summary>
     public void SetRewardItemData(int[] reward_items, int table_type)
     {
         // remove pre-data
-        if (obj_reward_item_list_root.transform.childCount > 0)
+        if (!_keepRewardSlots && obj_reward_item_list_root.transform.childCount > 0)
         {
             // Destroy takes effect only at the end of the frame, so slots removed here still exist
             // while new slots are added in the same call.
