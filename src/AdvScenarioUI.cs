@@ -217,8 +217,9 @@ public class AdvScenarioUI : MonoBehaviour
 			_dialogObj.SetActive(false);
 
 			// Shows again any widgets hidden by the previous step that this row does not disable;
-			// HideUI at the end then hides this row's list.
+			// HideUI then hides this row's list, after the switch for kLoadScene rows.
 			ShowUI();
+			if(data.ShapeType != ScenarioShapeType.kLoadScene) HideUI();
 
 			AdvQuestUI.Instance.StopPlayTimeCheck();
 			
@@ -287,7 +288,7 @@ public class AdvScenarioUI : MonoBehaviour
 				TouchObject();
 				break;
 			}
-			HideUI();
+			if(data.ShapeType == ScenarioShapeType.kLoadScene) HideUI();
 		}
 	}
 
@@ -765,7 +766,7 @@ public class AdvScenarioUI : MonoBehaviour
 			{
 				// A widget is shown again only if it is not named in the current row's DisableUI
 				// list.
-				string findStr = System.Array.Find(_curData.DisableUI, (rsh)=>{ return rsh.Equals(_hideObjList[i].name); } );
+				string findStr = _curData.DisableUI == null ? null : System.Array.Find(_curData.DisableUI, (rsh)=>{ return rsh.Equals(_hideObjList[i].name); } );
 				if(findStr == null)
 				{
 					_hideObjList[i].SetActive(true);
@@ -832,6 +833,7 @@ public class AdvScenarioUI : MonoBehaviour
 		// Coroutines are stopped after the end routine, so a scene still running cannot call
 		// NextPlay and restart the chain.
 		StopAllCoroutines();
+		if(Camera.main != null && Camera.main.farClipPlane == 0.0f) Camera.main.farClipPlane = 30.0f;
 		RequestMessageUI.Instance.Hide();
 	}
 
