@@ -78,9 +78,9 @@ public class AdvStageSllot : MonoBehaviour
             sprite_clear_icon.gameObject.SetActive(false);
 
 
-        // The reward is filled only while obj_first_reward is active. That object is toggled at
-        // the end of SetStageOpen, so its state from the previous setup decides this.
-        if (obj_first_reward != null && obj_first_reward.gameObject.activeSelf == true)
+        // The reward is filled whenever obj_first_reward exists. That object is toggled at
+        // the end of SetStageOpen, which decides whether it is shown.
+        if (obj_first_reward != null)
         {
             AdvRewardTableData reward_data = Table<AdvRewardTableData>.GetProperty(data.ID);
             if (reward_data != null)
