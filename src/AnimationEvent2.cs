@@ -71,6 +71,7 @@ public class AnimationEvent2 : MonoBehaviour {
 					if (effectInfo.attach) {
 						obj.transform.parent = transform.parent;
 						pos = gameObject.transform.localPosition;
+						obj.transform.localPosition = pos;
 					}
 					else {
 						pos = gameObject.transform.position;
