@@ -78,7 +78,8 @@ public class ArenaSocket : MonoBehaviour
 
     void OnDestroy()
     {
-        Instance = null;
+        if (Instance == this)
+            Instance = null;
     }
     IEnumerator Start()
     {
@@ -96,9 +97,9 @@ public class ArenaSocket : MonoBehaviour
     {
         _serverIP = ip;
         _serverPort = port;
+        _waitConnect = true;
         Connect(ip, port);
 
-        _waitConnect = true;
         ConnectUI.Instance.Show();
     }
 
@@ -165,7 +166,7 @@ public class ArenaSocket : MonoBehaviour
             case SocketAsyncOperation.Connect:
                 if (e.SocketError != SocketError.Success)
                 {
-
+                    _waitConnect = false;
                 }
                 else
                 {
