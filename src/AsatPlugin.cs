@@ -56,6 +56,9 @@ public class AsatPlugin : MonoBehaviour
 	/// <param name="eventData">Event detail data.</param>
 	public static void EventWithPrice (string eventKey, string eventCurrencyCode, double eventPrice, int numberOfTimes, Dictionary<string, string> eventData)
 	{
+		if (!IsSupportPlatform ()) {
+			return;
+		}
 		_EventWithPrice(eventKey, eventCurrencyCode, eventPrice, numberOfTimes, eventData);
 	}
 
