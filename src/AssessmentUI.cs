@@ -327,7 +327,7 @@ public class AssessmentUI : MonoBehaviour {
         //평가 글을 만들 수 있는 정보
         if (_isHaveHero)
         {
-            if (_uiInput.label.text.Length != 0)
+            if (_uiInput.value.Length != 0)
             {                
                 if (Table<ChatFilterTableData>.DataList != null) 
                 {  		
