@@ -23,7 +23,8 @@ public class BattleManager : MonoBehaviour
 	}
 	void OnDestroy()
 	{
-		Instance = null;
+		if(Instance == this)
+			Instance = null;
 	}
 	
 	
