@@ -355,9 +355,9 @@ public class BigSizeEventPopupUI : MonoBehaviour
 		_toggle_Pop_Compulsion.gameObject.SetActive(data.Pop_Compulsion == 1);
 		if(data.Pop_Compulsion == 1)
 		{
-			// Setting the toggle value fires OnToggleChange; this flag makes that first callback
+			// Setting the toggle to a different value fires OnToggleChange; this flag makes that first callback
 			// do nothing so loading does not rewrite the stored choice.
-			notToggleEvent = true;
+			notToggleEvent = _toggle_Pop_Compulsion.value != (PlayerPrefs.GetInt(string.Format("{0}{1}", EVENT_PACKAGE, data.ID), 0) != 0);
 			_toggle_Pop_Compulsion.value = PlayerPrefs.GetInt(string.Format("{0}{1}", EVENT_PACKAGE, data.ID), 0) == 0 ? false : true;
 		}
 
