@@ -88,13 +88,14 @@ public class BossRaidRankUI : MonoBehaviour
 		{
 			if (_rankTable.transform.childCount > 0)
 			{
-				for (int i = 0; i < _rankTable.transform.childCount; i++)
+				for (int i = _rankTable.transform.childCount - 1; i >= 0; i--)
 				{
-					// Destroy is deferred, so the children stay in place and indexing by i reaches
-					// each one exactly once.
+					// Destroy is deferred, so each child is detached first and Reposition only
+					// lays out the new slots. Walking backwards keeps the remaining indices valid.
 					GameObject del = _rankTable.transform.GetChild(i).gameObject;
 					if (del != null)
 					{
+						del.transform.parent = null;
 						Destroy(del);
 					}
 				}
@@ -119,9 +120,9 @@ public class BossRaidRankUI : MonoBehaviour
 		// the next page and snaps the view back to the top.
 		if (_draggableCamera.transform.localPosition.y > _iMaxSlot * _iSlotHeight / _rankTable.columns)
 		{
-			// This adds the previous end to the start, so the start goes 0, 50, 150 while the end
+			// This advances the start by one page, so the start goes 0, 50, 100 while the end
 			// goes 50, 100, 150.
-			_iStartIdx += _iEndIdx;
+			_iStartIdx += _iMaxSlot;
 			_iEndIdx += _iMaxSlot;
 			Send_WorldBossRaid_Rank_All();
 			_draggableCamera.transform.localPosition = new Vector3(_draggableCamera.transform.localPosition.x, 0f, _draggableCamera.transform.localPosition.z);;
