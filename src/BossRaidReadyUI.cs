@@ -232,6 +232,9 @@ public class BossRaidReadyUI : MonoBehaviour
         {
             for (int team = 0; team < HeroInven.Instance.HeroInvenData.worldboss_party.Length; team++)
             {
+                if (HeroInven.Instance.HeroInvenData.worldboss_party[team] == null)
+                    continue;
+
                 for (int hero = 0; hero < HeroInven.Instance.HeroInvenData.worldboss_party[team].Length; hero++)
                 {
                     if (HeroInven.Instance.HeroInvenData.worldboss_party[team][hero] > 0)
