@@ -7,9 +7,9 @@ public class S2C_Tutorial {
     /// tutorial1 and tutorial2 are OR'd into the same long, so bits only build up and are never
     /// cleared.
     /// </summary>
-    public int tutorial1 { set { _tutorial =  _tutorial | value; } }
+    public int tutorial1 { set { _tutorial =  _tutorial | (uint)value; } }
 
-    public int tutorial2 { set { _tutorial =  _tutorial | value; } }
+    public int tutorial2 { set { _tutorial =  _tutorial | ((long)(uint)value << 32); } }
 
     public long _tutorial;
 
