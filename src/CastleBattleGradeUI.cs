@@ -93,9 +93,18 @@ public class CastleBattleGradeUI : MonoBehaviour {
         TopInfoUI.Instance.Hide ();
 
 		_viewGradeGraph.gameObject.SetActive(true);
-		// The grade id from the town battle info must exist in the table; the result is used
-		// without a null check.
+		// When the grade id from the town battle info has no table row, the icon and name are
+		// built from the id itself.
 		PvPGradeTableData pvpTableData = Table<PvPGradeTableData>.GetProperty (TownInfo.Instance.TownBattleInfoData.grade_table_id);
+		if (pvpTableData == null)
+		{
+			int gradeId = TownInfo.Instance.TownBattleInfoData.grade_table_id;
+			PrcMyGradePosition(gradeId);
+			SetMyPlunderScore();
+			_myGradeIcon.spriteName = PrcMyGradeIconName(gradeId);
+			_myGradeText.text		= PrcMyGradeText(gradeId);
+			return;
+		}
 		PrcMyGradePosition(pvpTableData.ID);
 
         SetMyPlunderScore();
