@@ -341,12 +341,12 @@ public class CastleLobbyUI : MonoBehaviour
 
 		// Reloads all buildings when any table ID differs at the same slot, for example after an
 		// upgrade changes a building's table row. Indexes _townObjectList by position in infos, so
-		// both lists must have the same length and order.
+		// both lists must have the same order; a slot missing from _townObjectList also reloads.
 		if(_townObjectList.Count > 0)
 		{
 			for(int i = 0; i < infos.Length; ++i)
 			{
-				if(_townObjectList[i]._info.tableData.ID != infos[i].tableData.ID)
+				if(i >= _townObjectList.Count || _townObjectList[i]._info.tableData.ID != infos[i].tableData.ID)
 				{
 					isNewLoad = true;
 					break;
