@@ -239,10 +239,9 @@ public class CastleMissionEnemyInfoUI : MonoBehaviour
 			GameObject model = ResourceManager.Instance.RetrieveObject<GameObject>(modelFullPath);
 			if(model != null)
 			{
-				// Only the first model is ever added; on later calls the existing child stays,
-				// even if data.ObjID6 now names a different building.
-				if(target_building_position.transform.childCount > 0)
-					return;
+				// Any earlier preview model is removed before the model for data.ObjID6 is added.
+				for(int c = target_building_position.transform.childCount - 1; c >= 0; c--)
+					Destroy(target_building_position.transform.GetChild(c).gameObject);
 				GameObject thisModel;
 
 				thisModel = NGUITools.AddChild(target_building_position.gameObject, model);
