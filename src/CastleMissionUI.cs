@@ -187,12 +187,14 @@ public class CastleMissionUI : MonoBehaviour {
         }
 
         // The selection resets to the first target on every refresh. Both targetList and
-        // MissionTryData are read at index 0, so both must be non-empty here.
+        // MissionTryData are read at index 0 when they hold entries; otherwise nothing is selected.
         selectEnemyIdx = 0;
-        _missionTargetData = targetList[selectEnemyIdx];
+        _missionTargetData = targetList.Count > 0 ? targetList[selectEnemyIdx] : null;
         // The same index selects both the table row and the server entry. The two lists are
         // expected to line up one to one.
-        S2C_MissionData = CastleLobbyUI.Instance.MyCastleMissionInfo.MissionTryData[selectEnemyIdx];
+        S2C_MissionData = (CastleLobbyUI.Instance.MyCastleMissionInfo.MissionTryData != null && CastleLobbyUI.Instance.MyCastleMissionInfo.MissionTryData.Length > 0)
+            ? CastleLobbyUI.Instance.MyCastleMissionInfo.MissionTryData[selectEnemyIdx]
+            : default(MissionData);
     }
 
     public void LoadTargetObj(PlunderMissionTargetTableData data)
