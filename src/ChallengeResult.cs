@@ -42,7 +42,6 @@ public class ChallengeResult : MonoBehaviour {
 		// Only one instance is kept; a duplicate destroys itself.
 		if ( Instance != null )
 		{
-			Instance = null;
 			Destroy( this.gameObject );
 			return;
 		}		
@@ -137,11 +136,11 @@ public class ChallengeResult : MonoBehaviour {
 					_rewardItems[i].obj_item.SetActive(true);
 					_rewardItems[i].sprite_itemIcon.spriteName = itemData.IconID;
 					_rewardItems[i].label_itemCount.text = nowInfo.Reward_Counts[i].ToString();
-				}else{
+				}else if(_rewardItems.Length > i){
 					_rewardItems[i].obj_item.SetActive(false);
 				}
 			}
-			else
+			else if(_rewardItems.Length > i)
 			{
 				_rewardItems[i].obj_item.SetActive(false);
 			}
