@@ -231,7 +231,7 @@ public class ChallengeSlot : MonoBehaviour
 			return; 
 		}
 		
-		for( int i = 0 ; i < _data.Reward_Items.Length ; ++i )
+		for( int i = 0 ; i < _data.Reward_Items.Length && i < _rewardItems.Length ; ++i )
 		{
 			if(_data.Reward_Items[i] != 0 )
 			{
