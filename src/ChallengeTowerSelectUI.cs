@@ -143,18 +143,9 @@ public class ChallengeTowerSelectUI : MonoBehaviour
 			this.Localization();
 		}
 
-		Send_C2S_Challenge_ModeInfo();
-
-        if ( initType == ChallengeInItType.PvpMode )
-		{
-			PvpModeUI.Instance.Hide();
-		}
-		else if ( initType == ChallengeInItType.QuestLobby )
-		{
-			QuestLobbyUI.Instance.Hide();
-		}
-		
 		_initType = initType;
+
+		Send_C2S_Challenge_ModeInfo();
 	}
 
 	void Send_C2S_Challenge_ModeInfo()
@@ -289,6 +280,15 @@ public class ChallengeTowerSelectUI : MonoBehaviour
 			}
 
 			this.gameObject.SetActive( true );
+
+			if ( _initType == ChallengeInItType.PvpMode )
+			{
+				PvpModeUI.Instance.Hide();
+			}
+			else if ( _initType == ChallengeInItType.QuestLobby )
+			{
+				QuestLobbyUI.Instance.Hide();
+			}
 			
 			TopInfoUI.Instance.ChangeState( TopInfoUI.TopInfoUIState.kChallengeTowerSelectUI );
 			
