@@ -31,7 +31,6 @@ public class ChallengeTowerUI : MonoBehaviour {
 	{
 		if (Instance != null)
 		{
-			Instance = null;
 			Destroy(gameObject);
 		}
 		else
