@@ -426,9 +426,8 @@ public partial class Character : MonoBehaviour
 		{
 			if (_isBoss == true && BossRaidManager.Instance._isCrazyMode == true)
 			{
-				// This test is always true, so a crazy-mode raid boss ignores every state change,
-				// including eWait and eNone.
-				if (stateType != CharacterStateType.eNone || stateType != CharacterStateType.eWait)
+				// A crazy-mode raid boss ignores every state change except eNone and eWait.
+				if (stateType != CharacterStateType.eNone && stateType != CharacterStateType.eWait)
 					return;
 			}
 		}
