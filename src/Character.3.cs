@@ -372,10 +372,9 @@ public partial class Character : MonoBehaviour
 
         for (int i = 0; i < _buffList.Count; i++)
         {
-            // The kind is read from the source skill's option table, not from the buff's
-            // _optionKind, so this needs buff.skill to be set. Passive buffs keep their skill in
-            // pSkill and do not set it.
-            if (_buffList[i].skill.OptionCodeData[_buffList[i].OptionNum].OptionKind == optionKind)
+            // The kind is read from the buff's _optionKind, which both active and passive buffs
+            // set from their source skill's option table.
+            if (_buffList[i]._optionKind == optionKind)
             {
                 return true;
 
@@ -460,7 +459,8 @@ public partial class Character : MonoBehaviour
 
         // An earlier active, non-boss buff of the same kind and type is removed before this one is
         // added, so same-type active buffs replace each other. When silence is reused, the reused
-        // buff matches this check too and is removed.
+        // buff is taken out of the list first so it is not removed here.
+        _buffList.Remove(buff);
         SameTypeBuffClear(buff._optionKind, buff._optionType_1);
 
         //2014-12-26 쉴드형 스킬은 타입 설정시 초기 쉴드량 설정
@@ -547,13 +547,13 @@ public partial class Character : MonoBehaviour
     /// </summary>
     public void AddBuff(PassiveSkillLevelData skill, int OptionNum, Character attacker = null)
     {
-        // Passive buffs read the SubOption lists. The PvP shield check below reads OptionCodeData
+        // Passive buffs read the SubOption lists. The PvP shield check below reads SubOptionCodeData
         // with the same index.
         if (skill.SubOption_Factor2_List[OptionNum] <= 0) return;
 
         if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kPvpArena
             && _pvpUID == PvpArenaManager.Instance._pvpArenaReady.user_uid
-            && skill.OptionCodeData[OptionNum].OptionType == OptionTypeEnum.kDEFENSE_SHIELD)
+            && skill.SubOptionCodeData[OptionNum].OptionType == OptionTypeEnum.kDEFENSE_SHIELD)
         {
             //2014-1229 연산자 형변환 오류시 데이터타입의 연산자를 이용하여 확실하게 형변환 처리
             PvpArenaManager.Instance.Send_C2S_Pvp_Arena_Battle_DefenceShield(skill, OptionNum, (int)((int)_maxHp * skill.SubOption_Factor1_List[OptionNum] * 0.0001f));
@@ -595,9 +595,15 @@ public partial class Character : MonoBehaviour
         }
 
         //2015-04-21 패시브도 쉴드 스킬의 경우 중첩이면 기존 버프는 제거
-        if (skill.OptionCodeData[OptionNum].OptionType == OptionTypeEnum.kDEFENSE_SHIELD)
+        if (skill.SubOptionCodeData[OptionNum].OptionType == OptionTypeEnum.kDEFENSE_SHIELD)
         {
             SameTypeBuffClear(buff._optionKind, buff._optionType_1);
+            List<Buff> passiveShields = _buffList.FindAll(val => val != null && val != buff && val._optionKind.Equals(buff._optionKind)
+                && val._optionType_1.Equals(buff._optionType_1) && !val.isActiveSkill && !val.isBossApSkill);
+            for (int i = 0; i < passiveShields.Count; i++)
+            {
+                RemoveBuff(passiveShields[i]);
+            }
         }
 
         //2014-12-26 쉴드형 스킬은 타입 설정시 초기 쉴드량 설정
@@ -635,7 +641,7 @@ public partial class Character : MonoBehaviour
             StartCoroutine(ApplyEffectDelay(skill.SubOptionCodeData[OptionNum].ApplyEffectCode, delay));
         }
 
-        _buffList.Add(buff);
+        if (!_buffList.Contains(buff)) _buffList.Add(buff);
 
         if (buff._optionType_1 == OptionTypeEnum.kATTACK_SPEED_RATE)
         {
@@ -784,11 +790,11 @@ public partial class Character : MonoBehaviour
 
         int optionCount = 0;
 
-        // The shield slot is found by scanning OptionCodeData, but the fields below are read from
-        // the SubOption lists at that same index.
-        for (int i = 0; i < skill.OptionCodeData.Length; i++)
+        // The shield slot is found by scanning SubOptionCodeData, and the fields below are read
+        // from the SubOption lists at that same index.
+        for (int i = 0; i < skill.SubOptionCodeData.Length; i++)
         {
-            if (skill.OptionCodeData[i].OptionType == OptionTypeEnum.kDEFENSE_SHIELD)
+            if (skill.SubOptionCodeData[i].OptionType == OptionTypeEnum.kDEFENSE_SHIELD)
             {
                 optionCount = i;
             }
@@ -1044,6 +1050,7 @@ public partial class Character : MonoBehaviour
                 apVFX.transform.localPosition = new Vector3(_barUI._bg.width / 2f, 50f, 0f);
             }
             
+            if (apVFX == LinkObjects.Instance.ApplyEffect) return;
             ApplyEffect effect = apVFX.GetComponent<ApplyEffect>();
             effect.Show(applyEffectCode);
         }
