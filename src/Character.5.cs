@@ -346,9 +346,8 @@ public partial class Character : MonoBehaviour {
 			}	
 		}
 		else {
-			// The loop length comes from OptionCodeData, but the entries are read from
-			// SubOptionCodeData.
-			for(int i = 0; i < pSkill.OptionCodeData.Length; ++i ) {
+			// The loop length and the entries both come from SubOptionCodeData.
+			for(int i = 0; i < pSkill.SubOptionCodeData.Length; ++i ) {
 				if( pSkill.SubOptionCodeData[i].OptionType == OptionTypeEnum.kKNOCKBACK ) {
 					attractorIdx = i;
 					break;
@@ -414,7 +413,7 @@ public partial class Character : MonoBehaviour {
 			}	
 		}
 		else {
-			for(int i = 0; i < pSkill.OptionCodeData.Length; ++i ) {
+			for(int i = 0; i < pSkill.SubOptionCodeData.Length; ++i ) {
 				if( pSkill.SubOptionCodeData[i].OptionType == OptionTypeEnum.kPULL ) {
 					attractorIdx = i;
 					break;
@@ -481,12 +480,12 @@ public partial class Character : MonoBehaviour {
 			return ;
 		}
 
-		// The knockback goes ahead only with no state, or in the dead, knockback or skill states.
-		// Any other state returns early.
+		// The knockback is skipped in the dead, knockback or skill states.
+		// Any other state, or no state, goes ahead.
 		if( _currentState != null &&
-		   _currentState.StateType != CharacterStateType.eDead &&
-		   _currentState.StateType != CharacterStateType.eKnockBack &&
-		   _currentState.StateType != CharacterStateType.eSkill ) {
+		   ( _currentState.StateType == CharacterStateType.eDead ||
+		   _currentState.StateType == CharacterStateType.eKnockBack ||
+		   _currentState.StateType == CharacterStateType.eSkill ) ) {
 			return;
 		}
 
