@@ -1041,7 +1041,7 @@ public partial class Character : MonoBehaviour
 
     public float GetRotateY()
     {
-        return transform.rotation.y;
+        return transform.eulerAngles.y;
     }
 
     public virtual void Update()
