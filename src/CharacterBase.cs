@@ -1229,9 +1229,10 @@ public partial class Character : MonoBehaviour
 					_shield -= _buffList[i]._shieldGage;
 					val -= _buffList[i]._shieldGage;
 
-					// RemoveBuff shifts later items down while i still advances, so the next buff
-					// in the list is skipped on this pass.
+					// RemoveBuff shifts later items down, so i is stepped back to check the next
+					// buff in the list on this pass.
 					RemoveBuff(_buffList[i]);
+					--i;
 				}//if (_buffList[i]._optionType_1 == OptionTypeEnum.kDEFENSE_SHIELD)
 			}//for (int i = 0; i < _buffList.Count; ++i)
 		}//if (IsBuffOption(OptionTypeEnum.kDEFENSE_SHIELD))
