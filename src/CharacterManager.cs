@@ -164,7 +164,8 @@ public class CharacterManager : MonoBehaviour
 
     void OnDestroy( )
     {
-        Instance = null;
+        if ( Instance == this )
+            Instance = null;
 
         _characters.Clear( );
     }
@@ -180,8 +181,8 @@ public class CharacterManager : MonoBehaviour
         {
             removeData._target = null;
 
-            // Group 0 is skipped here while AddCharacter treats only -1 as ungrouped.
-            if ( removeData._groupID != 0 )
+            // Ungrouped characters (-1) are skipped here, matching AddCharacter.
+            if ( removeData._groupID != -1 )
             {
                 List<Character> groupList = GetMonsterGroup(removeData._groupID);
                 if (groupList != null)
@@ -209,9 +210,8 @@ public class CharacterManager : MonoBehaviour
             // or not, so callers are expected to pass only counted step monsters here.
             _currentStepMonster--;
 
-            // Group 0 is skipped here while AddCharacter treats only -1 as ungrouped, so a monster
-            // in group 0 stays listed in its group after death.
-            if (removeData._groupID != 0 && _monsterGroup.ContainsKey(removeData._groupID) && _monsterGroup[removeData._groupID].Count > 0)
+            // Ungrouped characters (-1) are skipped here, matching AddCharacter.
+            if (removeData._groupID != -1 && _monsterGroup.ContainsKey(removeData._groupID) && _monsterGroup[removeData._groupID].Count > 0)
             {
                 _monsterGroup[removeData._groupID].Remove(removeData);
             }
