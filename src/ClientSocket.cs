@@ -210,7 +210,17 @@ public class ClientSocket : MonoBehaviour
         _bConnect = false;
         _bConnecting = true;
 
-        IPAddress[] iplit = Dns.GetHostAddresses(ip);
+        IPAddress[] iplit = null;
+        try
+        {
+            iplit = Dns.GetHostAddresses(ip);
+        }
+        catch (SocketException e)
+        {
+            UnityEngine.Debug.LogError("Dns Exception : " + e.Message);
+            _isNetworkException = true;
+            return;
+        }
 
         if (iplit == null || iplit.Length <= 0)
         {
