@@ -117,6 +117,8 @@ public class CommonInfoUI : MonoBehaviour
 			public UILabel _s3AttributeEffectLabel;
 
 			private float _s3GradePosition;	// 아이템 등급 출력 위치
+			private int _s3ItemImageWidth;	// 아이템 이미지 기본 크기
+			private int _s3ItemImageHeight;
 		#endregion Stage_3
 
 		#region Stage_1
@@ -568,8 +570,7 @@ public class CommonInfoUI : MonoBehaviour
 						itemData.ItemType == ItemTypeEnum.kAttribute)
 					{
 						// This stage needs exactly three main info objects. Index 0 is shared, and
-						// 1 and 2 are switched for attribute items. For non-attribute types,
-						// objects 1 and 2 keep whatever state they had before.
+						// 1 and 2 are switched between attribute and non-attribute items.
 						if(_s3MainInfoObjs.Length == 3 &&
 							_s3MainInfoObjs[0] != null &&
 							_s3MainInfoObjs[1] != null &&
@@ -606,10 +607,35 @@ public class CommonInfoUI : MonoBehaviour
 									_s3ItemImage.spriteName = itemData.Icon_Name;
 									_s3ItemImageBack.gameObject.SetActive(true);
 									// Attribute icons are forced to 80x80 and shown over a
-									// background sprite. Nothing here restores the size for later
+									// background sprite. The original size is kept for later
 									// non-attribute items.
+									if(_s3ItemImageWidth == 0)
+									{
+										_s3ItemImageWidth = _s3ItemImage.width;
+										_s3ItemImageHeight = _s3ItemImage.height;
+									}
 									_s3ItemImage.width = 80;
 									_s3ItemImage.height = 80;
+								}
+							}
+							else
+							{
+								_s3MainInfoObjs[1].SetActive(true);
+								_s3MainInfoObjs[2].SetActive(false);
+
+								if(_s3ItemTypeLabel != null)
+								{
+									_s3ItemTypeLabel.text = string.Empty;
+								}
+
+								if(_s3ItemImageBack != null)
+								{
+									_s3ItemImageBack.gameObject.SetActive(false);
+								}
+								if(_s3ItemImage != null && _s3ItemImageWidth > 0)
+								{
+									_s3ItemImage.width = _s3ItemImageWidth;
+									_s3ItemImage.height = _s3ItemImageHeight;
 								}
 							}
 						}
