@@ -855,8 +855,8 @@ public class CommonUI : MonoBehaviour
 		{
 			TopInfoUI.Instance.Show();
 		}
-		// Reopening shop info after a close expects ShopUI.Instance to exist.
-		if (ShopUI.Instance.gameObject.activeSelf)
+		// Shop info is reopened after a close only when the shop exists and is showing.
+		if (ShopUI.Instance != null && ShopUI.Instance.gameObject.activeSelf)
 		{
 			ShopUI.Instance.Send_Shop_Info(ShopUI.Instance._isGachaState, ShopUI.LocalState.kUnknown);
 		}
@@ -1307,7 +1307,10 @@ public class CommonUI : MonoBehaviour
 			// The callback goes to the box close button, while the item-stage buttons are only
 			// toggled.
 			EventDelegate item = new EventDelegate(ui, function);
-			this._boxCloseButton.onClick.Add(item);
+			if (!this._boxCloseButton.onClick.Exists((EventDelegate val) => val.target == ui && val.methodName == function))
+			{
+				this._boxCloseButton.onClick.Add(item);
+			}
 		}
 	}
 
@@ -1416,8 +1419,11 @@ public class CommonUI : MonoBehaviour
 			}
 		}
 		EventDelegate item = new EventDelegate(ui, function);
-		// Added without a duplicate check, so every call appends one more close callback.
-		this._heroArrayCloseButton.onClick.Add(item);
+		// Added only once per target and method pair, so repeated draws do not stack callbacks.
+		if (!this._heroArrayCloseButton.onClick.Exists((EventDelegate val) => val.target == ui && val.methodName == function))
+		{
+			this._heroArrayCloseButton.onClick.Add(item);
+		}
 	}
 
 	public void DisplayPackageHero10(MonoBehaviour ui, ShopProduct[] items, string function)
@@ -1583,9 +1589,11 @@ public class CommonUI : MonoBehaviour
 			this._itemImage.spriteName = dataCode;
 			this._purchaseAgainItem.gameObject.SetActive(false);
 			this._closeButtonItem.gameObject.SetActive(false);
-			// This method's close callback is added on every call without a duplicate check.
+			this._closeButtonItemCenter.gameObject.SetActive(true);
+			// The centre close button's list is cleared, so this method's close callback is the only one.
 			EventDelegate item = new EventDelegate(this, "OnClickCloseButton");
-			this._closeButtonItem.onClick.Add(item);
+			this._closeButtonItemCenter.onClick.Clear();
+			this._closeButtonItemCenter.onClick.Add(item);
 			this.SwitchState(CommonUI.LocalState.kDrawItem);
 		}
 	}
@@ -1652,7 +1660,7 @@ public class CommonUI : MonoBehaviour
 				{
 					this._itemCardHighLvParticles[i].SetActive(true);
 				}
-				else
+				else if (this._itemCardHighLvParticles[i] != null)
 				{
 					this._itemCardHighLvParticles[i].SetActive(false);
 				}
@@ -1680,7 +1688,10 @@ public class CommonUI : MonoBehaviour
 			}
 		}
 		EventDelegate item = new EventDelegate(ui, function);
-		this._itemArrayCloseButton.onClick.Add(item);
+		if (!this._itemArrayCloseButton.onClick.Exists((EventDelegate val) => val.target == ui && val.methodName == function))
+		{
+			this._itemArrayCloseButton.onClick.Add(item);
+		}
 	}
 
 	public void DisplayPackageItem10(MonoBehaviour ui, ShopProduct[] items, string function)
@@ -1742,7 +1753,10 @@ public class CommonUI : MonoBehaviour
 			this._itemArray10CloseButton.transform.localPosition = new Vector3(0f, -300f, 0f);
 		}
 		EventDelegate item = new EventDelegate(ui, function);
-		this._itemArray10CloseButton.onClick.Add(item);
+		if (!this._itemArray10CloseButton.onClick.Exists((EventDelegate val) => val.target == ui && val.methodName == function))
+		{
+			this._itemArray10CloseButton.onClick.Add(item);
+		}
 	}
 
 	public void DisplayPackageGold10(MonoBehaviour ui, ShopProduct[] items, string function)
@@ -1803,7 +1817,10 @@ public class CommonUI : MonoBehaviour
 			}
 		}
 		EventDelegate item = new EventDelegate(ui, function);
-		this._goldArray10CloseButton.onClick.Add(item);
+		if (!this._goldArray10CloseButton.onClick.Exists((EventDelegate val) => val.target == ui && val.methodName == function))
+		{
+			this._goldArray10CloseButton.onClick.Add(item);
+		}
 	}
 
 	public void DisplayEvolutionCharacterModel(string beforeDataCode, string afterDataCode, string title, string name, int grade, MonoBehaviour ui, string function, HeroInfo[] cardInfos)
