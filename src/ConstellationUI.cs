@@ -206,6 +206,7 @@ public class ConstellationUI : MonoBehaviour
 
 		if (result)
 		{
+			UserInfo.Instance.UserInfoData.constellationID = _NowConstell_Data.ID;
 			SetConstellationBuff();
 
 			// Star_No starts at 1 and indexes the per-star effect arrays, which need as many
