@@ -80,9 +80,9 @@ public class CostumeListUI : MonoBehaviour
 			cellChild = NGUITools.AddChild(objListRoot, objListSlot);
 			if (cellChild)
 			{
-				// The component is taken from the prefab objListSlot, not from the new child, so
-				// the camera is set on the prefab before later copies are made.
-				CostumeListSlotUI component = objListSlot.GetComponent<CostumeListSlotUI>();
+				// The component is taken from the new child, so
+				// the camera is set on the spawned slot itself.
+				CostumeListSlotUI component = cellChild.GetComponent<CostumeListSlotUI>();
 				
 				if (component)
 				{
