@@ -123,6 +123,7 @@ public class CostumeSlotUI : MonoBehaviour
 					continue;
 				}
 
+				_label_Options[i].gameObject.SetActive(true);
 				// OptionName is a format string whose {0} receives the stat value.
 				_label_Options[i].text = string.Format(_costumeData.AttributeData[i].OptionName, _costumeData.AtrributeStat[i]);
 			}
