@@ -604,7 +604,7 @@ public class DailyRewardUI : MonoBehaviour
                 }
 
                 // 상태에 따라서 분할한다.
-                if (_state == State.kShowTodayFirst || _stages[1].activeSelf == true)
+                if (_state == State.kShowTodayFirst || _state == State.kComplete || _stages[1].activeSelf == true)
                 {
                     SwitchState(DailyRewardUI.State.kDone);
                 }
