@@ -184,7 +184,7 @@ public class DailyRewardUISlot : MonoBehaviour
                 {
                     _dayImgaes[DAY_WEEKDAY].gameObject.SetActive(true);
                 }
-                else if (_dayImgaes[DAY_WEEKDAY].gameObject.activeSelf == true)
+                else if (dayType != DAY_WEEKDAY && _dayImgaes[DAY_WEEKDAY].gameObject.activeSelf == true)
                 {
                     _dayImgaes[DAY_WEEKDAY].gameObject.SetActive(false);
                 }
@@ -193,7 +193,7 @@ public class DailyRewardUISlot : MonoBehaviour
                 {
                     _dayImgaes[DAY_SUNDAY].gameObject.SetActive(true);
                 }
-                else if (_dayImgaes[DAY_SUNDAY].gameObject.activeSelf == true)
+                else if (dayType != DAY_SUNDAY && _dayImgaes[DAY_SUNDAY].gameObject.activeSelf == true)
                 {
                     _dayImgaes[DAY_SUNDAY].gameObject.SetActive(false);
                 }
@@ -202,7 +202,7 @@ public class DailyRewardUISlot : MonoBehaviour
                 {
                     _dayImgaes[DAY_TODAY].gameObject.SetActive(true);
                 }
-                else if (_dayImgaes[DAY_TODAY].gameObject.activeSelf == true)
+                else if (dayType != DAY_TODAY && _dayImgaes[DAY_TODAY].gameObject.activeSelf == true)
                 {
                     _dayImgaes[DAY_TODAY].gameObject.SetActive(false);
                 }
