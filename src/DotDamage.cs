@@ -86,7 +86,10 @@ public class DotDamage : MonoBehaviour {
 		effectObj = target.CharacterAddEffectOnTime(skillInfo.SubOptionCodeData[OptionNum].StateEffectID, true, 0);
 		
 		// 버프에 UI 등록
-		if(_target._isEnemy == false && _target._isHero == true)
+		if((BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest || 
+		    BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kSkillTest ||
+		    BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower) &&
+		   _target._isEnemy == false && _target._isHero == true)
 		{
 			if(AdvQuestUI.Instance._partyHeroSlot[0] != null)
 			{
