@@ -66,12 +66,12 @@ public class DrawItemCard : MonoBehaviour {
 				label_item_grade.text = grade;
 			}
 		}
-		if (sprites_star != null) {
-			// itemData is read here even when the table lookup above found nothing.
+		if (itemData != null && sprites_star != null) {
+			// itemData is read here only when the table lookup above found the item.
 			SetGradeStar(itemData.Star);
 			SetGradeStarPos(itemData.Star);
 		}
-		if (sprite_bg_grade) {
+		if (itemData != null && sprite_bg_grade) {
 			sprite_bg_grade.spriteName = string.Format("grade_item_0{0}", itemData.Star.ToString());
 		}
 	}
