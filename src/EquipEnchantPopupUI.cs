@@ -206,6 +206,10 @@ public class EquipEnchantPopupUI : MonoBehaviour {
 			if (packetData.equip.main_option != OptionTypeEnum.kNONE_OPTION) {
 				optionData = OptionTable.GetPropertyFromOptionType(packetData.equip.main_option);
 				if (optionData != null) {
+					_optionInfos[nowOption]._obj_option.gameObject.SetActive(true);
+					_optionInfos[nowOption]._label_optionName.text = optionData.Name;
+					if (packetData.oldEquip.main_option == OptionTypeEnum.kNONE_OPTION)
+						_optionInfos[nowOption]._label_optionBefore.text = string.Empty;
 					_optionInfos[nowOption]._label_optionAfter.text = (optionData.Divide_1 == 100) ? (packetData.equip.main_option_value / 100.0f).ToString("0.##") + "%" : packetData.equip.main_option_value.ToString("N0");
 					if (packetData.oldEquip.main_option == packetData.equip.main_option) {
 						// The increase is shown only when the main option type is unchanged, since
@@ -253,8 +257,8 @@ public class EquipEnchantPopupUI : MonoBehaviour {
 			//------------------------------------------------------------------
 			var oldOption = packetData.oldEquip.GetSubOptionMap();
 			if (oldOption != null) {
-				// Before and after sub-option values share rows by position in map order, so both
-				// maps must list their keys in the same order.
+				// Before values are first written by position in map order; the after pass then
+				// rewrites each row's before value by key.
 				int wrightNowOption = nowOption;
 				foreach (var pair in oldOption) {
 					optionData = OptionTable.GetPropertyFromOptionType(pair.Key);
@@ -284,7 +288,8 @@ public class EquipEnchantPopupUI : MonoBehaviour {
 						_optionInfos[wrightNowOption]._label_optionAfter.text = (optionData.Divide_1 == 1) ? pair.Value.ToString("N0") : (pair.Value / (float)optionData.Divide_1).ToString("0.##") + "%";
 						
 						// 강화 전에 있던 옵션인지 확인.
-						if (oldOption.ContainsKey(pair.Key)) {
+						if (oldOption != null && oldOption.ContainsKey(pair.Key)) {
+							_optionInfos[wrightNowOption]._label_optionBefore.text = (optionData.Divide_1 == 1) ? oldOption[pair.Key].ToString("N0") : (oldOption[pair.Key] / (float)optionData.Divide_1).ToString("0.##") + "%";
 							// 증가치 확인.
 							durPlusOption = pair.Value - oldOption[pair.Key];
 							if (durPlusOption > 0) {
