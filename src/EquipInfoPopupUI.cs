@@ -983,7 +983,7 @@ public class EquipInfoPopupUI : MonoBehaviour
 							return;
 						}else
 						{
-							MessageBoxUI.Instance.MessageBoxForEquipInfoPopupEquipAttribute(this.gameObject, "OnEquipAttribute", _itemCard.Name);
+							MessageBoxUI.Instance.MessageBoxForEquipInfoPopupEquipAttribute(this.gameObject, "OnEquipSelectedAttribute", _itemCard.Name);
 							return;
 						}
 					}
@@ -1003,6 +1003,11 @@ public class EquipInfoPopupUI : MonoBehaviour
 				EquipInven.Instance.EquipItem(null, HeroManageUI.Instance.GetSelectHeroUID(), _uid);
 			}
 		}
+	}
+
+	private void OnEquipSelectedAttribute()
+	{
+		EquipInven.Instance.EquipItem(null, HeroManageUI.Instance.GetSelectHeroUID(), _uid);
 	}
 
 	public void ChangeEquip(object result)
@@ -1232,8 +1237,12 @@ public class EquipInfoPopupUI : MonoBehaviour
 		attrItemData = Table<EquipItemTableData>.GetProperty(tid);
 		EquipItemTableData _nextItemData = null;
 
-		// attrItemData is dereferenced here, before the null check further down, so an unknown tid
-		// fails at this line.
+		if (attrItemData == null)
+		{
+			return;
+		}
+
+		// attrItemData is dereferenced here, so an unknown tid returns above before this line.
 		AttributeTableData _attributeData = Table<AttributeTableData>.GetProperty(attrItemData.AttributeID);
 		// Finds the grade-0 row of the same attack attribute type; its tooltip is the relation
 		// text shown below, whatever the equipped grade.
