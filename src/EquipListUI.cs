@@ -470,7 +470,7 @@ public class EquipListUI : MonoBehaviour
                     }
                     else if (remainLastSlot > _equipItemList.Count)
                     {
-                        _curStartItemSlot = remainSlot;
+                        _curStartItemSlot = Math.Max(remainSlot, 0);
                     }
                 }
                 while (remainSlot >= 0 && remainLastSlot > _equipItemList.Count);
