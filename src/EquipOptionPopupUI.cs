@@ -275,9 +275,8 @@ public class EquipOptionPopupUI : MonoBehaviour
 					_OptionBs[nOptionTypeIndex][OPTION_TITLE].text = tableData.Name;
 					_OptionBs[nOptionTypeIndex][OPTION_VALUE].text = tableData.Divide_1 == 100 ? (equipB.prefixTableData.Attribute_Stat / 100.0f).ToString("0.##") + "%" : equipB.prefixTableData.Attribute_Stat.ToString("N0");
 					
-					// This reads equipA.prefixTableData without a null check, so it relies on
-					// equipA having prefix data whenever equipB does.
-					if(equipA.prefixTableData.ID == equipB.prefixTableData.ID)
+					// When equipA has no prefix data, equipB's prefix is treated as newly gained.
+					if(equipA.prefixTableData != null && equipA.prefixTableData.ID == equipB.prefixTableData.ID)
 					{
 						nIncreaseValue = equipB.prefixTableData.Attribute_Stat - equipA.prefixTableData.Attribute_Stat;
 						if(nIncreaseValue > 0)
