@@ -467,6 +467,14 @@ public class EquipOptionUI : ManagementBase
 			S2C_Equip_Option_Change rev = (S2C_Equip_Option_Change)packet;
 			if(rev != null)
 			{
+				if(rev.result != 0)
+				{
+					StopCoroutine("PlayOptionCahngeAni");
+					TopInfoUI.Instance.Show();
+					_equipListUI._scrollItemCamera.gameObject.SetActive(true);
+					isPlayOptionChange = false;
+				}
+				
 				switch(rev.result)
 				{
 				case 0:
