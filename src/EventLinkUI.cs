@@ -69,6 +69,7 @@ public class EventLinkUI : MonoBehaviour {
 		{
 			Vector3 itemPos = Vector3.zero;			
 			_eventList = Table<EventLinkTableData>.DataList;
+			int shownCount = 0;
 			for(int i= 0;i<_eventList.Length;i++)
 			{
 				// Only entries with Event_OnOFF equal to 1 are listed.
@@ -82,9 +83,10 @@ public class EventLinkUI : MonoBehaviour {
 						drag.draggableCamera = _draggableCamera;
 					}
 					
-					// Wrapping uses the table index i, not the count of shown items, so hidden
-					// entries still advance the row break after every fourth index.
-					if((i+1)%4 == 0){		
+					// Wrapping uses the count of shown items, so the row breaks after every
+					// fourth shown entry.
+					shownCount++;
+					if(shownCount%4 == 0){		
 						itemPos.x = 0f;
 						itemPos += Vector3.down * itemHight;
 						
