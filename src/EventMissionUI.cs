@@ -215,7 +215,7 @@ public class EventMissionUI : MonoBehaviour
 
                                             for (int img = 0; img < _spr_MainRewardStar.Length; ++img)
                                             {
-                                                _spr_MainRewardStar[img].gameObject.SetActive((img > heroTableData.Grade));
+                                                _spr_MainRewardStar[img].gameObject.SetActive((img < heroTableData.Grade));
                                             }
                                         }
                                     }
