@@ -458,6 +458,10 @@ public class FormationManageUI : ManagementBase
                 UpdateHeroList();
             }
         }
+        else
+        {
+            UpdateHeroList();
+        }
     }
     #endregion
 
