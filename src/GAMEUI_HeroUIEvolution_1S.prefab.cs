@@ -215,6 +215,11 @@ public class HeroUIStateEvolution : HeroUIStateBase
 						CreateSlot();
 					}
 					
+					for( int i=0 ; i<_cardPositions.Length ; i++ )
+					{
+						_cardPositions[i].SetActive(true);
+					}
+					
 					int slot = 0; // 기초 영웅 (필수 영웅)
 					if( !_evolutionCard[slot].IsUpdate ){
 						_evolutionCard[slot].Setup(1, _activeHero.hero_table_id);
@@ -271,12 +276,14 @@ public class HeroUIStateEvolution : HeroUIStateBase
 						}
 					}
 					
-					// Positions with no requirement are switched off. Their Type stays 0, so
+					// Positions with no requirement are switched off. Their Type is reset to 0, so
 					// CheckSlotComplete does not count them.
 					for( ; slot<_evolutionCard.Length ; slot++  )
 					{
+						_evolutionCard[slot] = new EvolutionCard { SlotCard = _evolutionCard[slot].SlotCard };
 						_cardPositions[slot].SetActive(false);
 					}
+					CheckSlotComplete();
 				}else{
 					// 승급 가능한 영웅이 없으면 도감으로 돌아가라...
 					Hide();
@@ -463,7 +470,7 @@ public class HeroUIStateEvolution : HeroUIStateBase
 						}
 					}
 				}
-				else{
+				else if( 0 < evolutionSlot ){
 					_evolutionCard[evolutionSlot].MaterialCardUid = 0;
 				}
 				
@@ -479,7 +486,7 @@ public class HeroUIStateEvolution : HeroUIStateBase
 					// 승급 시킬 재료 카드 배치하기
 					PlacementCard(card.Info);
 				}
-				else
+				else if( 0 < evolutionSlot )
 				{
 					// 6% 환산 재료를 클릭했을 때
 					if( _evolutionCard[evolutionSlot].Type == 2 )
