@@ -88,6 +88,7 @@ public class GuildAppointUI : MonoBehaviour
         _user_uid = user_id;
         _nickname = nickname;
         _grade = grade;
+        click_grade = grade;
 
         gameObject.SetActive(true);
 
@@ -118,8 +119,8 @@ public class GuildAppointUI : MonoBehaviour
     }
 
     /// <summary>
-    /// click_grade keeps its last value between opens, because Show never resets it, so confirming
-    /// without a new choice resends the previous grade.
+    /// click_grade starts at the member's current grade on each open, so confirming without a new
+    /// choice resends that grade.
     /// </summary>
     public void OnClickAppoint()
     {
