@@ -347,11 +347,10 @@ public class GuildLobby : MonoBehaviour {
 	
 	public void CreateMemberSlot(){
 	    for(int i = 0; i < _memberList.Count; ++i){
-			// This compares the total counts, not the index, so slots are reused only when the
-			// pool already holds every member; otherwise every row, even those with existing
-			// slots, adds a new child. After DestroyDataInfo the pool starts empty, so the first
+			// Pooled slots are reused by index, and a new child is added only for rows beyond
+			// the pool. After DestroyDataInfo the pool starts empty, so the first
 			// build adds one slot per member.
-			if(_memberObj.Count >= _memberList.Count){
+			if(i < _memberObj.Count){
 				_memberObj[i].GetComponent<GuildMemberSlot>().Set(_memberList[i],false);
 				   _memberObj[i].SetActive(true);
 			}else{
