@@ -732,7 +732,7 @@ public class GuildMainUI : MonoBehaviour {
 	//- 길드 관리 
 	public void Send_C2S_Guild_Manage_Confirm_List()
 	{
-		if(_isLoad) return;
+		if(_isLoad || _guild_info == null) return;
 		_isLoad = true;
 		
 		CPacket msg = new CPacket();
@@ -1044,6 +1044,13 @@ public class GuildMainUI : MonoBehaviour {
 					// The guild no longer exists, so the stored info is dropped. Requests that
 					// read Guild_Info need a fresh info reply before they can be used again.
 					_guild_info = null;
+					UserInfo.Instance.SendUserInfo();
+					if(this.gameObject.activeSelf)
+					{
+						this.guildMakeObj.SetActive(true);
+						TabEnable(false);
+						OnTabList();
+					}
 					break;
 				
 				case (int)guild_dismiss_result.kNoGuild :
