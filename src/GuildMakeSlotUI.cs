@@ -228,7 +228,8 @@ public class GuildMakeSlotUI : MonoBehaviour
 
             // 한국만 가운데에 조사 형식으로 슬롯을 출력하기 때문에
             // 나머지는 [c]아이템 이름[/c] 출력 형식으로 쓴다
-            if ( null != GameOptionsUI.Instance &&
+            if ( false == string.IsNullOrEmpty(itemJosa) &&
+                 null != GameOptionsUI.Instance &&
                  CountryTypeEnum.kKorea == GameOptionsUI.Instance.GetLanguage() )
             {
                 // The "[-]" color-reset tag is removed first so the particle is chosen from the
