@@ -112,6 +112,8 @@ public class GuildManage : MonoBehaviour {
 		_label_Rank.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("Label_PvpArenaResultRank"),GuildMainUI.Instance.Guild_Info.guild_rank.ToString());
 		_label_Guild_Point.text = GuildMainUI.Instance.Guild_Info.guildPoint.ToString();
 		_memberList = new List<GuildManageSlotData> ();
+		if (_memberObj == null)
+			_memberObj = new List<GameObject> ();
 		// A null confirm_list leaves the member list empty rather than throwing.
 		for (int i = 0; info.confirm_list != null && i < info.confirm_list.Length; i++) {
 			_memberList.Add (info.confirm_list [i]);
