@@ -9,14 +9,18 @@ public class GuildManageBase : MonoBehaviour
     public bool IsShow { get { return gameObject.activeSelf; } }
     public virtual bool IsPreventToggle { get { return false; } set { } }    
 
+    private bool showRequested;
+
     public void Awake()
     {
-        // Hidden at Awake, so panels start hidden whatever their scene state.
-        Hide();
+        // Hidden at Awake unless being shown, so panels start hidden whatever their scene state.
+        if (!showRequested)
+            Hide();
     }
 
     public virtual void Show()
     {
+        showRequested = true;
         gameObject.SetActive(true);
     }
 
