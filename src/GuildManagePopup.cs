@@ -73,6 +73,7 @@ public class GuildManagePopup : MonoBehaviour {
         this.gameObject.SetActive(true);
        
         Data = _data;
+        SetConstellationBuff();
 
         // The slot order here does not matter for the stat sums; null entries are allowed and
         // skipped by AttackResult and DefenceResult.
@@ -207,7 +208,7 @@ public class GuildManagePopup : MonoBehaviour {
             }
 
             // At this point _constellationBuff is only non-null after an earlier
-            // SetConstellationBuff call, so constellation bonuses are skipped until that happens.
+            // SetConstellationBuff call, which Show makes for each member before computing stats.
             if (_constellationBuff != null)
             {
                 addition += (int)Mathf.Round(GetConstellationBuff(OptionTypeEnum.kATTACK_PLUS));
