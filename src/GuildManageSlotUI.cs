@@ -101,6 +101,7 @@ public class GuildManageSlotUI : MonoBehaviour
         {
             // _info is stored only when the hero id is positive. Without it, every click handler
             // on this slot does nothing.
+            _info = null;
             if (0 < info.hero_table_id)
             {
                 _info = info;
