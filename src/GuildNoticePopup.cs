@@ -62,6 +62,7 @@ public class GuildNoticePopup : MonoBehaviour
 		else 
 		{
 			_input_Introduce.defaultText = _guild.introduce_msg;
+			_input_Introduce.value = _guild.introduce_msg;
 		}
 
 		if (string.IsNullOrEmpty(_guild.greeding_msg) == true)
@@ -71,6 +72,7 @@ public class GuildNoticePopup : MonoBehaviour
 		else 
 		{
 			_input_Greeting.defaultText = _guild.greeding_msg;
+			_input_Greeting.value = _guild.greeding_msg;
 		}
 
 		if (string.IsNullOrEmpty(_guild.notice) == true)
@@ -80,6 +82,7 @@ public class GuildNoticePopup : MonoBehaviour
 		else 
 		{
 			_input_Notice.defaultText = _guild.notice;
+			_input_Notice.value = _guild.notice;
 		}
 	}
 
