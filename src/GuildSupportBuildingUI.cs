@@ -328,12 +328,17 @@ public class GuildSupportBuildingUI : MonoBehaviour
             // This holds a list index first and is overwritten with the building uid only when a
             // match is found.
             int dispatchUid = _buildingDatas.FindIndex( datas => datas._placeIdx == _dispatchIdxTemp );
-            if( dispatchUid >= 0 && _buildingDatas[dispatchUid] != null && GuildSupportUI.Instance != null )
+            if( dispatchUid >= 0 && _buildingDatas[dispatchUid] != null )
             {
                 dispatchUid = _buildingDatas[dispatchUid]._uid;
             }
+            else
+            {
+                // With no building at the highlighted place, nothing is sent.
+                if( GuildSupportUI.Instance != null ) { GuildSupportUI.Instance.ClientError( GuildSupportUI.ClientModuleErrorCode._BuildingConfirm ); }
+                return;
+            }
 
-            // With no building at the highlighted place, the -1 from FindIndex is what gets sent.
             body.dispatch_building = dispatchUid;
 
             packet.AddBsonPacket( body, PacketType.Guild_Support_Building );
