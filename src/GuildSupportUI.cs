@@ -719,6 +719,11 @@ public class GuildSupportUI : MonoBehaviour {
 			slotCount = _slotList.Count;
 		}
 
+		if (_curLastSlot + slotCount > _slotDataList.Count) {
+			_curStartSlot = _slotDataList.Count - slotCount;
+			_curLastSlot = _curStartSlot;
+		}
+
 		for (int i = 0; i < slotCount; ++i) {
 			if (false == _slotList[i].gameObject.activeSelf) {
 				_slotList[i].gameObject.SetActive(true);
@@ -1191,7 +1196,8 @@ public class GuildSupportUI : MonoBehaviour {
 	public void OnClickHeroCard(int heroUID) {
 		if (0 < heroUID) {
 			if (0 <= _selectSlot.slot_idx && _slotDataList.Count > _selectSlot.slot_idx && null != _slotDataList[_selectSlot.slot_idx]) {
-				if (null == _slotDataList[_selectSlot.slot_idx].heroes || _slotDataList[_selectSlot.slot_idx].heroes.Length < 2) {
+				if (null == _slotDataList[_selectSlot.slot_idx].heroes || _slotDataList[_selectSlot.slot_idx].heroes.Length < 2 ||
+					null == _slotDataList[_selectSlot.slot_idx].heroes[0] || null == _slotDataList[_selectSlot.slot_idx].heroes[1]) {
 					if (null != GuildSupportHeroConfirmUI.Instance) {
 						GuildSupportHeroConfirmUI.Instance.Setup(heroUID, _slotDataList[_selectSlot.slot_idx].member_name);
 					} else {
