@@ -151,9 +151,9 @@ public class HeroCharacter : Character
 		float maxHpRatePoint = GetBuffOptionPoint(OptionTypeEnum.kMAX_HP_RATE);
 		maxHpPlusPoint += GetItemOptionPoint(OptionTypeEnum.kMAX_HP_PLUS); // 아이템 옵션 추가
 		maxHpPlusPoint += GetCostumeOption(OptionTypeEnum.kMAX_HP_PLUS);
-		// The constellation flat HP bonus depends on the constellation UI being present, while the
-		// rate bonus below depends on the buff field, so the two can apply independently.
-		if (ConstellationUI.Instance != null)
+		// The constellation flat HP bonus and the rate bonus below both depend on the buff field,
+		// as the other constellation bonuses do.
+		if (this._constellationBuff != null)
 			maxHpPlusPoint += GetConstellationBuff(OptionTypeEnum.kMAX_HP_PLUS);
 		if (this.leaderSkill != null) maxHpPlusPoint += GetLeaderSkillOptionPoint(OptionTypeEnum.kMAX_HP_PLUS);
 		if (this._passiveSkill != null) maxHpPlusPoint += getPassiveOptionPoint(OptionTypeEnum.kMAX_HP_PLUS);
@@ -524,7 +524,10 @@ public class HeroCharacter : Character
 				{
 					EquipItemTableData equipData = Table<EquipItemTableData>.GetProperty(attributeID);
 					if (equipData != null)
+					{
+						_attributeID = (SecureInt)equipData.AttributeID;
 						_attributeTableData = Table<AttributeTableData>.GetProperty(equipData.AttributeID);
+					}
 					else
 					{
 						_attributeID =  (SecureInt)(attributeID = 0);
