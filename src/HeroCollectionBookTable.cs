@@ -24,6 +24,8 @@ public class HeroCollectionBookTable : Table<HeroCollectionBookTableData>
 		for(int i = 0; i < m_table.Count; ++i)
 		{
 			// Reads _CharacterID, which is filled only when a row's CharacterID attribute was set.
+			if(m_table[i]._CharacterID == null)
+				continue;
 			for(int j = 0; j < m_table[i]._CharacterID.Length; ++j)
 			{
 				if(id == m_table[i]._CharacterID[j])
