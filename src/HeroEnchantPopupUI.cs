@@ -257,16 +257,20 @@ public class HeroEnchantPopupUI : MonoBehaviour
 											// The dictionary indexer throws if the ordered skill
 											// id is missing from skill_enchant_list.
 											ActiveSkillLevelData skillData = ActiveSkillLevelTable.GetPropertySkillData(aSkillOrderInfo.skill_id, _heroInfo.skill_enchant_list[aSkillOrderInfo.skill_id]);
+											if (i < _skillInfos.Count)
+											{
+												_skillInfos[i] = skillData;
+											}
 
 											if (skillData != null)
 											{
 												ActiveSkillLevelData oldSkillData = null;
-												// Only the first entry of oldSkillList is read, so
-												// every slot is compared against that one old level.
-												foreach (KeyValuePair<int, int> skill in oldSkillList)
+												// Each slot is compared against the old level of
+												// the same skill id.
+												int oldLevel;
+												if (oldSkillList.TryGetValue(aSkillOrderInfo.skill_id, out oldLevel))
 												{
-													oldSkillData = ActiveSkillLevelTable.GetPropertySkillData(skill.Key, skill.Value);
-													break;
+													oldSkillData = ActiveSkillLevelTable.GetPropertySkillData(aSkillOrderInfo.skill_id, oldLevel);
 												}
 												if ((skillData != null) && (oldSkillData != null))
 												{
@@ -334,10 +338,10 @@ public class HeroEnchantPopupUI : MonoBehaviour
 												_imgSkill[i].spriteName = skillData.skillInfoData.SkillIcon;
 												_lblSkill[i].text = skillData.skillInfoData.Name;
 												ActiveSkillLevelData oldSkillData = null;
-												foreach (KeyValuePair<int, int> oldSkill in oldSkillList)
+												int oldLevel;
+												if (oldSkillList.TryGetValue(skill.Key, out oldLevel))
 												{
-													oldSkillData = ActiveSkillLevelTable.GetPropertySkillData(oldSkill.Key, oldSkill.Value);
-													break;
+													oldSkillData = ActiveSkillLevelTable.GetPropertySkillData(skill.Key, oldLevel);
 												}
 													if ((oldSkillData != null) && (skillData.SkillLevel > oldSkillData.SkillLevel))
 												{
