@@ -181,7 +181,7 @@ public class HeroEquipCard : MonoBehaviour
                 // This branch is also taken when any of the three weapon widgets is unassigned. In
                 // that case a resolvable item id is still cleared from the hero.
                 _buttonEquips[WEAPON].normalSprite = BLANK_WEAPON;
-                _SpriteWeaponGrade.gameObject.SetActive(false);
+                if (_SpriteWeaponGrade != null) _SpriteWeaponGrade.gameObject.SetActive(false);
                 if (0 < info.weapon_id)
                 {
                     // This writes back into the HeroInfo object itself, not just the display. An
@@ -243,7 +243,7 @@ public class HeroEquipCard : MonoBehaviour
             else
             {
                 _buttonEquips[ARMOR].normalSprite = BLANK_ARMOR;
-                _SpriteArmorGrade.gameObject.SetActive(false);
+                if (_SpriteArmorGrade != null) _SpriteArmorGrade.gameObject.SetActive(false);
                 if (0 < info.armor_id)
                 {
                     info.armor_id = 0;
@@ -301,7 +301,7 @@ public class HeroEquipCard : MonoBehaviour
             else
             {
                 _buttonEquips[ACCESSORY].normalSprite = BLANK_ACCESSORY;
-                _SpriteAccessoryGrade.gameObject.SetActive(false);
+                if (_SpriteAccessoryGrade != null) _SpriteAccessoryGrade.gameObject.SetActive(false);
                 if (0 < info.accessory_id)
                 {
                     info.accessory_id = 0;
@@ -452,7 +452,7 @@ public class HeroEquipCard : MonoBehaviour
 
             // The table is repositioned after the stars are toggled, so the visible stars close up
             // with no gaps.
-            _gradeTable.Reposition();
+            if (_gradeTable != null) _gradeTable.Reposition();
         }
     }
 
