@@ -499,6 +499,20 @@ public class HeroInfo
 						}
 					}
 				}
+
+				// 리더 스킬
+				PassiveSkillLevelData skillData = HeroInven.Instance.GetTeamLeaderSkill(BattleManager.Instance.GetCurrentBattleType());
+				if (skillData != null && skillData.OptionCodeData != null)
+				{
+					for (int i = 0; i < skillData.OptionCodeData.Length; i++)
+					{
+						if (skillData.OptionCodeData[i].OptionType == OptionTypeEnum.kATTACK_PLUS)
+							fixValue += skillData.Option_Factor1_List[i];
+
+						if (skillData.OptionCodeData[i].OptionType == OptionTypeEnum.kATTACK_RATE)
+							rateValue += skillData.Option_Factor1_List[i];
+					}
+				}
 			}
 			
 			// Table factors, enchant and rates are all out of 10000. The base is scaled by both
@@ -950,6 +964,7 @@ public class HeroInfo
 
 				_skill_list = moveEnchantList;
 				activeSkillList = new List<ActiveSkillLevelData>();
+				passiveSkillData = null;
 
 				foreach (KeyValuePair<int, int> eachData in _skill_list)
 				{
