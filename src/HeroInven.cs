@@ -583,9 +583,9 @@ public class HeroInven : MonoBehaviour
             {
                 if( 0 < _placementHeros[i, j] )
                 {
-                    // This indexer throws if a placed uid is no longer in _infoLists, for example
-                    // after selling or fusing that hero.
-                    hero = _infoLists[_placementHeros[i, j]];
+                    // A placed uid that is no longer in _infoLists, for example after selling or
+                    // fusing that hero, is skipped.
+                    if( false == _infoLists.TryGetValue( _placementHeros[i, j], out hero ) )    { continue; }
                     // Castle placement does not count as a table-id conflict; only production
                     // buildings do.
                     if( hero != null && hero.hero_table_id == hero_table_id && GetTypeFromBuildingUid( hero.town_object_seq ) != PlacementEnum.kCastle )
