@@ -13,6 +13,8 @@ public class HeroItemCard : MonoBehaviour {
 	private const string ITEM_GUARD2 = "window_icon_guard_big";
 
 	private ItemInfo _itemInfo;
+	// Enchant level drawn on the card; the inventory raises an item's enchant in place.
+	private int _itemEnchant;
 
 	public UIDragCamera _dragCamera;
 
@@ -155,11 +157,12 @@ public class HeroItemCard : MonoBehaviour {
 				// 새이력 처리
 				CheckNewSign();
 			}else {
-				// Equipment cards skip the layout rebuild when the same item is shown again, but
-				// the option values and gaps below are always recomputed, since enchant and screen
-				// state may have changed.
-				if (_itemInfo == null || _itemInfo.uid != info.uid || _itemInfo.item_table_id != info.item_table_id) {
+				// Equipment cards skip the layout rebuild when the same item is shown again at the
+				// same enchant, but the option values and gaps below are always recomputed, since
+				// enchant and screen state may have changed.
+				if (_itemInfo == null || _itemInfo.uid != info.uid || _itemInfo.item_table_id != info.item_table_id || _itemEnchant != info.enchant) {
 					_itemInfo = info;
+					_itemEnchant = info.enchant;
 
 					_labelItemGrade.transform.parent.gameObject.SetActive(true);
 					_labelEnchant.gameObject.SetActive(true);
@@ -308,11 +311,11 @@ public class HeroItemCard : MonoBehaviour {
 							if (equipSlot != null) {
 								for (int i=0; i<equipSlot.tableData.OptionNO; i++) {
 									if (equipSlot.tableData.OptionType[i] == OptionTypeEnum.kATTACK_PLUS) {
-										// The reference item's points are subtracted undivided,
-										// while option1Value has already been divided by Divide_1.
-										option1ValueGap = option1Value - equipSlot.tableData.GetOptionPointWithType(OptionTypeEnum.kATTACK_PLUS, equipSlot.enchant);
+										// The reference item's points are divided by Divide_1 in
+										// the same way as option1Value.
+										option1ValueGap = option1Value - GetDividedOptionPoint(equipSlot, OptionTypeEnum.kATTACK_PLUS);
 									}else if (equipSlot.tableData.OptionType[i] == OptionTypeEnum.kDEFENCE_PLUS) {
-										option2ValueGap = option2Value - equipSlot.tableData.GetOptionPointWithType(OptionTypeEnum.kDEFENCE_PLUS, equipSlot.enchant);
+										option2ValueGap = option2Value - GetDividedOptionPoint(equipSlot, OptionTypeEnum.kDEFENCE_PLUS);
 									}
 								}
 							}
@@ -346,9 +349,9 @@ public class HeroItemCard : MonoBehaviour {
 							if (equipSlot != null) {
 								for (int i=0; i<equipSlot.tableData.OptionNO; i++) {
 									if (equipSlot.tableData.OptionType[i] == OptionTypeEnum.kATTACK_PLUS) {
-										option1ValueGap = option1Value - equipSlot.tableData.GetOptionPointWithType(OptionTypeEnum.kATTACK_PLUS, equipSlot.enchant);
+										option1ValueGap = option1Value - GetDividedOptionPoint(equipSlot, OptionTypeEnum.kATTACK_PLUS);
 									}else if (equipSlot.tableData.OptionType[i] == OptionTypeEnum.kDEFENCE_PLUS) {
-										option2ValueGap = option2Value - equipSlot.tableData.GetOptionPointWithType(OptionTypeEnum.kDEFENCE_PLUS, equipSlot.enchant);
+										option2ValueGap = option2Value - GetDividedOptionPoint(equipSlot, OptionTypeEnum.kDEFENCE_PLUS);
 									}
 								}
 							}
@@ -382,9 +385,9 @@ public class HeroItemCard : MonoBehaviour {
 							if (equipSlot != null) {
 								for (int i=0; i<equipSlot.tableData.OptionNO; i++) {
 									if (equipSlot.tableData.OptionType[i] == OptionTypeEnum.kATTACK_PLUS) {
-										option1ValueGap = option1Value - equipSlot.tableData.GetOptionPointWithType(OptionTypeEnum.kATTACK_PLUS, equipSlot.enchant);
+										option1ValueGap = option1Value - GetDividedOptionPoint(equipSlot, OptionTypeEnum.kATTACK_PLUS);
 									}else if (equipSlot.tableData.OptionType[i] == OptionTypeEnum.kDEFENCE_PLUS) {
-										option2ValueGap = option2Value - equipSlot.tableData.GetOptionPointWithType(OptionTypeEnum.kDEFENCE_PLUS, equipSlot.enchant);
+										option2ValueGap = option2Value - GetDividedOptionPoint(equipSlot, OptionTypeEnum.kDEFENCE_PLUS);
 									}
 								}
 							}
@@ -434,6 +437,15 @@ public class HeroItemCard : MonoBehaviour {
 		}else {
 			Hide();
 		}
+	}
+
+	private static int GetDividedOptionPoint(ItemInfo item, OptionTypeEnum type) {
+		int point = item.tableData.GetOptionPointWithType(type, item.enchant);
+		OptionTableData optionTable = OptionTable.GetPropertyFromOptionType(type);
+		if (0 < point && 0 < optionTable.Divide_1) {
+			return point / optionTable.Divide_1;
+		}
+		return 0;
 	}
 
 	private void WaitReposition() {
