@@ -399,7 +399,7 @@ public class HeroListUI : MonoBehaviour {
 					}else if(endHeroListNumber > _heroList.Count){
 						_curStartHeroSlot = startHeroListNumber;
 					}
-				}while(startHeroListNumber >= 0 && endHeroListNumber > _heroList.Count);
+				}while(startHeroListNumber > 0 && endHeroListNumber > _heroList.Count);
 			}
 
 			// Set one before the first bound index, so the loop below increments it to the index
