@@ -25,6 +25,10 @@ public class HeroMaskTexture : MonoBehaviour
     {
         _heroIconSprite.spriteName = iconName;
         _uiTexture.mainTexture = _heroIconSprite.mainTexture;
+        UISpriteData sd = _heroIconSprite.GetAtlasSprite();
+        Texture tex = _heroIconSprite.mainTexture;
+        if (sd != null && tex != null)
+            _uiTexture.uvRect = NGUIMath.ConvertToTexCoords(new Rect(sd.x, sd.y, sd.width, sd.height), tex.width, tex.height);
         _heroIconSprite.gameObject.SetActive(false);
 
     }

@@ -79,3 +79,13 @@ public static class RealTime
 	public static float time { get { return Time.realtimeSinceStartup; } }
 	public static float deltaTime { get { return Time.unscaledDeltaTime; } }
 }
+
+public static class NGUIMath
+{
+	/// <summary>A rectangle in pixels of a texture (top-left origin) as texture coordinates (bottom-left origin).</summary>
+	public static Rect ConvertToTexCoords(Rect rect, int width, int height)
+	{
+		if (width == 0 || height == 0) return rect;
+		return new Rect(rect.x / width, 1f - (rect.y + rect.height) / height, rect.width / width, rect.height / height);
+	}
+}

@@ -75,6 +75,7 @@ public class UITexture : UIBasicSprite
 {
 	[SerializeField] Object mTexture;
 	public override Texture mainTexture { get { return mTexture as Texture; } set { mTexture = value; } }
+	public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
 }
 
 public class UILabel : UIWidget
