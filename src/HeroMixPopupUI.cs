@@ -104,6 +104,8 @@ public class HeroMixPopupUI : MonoBehaviour
 
             if (_secondPopupRoot != null && _secondPopupRoot.activeSelf == true)
                 _secondPopupRoot.SetActive(false);
+            if (_secondBtnRoot != null && _secondBtnRoot.activeSelf == true)
+                _secondBtnRoot.SetActive(false);
 
             if (_firstPopup != null)
             {
