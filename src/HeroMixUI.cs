@@ -82,6 +82,7 @@ public class HeroMixUI : ManagementBase
 		if (HeroMixUI.Instance != null)
 		{
 			Destroy(this);
+			return;
 		}
 
 		// Singleton HeroMixUI component.
