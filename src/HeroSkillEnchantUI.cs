@@ -860,9 +860,9 @@ public class HeroSkillEnchantUI : MonoBehaviour
 		// The effect index comes from the hero's enchant count for the skill that was just sent;
 		// values below zero use the first effect object, and values inside the array pick their
 		// own slot.
-		if (_obj_upSkillEffect.Length < _HeroInfo.skill_enchant_list[sendUpgrade.skill_table_id])
+		if (_obj_upSkillEffect.Length <= _HeroInfo.skill_enchant_list[sendUpgrade.skill_table_id])
 		{ 
-			_obj_upSkillEffect[_obj_upSkillEffect.Length].SetActive(true);
+			_obj_upSkillEffect[_obj_upSkillEffect.Length - 1].SetActive(true);
 		}
 		else if(_HeroInfo.skill_enchant_list[sendUpgrade.skill_table_id] < 0)
 		{
@@ -877,7 +877,7 @@ public class HeroSkillEnchantUI : MonoBehaviour
 
 		// The same enchant count picks the object to turn off after 2.5 seconds, so it must still
 		// point at the object turned on above.
-		_obj_upSkillEffect[_HeroInfo.skill_enchant_list[sendUpgrade.skill_table_id]].SetActive(false);
+		_obj_upSkillEffect[Mathf.Clamp(_HeroInfo.skill_enchant_list[sendUpgrade.skill_table_id], 0, _obj_upSkillEffect.Length - 1)].SetActive(false);
 		
 		HeroInven.Instance.Send_C2S_Hero_Inven();
 
