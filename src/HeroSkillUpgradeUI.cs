@@ -137,6 +137,7 @@ public class HeroSkillUpgradeUI : MonoBehaviour
         foreach (System.Collections.Generic.KeyValuePair<int, int> skillData in _heroInfo.skill_enchant_list)
         {
             ActiveSkillLevelData skillLvData = ActiveSkillLevelTable.GetPropertySkillData(skillData.Key, skillData.Value);
+            _skillSlotUI[i].gameObject.SetActive(true);
             _skillSlotUI[i++].SetSkillData(skillLvData.SkillGroup, skillLvData);
             if (i >= _heroInfo.tableData.SkillCount)
                 break;
