@@ -213,9 +213,12 @@ public class HeroUIEquipListPopup : MonoBehaviour {
 
 			CheckEventEnchantUp();
 
-			// This reads _item even when GetItemInfo returned null, so callers must pass a uid
-			// that exists in ItemInven. Any buttonType other than the three constants leaves the
-			// buttons as they were.
+			if ( _item == null ) {
+				return;
+			}
+
+			// The buttons are only set when GetItemInfo found the item. Any buttonType other than
+			// the three constants leaves the buttons as they were.
 			switch(buttonType) {
 			case BUTTON_EQUIP:	// 장착
 				_buttonType[0].gameObject.SetActive(true);
