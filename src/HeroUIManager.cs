@@ -368,9 +368,9 @@ public class HeroUIManager : MonoBehaviour
             HeroInven.Instance.Send_C2S_Hero_Inven();
             ItemInven.Instance.Send_C2S_Item_Inven();
             
-            // The wait ends as soon as either inventory reports updated, so the item inventory may
-            // still be loading when the team view opens.
-            while(!HeroInven.Instance.IsUpdate && !ItemInven.Instance.IsUpdate)
+            // The wait ends only when both inventories report updated, so the team view opens
+            // with current hero and item data.
+            while(!HeroInven.Instance.IsUpdate || !ItemInven.Instance.IsUpdate)
             {
                 yield return new WaitForSeconds(0.1f);
             }
