@@ -402,8 +402,8 @@ public class HeroUIStateAdv : HeroUIStateBase
         // Uses the questID computed above. When the stage-panel branch did not run, questID is
         // still 0.
         _questData = Table<AdvStageTableData>.TableList.Find((data) => { return (data.ID == questID); });
-        int[] monsters = _questData._MonsterInfo;
-		int maxMonsterCnt = monsters.Length;
+        int[] monsters = (_questData != null) ? _questData._MonsterInfo : null;
+		int maxMonsterCnt = (monsters != null) ? monsters.Length : 0;
 
 		// Reuses idx as the loop counter; the stage number was already saved in _stageID.
 		for(idx = 0; idx < _btnMonsters.Length; ++idx)
