@@ -184,8 +184,8 @@ public class HeroUIStateTeam : HeroUIStateBase
     {
         if(selectParty == -1)  // 전체 교체하기
         {
-            // In the -1 branch _selectParty is not assigned, so the packet carries the party
-            // chosen by the previous call.
+            // In the -1 branch _selectParty is set from the leader check below when the inventory
+            // exists.
             _localPacketType = HeroUIStateTeam.LocalState.kMember;
 
             if(HeroInven.Instance != null)
@@ -202,6 +202,7 @@ public class HeroUIStateTeam : HeroUIStateBase
                 {
                     selectParty = HeroInven.Instance.HeroInvenData.selectPartyNumber;
                 }
+                _selectParty = selectParty;
             }
         }
         else if((0 <= selectParty) && (selectParty <= 2))  // 일부 교체하기
@@ -249,7 +250,7 @@ public class HeroUIStateTeam : HeroUIStateBase
         
         if(HeroInven.Instance != null)
         {
-            // Only a single-party change updates the saved selection and switches the visible tab,
+            // A sent party of 0 to 2 updates the saved selection and switches the visible tab,
             // shown one-based.
             if( (0 <= _selectParty) && (_selectParty <= 2) )  // 일부 교체하기
             {
