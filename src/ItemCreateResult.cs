@@ -59,6 +59,7 @@ public class ItemCreateResult : MonoBehaviour
 					continue;
 				}
 				successCnt++;
+				int slot = successCnt - 1;
 
 				MakeItemInfo item = data.make_item_list[i];
 
@@ -67,27 +68,27 @@ public class ItemCreateResult : MonoBehaviour
 				star = itemData.Star;
 				itemData = null;
 
-				// Card and label slots are indexed by list position i, not by successCnt, so a
-				// skipped entry leaves its slot untouched.
-				_create_item_cards[i].UpdateCardFromTid(item.make_item_table_id);
+				// Card and label slots are indexed by crafted count, so a skipped entry leaves no
+				// gap in the slots.
+				_create_item_cards[slot].UpdateCardFromTid(item.make_item_table_id);
 
 				if(item.prefix_id > 0)
 				{
 					// A prefix line is shown, so the name drops to -132 instead of -110 to make
 					// room.
-					_label_itemName[i].transform.localPosition = new Vector3(0, -132, 0);
+					_label_itemName[slot].transform.localPosition = new Vector3(0, -132, 0);
 					EquipItemPrefixTableData prefixTableData = Table<EquipItemPrefixTableData>.GetProperty(item.prefix_id);
 					if(prefixTableData != null)
 					{
-						_label_itemFrontName[i].text = prefixTableData.Prefix_Text;
+						_label_itemFrontName[slot].text = prefixTableData.Prefix_Text;
 					}				
 				}
 				else
 				{
-					_label_itemName[i].transform.localPosition = new Vector3(0, -110, 0);
-					_label_itemFrontName[i].text = string.Empty;
+					_label_itemName[slot].transform.localPosition = new Vector3(0, -110, 0);
+					_label_itemFrontName[slot].text = string.Empty;
 				}
-				_label_itemName[i].text = string.Format(EquipEnum.GetAttributeGradeTxtCode(star), name1);
+				_label_itemName[slot].text = string.Format(EquipEnum.GetAttributeGradeTxtCode(star), name1);
 			}
 
 			// Cards are laid out for the crafted count only, 240 wide and 270 tall.
