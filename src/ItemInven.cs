@@ -575,18 +575,22 @@ public class ItemInven : MonoBehaviour
 				//장착하던 아이템이 있다면, 그 아이템을 교체해준다
 				if( equipSlot == ItemTypeEnum.kWeapon )
 				{
+					ClearEquipCharacter( HeroInven.Instance.InfoLists[heroUID].weapon_id );
 					HeroInven.Instance.InfoLists[heroUID].weapon_id = itemUID;
 				}
 				else if( equipSlot == ItemTypeEnum.kArmor )
 				{
+					ClearEquipCharacter( HeroInven.Instance.InfoLists[heroUID].armor_id );
 					HeroInven.Instance.InfoLists[heroUID].armor_id = itemUID;
 				}
 				else if( equipSlot == ItemTypeEnum.kAccessory )
 				{
+					ClearEquipCharacter( HeroInven.Instance.InfoLists[heroUID].accessory_id );
 					HeroInven.Instance.InfoLists[heroUID].accessory_id = itemUID;
 				}
 				else if( equipSlot == ItemTypeEnum.kAttribute )
 				{
+					ClearEquipCharacter( HeroInven.Instance.InfoLists[heroUID].attribute_id );
 					HeroInven.Instance.InfoLists[heroUID].attribute_id = itemUID;
 				}
 				
@@ -595,6 +599,13 @@ public class ItemInven : MonoBehaviour
 				VerifySetItem( heroUID );
 			}
 		}
+	}
+	
+	private void ClearEquipCharacter( int oldUID )
+	{
+		ItemInfo old;
+		if( oldUID > 0 && _infoLists.TryGetValue( oldUID, out old ) && old != null )
+			old.equipCharacter = 0;
 	}
 	
 	public void UnEquipItem( int itemUID )
@@ -658,7 +669,7 @@ public class ItemInven : MonoBehaviour
 		if( _isUpdateTimeNewSign || 1 < LoadNewSignUpdateTime() )
 		{
 			ItemInfo item = null;
-			for( int i = 0; i < _itemInven.item.Length; ++i )
+			for( int i = 0; _itemInven.item != null && i < _itemInven.item.Length; ++i )
 			{
 				item = _itemInven.item[i];
 				if( item != null && item.equipCharacter == 0 )
