@@ -608,11 +608,13 @@ public class LoadingUI : MonoBehaviour
 			if(SomeoneUI.Instance != null) {
 				SomeoneUI.Instance.StatusRecoveryMemorise();
 				// Gives StatusRecoveryMemorise half a second before the top bar and lobby are
-				// rebuilt. The later lines still use SomeoneUI.Instance outside the null check.
+				// rebuilt. The top bar is restored from SomeoneUI.Instance only when it exists.
 				yield return new WaitForSeconds(0.5f);					
 			}
 			SoundManager.Instance.PlayMusic( Table<GlobalTableData>.GetProperty( "LobbyBGM" ).StringNote );
-			TopInfoUI.Instance.ChangeState(SomeoneUI.Instance._beforeTopStat);
+			if(SomeoneUI.Instance != null) {
+				TopInfoUI.Instance.ChangeState(SomeoneUI.Instance._beforeTopStat);
+			}
 			MainLobbyUI.Instance.SetLobbyHeroObj ();
 			break;
 		case LoadingUIState.kSomeoneToCastle:
@@ -627,7 +629,9 @@ public class LoadingUI : MonoBehaviour
 			
 			// This call comes after the castle-lobby ChangeState, so the top bar ends in the state
 			// saved before the other player's info was opened.
-			TopInfoUI.Instance.ChangeState(SomeoneUI.Instance._beforeTopStat);
+			if(SomeoneUI.Instance != null) {
+				TopInfoUI.Instance.ChangeState(SomeoneUI.Instance._beforeTopStat);
+			}
 			break;
 		case LoadingUIState.kCastleLobby:
 			//로비로 돌아갔을 때
