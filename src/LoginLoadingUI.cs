@@ -25,7 +25,10 @@ public class LoginLoadingUI : MonoBehaviour
 
     private void OnDestroy()
     {
-        _instance = null;
+        if (_instance == this)
+        {
+            _instance = null;
+        }
     }
     // Use this for initialization
     void Awake()
