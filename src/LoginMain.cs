@@ -272,6 +272,13 @@ public class LoginMain: MonoBehaviour
 
         if (loginNotice != null && loginNotice.img_url.Length > 0 && loginNoticeCount < loginNotice.img_url.Length)
         {
+            // A notice with no image for the current country is skipped.
+            if (!loginNotice.img_url[loginNoticeCount].ContainsKey((int)CountryManager.GetCountry()))
+            {
+                loginNoticeCount++;
+                PrcNoticeNumber();
+                return;
+            }
             // Having no saved key means the notice was never dismissed with the "today" box, so it
             // is always shown.
             if (PlayerPrefs.HasKey(string.Format("loginnotice{0}",loginNoticeCount)))
@@ -288,8 +295,8 @@ public class LoginMain: MonoBehaviour
                     }
                     _loginNoticeObj.SetActive(true);
                     _txt_noticeTodayView.text = InGameMessageTable.GetPropertyFromLanguage("EventPopup_Txt_Compulsion");
-                    // The image and the link are looked up by the country number. The image lookup
-                    // assumes the current country has an entry for this index.
+                    // The image and the link are looked up by the country number. A notice with no
+                    // image for the current country was skipped above.
                     _loginNoticeSprite.SetTexture(loginNotice.img_url[loginNoticeCount][(int)CountryManager.GetCountry()], new UnityEngine.Vector2(1280, 720));
                 }
                 else
