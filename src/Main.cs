@@ -70,7 +70,8 @@ public class Main : MonoBehaviour
 
     void OnDestroy()
     {
-        Instance = null;
+        if (Instance == this)
+            Instance = null;
     }
 
     void Start()
