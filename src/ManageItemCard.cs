@@ -478,9 +478,10 @@ public class ManageItemCard : MonoBehaviour
 			// have a selected hero.
 			setIdsDic = EquipInven.Instance.GetHeroSetItemIds( HeroManageUI.Instance.HeroCriteria.GetSelectHeroInfo().uid );			
 
-			// The marker shows when the selected hero has two or more items of this set. The
-			// indexer throws if the set id is not in the dictionary.
-			if(setIdsDic!=null && setIdsDic[aEquipItem.Set_ID]>=2)
+			// The marker shows when the selected hero has two or more items of this set. A set
+			// id missing from the dictionary counts as none.
+			int setCount;
+			if(setIdsDic!=null && setIdsDic.TryGetValue(aEquipItem.Set_ID, out setCount) && setCount>=2)
 				_sprItemSet.gameObject.SetActive( true );
 			else
 				_sprItemSet.gameObject.SetActive( false );
