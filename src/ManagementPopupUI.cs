@@ -341,7 +341,8 @@ public class ManagementPopupUI : MonoBehaviour
 	public void ShopToHide()
 	{
 		// Records that the shop hid this root so it can come back after the shop closes.
-		_isShopState = true;
+		if (gameObject.activeSelf)
+			_isShopState = true;
 		gameObject.SetActive(false);
 	}
 
@@ -349,5 +350,6 @@ public class ManagementPopupUI : MonoBehaviour
 	{
 		if(_isShopState == true)
 			gameObject.SetActive(true);
+		_isShopState = false;
 	}
 }
