@@ -27,9 +27,10 @@ public class MapTestSceneMain : MonoBehaviour {
             RaycastHit hit;
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 
-            Physics.Raycast(ray, out hit);
-
-            _navMeshAgent.destination = hit.point;
+            if (Physics.Raycast(ray, out hit))
+            {
+                _navMeshAgent.destination = hit.point;
+            }
 	    }
         
         if (Input.GetMouseButtonDown(1))
