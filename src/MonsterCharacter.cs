@@ -186,7 +186,8 @@ public class MonsterCharacter : Character {
 			}
 		}
 
-		PreLoadEffectSound();
+		if(_data != null)
+			PreLoadEffectSound();
 	}
 
 	void SetSkill()
