@@ -34,6 +34,15 @@ public class MonsterDirectionEffect : MonoBehaviour
 		}
 	}
 	
+	private void ShowEffect()
+	{
+		if (_effect != null && !_effect.activeSelf)
+		{
+			_effect.SetActive(true);
+			ShowCount++;
+		}
+	}
+	
 	public void HideEffect()
 	{
 		if (_effect != null && _effect.activeSelf)
@@ -69,11 +78,11 @@ public class MonsterDirectionEffect : MonoBehaviour
 				{
 					if (_owner._step != QuestManager.Instance._currentStep)
 					{
-						_effect.SetActive(false);
+						HideEffect();
 					}
 					else
 					{
-						_effect.SetActive(true);
+						ShowEffect();
 					}
 				}
 			}
@@ -101,12 +110,12 @@ public class MonsterDirectionEffect : MonoBehaviour
 				{
 					if (_owner._currentState.StateType == CharacterStateType.eHide)
 					{
-						_effect.SetActive(false);
+						HideEffect();
 						return;
 					}
 					else
 					{
-						_effect.SetActive(true);
+						ShowEffect();
 					}
 				}
 			}
@@ -137,8 +146,8 @@ public class MonsterDirectionEffect : MonoBehaviour
 				// hidden.
 				if (BattleManager.Instance != null && BattleManager.Instance.GetCurrentBattleType()!=BattleTypeEnum.kPvpArena)
 				{
+					HideEffect();
 					Destroy(_effect);
-					ShowCount--;
 				}
 				else if (_effect.activeSelf)
 				{
@@ -174,23 +183,21 @@ public class MonsterDirectionEffect : MonoBehaviour
 			{
 				if (_owner._step != QuestManager.Instance._currentStep && BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest)
 				{
-					_effect.SetActive(false);
+					HideEffect();
 				}
 				else
 				{
-					_effect.SetActive(true);
+					ShowEffect();
 				}
-				ShowCount++;
 			}
 		}
 		else if (BattleManager.Instance != null && BattleManager.Instance.GetCurrentBattleType() != BattleTypeEnum.kPvpArena)
 		{
 			if (_effect != null)
 			{
-				if (distance <= kShowDistance || _owner._currentState.StateType == CharacterStateType.eDead)
+				if (distance <= kShowDistance || (_owner._currentState != null && _owner._currentState.StateType == CharacterStateType.eDead))
 				{
-					_effect.SetActive(false);
-					ShowCount--;
+					HideEffect();
 					return;
 				}
 			}
