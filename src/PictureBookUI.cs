@@ -1358,7 +1358,7 @@ public class PictureBookUI : MonoBehaviour {
                 if (i < skills.Length && 0 < skills[i] && i < skillcount)
                 {
                     _skillInfos.Add(ActiveSkillLevelTable.GetPropertySkillData(skills[i], 0));//first
-                    _activeSkillSlot[i].SetSkillInfo(_skillInfos[i]);// One Show on UI
+                    _activeSkillSlot[i].SetSkillInfo(_skillInfos[_skillInfos.Count - 1]);// One Show on UI
                 }
                 else
                 {
@@ -1425,6 +1425,7 @@ public class PictureBookUI : MonoBehaviour {
     /// </summary>
     public void PrcGetHeroYesNo()
     {
+        AssessmentUI.Instance._isHaveHero = false;
         if (_getHeroData[(int)_state].Count > 0)
         {
             for (int i = 0; i < _getHeroData[(int)_state].Count; i++)
