@@ -212,9 +212,9 @@ public class PlayerManager : MonoBehaviour
                     {
                         chracter.SetDefaultState(CharacterStateType.eHide);
                     }
-                    // This method fills slots by party array position i. The other builders use
-                    // the spawn count.
-                    AdvQuestUI.Instance.SetPartyHeroSlot(chracter, i);
+                    // Slots are filled by spawn count, not array position, so empty entries leave
+                    // no gap.
+                    AdvQuestUI.Instance.SetPartyHeroSlot(chracter, index);
 
                     ++index;
                 }
@@ -962,7 +962,8 @@ public class PlayerManager : MonoBehaviour
     // UI 컨트롤러나 BattleManager에서 PlayerManager.instance를 참조하는 부분이 있어 해제해줌.
     void OnDestroy()
     {
-        Instance = null;
+        if (Instance == this)
+            Instance = null;
     }
 
     /// <summary>
