@@ -37,6 +37,7 @@ public class PlunderMissionPointTableData : BaseProperty
 	/// Six entries, one for each ObjeIDn_P0int attribute below. Index n-1 holds attribute n, so
 	/// ObjeID3_P0int is objPoints[2].
 	/// </summary>
+	[XmlIgnore]
 	public int[] objPoints = new int[6];
 
 	/// <summary>
