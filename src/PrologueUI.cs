@@ -115,8 +115,11 @@ public class PrologueUI : MonoBehaviour
         else
         {
             _loopPlay = true;
-            _curID = 1;
-            Play();
+            if (_curID != 1)
+            {
+                _curID = 1;
+                Play();
+            }
         }
 
 
