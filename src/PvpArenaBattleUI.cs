@@ -432,7 +432,7 @@ public class PvpArenaBattleUI : MonoBehaviour {
 
         GoBack();
 
-        if (PvpArenaResultUI.Instance.gameObject.activeSelf)
+        if (PvpArenaResultUI.Instance != null && PvpArenaResultUI.Instance.gameObject.activeSelf)
         {
             PvpArenaResultUI.Instance.gameObject.SetActive(false);
         }
