@@ -284,9 +284,9 @@ public class PvpTeamManageUI : MonoBehaviour
 			}
 		}
 		// Scrolling back up is allowed only when rows above the window exist (start slot > 0) and
-		// the camera has risen to within one row gap.
+		// the camera has risen above its top position.
 		int startRow = (int)Math.Ceiling((double)_curStartHeroSlot / 4.0);
-		if (startRow <= 0 || !(_scrollHeroCamera.transform.localPosition.y >= (float)(-_heroCardGapY)))
+		if (startRow <= 0 || !(_scrollHeroCamera.transform.localPosition.y > 0f))
 		{
 			return;
 		}
