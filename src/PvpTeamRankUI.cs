@@ -197,8 +197,9 @@ public class PvpTeamRankUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// An empty or null list leaves the slots and camera as they were. The wait flag is still
-	/// cleared, so scrolling past an edge will request again.
+	/// An empty or null list leaves the slots as they were. A camera left past the bottom trigger
+	/// is moved back above it. The wait flag is still cleared, so scrolling past an edge will
+	/// request again.
 	/// </summary>
 	private void PvpTeamRankList_Recv(CPacket packet)
 	{
@@ -235,6 +236,10 @@ public class PvpTeamRankUI : MonoBehaviour
 			{
 				ResetBottomCamera();	
 			}
+		}
+		else if (_pvpTeamRankDraggableCamera.gameObject.transform.localPosition.y < -5395f)
+		{
+			ResetBottomCamera();
 		}
 
 		_isWaitList = false;
