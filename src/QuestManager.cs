@@ -326,7 +326,10 @@ public class QuestManager : MonoBehaviour
 	
 	void OnDestroy()
 	{
-		Instance = null;
+		if (Instance == this)
+		{
+			Instance = null;
+		}
 	}
 
     //Chracter 생성 후 CameraSet
