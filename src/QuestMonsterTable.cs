@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 using System.Xml.Serialization;
 using UnityEngine;
@@ -26,16 +27,16 @@ public class QuestMonsterTableData : BaseProperty
 	{
 		// Written with two decimals, so a save and reload rounds each axis, e.g. 1.234 becomes
 		// "1.23".
-		get { return string.Format( "{0:F2},{1:F2},{2:F2}", creationPos.x, creationPos.y, creationPos.z ); }
+		get { return string.Format( CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", creationPos.x, creationPos.y, creationPos.z ); }
 		set 
 		{ 
 			// Expects exactly "x,y,z"; fewer than three parts throws, and parts after the third
 			// are ignored.
 			string[] temp = value.Split( ',' );
 
-			creationPos.x = float.Parse( temp[0] );
-			creationPos.y = float.Parse( temp[1] );
-			creationPos.z = float.Parse( temp[2] );
+			creationPos.x = float.Parse( temp[0], CultureInfo.InvariantCulture );
+			creationPos.y = float.Parse( temp[1], CultureInfo.InvariantCulture );
+			creationPos.z = float.Parse( temp[2], CultureInfo.InvariantCulture );
 		}
 	}
 
@@ -45,16 +46,16 @@ public class QuestMonsterTableData : BaseProperty
 	public string CreationRotate
 	{
 		// Same two-decimal rounding as CreationPos, applied to all four components.
-		get { return string.Format( "{0:F2},{1:F2},{2:F2},{3:F2}", creationRotate.x, creationRotate.y, creationRotate.z, creationRotate.w ); }
+		get { return string.Format( CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2},{3:F2}", creationRotate.x, creationRotate.y, creationRotate.z, creationRotate.w ); }
 		set 
 		{ 
 			// Expects "x,y,z,w" with w last; values are stored as given and are not normalized.
 			string[] temp = value.Split( ',' );
 
-			creationRotate.x = float.Parse( temp[0] );
-			creationRotate.y = float.Parse( temp[1] );
-			creationRotate.z = float.Parse( temp[2] );
-			creationRotate.w = float.Parse( temp[3] );
+			creationRotate.x = float.Parse( temp[0], CultureInfo.InvariantCulture );
+			creationRotate.y = float.Parse( temp[1], CultureInfo.InvariantCulture );
+			creationRotate.z = float.Parse( temp[2], CultureInfo.InvariantCulture );
+			creationRotate.w = float.Parse( temp[3], CultureInfo.InvariantCulture );
 		}
 	}
 
