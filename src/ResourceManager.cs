@@ -78,7 +78,13 @@ public class ResourceManager : MonoBehaviour
 		// Wait until the download is done
 		yield return www;
 		
-		_bundleTable = www.assetBundle;
+		_bundleTable = string.IsNullOrEmpty(www.error) ? www.assetBundle : null;
+		if(_bundleTable == null)
+		{
+			www.Dispose();
+			LoginMain.Instance.OnBundleTableDownload();
+			yield break;
+		}
 		_bundleTable.LoadAll();
 		
 		//번들 테이블 초기화
@@ -148,6 +154,14 @@ public class ResourceManager : MonoBehaviour
 		while(!_www.isDone)
 		{
 			yield return new WaitForSeconds (0.1f);
+		}
+		
+		if(!string.IsNullOrEmpty(_www.error) || _www.assetBundle == null)
+		{
+			_downloadProgress = -1.0f;
+			_www.Dispose();
+			_www = null;
+			yield break;
 		}
 		
 		DCBundle bundle = new DCBundle(_www , prop.ResourcePath);
