@@ -302,6 +302,7 @@ public class SomeoneInfo {
 				// Active data is reloaded from the rebuilt map; base-attack groups go to
 				// baseAttack_1 and baseAttack_2, not to activeSkillList.
 				activeSkillList = new List<ActiveSkillLevelData>();
+				passiveSkillData = null;
 				foreach( var pair in _skill_list) {
 					ActiveSkillLevelData skillLevelData = ActiveSkillLevelTable.GetPropertySkillData(pair.Key, pair.Value);
 					if( skillLevelData != null) {
