@@ -964,6 +964,12 @@ public class ScenarioTutorialManager : MonoBehaviour
 		if (waitClickButton != null) {
 			Destroy(waitClickButton);
 		}
+		// A running cutscene stops when the object is deactivated, so its view state is restored here.
+		if (_curData != null && _curData.ShapeType == ScenarioShapeType.kScenePlay) {
+			if (Camera.main != null) Camera.main.farClipPlane = 50;
+			_timescaleLabelPanel.SetActive (false);
+			SceneOff ();
+		}
 		ScenarioTutorialEnd ();
 		_sprite_BlindPanel.gameObject.SetActive (false);
 		RequestMessageUI.Instance.Hide ();
