@@ -319,7 +319,7 @@ public class SelectPluckUI : MonoBehaviour
         //스크롤하단
         if (_icurStartSlot > 2)
         {
-            if (_draggable_camera.transform.localPosition.y >= _iVerCardGap)
+            if (_draggable_camera.transform.localPosition.y > 0f)
             {
                 if (springpos_draggable != null)
                 {
