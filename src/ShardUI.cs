@@ -337,7 +337,7 @@ public class ShardUI : MonoBehaviour
 		// against this area's limits.
 		SettingShardCount();
 
-		if(_label_shard_get_boss != null)
+		if(_label_shard_get_boss != null && bossData != null)
 			_label_shard_get_boss.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("TextShardUIGradeBossStage"),
 				bossData.Grade);
 		if(_label_shard_consume_count_boss != null)
