@@ -228,10 +228,10 @@ public class ShopGachaSlot : MonoBehaviour
 		_obj_FreeSummon.gameObject.SetActive(true);
 		if( gameObject.activeSelf )
 		{
-			// StopCoroutine with a fresh enumerator does not match the one already running, so
-			// repeat calls can start extra countdowns.
-			StopCoroutine(ExpireTime(cool_time, buyCount));
-			StartCoroutine(ExpireTime(cool_time, buyCount));
+			// The countdown already running on this card is stopped before a new one starts.
+			if(_expireRoutine != null)
+				StopCoroutine(_expireRoutine);
+			_expireRoutine = StartCoroutine(ExpireTime(cool_time, buyCount));
 		}
 		
 	}	
@@ -301,6 +301,7 @@ public class ShopGachaSlot : MonoBehaviour
 
 	int _expireTime = -1;
 	int _expireTimeUid = -1;
+	Coroutine _expireRoutine;
 	int expireSeconds = -1;
 	DateTime _updateTime;
 
