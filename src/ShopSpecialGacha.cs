@@ -52,9 +52,8 @@ public class ShopSpecialGacha : MonoBehaviour
 				_charTween[2].ResetToBeginning();
 			}
 
-			// Only the tween group matching the hero count stays active; this assumes _charTween
-			// has at least as many entries as heroes.
-			for(int i = 0; i < _gachaData.SeasonHeroList.Count; i++)
+			// Only the tween group matching the hero count stays active.
+			for(int i = 0; i < _charTween.Length; i++)
 			{
 				_charTween[i].gameObject.SetActive(i.Equals(_gachaData.SeasonHeroList.Count - 1));
 			}
@@ -73,6 +72,7 @@ public class ShopSpecialGacha : MonoBehaviour
 			if (model != null)
 			{
 				model = (GameObject)UnityEngine.Object.Instantiate(model);
+				_charObj.Add(model);
 				model.transform.parent = parent.transform;
 				model.transform.localPosition = Vector3.zero;
 				model.transform.localScale = Vector3.one;
