@@ -673,6 +673,15 @@ public class ShopUI : MonoBehaviour
                 }
             }
 
+            if (activeCount > 0 && _slotCount > 0 && activeCount <= _slotCount)
+            {
+                for (int i = 0; i < _slotCount; ++i)
+                {
+                    if (i < activeCount)
+                        _slotObjList[i].gameObject.SetActive(true);
+                }
+            }
+
             if (_prShopUI.cooltime_datas != null && _prShopUI.cooltime_datas.Length > 0)
             {
                 for (int i = 0; i < _prShopUI.cooltime_datas.Length; ++i)
@@ -682,7 +691,7 @@ public class ShopUI : MonoBehaviour
                         if (_slotObjList[j].GetComponent<ShopUIAosSlot>()._slotData.ID == _prShopUI.cooltime_datas[i].id
                             && _slotObjList[j].GetComponent<ShopUIAosSlot>().gameObject.activeSelf == true)
                         {
-                            _slotObjList[j].GetComponent<ShopUIAosSlot>().SetupCooltimeData(_prShopUI.cooltime_datas[i].cool_time, _prShopUI.override_datas[i].buy_count);
+                            _slotObjList[j].GetComponent<ShopUIAosSlot>().SetupCooltimeData(_prShopUI.cooltime_datas[i].cool_time, GetOverrideBuyCount(_prShopUI.cooltime_datas[i].id));
                         }
                     }
                 }
@@ -703,15 +712,6 @@ public class ShopUI : MonoBehaviour
                 }
             }
 
-            if (activeCount > 0 && _slotCount > 0 && activeCount <= _slotCount)
-            {
-                for (int i = 0; i < _slotCount; ++i)
-                {
-                    if (i < activeCount)
-                        _slotObjList[i].gameObject.SetActive(true);
-                }
-            }
-
             if (activeCount < 7)
             {
                 _draggableCamera.scale.y = 0f;
@@ -723,6 +723,20 @@ public class ShopUI : MonoBehaviour
 
             SlotReposition();
         }
+    }
+
+    private int GetOverrideBuyCount(int id)
+    {
+        if (_prShopUI.override_datas != null)
+        {
+            for (int k = 0; k < _prShopUI.override_datas.Length; ++k)
+            {
+                if (_prShopUI.override_datas[k].id == id)
+                    return _prShopUI.override_datas[k].buy_count;
+            }
+        }
+
+        return 0;
     }
 
     public void SlotReposition()
