@@ -77,6 +77,7 @@ public class ShopUIAosSlot : MonoBehaviour
     private int _expireTime;
     private int _expireTimeUid;
     private int expireSeconds = 0;
+    private Coroutine _expireCoroutine;
 
     void Start()
     {
@@ -130,14 +131,14 @@ public class ShopUIAosSlot : MonoBehaviour
                 _labelName.text = _slotData.Name;
 			}
 
-            // A value of "0" in the table means no sub label. The else branch still dereferences
-            // the label when it is unassigned.
+            // A value of "0" in the table means no sub label. The else branch dereferences
+            // the label only when it is assigned.
             if (_label_ShopUI_Sub_Name != null && _slotData.Star_Text != "0")
             {
                 _label_ShopUI_Sub_Name.gameObject.SetActive(true);
                 _label_ShopUI_Sub_Name.text = _slotData.Star_Text;
             }
-            else
+            else if (_label_ShopUI_Sub_Name != null)
             {
                 _label_ShopUI_Sub_Name.gameObject.SetActive(false);
             }
@@ -253,7 +254,7 @@ public class ShopUIAosSlot : MonoBehaviour
                 _iconAddImage.gameObject.SetActive(true);
                 _iconAddImage.spriteName = _slotData.Add_Text;
             }
-            else
+            else if (_iconAddImage != null)
             {
                 _iconAddImage.gameObject.SetActive(false);
             }
@@ -267,7 +268,7 @@ public class ShopUIAosSlot : MonoBehaviour
                     _label_ShopUI_Bener_Text.text = _slotData.Bener_Event;
                 }
             }
-            else
+            else if (_sp_ShopUI_Sale != null)
             {
                 _sp_ShopUI_Sale.gameObject.SetActive(false);
             }
@@ -536,10 +537,13 @@ public class ShopUIAosSlot : MonoBehaviour
                 
                 if (gameObject.activeSelf) 
                 {
-                    // StopCoroutine with a fresh IEnumerator does not match the running one.
-                    // Repeated calls can therefore run more than one countdown at once.
-                    StopCoroutine(ExpireTime(cool_time, buyCount));
-                    StartCoroutine(ExpireTime(cool_time, buyCount));
+                    // The running countdown is stopped before a new one starts, so only one
+                    // countdown runs at a time.
+                    if (_expireCoroutine != null)
+                    {
+                        StopCoroutine(_expireCoroutine);
+                    }
+                    _expireCoroutine = StartCoroutine(ExpireTime(cool_time, buyCount));
                 }
             }
         }
