@@ -63,6 +63,7 @@ public class ShopUIIosSlot : MonoBehaviour {
     private int _expireTime = 0;
     private int _expireTimeUid = 0;
 	private int expireSeconds = 0;
+    private Coroutine _expireCoroutine = null;
 
     #region UNITY_FUNC
     /// <summary>
@@ -369,8 +370,8 @@ public class ShopUIIosSlot : MonoBehaviour {
             {
                 _label_ShopUI_Price_After.gameObject.SetActive(true);
 
-                _label_ShopUI_Price_Before.text = data.sale_count.ToString();
-                _label_ShopUI_Price_After.text = _slotData.Sell_Item_Count.ToString();
+                _label_ShopUI_Price_Before.text = _slotData.Sell_Item_Count.ToString();
+                _label_ShopUI_Price_After.text = data.sale_count.ToString();
             }
         }
         //보너스
@@ -424,9 +425,10 @@ public class ShopUIIosSlot : MonoBehaviour {
                 // the slot is shown.
                 if (this.gameObject.activeSelf)
                 {
-                    // StopCoroutine is given a new enumerator here, not the running one.
-                    StopCoroutine(ExpireTime(cool_time, buyCount));
-                    StartCoroutine(ExpireTime(cool_time, buyCount));
+                    // Any countdown already running is stopped before the new one starts.
+                    if (_expireCoroutine != null)
+                        StopCoroutine(_expireCoroutine);
+                    _expireCoroutine = StartCoroutine(ExpireTime(cool_time, buyCount));
                 }
             }
         }
