@@ -285,13 +285,13 @@ public class ShopUISlot : MonoBehaviour
 					_tipButton.gameObject.SetActive(false);
 				}
 			}
-			// A null _iconAddImage falls through to the else branch.
+			// A null _iconAddImage is skipped.
 			if (_iconAddImage != null && _slotData.AddIcon != "0")
 			{
 				_iconAddImage.enabled = true;
 				_iconAddImage.spriteName = _slotData.AddIcon;
 			}
-			else
+			else if (_iconAddImage != null)
 			{
 				_iconAddImage.enabled = false;
 			}
@@ -384,7 +384,7 @@ public class ShopUISlot : MonoBehaviour
 			DateTime now = DateTime.Now;
 			string periodStr = period.ToString();
 			string dateStr = string.Format("20{0}-{1}-{2} 23:59:59", periodStr.Substring(0, 2), periodStr.Substring(2, 2), periodStr.Substring(4, 2));
-			DateTime endTime2 = DateTime.ParseExact(dateStr, "yyyy-MM-dd HH:mm:ss", CultureInfo.CurrentCulture);
+			DateTime endTime2 = DateTime.ParseExact(dateStr, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
 			// A start period hides the slot until that day has passed. A limit period shows its
 			// month and day until then, and hides the slot afterwards.
 			switch ((PERIODSTATE)state)
