@@ -86,6 +86,7 @@ public class SocialManager : MonoBehaviour
             }
             else
             {
+                arenaRank = true;
             }
         });
     }
