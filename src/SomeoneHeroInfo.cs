@@ -1171,12 +1171,13 @@ public class SomeoneHeroInfo : MonoBehaviour
 			// Only SkillType 1 entries fill the active slots, in dictionary order, and each filled
 			// slot moves to the next index. The remaining slots are emptied so the previous hero's
 			// skills do not linger.
+			if (selectHero.skill_enchant_list != null)
 			foreach (KeyValuePair<int, int> kv in selectHero.skill_enchant_list)
 			{
 				ActiveSkillLevelData a = ActiveSkillLevelTable.GetPropertySkillData(kv.Key, kv.Value);
 				if (a != null)
 				{
-					if (a.SkillType == 1)
+					if (a.SkillType == 1 && idx < _skillSlots.Length)
 					{
 						_skillSlots[idx].SetSkillInfo(a);
 						_heroSkillInfoList.Add(new KeyValuePair<ActiveSkillLevelData, int>(a, a.ID));
