@@ -134,9 +134,9 @@ public class SomeoneHeroListUI : MonoBehaviour {
 		            SomeoneInfo teamMemHero = null;
 		            SomeoneInfo[] teamMems = new SomeoneInfo[MAX_HERO_SLOT];
                     int teamMemCnt = 0;
-                    // With only one hero, neither the team reordering nor the slot titles and
+                    // Even with only one hero, the team reordering and the slot titles and
                     // models are updated.
-                    if (1 < _someoneHeroList.Count)
+                    if (0 < _someoneHeroList.Count)
                     {
                         for (int j = 0; j < MAX_HERO_SLOT; ++j)
                         {
