@@ -371,11 +371,9 @@ public class PopStoreBaseTableData : BaseProperty
 	}
 
 	/// <summary>
-	/// This property reads the XML attribute "Level0_RewardItem_ID", not "Level10_RewardItem_ID",
-	/// so a Level10_RewardItem_ID attribute in the data is not bound here and this slot only gets a
-	/// value from a Level0_RewardItem_ID attribute.
+	/// This property reads the XML attribute "Level10_RewardItem_ID" into the tenth slot.
 	/// </summary>
-	[XmlAttribute("Level0_RewardItem_ID")]
+	[XmlAttribute("Level10_RewardItem_ID")]
 	public int Level10_RewardItem_ID
 	{ 
 		get{ return _EventPopupLevelOption[ 9 ].level_rewardItem_ID; } 
