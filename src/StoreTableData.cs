@@ -31,8 +31,8 @@ public class StoreTableData : BaseProperty
     {
         get
         {
-            // SystemLanguage.Chinese is matched exactly; ChineseSimplified and ChineseTraditional
-            // fall to the default.
+            // SystemLanguage.Chinese, ChineseSimplified and ChineseTraditional all return the
+            // Chinese name.
             switch (Application.systemLanguage)
             {
                 case SystemLanguage.Korean:
@@ -44,6 +44,8 @@ public class StoreTableData : BaseProperty
                         return subEnglishName;
                     }
                 case SystemLanguage.Chinese:
+                case SystemLanguage.ChineseSimplified:
+                case SystemLanguage.ChineseTraditional:
                     {
                         return subChineseName;
                     }
