@@ -370,7 +370,7 @@ public class TeamManageUI : MonoBehaviour
 		{
 			// This mirrors the forward step: the camera moves down one gap and cards from the end
 			// of the pool are moved to the front, filled from the heroes before _curStartHeroSlot.
-			if(_scrollHeroCamera.transform.localPosition.y >= -_heroCardGapY)
+			if(_scrollHeroCamera.transform.localPosition.y > 0f)
 			{
 				_scrollHeroCamera.transform.localPosition = new Vector3(0f, _scrollHeroCamera.transform.localPosition.y - _heroCardGapY, 0f);
 				// This is the number of cards in a partial last row, or 0 when the last row is
