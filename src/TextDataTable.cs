@@ -1,15 +1,15 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 
 using UnityEngine;
 
 public class TextDataTable
 {
 	/// <summary>
-	/// Lines split on '\n' only; the trailing '\r' of CRLF files is dropped by the cell split
-	/// instead.
+	/// Lines split on both '\n' and '\r', so the '\r' of CRLF files never stays in a line.
 	/// </summary>
-	static char[] _lineSeparater = new char[] { '\n', };
+	static char[] _lineSeparater = new char[] { '\n', '\r' };
 	static char[] _cellSeparater = new char[] { '\t', '\r' };
 	
 	public string Name;
@@ -86,7 +86,7 @@ public class TextDataTable
 		string cell = GetString(line, cellName);
 		if (cell == String.Empty) return 0;
 		
-		try { return Convert.ToSingle(cell); }
+		try { return Convert.ToSingle(cell, CultureInfo.InvariantCulture); }
 		catch (Exception ex) { throw new ArgumentException(String.Format("Error In Cell [{1}] Line {0} : {2}", line + 2, cellName, ex.Message)); }
 	}
 	
