@@ -87,7 +87,7 @@ public class TownBattleDailyListUI : MonoBehaviour {
         ItemTableData item_data2 = Table<ItemTableData>.GetProperty(grade_data.RewardID_2);
         _sprite_All_Reward_ItemIcon.spriteName = item_data2.IconID;
         _label_All_Reward_ItemCount.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("_label_Harf_Reward_ItemCount"), item_data2.Name, grade_data.RewardCount_2);
-        _staticLabel_GetHarfRward.text = InGameMessageTable.GetPropertyFromLanguage("_staticLabel_GetHarfRward");
+        _staticLabel_GetAllRward.text = InGameMessageTable.GetPropertyFromLanguage("_staticLabel_GetHarfRward");
 
         // Any remaining VIP free tickets replace the paid refresh button with the VIP one.
         if (TownInfo.Instance.TownDailyBattleList.vip_free_ticket > 0)
