@@ -490,6 +490,9 @@ public class TownBattleDefenceListUI : MonoBehaviour {
         for (int i = 0; i < _list.Count; i++)
             Destroy(_list[i].gameObject);
         _list.Clear();
+        _curStartSlot = 0;
+        _curLastSlot = 0;
+        _listSize = 0;
 
         if (RevengeList != null)
         {
