@@ -129,7 +129,7 @@ public class TownBattleEnemmyInfoUI : MonoBehaviour
 			{
 				bson.history_uid = TownBattleManager.Instance._historyInfo.history_uid;
 			}
-			bson.is_auto_skill = HeroUIStateTownBattle.Instance.IsAutoSkill;
+			bson.is_auto_skill = HeroUIStateTownBattle.Instance != null && HeroUIStateTownBattle.Instance.IsAutoSkill;
 			packet.AddBsonPacket(bson, PacketType.Town_Battle_PlayStart);
 			ClientSocket.Instance.SendPacketWaitRequest(packet);
 		}
@@ -139,7 +139,7 @@ public class TownBattleEnemmyInfoUI : MonoBehaviour
 			CPacket packet = new CPacket();
 
 			C2S_Town_Daily_Battle_PlayStart bson = new C2S_Town_Daily_Battle_PlayStart();
-			bson.is_auto_skill = HeroUIStateTownBattle.Instance.IsAutoSkill;
+			bson.is_auto_skill = HeroUIStateTownBattle.Instance != null && HeroUIStateTownBattle.Instance.IsAutoSkill;
 			packet.AddBsonPacket(bson, PacketType.Town_Daily_Battle_PlayStart);
 			ClientSocket.Instance.SendPacketWaitRequest(packet);
 		}
