@@ -223,7 +223,7 @@ public class TownBattleHeroSlotUI : MonoBehaviour
 	/// </summary>
 	private void PlaySlot()
 	{
-		if (_useCount > 0)
+		if (_useCount == 0)
 		{
 			TownBattleUI.Instance._heroSlotUseCount++;
 
@@ -259,8 +259,8 @@ public class TownBattleHeroSlotUI : MonoBehaviour
 					_heroCharacter._isAutoSkill = true;
 					_heroCharacter.CharacterAddEffect(EffectID.kSpawn_character, true);
 					// Summon time in seconds, with both table values stored as hundredths: a Note
-					// of 3000 and a VIP bonus of 500 give 30 - 5 = 25 seconds.
-					_playTime = (float)Table<GlobalTableData>.GetProperty("PlunderSummonTime").Note / 100.0f - (UserInfo.Instance.GetVipTableData().AddPlunderCallTime / 100.0f);
+					// of 3000 and a VIP bonus of 500 give 30 + 5 = 35 seconds.
+					_playTime = (float)Table<GlobalTableData>.GetProperty("PlunderSummonTime").Note / 100.0f + (UserInfo.Instance.GetVipTableData().AddPlunderCallTime / 100.0f);
 					_label_PlayTimeCount.gameObject.SetActive(true);
 					_sprite_BlackPanel.gameObject.SetActive(true);
 
@@ -316,7 +316,7 @@ public class TownBattleHeroSlotUI : MonoBehaviour
 					// 코스튬 적용 때문에 순서 조정
 					_heroCharacter.SetCostumeData(costume_data);
 					// Same hundredths-to-seconds conversion as for own heroes.
-					_playTime = (float)Table<GlobalTableData>.GetProperty("PlunderSummonTime").Note / 100.0f - (UserInfo.Instance.GetVipTableData().AddPlunderCallTime / 100.0f);
+					_playTime = (float)Table<GlobalTableData>.GetProperty("PlunderSummonTime").Note / 100.0f + (UserInfo.Instance.GetVipTableData().AddPlunderCallTime / 100.0f);
 					_label_PlayTimeCount.gameObject.SetActive(true);
 					_sprite_BlackPanel.gameObject.SetActive(true);
 
