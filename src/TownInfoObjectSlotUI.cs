@@ -33,6 +33,7 @@ using System.Collections;
                 return;
             }
             _info = info;
+            gameObject.SetActive(true);
             gameObject.name = info.town_place_index.ToString();
             _label_Name.text = _info.tableData.Name;
             _staticLabel_Upgrade.gameObject.SetActive(_info.is_building);
