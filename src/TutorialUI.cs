@@ -1031,6 +1031,8 @@ public class TutorialUI : MonoBehaviour
             _isAdvFailPlay = true;
         }
 
+        bool isGamePause = _activeTutorialData.GamePause;
+
         NextTutorial();
 
         // Only the first onClick entry is executed.
@@ -1058,7 +1060,7 @@ public class TutorialUI : MonoBehaviour
         {
         }
         //게임 pause 해제
-        if (_activeTutorialData.GamePause == true)
+        if (isGamePause == true)
         {
             BattlePause(false);
         }
@@ -1247,12 +1249,12 @@ public class TutorialUI : MonoBehaviour
 
             _state = kUnknownScenario;
 
-            // Only the slot at index Scenario is written, whatever idx is. The loop writes that
+            // Only the slot at index Scenario - 1 is written, whatever idx is. The loop writes that
             // same slot each time.
             for (int idx = 0; idx < _scenarioStep.Length; idx++)
             {
                 if (idx <= _activeTutorialData.Scenario)
-                    _scenarioStep[_activeTutorialData.Scenario] = 0;
+                    _scenarioStep[_activeTutorialData.Scenario - 1] = 0;
             }
 
             if (_isTutorialAdv == true && _activeTutorialData.GamePause == true)
