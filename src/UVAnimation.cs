@@ -36,7 +36,7 @@ public class UVAnimation : MonoBehaviour
         // FramePerSec 10 gives 0.1 s per frame; a value of zero would divide by zero.
         _frameInterval = 1.0f / FramePerSec;
         _curFrame = Random.Range(0, TotalFrame);
-        _horizBound = (int)(_material.mainTexture.width * Size.x);
+        _horizBound = Mathf.RoundToInt(1.0f / Size.x);
         SetFrame(_curFrame);
     }
 
