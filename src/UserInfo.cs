@@ -257,11 +257,12 @@ public class UserInfo : MonoBehaviour
 			if (!string.IsNullOrEmpty(Application.loadedLevelName) && LoadingUI.Instance != null)
 			{
 				if (Application.loadedLevelName == "castle_lobby" ||
-					TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kCastleBattleReadyUI ||
+					(TopInfoUI.Instance != null &&
+					(TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kCastleBattleReadyUI ||
 					TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kCastleMissionUI ||
 					TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kCastleEnemyInfoUI ||
 					TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kCastleMissionEnemyInfoUI ||
-					TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kGoblinCasltleEnemyInfoUI)
+					TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kGoblinCasltleEnemyInfoUI)))
 				{
 					if (TownInfo.Instance.TownBattleInfoData != null &&
 						TownInfo.Instance.TownBattleInfoData.town_battle_play_point_charge_time_seconds > 0)
@@ -1147,7 +1148,10 @@ public class UserInfo : MonoBehaviour
 			isWaitAttendEventRecv = false;
 			S2C_Attend_Event_Popup recvPacket = packet.GetBsonPacket<S2C_Attend_Event_Popup>();
 			// The new-sign is hidden on every non-null reply, before the result is checked.
-			MainLobbyUI.Instance.attend_new_sign.SetActive(false);
+			if (MainLobbyUI.Instance != null)
+			{
+				MainLobbyUI.Instance.attend_new_sign.SetActive(false);
+			}
 			if (recvPacket.result == (int)Attend_Event_Result.kSuccess)
 			{
 				if (AttendEventCallType == 0)
