@@ -116,7 +116,7 @@ public partial class Character : MonoBehaviour
                         {
                             for (int i = 0; i < PlayerManager.Instance.Heros.Count; i++)
                             {
-                                if (count > skilldata.ApplyTargetCount)
+                                if (count >= skilldata.ApplyTargetCount)
                                     break;
                                 if (PlayerManager.Instance.Heros[i] == null) continue;
                                 if (PlayerManager.Instance.Heros[i] == this)
@@ -150,7 +150,7 @@ public partial class Character : MonoBehaviour
                             {
                                 for (int i = 0; i < pvpMyHeroList.Length; i++)
                                 {
-                                    if (count > skilldata.ApplyTargetCount)
+                                    if (count >= skilldata.ApplyTargetCount)
                                         break;
                                     if (pvpMyHeroList[i] == null) continue;
                                     if (pvpMyHeroList[i] == this)
@@ -178,7 +178,7 @@ public partial class Character : MonoBehaviour
                         {
                             for (int i = 0; i < PvpTeamManager.Instance._enemmyParty.Count; i++)
                             {
-                                if (count > skilldata.ApplyTargetCount)
+                                if (count >= skilldata.ApplyTargetCount)
                                     break;
                                 if (PvpTeamManager.Instance._enemmyParty[i] == null) continue;
                                 if (PvpTeamManager.Instance._enemmyParty[i] == this)
@@ -193,7 +193,7 @@ public partial class Character : MonoBehaviour
                         {
                             for (int i = 0; i < PvpTeamManager.Instance._playerParty.Count; i++)
                             {
-                                if (count > skilldata.ApplyTargetCount)
+                                if (count >= skilldata.ApplyTargetCount)
                                     break;
                                 if (PvpTeamManager.Instance._playerParty[i] == null) continue;
                                 if (PvpTeamManager.Instance._playerParty[i] == this)
@@ -213,7 +213,7 @@ public partial class Character : MonoBehaviour
                         List<Character> chrList = CharacterManager.Instance.GetCharacters();
                         for (int i = 0; i < chrList.Count; ++i)
                         {
-                            if (count > skilldata.ApplyTargetCount)
+                            if (count >= skilldata.ApplyTargetCount)
                                 break;
                             if (chrList[i] == null)
                                 continue;
@@ -245,7 +245,7 @@ public partial class Character : MonoBehaviour
                         {
                             for (int i = 0; i < PlayerManager.Instance.Heros.Count; i++)
                             {
-                                if (count > skilldata.ApplyTargetCount)
+                                if (count >= skilldata.ApplyTargetCount)
                                     break;
                                 if (PlayerManager.Instance.Heros[i] == null) continue;
                                 if (PlayerManager.Instance.Heros[i] == this)
@@ -333,9 +333,9 @@ public partial class Character : MonoBehaviour
                     }
                     break;
                 case PassiveApplyTarget.Target:
-                    // Target and TargetArea run only when this character is its own current
-                    // target, and only against an opposing side.
-                    if (_target == this)
+                    // Target and TargetArea run only when this character's current target is
+                    // another character, and only against an opposing side.
+                    if (_target != this)
                     {
                         if (_target == null)
                             return;
@@ -344,11 +344,11 @@ public partial class Character : MonoBehaviour
                         if (_target._isEnemy == _isEnemy)
                             return;
 
-                        PassiveSkillPlay(attacker, skilldata);
+                        _target.PassiveSkillPlay(attacker, skilldata);
                     }
                     break;
                 case PassiveApplyTarget.TargetArea:
-                    if (_target == this)
+                    if (_target != this)
                     {
                         if (_target == null)
                             return;
@@ -357,7 +357,7 @@ public partial class Character : MonoBehaviour
                         if (_target._isEnemy == _isEnemy)
                             return;
 
-                        PassiveSkillPlay(attacker, skilldata);
+                        _target.PassiveSkillPlay(attacker, skilldata);
                         if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kPvpArena)
                         {
                             if (_target._isEnemy != _isEnemy)
@@ -499,7 +499,7 @@ public partial class Character : MonoBehaviour
                                 {
                                     // The debuff shortens buffs using the same scale as
                                     // KBUFFTIME_UP: Factor1 * 0.01, truncated.
-                                    BuffTimeIncreaseOrDecreaseSkill(SkillOptionKind.kBuff, (int)(skill.SubOption_Factor1_List[i] * 0.01f));
+                                    BuffTimeIncreaseOrDecreaseSkill(SkillOptionKind.kBuff, -(int)(skill.SubOption_Factor1_List[i] * 0.01f));
                                 }
                                 else
                                 {
