@@ -21,6 +21,8 @@ public class CountryManager
 					country = (int)CountryTypeEnum.kKorea;
 					break;
 				case SystemLanguage.Chinese:
+				case SystemLanguage.ChineseSimplified:
+				case SystemLanguage.ChineseTraditional:
 					country = (int)CountryTypeEnum.kChina;
 					break;
 				case SystemLanguage.Japanese:

@@ -107,8 +107,15 @@ public class ImageNoticeUI : MonoBehaviour
                         loginNoticeLinkUrl = null;
                     }
                     
+                    // A notice with no image for the current country is skipped.
+                    if (!loginNotice.img_url[loginNoticeCount].ContainsKey((int)CountryManager.GetCountry()))
+                    {
+                        loginNoticeCount++;
+                        PrcNoticeNumber();
+                        return;
+                    }
                     gameObject.SetActive(true);
-                    // The image entry for the current country must exist; it is shown at 1280x720.
+                    // The image for the current country is shown at 1280x720.
                     _loginNoticeSprite.SetTexture(loginNotice.img_url[loginNoticeCount][(int)CountryManager.GetCountry()],new Vector2(1280,720));
                 }          
             }

@@ -26,6 +26,8 @@ public class LanguageManager
 					curLanguage = (int)LanguageEnum.kEnglish;
 					break;
 				case SystemLanguage.Chinese:
+				case SystemLanguage.ChineseSimplified:
+				case SystemLanguage.ChineseTraditional:
 					curLanguage = (int)LanguageEnum.kChinese;
 					break;
 				case SystemLanguage.Japanese:

@@ -31,16 +31,16 @@ public class S2C_Login
             // Setting tutorial1 or tutorial2 ORs its bits into _tutorial and never clears any, so
             // both can be merged in either order. Assigning tutorial afterwards overwrites the
             // merged value; assigning it first lets the OR add to it.
-            _tutorial |= value;
+            _tutorial |= (uint)value;
         } }
 
     /// <summary>
-    /// Same OR merge as tutorial1. Because the value is an int, it is sign-extended to long before
-    /// the OR, so a negative value sets all upper 32 bits of _tutorial.
+    /// Same OR merge as tutorial1, into the upper 32 bits of _tutorial; the value is taken as
+    /// unsigned, so it is not sign-extended.
     /// </summary>
     public int tutorial2 { set 
         {
-            _tutorial |= value;
+            _tutorial |= (long)(uint)value << 32;
         } }
     /// <summary>
     /// Public field holding the combined tutorial flags. Writing it directly skips the merge done

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 using System.Xml.Serialization;
 using UnityEngine;
@@ -44,13 +45,13 @@ public class TownTableData : BaseProperty
 				
 				for ( int i = 0; i < placePos.Length; ++i )
 				{
-					temps[i] = string.Format( "{0:F2},{1:F2},{2:F2}", placePos[i].x, placePos[i].y, placePos[i].z );
+					temps[i] = string.Format( CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", placePos[i].x, placePos[i].y, placePos[i].z );
 				}
 			}
 			else
 			{
 				temps = new string[1];
-				temps[0] = string.Format( "{0:F2},{1:F2},{2:F2}", 0, 0, 0 );
+				temps[0] = string.Format( CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", 0, 0, 0 );
 			}
 
 			return temps;
@@ -68,9 +69,9 @@ public class TownTableData : BaseProperty
 			{
 				string[] temps = value[i].Split( ',' );
 
-				placePos[i].x = float.Parse( temps[0] );
-				placePos[i].y = float.Parse( temps[1] );
-				placePos[i].z = float.Parse( temps[2] );
+				placePos[i].x = float.Parse( temps[0], CultureInfo.InvariantCulture );
+				placePos[i].y = float.Parse( temps[1], CultureInfo.InvariantCulture );
+				placePos[i].z = float.Parse( temps[2], CultureInfo.InvariantCulture );
 			}
 		}
 	}
@@ -91,13 +92,13 @@ public class TownTableData : BaseProperty
 				
 				for ( int i = 0; i < placeRot.Length; ++i )
 				{
-					temps[i] = string.Format( "{0:F2},{1:F2},{2:F2},{3:F2}", placeRot[i].x, placeRot[i].y, placeRot[i].z, placeRot[i].w);
+					temps[i] = string.Format( CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2},{3:F2}", placeRot[i].x, placeRot[i].y, placeRot[i].z, placeRot[i].w);
 				}
 			}
 			else
 			{
 				temps = new string[1];
-				temps[0] = string.Format( "{0:F2},{1:F2},{2:F2},{3:F2}", 0, 0, 0, 0 );
+				temps[0] = string.Format( CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2},{3:F2}", 0, 0, 0, 0 );
 			}
 
 			return temps;
@@ -114,10 +115,10 @@ public class TownTableData : BaseProperty
 			{
 				string[] temps = value[i].Split( ',' );
 
-				placeRot[i].x = float.Parse( temps[0] );
-				placeRot[i].y = float.Parse( temps[1] );
-				placeRot[i].z = float.Parse( temps[2] );
-				placeRot[i].w = float.Parse( temps[3] );
+				placeRot[i].x = float.Parse( temps[0], CultureInfo.InvariantCulture );
+				placeRot[i].y = float.Parse( temps[1], CultureInfo.InvariantCulture );
+				placeRot[i].z = float.Parse( temps[2], CultureInfo.InvariantCulture );
+				placeRot[i].w = float.Parse( temps[3], CultureInfo.InvariantCulture );
 			}
 		}
 	}
