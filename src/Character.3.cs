@@ -824,6 +824,12 @@ public partial class Character : MonoBehaviour
         }
 
         SameTypeBuffClear(buff._optionKind, buff._optionType_1);
+        List<Buff> passiveShields = _buffList.FindAll(val => val != null && val != buff && val._optionKind.Equals(buff._optionKind)
+            && val._optionType_1.Equals(buff._optionType_1) && !val.isActiveSkill && !val.isBossApSkill);
+        for (int i = 0; i < passiveShields.Count; i++)
+        {
+            RemoveBuff(passiveShields[i]);
+        }
 
         //2014-12-26 쉴드형 스킬은 타입 설정시 초기 쉴드량 설정
         if (buff._optionType_1 == OptionTypeEnum.kDEFENSE_SHIELD)

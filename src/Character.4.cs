@@ -544,7 +544,7 @@ public partial class Character : MonoBehaviour {
                         AddBuff(skill, i, null, false);
                     }
                     else if (skill.OptionCodeData[i].OptionType == OptionTypeEnum.KBUFFTIME_DOWN) {
-                        BuffTimeIncreaseOrDecreaseSkill(SkillOptionKind.kBuff, (int)(skill.Option_Factor1_List[i] * 0.01f));
+                        BuffTimeIncreaseOrDecreaseSkill(SkillOptionKind.kBuff, -(int)(skill.Option_Factor1_List[i] * 0.01f));
                     }
                     else {
                         // Other debuffs are blocked by invulnerability or mez immunity. Debuff

@@ -272,7 +272,7 @@ public partial class Character : MonoBehaviour
                         {
                             for (int i = 0; i < PvpTeamManager.Instance._enemmyParty.Count; i++)
                             {
-                                if (count > skilldata.ApplyTargetCount)
+                                if (count >= skilldata.ApplyTargetCount)
                                     break;
                                 if (PvpTeamManager.Instance._enemmyParty[i] == null) continue;
                                 if (PvpTeamManager.Instance._enemmyParty[i] == this)
@@ -288,7 +288,7 @@ public partial class Character : MonoBehaviour
                         {
                             for (int i = 0; i < PvpTeamManager.Instance._playerParty.Count; i++)
                             {
-                                if (count > skilldata.ApplyTargetCount)
+                                if (count >= skilldata.ApplyTargetCount)
                                     break;
                                 if (PvpTeamManager.Instance._playerParty[i] == null) continue;
                                 if (PvpTeamManager.Instance._playerParty[i] == this)
@@ -316,7 +316,7 @@ public partial class Character : MonoBehaviour
                         
                         for (int i = 0; i < chrList.Count; ++i)
                         {
-                            if (count > skilldata.ApplyTargetCount)
+                            if (count >= skilldata.ApplyTargetCount)
                                 break;
                             if (chrList[i] == null)
                                 continue;
