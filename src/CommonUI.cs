@@ -1642,7 +1642,7 @@ public class CommonUI : MonoBehaviour
 			}
 			for (int k = 0; k < list.Count; k++)
 			{
-				if (k < property.Star)
+				if (property != null && k < property.Star)
 				{
 					list[k].gameObject.SetActive(true);
 				}

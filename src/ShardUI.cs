@@ -435,7 +435,7 @@ public class ShardUI : MonoBehaviour
 						InGameMessageTable.GetPropertyFromLanguage("ShardGetMonsterBoss"),
 						shardData.BossShardCount.ToString(),
 						_TabArea[(int)_shardState].GetComponentInChildren<UILabel>().text, 
-						bossData.Grade),
+						bossData != null ? bossData.Grade.ToString() : string.Empty),
 						gameObject, "Send_GetShardMonsterBoss",
 						InGameMessageTable.GetPropertyFromLanguage( "_staticButtonLabel_Ok"));
 				break;

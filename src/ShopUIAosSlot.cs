@@ -316,7 +316,7 @@ public class ShopUIAosSlot : MonoBehaviour
                 _label_ShopUI_Sub_Name.gameObject.SetActive(true);
                 _label_ShopUI_Sub_Name.text = _raid_slotData.Star_Text;
             }
-            else
+            else if (_label_ShopUI_Sub_Name != null)
             {
                 _label_ShopUI_Sub_Name.gameObject.SetActive(false);
             }
@@ -376,7 +376,7 @@ public class ShopUIAosSlot : MonoBehaviour
                 _iconAddImage.gameObject.SetActive(true);
                 _iconAddImage.spriteName = _raid_slotData.Add_Text;
             }
-            else
+            else if (_iconAddImage != null)
             {
                 _iconAddImage.gameObject.SetActive(false);
             }
@@ -476,10 +476,10 @@ public class ShopUIAosSlot : MonoBehaviour
 			if (_label_ShopUI_Price_After != null) {
 				_label_ShopUI_Price_After.gameObject.SetActive (true);
 
-				// The Before label, which is struck through, shows sale_count and the After label
-				// shows the table price. The sale_count value is shown as the old price.
-				_label_ShopUI_Price_Before.text = data.sale_count.ToString ();
-				_label_ShopUI_Price_After.text = _slotData.Sell_Item_Count.ToString ();
+				// The Before label, which is struck through, shows the table price and the After
+				// label shows sale_count, the price the purchase charges.
+				_label_ShopUI_Price_Before.text = _slotData.Sell_Item_Count.ToString ();
+				_label_ShopUI_Price_After.text = data.sale_count.ToString ();
 			}
 		}
 
@@ -733,7 +733,7 @@ public class ShopUIAosSlot : MonoBehaviour
 			String period_string = period.ToString();
 			period_string = String.Format("20{0}-{1}-{2} 23:59:59", period_string.Substring(0, 2), period_string.Substring(2, 2), period_string.Substring(4, 2));
 
-			makeDate = System.DateTime.ParseExact(period_string, "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.CurrentCulture);
+			makeDate = System.DateTime.ParseExact(period_string, "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 
 			switch ((PERIODSTATE)state)
 			{

@@ -152,7 +152,7 @@ public class ShopUIIosSlot : MonoBehaviour {
                 _label_ShopUI_Sub_Name.gameObject.SetActive(true);
                 _label_ShopUI_Sub_Name.text = _slotData.Star_Text;
             }
-            else
+            else if (_label_ShopUI_Sub_Name != null)
             {
                 _label_ShopUI_Sub_Name.gameObject.SetActive(false);
             }
@@ -262,7 +262,7 @@ public class ShopUIIosSlot : MonoBehaviour {
                     _iconAddImage.spriteName = _slotData.Add_Text;
                 }
 			}
-			else
+			else if (_iconAddImage != null)
 			{
 				_iconAddImage.gameObject.SetActive(false);
 			}
@@ -274,7 +274,7 @@ public class ShopUIIosSlot : MonoBehaviour {
                 if (_label_ShopUI_Bener_Text != null)
                     _label_ShopUI_Bener_Text.text = _slotData.Bener_Event;
             }
-            else
+            else if (_sp_ShopUI_Sale != null)
             {
                 _sp_ShopUI_Sale.gameObject.SetActive(false);
             }
@@ -535,7 +535,7 @@ public class ShopUIIosSlot : MonoBehaviour {
                 _label_ShopUI_Sub_Name.gameObject.SetActive(true);
                 _label_ShopUI_Sub_Name.text = _raid_slotData.Star_Text;
             }
-            else
+            else if (_label_ShopUI_Sub_Name != null)
             {
                 _label_ShopUI_Sub_Name.gameObject.SetActive(false);
             }
@@ -596,7 +596,7 @@ public class ShopUIIosSlot : MonoBehaviour {
                 _iconAddImage.gameObject.SetActive(true);
                 _iconAddImage.spriteName = _raid_slotData.Add_Text;
             }
-            else
+            else if (_iconAddImage != null)
             {
                 _iconAddImage.gameObject.SetActive(false);
             }
@@ -730,7 +730,7 @@ public class ShopUIIosSlot : MonoBehaviour {
                 string monthperiod = period.ToString();
                 string timeperiod = string.Format("20{0}-{1}-{2} 23:59:59", monthperiod.Substring(0, 2), monthperiod.Substring(2, 2), monthperiod.Substring(4, 2));
                 // Compared with local DateTime.Now, unlike the cooldown, which uses UTC.
-                periodDate = DateTime.ParseExact(timeperiod, "yyyy-MM-dd HH:mm:ss", CultureInfo.CurrentCulture);
+                periodDate = DateTime.ParseExact(timeperiod, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
 
 				switch((PERIODSTATE)state)
 				{

@@ -449,10 +449,10 @@ public class ShopUISlot : MonoBehaviour
 			if (_label_ShopUI_Price_After != null)
 			{
 				_label_ShopUI_Price_After.gameObject.SetActive(true);
-				// Price_Before now holds the pre-sale figure and Price_After holds the table
-				// price. The price is assumed to come from priceItemCount.
-				_label_ShopUI_Price_Before.text = data.sale_count.ToString();
-				_label_ShopUI_Price_After.text = _slotData.priceItemCount.ToString();
+				// Price_Before holds the table price from priceItemCount and Price_After holds
+				// sale_count, the price the purchase charges.
+				_label_ShopUI_Price_Before.text = _slotData.priceItemCount.ToString();
+				_label_ShopUI_Price_After.text = data.sale_count.ToString();
 			}
 		}
 		if (0 < data.bonus_count && 0 <= _slotData.BonusCount)
