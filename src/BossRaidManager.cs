@@ -89,7 +89,8 @@ public class BossRaidManager : MonoBehaviour
 
     void OnDestroy()
     {
-        Instance = null;
+        if (Instance == this)
+            Instance = null;
     }
 
     void LateUpdate()
@@ -273,7 +274,7 @@ public class BossRaidManager : MonoBehaviour
         // Row 0 holds main heroes, placed at PartyPos by slot index. More than three entries would
         // overrun partyPos. An id of 0 means an empty slot.
         int[] heroInvenData = HeroInven.Instance.HeroInvenData.worldboss_party[0];
-        for (int i = 0; i < heroInvenData.Length; i++)
+        for (int i = 0; heroInvenData != null && i < heroInvenData.Length; i++)
         {
             if (heroInvenData[i] == 0)
                 continue;
@@ -345,7 +346,7 @@ public class BossRaidManager : MonoBehaviour
         // Row 1 holds reserve heroes. They spawn hidden and are shown later by StartBattle, up to
         // 10 slots.
         heroInvenData = HeroInven.Instance.HeroInvenData.worldboss_party[1];
-        for (int i = 0; i < heroInvenData.Length; i++)
+        for (int i = 0; heroInvenData != null && i < heroInvenData.Length; i++)
         {
             if (heroInvenData[i] == 0)
                 continue;

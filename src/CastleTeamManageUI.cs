@@ -572,7 +572,7 @@ public class CastleTeamManageUI : MonoBehaviour {
             case BattleTypeEnum.kBossRaid:
                 if(HeroInven.Instance != null && HeroInven.Instance.HeroInvenData != null)
                 {
-                    for(int i = 0; i< HeroInven.Instance.HeroInvenData.worldboss_party[0].Length; ++i)
+                    for(int i = 0; HeroInven.Instance.HeroInvenData.worldboss_party[0] != null && i< HeroInven.Instance.HeroInvenData.worldboss_party[0].Length; ++i)
                     {
                         if(event_slot_mainTeam[i] != null)
                         {
@@ -581,7 +581,7 @@ public class CastleTeamManageUI : MonoBehaviour {
                         }
                     }
 
-                    for (int i = 0; i < HeroInven.Instance.HeroInvenData.worldboss_party[1].Length; ++i)
+                    for (int i = 0; HeroInven.Instance.HeroInvenData.worldboss_party[1] != null && i < HeroInven.Instance.HeroInvenData.worldboss_party[1].Length; ++i)
                     {
                         if (event_slot_subTeam[i] != null)
                         {
@@ -628,7 +628,7 @@ public class CastleTeamManageUI : MonoBehaviour {
             case BattleTypeEnum.kBossRaid:
                 if (uid > 0)
                 {
-                    for (int i = 0; i < HeroInven.Instance.HeroInvenData.worldboss_party[0].Length; ++i)
+                    for (int i = 0; HeroInven.Instance.HeroInvenData.worldboss_party[0] != null && i < HeroInven.Instance.HeroInvenData.worldboss_party[0].Length; ++i)
                     {
                         if (HeroInven.Instance.HeroInvenData.worldboss_party[0][i] == uid)
                         {
@@ -637,7 +637,7 @@ public class CastleTeamManageUI : MonoBehaviour {
                         }
                     }
 
-                    for (int i = 0; i < HeroInven.Instance.HeroInvenData.worldboss_party[1].Length; ++i)
+                    for (int i = 0; HeroInven.Instance.HeroInvenData.worldboss_party[1] != null && i < HeroInven.Instance.HeroInvenData.worldboss_party[1].Length; ++i)
                     {
                         if (HeroInven.Instance.HeroInvenData.worldboss_party[1][i] == uid)
                         {
@@ -704,7 +704,7 @@ public class CastleTeamManageUI : MonoBehaviour {
                 }
                 break;
             case BattleTypeEnum.kBossRaid:
-                for (int i = 0; i < HeroInven.Instance.HeroInvenData.worldboss_party[0].Length; ++i)
+                for (int i = 0; HeroInven.Instance.HeroInvenData.worldboss_party[0] != null && i < HeroInven.Instance.HeroInvenData.worldboss_party[0].Length; ++i)
                 {
                     if (HeroInven.Instance.HeroInvenData.worldboss_party[0][i] > 0)
                     {
@@ -712,7 +712,7 @@ public class CastleTeamManageUI : MonoBehaviour {
                     }
                 }
 
-                for (int i = 0; i < HeroInven.Instance.HeroInvenData.worldboss_party[1].Length; ++i)
+                for (int i = 0; HeroInven.Instance.HeroInvenData.worldboss_party[1] != null && i < HeroInven.Instance.HeroInvenData.worldboss_party[1].Length; ++i)
                 {
                     if (HeroInven.Instance.HeroInvenData.worldboss_party[1][i] > 0)
                     {

@@ -79,7 +79,6 @@ public class ChallengeTowerSelectUI : MonoBehaviour
 	{
 		if ( Instance != null )
 		{
-			Instance = null;
 			Destroy(this.gameObject);
 			return;
 		}

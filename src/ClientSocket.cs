@@ -546,7 +546,8 @@ public class ClientSocket : MonoBehaviour
 
     void OnDestroy()
     {
-        Instance = null;
+        if (Instance == this)
+            Instance = null;
     }
 
     void ReStartGame()

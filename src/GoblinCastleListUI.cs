@@ -23,9 +23,8 @@ public class GoblinCastleListUI : MonoBehaviour {
 	List<GoblinCastleListSlot> _slotList = new List<GoblinCastleListSlot>();
 
 	void Awake() {
-		// A second copy destroys itself and clears Instance, so neither copy stays registered.
+		// A second copy destroys itself; the first copy stays registered.
 		if (Instance != null) {
-			Instance = null;
 			Destroy(gameObject);
 			return;
 		}

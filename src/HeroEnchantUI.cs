@@ -106,9 +106,12 @@ public class HeroEnchantUI : ManagementBase
 
     public override void AwakeUI()
     {
-        // A second instance destroys its component, yet the static still points at the newest
-        // object.
-        if (Instance != null) Destroy(this);
+        // A second instance destroys its component and leaves the static on the first object.
+        if (Instance != null)
+        {
+            Destroy(this);
+            return;
+        }
 
         Instance = this;
 

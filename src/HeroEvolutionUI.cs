@@ -72,11 +72,11 @@ public class HeroEvolutionUI : ManagementBase {
 
     public override void AwakeUI()
     {
-        // Only one instance is kept; a duplicate destroys its own component, although Instance is
-        // still set to it afterwards.
+        // Only one instance is kept; a duplicate destroys its own component.
         if (Instance != null)
         {
             Destroy(this);
+            return;
         }
         Instance = this;
 

@@ -98,6 +98,7 @@ public class HeroManageUI : ManagementBase
 		if (Instance != null)
 		{
 			Destroy(this);
+			return;
 		}
 		Instance = this;
 

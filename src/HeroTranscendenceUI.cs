@@ -44,10 +44,12 @@ public class HeroTranscendenceUI : ManagementBase
 
     public override void AwakeUI()
     {
-        // A second instance removes only this component, yet Instance is still set to it
-        // afterwards.
+        // A second instance removes only this component and leaves Instance as it is.
         if (Instance != null)
+        {
             Destroy(this);
+            return;
+        }
         Instance = this;
 
         // Registers the reply handler once, at wake time.
