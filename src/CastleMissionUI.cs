@@ -764,6 +764,8 @@ public class CastleMissionUI : MonoBehaviour {
 
     public void OnClickMissionJoin()
     {
+        if(CastleLobbyUI.Instance.MyCastleMissionInfo.MissionTryData == null || CastleLobbyUI.Instance.MyCastleMissionInfo.MissionTryData.Length == 0)
+            return;
         if(CheckMissionClear())
         {
             MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("Msg_Mission_Start_Result_3"));

@@ -288,6 +288,7 @@ public class ChallengeTowerSelectUI : MonoBehaviour
 			{
 				QuestLobbyUI.Instance.Hide();
 			}
+			if ( ChallengeTowerUI.Instance != null ) ChallengeTowerUI.Instance.Hide();
 			
 			TopInfoUI.Instance.ChangeState( TopInfoUI.TopInfoUIState.kChallengeTowerSelectUI );
 			

@@ -213,8 +213,8 @@ public class PvpArenaRankUI : MonoBehaviour {
 		if (_state == RANKSTATE.ALL)
 		{
 			_pvpArenaRankListData = packet.GetBsonPacket< S2C_PARankList > (); 
-			// An empty or null list leaves the current page and camera as they are, but the wait
-			// flag is still cleared below.
+			// An empty or null list leaves the current page as it is; a camera left past the bottom
+			// trigger is moved back above it below, and the wait flag is still cleared.
 			if (_pvpArenaRankListData.pvp_arena_rank_list != null && _pvpArenaRankListData.pvp_arena_rank_list.Length > 0)
 			{
 				int preStartRankIndex = _currentStartRankIndex;
@@ -268,6 +268,10 @@ public class PvpArenaRankUI : MonoBehaviour {
 				
 				ResetTopCamera();
 			}
+		}
+		if (_pvpArenaRankDraggableCamera.gameObject.transform.localPosition.y < -5285.0f)
+		{
+			ResetBottomCamera();
 		}
 		
 		_isWaitList = false;

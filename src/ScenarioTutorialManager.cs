@@ -99,10 +99,12 @@ public class ScenarioTutorialManager : MonoBehaviour
 			_curData = data;
 
 			// ShowUI runs before the action so that objects hidden by the previous row, but not
-			// listed in this row's DisableUI, come back first.
+			// listed in this row's DisableUI, come back first. HideUI then hides this row's list,
+			// after the switch for kLoadScene rows.
 			_sprite_BlindPanel.gameObject.SetActive(_curData.BlindPanel);
 			_dialogObj.SetActive(false);
 			ShowUI();
+			if (data.ShapeType != ScenarioShapeType.kLoadScene) HideUI ();
 
 			if (_curData.RequestMessageID != 0) {
 				RequestMessageTableData textData = Table<RequestMessageTableData>.GetProperty (_curData.RequestMessageID);
@@ -170,10 +172,8 @@ public class ScenarioTutorialManager : MonoBehaviour
 				break;
 			}
 			
-			// HideUI runs after the action, and Play may already have recursed through NextPlay.
-			// So when rows chain synchronously, HideUI runs innermost first, and outer rows
-			// re-hide using their own DisableUI.
-			HideUI ();
+			// A kLoadScene row hides its list only after LoadScene has set the scenario group.
+			if (data.ShapeType == ScenarioShapeType.kLoadScene) HideUI ();
 		}
 	}
 

@@ -2150,8 +2150,6 @@ public class TopInfoUI : MonoBehaviour
             break;
         case TopInfoUIState.kChallengeTowerUI:
             {
-                ChallengeTowerUI.Instance.Hide();
-                ChangeState(TopInfoUIState.kChallengeTowerSelectUI);
                 ChallengeTowerSelectUI.Instance.Show(ChallengeTowerSelectUI.Instance._initType);
             }
             break;
