@@ -212,21 +212,21 @@ public class GuildInviteList : MonoBehaviour
 		
 		// The spring tween is stopped and the camera returned to the top before rebuilding, so an
 		// old scroll offset does not carry over to the new rows.
-		var _test = _dragCamera.GetComponent<SpringPosition>();
-		if (_test != null)
+		var _spring = _dragCamera.GetComponent<SpringPosition>();
+		if (_spring != null)
 		{
-			_test.enabled = false;
+			_spring.enabled = false;
 		}
 		_dragCamera.transform.localPosition = Vector3.zero;
 		
 		// The drag scroll component is added on first use and re-enabled here in case a search
 		// result turned it off.
-		var _testComponentC = _dragCamera.GetComponent<CameraDragScroll>();
-		if (_testComponentC == null)
+		var _dragScroll = _dragCamera.GetComponent<CameraDragScroll>();
+		if (_dragScroll == null)
 		{
-			_testComponentC = _dragCamera.gameObject.AddComponent<CameraDragScroll>();
+			_dragScroll = _dragCamera.gameObject.AddComponent<CameraDragScroll>();
 		}
-		_testComponentC.enabled = true;
+		_dragScroll.enabled = true;
 
 		
 		List<GameObject> list = new List<GameObject>();
@@ -243,6 +243,6 @@ public class GuildInviteList : MonoBehaviour
 		
 		// The scroller receives the same spacing as the row layout, so changing _slotGrab keeps
 		// the two in step.
-		_testComponentC.Set(list, _slotGrab, 5, false);
+		_dragScroll.Set(list, _slotGrab, 5, false);
 	}
 }

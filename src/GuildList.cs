@@ -158,20 +158,20 @@ public class GuildList : MonoBehaviour
 
 		// The spring tween is stopped and the camera returned to the top before rebuilding, so an
 		// old scroll offset does not carry over to the new rows.
-		var _test = _dragCamera.GetComponent<SpringPosition>();
-		if (_test != null)
+		var _spring = _dragCamera.GetComponent<SpringPosition>();
+		if (_spring != null)
 		{
-			_test.enabled = false;
+			_spring.enabled = false;
 		}
 		_dragCamera.transform.localPosition = Vector3.zero;
 		
 		// Re-enabled here because a search result disables it.
-		var _testComponentC = _dragCamera.GetComponent<CameraDragScroll>();
-		if (_testComponentC == null)
+		var _dragScroll = _dragCamera.GetComponent<CameraDragScroll>();
+		if (_dragScroll == null)
 		{
-			_testComponentC = _dragCamera.gameObject.AddComponent<CameraDragScroll>();
+			_dragScroll = _dragCamera.gameObject.AddComponent<CameraDragScroll>();
 		}
-		_testComponentC.enabled = true;
+		_dragScroll.enabled = true;
 
 		
 		List<GameObject> list = new List<GameObject>();
@@ -185,7 +185,7 @@ public class GuildList : MonoBehaviour
 			list.Add(_cloneSlot.gameObject);
 		}
 		
-		_testComponentC.Set(list, _slotGrab, 5, false);
+		_dragScroll.Set(list, _slotGrab, 5, false);
 	}
 	
 	private void DestroySlot()
@@ -259,17 +259,17 @@ public class GuildList : MonoBehaviour
 		{
 			DestroySlot();
 			
-			var _test = _dragCamera.GetComponent<SpringPosition>();
-			if (_test != null)
+			var _spring = _dragCamera.GetComponent<SpringPosition>();
+			if (_spring != null)
 			{
-				_test.enabled = false;
+				_spring.enabled = false;
 			}
 			_dragCamera.transform.localPosition = Vector3.zero;
 			
-			var _testComponentC = _dragCamera.GetComponent<CameraDragScroll>();
-			if (_testComponentC != null)
+			var _dragScroll = _dragCamera.GetComponent<CameraDragScroll>();
+			if (_dragScroll != null)
 			{
-				_testComponentC.enabled = false;
+				_dragScroll.enabled = false;
 			}
 			var _cloneSlot = NGUITools.AddChild(_listObj, _guildListSlot).GetComponent<GuildListSlot>();
 			_cloneSlot.transform.localPosition = Vector3.zero;

@@ -92,7 +92,7 @@ public class QuestStagePanel : MonoBehaviour
     /// </summary>
     public void SetButtonPosition(int stageNumber)
     {
-        bool isBS = false;
+        bool isCharacterPlaced = false;
 
         // The loop is fixed at ten buttons per chapter, so _stageButton and every row of the
         // layout tables must hold at least ten entries.
@@ -117,7 +117,7 @@ public class QuestStagePanel : MonoBehaviour
 
             // Once the character has been placed, the loop only keeps laying out the remaining
             // buttons.
-            if (isBS == true)
+            if (isCharacterPlaced == true)
             {
                 continue;
             }
@@ -129,7 +129,7 @@ public class QuestStagePanel : MonoBehaviour
             {
                 this.StopCoroutine(ShowAniCharacter(i));
                 this.StartCoroutine(ShowAniCharacter(i));
-                isBS = true;
+                isCharacterPlaced = true;
                 continue;
             }
             // A value of -1 means no stage has been played yet, so the character stands on the
@@ -147,7 +147,7 @@ public class QuestStagePanel : MonoBehaviour
                     {
                         this.StopCoroutine(ShowAniCharacter(i));
                         this.StartCoroutine(ShowAniCharacter(i));
-                        isBS = true;
+                        isCharacterPlaced = true;
                         continue;
                     }
                 }
@@ -160,14 +160,14 @@ public class QuestStagePanel : MonoBehaviour
                         {
                             this.StopCoroutine(ShowAniCharacter(i));
                             this.StartCoroutine(ShowAniCharacter(i));
-                            isBS = true;
+                            isCharacterPlaced = true;
                             continue;
                         }
                     }
                 }
             }
         }
-        if (isBS == false)
+        if (isCharacterPlaced == false)
         {
             if (_characterObj != null)
                 Destroy(_characterObj);
