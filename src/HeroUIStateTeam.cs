@@ -90,9 +90,9 @@ public class HeroUIStateTeam : HeroUIStateBase
                     HeroUIStateBase s = HeroUIManager.Instance.GetState(HeroUIConst.StateType.kTeam);
                     if(s != null)
                     {
-                        // Casts through object because the state list holds the base type; an
-                        // unrelated type here throws InvalidCastException.
-                        HeroTeamUI hero = (HeroTeamUI)(object)s;
+                        // The team state is a HeroTeamUI; an unrelated type here throws
+                        // InvalidCastException.
+                        HeroTeamUI hero = (HeroTeamUI)s;
 
                         hero.SetSelectTeam(teamNum);
                     }
