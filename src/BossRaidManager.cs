@@ -646,7 +646,7 @@ public class BossRaidManager : MonoBehaviour
             yield return new WaitForSeconds(.1f);
         }
 
-        if (!isPacketRecv && _bossEndPacket.result == 0)
+        if (!isPacketRecv && _bossEndPacket.result == (int)BossRaidEndResult.success)
         {
             BossRaidRewardUI.Instance.Show(_bossEndPacket);
         }

@@ -1784,7 +1784,7 @@ public class HeroUIInfo : MonoBehaviour
             }
 
             // 초월 판별
-            if (_aHero.tableData.Grade < 6 || _aHero.level < HeroEnum.MAX_HERO_LEVEL)
+            if (_aHero.tableData.Grade < (int)HeroTableData.HeroGeadeEnum.kenumGrade6 || _aHero.level < HeroEnum.MAX_HERO_LEVEL)
             {
                 transLevel = NONE;
             }

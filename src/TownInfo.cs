@@ -481,7 +481,7 @@ public class TownInfo : MonoBehaviour
 		S2C_Town_Daily_Battle_List_Reflesh recv = packet.GetBsonPacket<S2C_Town_Daily_Battle_List_Reflesh>();
 		ConnectUI.Instance.Hide();
 
-		if (recv.result == 0 && TownDailyBattleList != null)
+		if (recv.result == (int)TownDailyBattleListReflesh.kSuccess && TownDailyBattleList != null)
 		{
 			TownDailyBattleList.daily_list = recv.daily_list;
 			// The refresh is paid for in gems.
