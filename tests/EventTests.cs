@@ -106,6 +106,20 @@ public class EventTests
 		}
 	}
 
+	[Fact]
+	public void DailyRewardWithTodayPastTheCreatedDaysClosesOnTouch()
+	{
+		// login_count 9 matches none of the 7 days: the screen goes straight to its complete state
+		using (GameServer server = Game.ServerWith("\"reward\": false", "\"reward\": true", "\"login_count\": 3", "\"login_count\": 9"))
+		using (Player player = Game.StartInLobby(server))
+		{
+			DailyRewardUI daily = DailyRewardUI.Instance;
+			Assert.True(Game.WaitFor(player, () => daily.gameObject.activeSelf && daily._touchClose.activeSelf, 10));
+			daily.TouchClose();
+			Assert.False(daily.gameObject.activeSelf);
+		}
+	}
+
 	/// <summary>A click on the box's OK: the box closes and its message goes to the target.</summary>
 	static void Ok() { MessageBoxUI.Instance._okButton.SendMessage("OnClick"); }
 

@@ -22,4 +22,13 @@ public class LoginTests
 			Assert.Contains("Login", player.Server.Received);
 		}
 	}
+
+	[Fact]
+	public void ALoginNoticeWithOnlyAnotherCountrysImageStillLetsAGuestReachTheLobby()
+	{
+		// the notice's one image is for the USA (4) only; the player's country is Korea
+		using (GameServer server = Game.ServerWith("\"isActive\": false, \"img_url\": []", "\"isActive\": true, \"img_url\": [{ \"4\": \"notice_usa.png\" }]"))
+		using (Player player = Game.StartInLobby(server))
+			Assert.Contains("LoginNotice", server.Received);
+	}
 }
