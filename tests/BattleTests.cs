@@ -21,6 +21,9 @@ public class BattleTests
 		{
 			ToReadyScreen(player);
 			Assert.Equal("3/6", QuestLobbyUI.Instance._area_info[0].label_star_count.text);
+			// the stage's rewards: its hero, its equipment and its item, each in a slot of its own
+			player.Wait(0.5f);
+			Assert.Equal(new[] { "hero_icon_1001", "equip_iron_sword", "item_iron_ore" }, AdvReadyUI.Instance.obj_reward_item_list_root.GetComponentsInChildren<AdvReadyRewardItemSlot>().Select(r => r.sprite_reward_item_icon.spriteName));
 			player.Call("AdvReadyUI", "OnClickStartAdv");
 			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "adv_01_01" && QuestManager.Instance.GetQuestState() == QuestState.kPlaying, 20));
 			Assert.Equal(BattleTypeEnum.kAdvQuest, BattleManager.Instance.GetCurrentBattleType());

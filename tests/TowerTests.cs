@@ -86,6 +86,20 @@ public class TowerTests
 			Assert.DoesNotContain("Challenge_ModeInfo", player.Server.Received);
 		}
 	}
+
+	[Fact]
+	public void ATowerThatIsClosedLeavesTheAdventureLobbyShown()
+	{
+		using (GameServer server = Game.ServerWith("\"Challenge_ModeInfo\": { ", "\"Challenge_ModeInfo\": { \"result\": 1, "))
+		using (Player player = Game.StartInLobby(server))
+		{
+			player.Call("MainLobbyUI", "OnAdventureLobbyClick");
+			player.Call("QuestLobbyUI", "OnClickedChallenge");
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "The challenge tower is closed now.", 10));
+			Assert.True(QuestLobbyUI.Instance.gameObject.activeSelf);
+		}
+	}
+
 	static void ToRaidInfo(Player player)
 	{
 		player.Call("MainLobbyUI", "OnAdventureLobbyClick");

@@ -177,6 +177,13 @@ public class TownTests
 			Assert.Equal("You have already checked in today.", MessageBoxUI.Instance._message.text);
 			player.Call("MessageBoxUI", "OnCloseButtonClick");
 
+			// the master saves only a new introduction: the notice it did not touch still reads the same
+			player.Call("GuildLobby", "OnClickJoinButton");
+			GuildNoticePopup.Instance._input_Introduce.value = "We raid daily.";
+			player.Call("GuildNoticePopup", "OnClickSave");
+			Assert.True(Game.WaitFor(player, () => GuildMainUI.Instance.Guild_Info.introduce_msg == "We raid daily.", 10));
+			Assert.Equal("Welcome to the Testers.", GuildMainUI.Instance._guildLobby._label_GuildNotice.text);
+
 			player.Call("GuildMainUI", "OnTabSkill");
 			GuildMainUI.Instance._guildSkill._listView.GetComponentInChildren<GuildSkillSlot>().OnClickSkillUp();
 			player.Call("GuildSkillUpPopup", "OnClickSkillUp");
