@@ -80,6 +80,27 @@ public class ItemTests
 	}
 
 	[Fact]
+	public void AFailedRerollBringsBackTheTopBarAndLetsTheNextPressSend()
+	{
+		// the server refuses the reroll: not enough gems
+		using (GameServer server = Game.ServerWith("\"Equip_Option_Change\": { \"equip\"", "\"Equip_Option_Change\": { \"result\": 2, \"equip\""))
+		using (Player player = Game.StartInLobby(server))
+		{
+			OpenEquipInventory(player);
+			ManagementPopupUI.Instance.ShowEquipInfo(1);
+			ManagementPopupUI.Instance._equipPopupUI.OnClickChangeOption();
+			EquipOptionUI.Instance.OnClickOptionChange();
+			ClickOk();
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "Not enough gems. Buy gems?" && TopInfoUI.Instance.gameObject.activeSelf, 10), MessageBoxUI.Instance._message.text);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			int count = server.Received.Count;
+			EquipOptionUI.Instance.OnClickOptionChange();
+			ClickOk();
+			Assert.True(Game.WaitFor(player, () => server.Received.Skip(count).Contains("Equip_Option_Change"), 10));
+		}
+	}
+
+	[Fact]
 	public void AnEnchantWithTooLittleGoldShowsItsMessageAndSendsNothing()
 	{
 		using (Player player = Game.StartInLobby())

@@ -74,6 +74,27 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void AGoldProductShowsItsCooldownAlsoAfterTheTabsAreSwitched()
+	{
+		// 10,000 Gold is cooling down, with no override entries
+		using (GameServer server = Game.ServerWith("\"cooltime_datas\": []", "\"cooltime_datas\": [{ \"id\": 2001, \"cool_time\": 600 }]"))
+		using (Player player = Game.StartInLobby(server))
+		{
+			Func<ShopUIAosSlot> gold = () => ShopUI.Instance._slotRoot.GetComponentsInChildren<ShopUIAosSlot>().Single(s => s._slotData.ID == 2001);
+			player.Call("ShopUI", "OnClickTopGoldButton");
+			Assert.True(Game.WaitFor(player, () => ShopUI.Instance._Txt_ShopTitle.text == "Gold" && gold()._label_ShopUI_Limit_day.gameObject.activeSelf, 10));
+
+			// Gold, Gems, Gold again: the reused slot's countdown runs
+			player.Call("ShopUI", "OnClickTopJewelButton");
+			Assert.True(Game.WaitFor(player, () => ShopUI.Instance._Txt_ShopTitle.text == "Gems", 10));
+			player.Call("ShopUI", "OnClickTopGoldButton");
+			Assert.True(Game.WaitFor(player, () => ShopUI.Instance._Txt_ShopTitle.text == "Gold" && gold()._label_ShopUI_Limit_day.gameObject.activeSelf, 10));
+			int left = ShopUI.Instance._productRealCoolTime[2001];
+			Assert.True(Game.WaitFor(player, () => ShopUI.Instance._productRealCoolTime[2001] < left, 5));
+		}
+	}
+
+	[Fact]
 	public void TheVipScreenShowsTheGradeAndBuysTheNext()
 	{
 		using (Player player = Game.StartInLobby())
