@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J18-J23: the adventure, the fight, the tower, the world boss and the PvP modes, through the program.
+// The adventure, the fight, the tower, the world boss and the PvP modes, through the program.
 public class BattleTests
 {
 	static void ToReadyScreen(Player player)

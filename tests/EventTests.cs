@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J14-J17: achievements, daily reward and attendance, events, the picture book, from the lobby.
+// Achievements, daily reward and attendance, events, the picture book, from the lobby.
 public class EventTests
 {
 	static int Count(Player player, string type) { return player.Server.Received.Count(r => r == type); }

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J5 and J6: the hero screens, opened from the lobby as a player does, against the server stand-in.
+// The hero screens, opened from the lobby as a player does, against the server stand-in.
 public class HeroTests
 {
 	// a click on the OK button of a box: the box closes, then its message

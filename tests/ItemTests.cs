@@ -3,7 +3,7 @@ using CustomExtensions;
 using UnityEngine;
 using Xunit;
 
-// J7-J9: equipment, items and crafting, costumes, through the program as it joins itself.
+// Equipment, items and crafting, costumes, through the program as it joins itself.
 public class ItemTests
 {
 	/// <summary>A click on the message box's OK button: the box closes and its handler runs.</summary>

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J4, J3, J30, J2: the lobby, the account and options, the select-hero mail, the tutorials.
+// The lobby, the account and options, the select-hero mail, the tutorials.
 public class LobbyTests
 {
 	[Fact]

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// J1: the program as it starts (the Login scene) against the server stand-in in this process.
+// The program as it starts (the Login scene) against the server stand-in in this process.
 public class LoginTests
 {
 	[Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J22-J23: the PvP team and the PvP arena, through the program.
+// The PvP team and the PvP arena, through the program.
 public class PvpTests
 {
 	[Fact]

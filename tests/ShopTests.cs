@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J10-J13: the shop and VIP, mail, chat and friends, from the lobby against the server stand-in.
+// The shop and VIP, mail, chat and friends, from the lobby against the server stand-in.
 public class ShopTests
 {
 	/// <summary>The request types that the server got after the first count of them.</summary>

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J20-J21: the challenge tower and the world boss raid, through the program.
+// The challenge tower and the world boss raid, through the program.
 public class TowerTests
 {
 	static void ToTower(Player player, int difficulty)

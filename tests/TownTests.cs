@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J24-J29: the town (castle lobby), guardians and constellation, through the program against the server stand-in.
+// The town (castle lobby), guardians and constellation, through the program against the server stand-in.
 public class TownTests
 {
 	static Player StartInCastle()
@@ -15,7 +15,7 @@ public class TownTests
 	}
 
 	[Fact]
-	public void J24_TheCastleLobbyShowsTheBuildingsWhichAreUpgradedNormallyThenWithGems()
+	public void TheCastleLobbyShowsTheBuildingsWhichAreUpgradedNormallyThenWithGems()
 	{
 		using (Player player = StartInCastle())
 		{
@@ -42,7 +42,7 @@ public class TownTests
 	}
 
 	[Fact]
-	public void J24_ABuildingAtTheCastlesLevelCannotBeUpgraded()
+	public void ABuildingAtTheCastlesLevelCannotBeUpgraded()
 	{
 		using (Player player = StartInCastle())
 		{
@@ -54,7 +54,7 @@ public class TownTests
 	}
 
 	[Fact]
-	public void J24_AHeroIsPlacedInABuilding()
+	public void AHeroIsPlacedInABuilding()
 	{
 		using (Player player = StartInCastle())
 		{
@@ -80,7 +80,7 @@ public class TownTests
 	}
 
 	[Fact]
-	public void J24_ABuildingIsMovedOnThePlacementScreen()
+	public void ABuildingIsMovedOnThePlacementScreen()
 	{
 		using (Player player = StartInCastle())
 		{
@@ -100,7 +100,7 @@ public class TownTests
 	}
 
 	[Fact]
-	public void J25_AGuardianIsLevelledUpAndUpgradedAndAStarOfTheConstellationOpens()
+	public void AGuardianIsLevelledUpAndUpgradedAndAStarOfTheConstellationOpens()
 	{
 		using (Player player = StartInCastle())
 		{
@@ -128,7 +128,7 @@ public class TownTests
 	}
 
 	[Fact]
-	public void J25_AnUpgradeWithTooLittleGoldShowsItsMessageAndSendsNothing()
+	public void AnUpgradeWithTooLittleGoldShowsItsMessageAndSendsNothing()
 	{
 		using (Player player = StartInCastle())
 		{
@@ -151,7 +151,7 @@ public class TownTests
 	}
 
 	[Fact]
-	public void J28_AGuildIsCreatedAndUsed()
+	public void AGuildIsCreatedAndUsed()
 	{
 		using (Player player = StartInGuild())
 		{
@@ -199,7 +199,7 @@ public class TownTests
 	}
 
 	[Fact]
-	public void J28_AGuildShopItemIsBoughtThroughItsPopup()
+	public void AGuildShopItemIsBoughtThroughItsPopup()
 	{
 		using (Player player = StartInGuild())
 		{
@@ -218,7 +218,7 @@ public class TownTests
 	}
 
 	[Fact]
-	public void J28_AnotherGuildIsSearchedAndJoined()
+	public void AnotherGuildIsSearchedAndJoined()
 	{
 		using (Player player = StartInGuild())
 		{
@@ -241,7 +241,7 @@ public class TownTests
 	}
 
 	[Fact]
-	public void J29_WithoutAGuildSupportShowsItsMessageAndSendsNothing()
+	public void WithoutAGuildSupportShowsItsMessageAndSendsNothing()
 	{
 		using (Player player = StartInGuild())
 		{
@@ -253,7 +253,7 @@ public class TownTests
 	}
 
 	[Fact]
-	public void J29_AHeroSupportsAMemberAndAMakingIsStartedAndRewarded()
+	public void AHeroSupportsAMemberAndAMakingIsStartedAndRewarded()
 	{
 		using (Player player = StartInGuild())
 		{
@@ -281,7 +281,7 @@ public class TownTests
 	}
 
 	[Fact]
-	public void J27_AMissionIsChosenGradedStartedFoughtAndRewarded()
+	public void AMissionIsChosenGradedStartedFoughtAndRewarded()
 	{
 		using (Player player = StartInCastle())
 		{
@@ -312,7 +312,7 @@ public class TownTests
 	}
 
 	[Fact]
-	public void J27_AGoblinCastleIsListedAndItsRaidStarts()
+	public void AGoblinCastleIsListedAndItsRaidStarts()
 	{
 		using (Player player = StartInCastle())
 		{
@@ -329,7 +329,7 @@ public class TownTests
 	}
 
 	[Fact]
-	public void J27_AGoblinCastleOccursAfterARaidIsFoughtAndItsResultShows()
+	public void AGoblinCastleOccursAfterARaidIsFoughtAndItsResultShows()
 	{
 		using (Player player = StartInCastle())
 		{
@@ -351,7 +351,7 @@ public class TownTests
 	}
 
 	[Fact]
-	public void J27_AMissionStartWithAnEmptyTeamShowsItsMessage()
+	public void AMissionStartWithAnEmptyTeamShowsItsMessage()
 	{
 		using (Player player = StartInCastle())
 		{
@@ -367,7 +367,7 @@ public class TownTests
 	}
 
 	[Fact]
-	public void J26_TheDefenceHistoryDailyListAndRanksShowAndARevengeStarts()
+	public void TheDefenceHistoryDailyListAndRanksShowAndARevengeStarts()
 	{
 		using (Player player = StartInCastle())
 		{
@@ -392,7 +392,7 @@ public class TownTests
 	}
 
 	[Fact]
-	public void J26_TheLobbysTownBattleButtonOpensItsInfoDailyListAndRanks()
+	public void TheLobbysTownBattleButtonOpensItsInfoDailyListAndRanks()
 	{
 		using (Player player = Game.StartInLobby())
 		{
@@ -434,7 +434,7 @@ public class TownTests
 	}
 
 	[Fact]
-	public void J26_ATownIsRaidedToItsClockAndTheResultShowsTheLoot()
+	public void ATownIsRaidedToItsClockAndTheResultShowsTheLoot()
 	{
 		using (Player player = StartInCastle())
 		{
@@ -448,7 +448,7 @@ public class TownTests
 	}
 
 	[Fact]
-	public void J26_AStartWithNoHeroInThePlunderTeamShowsItsMessage()
+	public void AStartWithNoHeroInThePlunderTeamShowsItsMessage()
 	{
 		using (Player player = StartInCastle())
 		{

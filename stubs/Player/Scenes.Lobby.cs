@@ -45,7 +45,7 @@ public static partial class Scenes
 		});
 	}
 
-	// the select-hero box of a mail (J30): the mail screen's tab icons and labels (its tabs, stages and
+	// the select-hero box of a mail: the mail screen's tab icons and labels (its tabs, stages and
 	// slot template are the mail part's, Scenes.Shop.cs), and the card picker with the UIStretch its
 	// Awake reads
 	static void SelectHeroScreens()
