@@ -598,12 +598,7 @@ public partial class Character : MonoBehaviour
         if (skill.SubOptionCodeData[OptionNum].OptionType == OptionTypeEnum.kDEFENSE_SHIELD)
         {
             SameTypeBuffClear(buff._optionKind, buff._optionType_1);
-            List<Buff> passiveShields = _buffList.FindAll(val => val != null && val != buff && val._optionKind.Equals(buff._optionKind)
-                && val._optionType_1.Equals(buff._optionType_1) && !val.isActiveSkill && !val.isBossApSkill);
-            for (int i = 0; i < passiveShields.Count; i++)
-            {
-                RemoveBuff(passiveShields[i]);
-            }
+            SamePassiveBuffClear(buff);
         }
 
         //2014-12-26 쉴드형 스킬은 타입 설정시 초기 쉴드량 설정
@@ -824,12 +819,7 @@ public partial class Character : MonoBehaviour
         }
 
         SameTypeBuffClear(buff._optionKind, buff._optionType_1);
-        List<Buff> passiveShields = _buffList.FindAll(val => val != null && val != buff && val._optionKind.Equals(buff._optionKind)
-            && val._optionType_1.Equals(buff._optionType_1) && !val.isActiveSkill && !val.isBossApSkill);
-        for (int i = 0; i < passiveShields.Count; i++)
-        {
-            RemoveBuff(passiveShields[i]);
-        }
+        SamePassiveBuffClear(buff);
 
         //2014-12-26 쉴드형 스킬은 타입 설정시 초기 쉴드량 설정
         if (buff._optionType_1 == OptionTypeEnum.kDEFENSE_SHIELD)
@@ -928,6 +918,17 @@ public partial class Character : MonoBehaviour
             return;
 
         for (int i = 0, count = buffArray.Count; i < count; i++)
+        {
+            RemoveBuff(buffArray[i]);
+        }
+    }
+
+    /// <summary>The passive twin of SameTypeBuffClear: earlier passive buffs of buff's kind and type are removed.</summary>
+    void SamePassiveBuffClear(Buff buff)
+    {
+        List<Buff> buffArray = _buffList.FindAll(val => val != null && val != buff && val._optionKind.Equals(buff._optionKind)
+            && val._optionType_1.Equals(buff._optionType_1) && !val.isActiveSkill && !val.isBossApSkill);
+        for (int i = 0; i < buffArray.Count; i++)
         {
             RemoveBuff(buffArray[i]);
         }
