@@ -445,10 +445,8 @@ public class AdvReadyUI : MonoBehaviour
         // The last argument selects the reward table type: 0 is hero, 1 is equipment item, 2 is
         // item.
         SetRewardItemData(_advStageData._RewardInfo_Hero, 0);
-        _keepRewardSlots = true;
         SetRewardItemData(_advStageData._RewardInfo_EquipItem, 1);
         SetRewardItemData(_advStageData._RewardInfo_Item, 2);
-        _keepRewardSlots = false;
 
         // 포션 던 데이타
         SetPotionData();
@@ -558,15 +556,14 @@ public class AdvReadyUI : MonoBehaviour
 
     AdvReadyRewardItemSlot[] tempItemInfoSlot;
     GameObject obj;
-    private bool _keepRewardSlots = false;
     /// <summary>
-    /// Reward slots for one reward kind. Unless Setup is adding further reward kinds, existing
-    /// slots are destroyed first, so each call replaces the list.
+    /// Reward slots for one reward kind. The hero kind, which Setup adds first, destroys the
+    /// existing slots, so each Setup replaces the list; the other kinds add to it.
     /// </summary>
     public void SetRewardItemData(int[] reward_items, int table_type)
     {
         // remove pre-data
-        if (!_keepRewardSlots && obj_reward_item_list_root.transform.childCount > 0)
+        if (table_type == 0 && obj_reward_item_list_root.transform.childCount > 0)
         {
             // Destroy takes effect only at the end of the frame, so slots removed here still exist
             // while new slots are added in the same call.
