@@ -240,21 +240,10 @@ public class HeroItemCard : MonoBehaviour {
 				if (_labelOption1Value != null && _labelOption2Value != null) {
 				
 					for (int i=0; i<optionNo; i++) {
-						OptionTableData optionTable = OptionTable.GetPropertyFromOptionType(table.OptionType[i]);
 						if (table.OptionType[i] == OptionTypeEnum.kATTACK_PLUS) {
-							option1Value = table.GetOptionPointWithType(OptionTypeEnum.kATTACK_PLUS, info.enchant);
-							if (0 < option1Value && 0 < optionTable.Divide_1) {
-								option1Value = option1Value / optionTable.Divide_1;
-							}else {
-								option1Value = 0;
-							}
+							option1Value = GetDividedOptionPoint(info, OptionTypeEnum.kATTACK_PLUS);
 						}else if (table.OptionType[i] == OptionTypeEnum.kDEFENCE_PLUS) {
-							option2Value = table.GetOptionPointWithType(OptionTypeEnum.kDEFENCE_PLUS, info.enchant);
-							if (0 < option2Value && 0 < optionTable.Divide_1) {
-								option2Value = option2Value / optionTable.Divide_1;
-							}else {
-								option2Value = 0;
-							}
+							option2Value = GetDividedOptionPoint(info, OptionTypeEnum.kDEFENCE_PLUS);
 						}
 					}
 				
