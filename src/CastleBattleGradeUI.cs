@@ -138,7 +138,7 @@ public class CastleBattleGradeUI : MonoBehaviour {
 	/// Grade ids start at 1001, so 1003 gives "trophy_03". From 1010 on, the extra zero yields
 	/// names like "trophy_010".
 	/// </summary>
-	public string PrcMyGradeIconName(int myGrade)
+	public static string PrcMyGradeIconName(int myGrade)
 	{
 		return "trophy_0" + (myGrade - 1000);
 	}

@@ -303,7 +303,7 @@ public class TownBattleRankUI : MonoBehaviour
 		// Reads the grade from TownInfo's stored data rather than myInfo, so it reflects that data
 		// even when another info object is passed in.
 		PvPGradeTableData property = Table<PvPGradeTableData>.GetProperty(TownInfo.Instance.TownBattleInfoData.grade_table_id);
-		_rankMySlotUI._image_accountLevel.spriteName = (property != null) ? property.PlunderIcon : ("trophy_0" + (TownInfo.Instance.TownBattleInfoData.grade_table_id - 1000));
+		_rankMySlotUI._image_accountLevel.spriteName = (property != null) ? property.PlunderIcon : CastleBattleGradeUI.PrcMyGradeIconName(TownInfo.Instance.TownBattleInfoData.grade_table_id);
 	}
 
 	public void OnClickTabGroup()
