@@ -226,7 +226,7 @@ public class CastleMakeItemSetSlot : MonoBehaviour
 					else
 					{
 						TownObjectInfo findItembox= System.Array.Find(TownInfo.Instance.TownInfoData.town_objects,(TownObjectInfo val)=>{return val.tableData.MakeItem==itemdata.ID;});
-						haveCount = findItembox.save_point;
+						haveCount = findItembox != null ? findItembox.save_point : 0;
 					}
 				}
 				itemdata = null;
