@@ -80,6 +80,7 @@ public class CastleMakeItemSetSlot : MonoBehaviour
 				_makeItemCard[i]._isReserching = false;
 				_makeItemCard[i]._isReserchCondition = false;
 				_makeItemCard[i]._isConditionTownUpgrade = false;
+				_makeItemCard[i].totalReserchTime = 0;
 				_makeItemCard[i].obj_resource_lack.SetActive(false);
 				_makeItemCard[i]._data = list[i];
 				_makeItemCard[i].txt_resource_lack.text = InGameMessageTable.GetPropertyFromLanguage("_label_MakeItemNotEnoughMaterial");
@@ -252,7 +253,7 @@ public class CastleMakeItemSetSlot : MonoBehaviour
 		for (;;) {			
 			for (int i = 0; i < _makeItemCard.Length; i++)
 			{
-				// Cards that never started research keep a total of 0, which also keeps the
+				// Cards that are not researching keep a total of 0, which also keeps the
 				// division below from running on zero.
 				if(_makeItemCard[i].totalReserchTime == 0)
 				{
