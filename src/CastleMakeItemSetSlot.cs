@@ -173,8 +173,6 @@ public class CastleMakeItemSetSlot : MonoBehaviour
 											//체크되었는지 확인
 											if(TownInfo.Instance.TownInfoData.town_objects[j].tableData.Grade >= t_TownObjectTableData.Grade)
 											{
-												//조사조건
-												_makeItemCard[i]._isReserchCondition = true;
 												_makeItemCard[i]._isConditionTownUpgrade = true;
 												
 												_makeItemCard[i].label_state.text = InGameMessageTable.GetPropertyFromLanguage("Txt_NeedResearch");

@@ -100,6 +100,22 @@ public class TownTests
 	}
 
 	[Fact]
+	public void AResearchWhoseConditionSetIsNotResearchedShowsThatCondition()
+	{
+		using (Player player = Game.StartInLobby(Game.ServerWith("\"research_complete_group_id_list\": {\"1\": 1}", "\"research_complete_group_id_list\": {}")))
+		{
+			player.Call("MainLobbyUI", "OnCreateItemClick");
+			Assert.True(Game.WaitFor(player, () => TownInfo.Instance.TownInfoData != null && TownInfo.Instance.TownInfoData.town_objects.Length > 0, 10));
+			player.Call("ItemCreateUI", "_tabClickSet", "kTab_2");
+			player.Call("CastleMakeItemSetSlot", "OnClickSlot_1");
+			// the forge is built, but the Steel set's research waits for the Iron set's
+			Assert.Equal("Steel Sword", ItemCreateUI.Instance._label_MakeItem_Name.text);
+			Assert.True(ItemCreateUI.Instance._label_researchCondition_set.gameObject.activeSelf);
+			Assert.Equal("Research the 1-star set before the Steel set.", ItemCreateUI.Instance._label_researchCondition_set.text);
+		}
+	}
+
+	[Fact]
 	public void AGuardianIsLevelledUpAndUpgradedAndAStarOfTheConstellationOpens()
 	{
 		using (Player player = StartInCastle())
