@@ -480,8 +480,8 @@ public class TownCastleInfoUI : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Placed heroes fill the slots in order. index counts the slots filled so far and picks which
-	/// of the three star rows is set. Any index of 2 or more uses _heroStar_3.
+	/// Placed heroes fill the slots in order. index counts the slots filled so far and picks the
+	/// slot whose sprite and star row are set. Any index of 2 or more uses _heroStar_3.
 	/// </summary>
 	private void UpdatePlaceHero()
 	{
@@ -504,7 +504,7 @@ public class TownCastleInfoUI : MonoBehaviour {
 						_heroInfo = HeroInven.Instance.GetHeroInfo(_palcedHeroUids[i]);
 						if(_heroInfo != null)
 						{
-							_spritePlaceHeros[i].spriteName = _heroInfo.tableData.IconID;
+							_spritePlaceHeros[index].spriteName = _heroInfo.tableData.IconID;
 							if(index == 0)
 							{
 								for(int star = 0 ; star < _heroStar_1.Length ; star++)
@@ -534,7 +534,7 @@ public class TownCastleInfoUI : MonoBehaviour {
 						{
 							// A placed uid that has no hero info still uses up a star row. The row
 							// is cleared so the slot does not show a previous hero's stars.
-							_spritePlaceHeros[i].spriteName = string.Empty;
+							_spritePlaceHeros[index].spriteName = string.Empty;
 							if(index == 0)
 							{
 								for(int star = 0 ; star < _heroStar_1.Length ; star++)
