@@ -149,12 +149,10 @@ public class TownObject : MonoBehaviour {
 	}
 
 	public void ClickTownObject() {
-		// Set before the state checks, so a tap rejected by any of them still blocks further taps
-		// until OnEnable runs.
+		// Set only after the state checks, so a tap rejected by any of them does not block later
+		// taps; ClickEvent clears it.
 		if (_isClicked == true)
 			return;
-
-		_isClicked = true;
 
 		if (TopInfoUI.Instance._state != TopInfoUI.TopInfoUIState.kCastleLobby) 
 			return;
@@ -190,6 +188,8 @@ public class TownObject : MonoBehaviour {
 
 			PlayAnimation("touch");
 		}
+
+		_isClicked = true;
 
 		if (ConnectUI.Instance != null) {
 			ConnectUI.Instance.Show();

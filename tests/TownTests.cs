@@ -90,6 +90,15 @@ public class TownTests
 			Assert.Equal("120", placement._materiels[0].text);
 			Assert.False(placement._arrows[0].enabled);
 
+			// the castle cannot move and says so; a tap while its box is up is ignored, and the next tap moves the mill
+			TownObject castle = CastleLobbyUI.Instance.TownObjectList.First(o => o._info.tableData.TownObjectType == TownObjectTypeEnum.kCastle);
+			castle.ClickTownObject();
+			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance.gameObject.activeSelf, 5));
+			castle.ClickTownObject();
+			player.Call("MessageBoxUI", "OnCloseButtonClick");
+			CastleLobbyUI.Instance.TownObjectList.First(o => o._info.town_place_index == 1).ClickTownObject();
+			Assert.True(Game.WaitFor(player, () => !placement._arrows[1].enabled, 5));
+
 			player.Call("TownObjectPlacementUI", "OnClickPosition2");
 			Assert.False(placement._arrows[2].enabled);
 			player.Call("TownObjectPlacementUI", "OnSaveButtonClick");
