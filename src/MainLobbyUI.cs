@@ -523,8 +523,6 @@ public class MainLobbyUI : MonoBehaviour
         // Builds the hero models before any coroutine runs, because StopAllCoroutines below would
         // not undo them.
         SetLobbyHeroObj();
-
-        CheckMyCastleAttack();
 		
 		if(_lobbyMainCamera == null)
 		{
@@ -548,10 +546,12 @@ public class MainLobbyUI : MonoBehaviour
         if (UserInfo.Instance != null)
             UserInfo.Instance.Send_C2S_Contents_Switch();
 
-        // Stops every coroutine on this component, including the world boss timer and the castle
-        // attack countdown started in OnEnable and CheckMyCastleAttack. Anything that must survive
-        // has to be started after this line.
+        // Stops every coroutine on this component, including the world boss timer started in
+        // OnEnable and an earlier castle attack countdown. Anything that must survive has to be
+        // started after this line.
         StopAllCoroutines();
+
+        CheckMyCastleAttack();
 
         UserInfo.Instance.Send_C2S_Event_List();
 
