@@ -709,6 +709,7 @@ public class MainLobbyUI : MonoBehaviour
             {
                 if (_obj_my_castle_attack != null)
                 {
+                    _obj_my_castle_attack.gameObject.SetActive(true);
 					// A coroutine passed by IEnumerator to StopCoroutine must be the same instance
 					// to stop. A fresh instance is created here, so it is not the countdown that
 					// is already running.
