@@ -125,6 +125,18 @@ public class TownTests
 	}
 
 	[Fact]
+	public void ARecipeNeedingTheManaOfATownWithoutAMageTowerLacksMaterials()
+	{
+		using (Player player = Game.StartInLobby(Game.ServerWith("{\"uid\": 4, \"town_place_index\": 4, \"town_object_table_id\": 4001, \"is_building\": false, \"build_end_time_seconds\": 0, \"current_make_point\": 250, \"next_charge_time_seconds\": 60, \"save_point\": 80, \"heros\": []}, ", "")))
+		{
+			player.Call("MainLobbyUI", "OnCreateItemClick");
+			Assert.True(Game.WaitFor(player, () => TownInfo.Instance.TownInfoData != null && TownInfo.Instance.TownInfoData.town_objects.Length == 9, 10));
+			player.Call("ItemCreateUI", "_tabClickSet", "kTab_1");
+			Assert.Equal("Not enough materials", ItemCreateUI.Instance._itemListTable.GetComponentInChildren<CastleMakeItemSetSlot>()._makeItemCard[0].label_state.text);
+		}
+	}
+
+	[Fact]
 	public void AGuardianIsLevelledUpAndUpgradedAndAStarOfTheConstellationOpens()
 	{
 		using (Player player = StartInCastle())
