@@ -276,8 +276,7 @@ public class GuildManagePopup : MonoBehaviour {
             
                  
             LevelTableData levelData = LevelTable.GetPropertyFromLevel(Data.hero_lv);
-            // The base value is read from HeroAttackList here as well.
-            int param = levelData.HeroAttackList[tableData.Grade - 1];
+            int param = levelData.HeroDefenceList[tableData.Grade - 1];
 
             for (int i = 0; i < _equipList.Count; ++i)
             {

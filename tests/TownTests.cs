@@ -169,6 +169,12 @@ public class TownTests
 			Assert.True(Game.WaitFor(player, () => player.Server.Received.Contains("Guild_Member_List"), 10));
 
 			player.Call("MessageBoxUI", "OnCloseButtonClick");
+			// a member's hero (level 1, grade 3) shows the level table's defence, not its attack
+			Assert.True(Game.WaitFor(player, () => GuildMainUI.Instance._guildLobby._memberObj.Count == 1, 10));
+			GuildMainUI.Instance._guildLobby._memberObj[0].GetComponent<GuildMemberSlot>().OnClickManage();
+			Assert.Equal("20", GuildManagePopup.Instance._label_Atk.text);
+			Assert.Equal("11", GuildManagePopup.Instance._label_Def.text);
+			player.Call("GuildManagePopup", "OnClickClose");
 			player.Call("GuildLobby", "OnClickAttend");
 			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text.StartsWith("Attendance checked:"), 10));
 			player.Call("MessageBoxUI", "OnCloseButtonClick");
