@@ -46,8 +46,11 @@ public class GuildShopSlot : MonoBehaviour
 			{
 				ItemTableData _data = Table<ItemTableData>.GetProperty(_info.table_id);
 				icon.atlas = LinkObjects.Instance.ItemAtlas;
-				icon_name = _data.IconID;
-				item_name = _data.Name;
+				if (_data != null)
+				{
+					icon_name = _data.IconID;
+					item_name = _data.Name;
+				}
 				_label_rare.gameObject.SetActive(false);
 			}
 				break;
