@@ -231,13 +231,13 @@ public class GuildShopPopup : MonoBehaviour
 		case MailUI.TableType.kItem:
 		{
 			ItemTableData tableData = Table<ItemTableData>.GetProperty(_info.table_id);
-			mainIcon.atlas = LinkObjects.Instance.ItemAtlas;
-			mainIcon.spriteName = tableData.IconID;
-			_label_TitleName.text = tableData.Name;
-			_label_TitleName.color = _defaultTitleColor;
-
 			if (tableData != null)
 			{
+				mainIcon.atlas = LinkObjects.Instance.ItemAtlas;
+				mainIcon.spriteName = tableData.IconID;
+				_label_TitleName.text = tableData.Name;
+				_label_TitleName.color = _defaultTitleColor;
+
 				// Draw items show a grade range; all other items show the given count and tooltip.
 				if (tableData.ItemType == ItemTypeEnum.kDrawEquip || tableData.ItemType == ItemTypeEnum.kDrawHero)
 				{

@@ -142,11 +142,11 @@ public class TownTests
 		}
 	}
 
-	static Player StartInGuild()
+	static Player StartInGuild(GameServer server = null)
 	{
-		Player player = Game.StartInLobby();
+		Player player = Game.StartInLobby(server);
 		player.Call("MainLobbyUI", "OnGuildButtonClick");
-		Assert.True(Game.WaitFor(player, () => GuildMainUI.Instance.gameObject.activeSelf && player.Server.Received.Contains("Guild_List"), 10));
+		Assert.True(Game.WaitFor(player, () => GuildMainUI.Instance.gameObject.activeSelf && (server ?? player.Server).Received.Contains("Guild_List"), 10));
 		return player;
 	}
 
@@ -207,18 +207,25 @@ public class TownTests
 	[Fact]
 	public void AGuildShopItemIsBoughtThroughItsPopup()
 	{
-		using (Player player = StartInGuild())
+		// the shop's second slot holds an item that has no row in the item table
+		using (GameServer server = Game.ServerWith("{ \"seq\": 2, \"table_id\": 2,", "{ \"seq\": 3, \"table_id\": 99, \"type\": 3, \"coin\": 5, \"count\": 1, \"isPurchase\": 0 }, { \"seq\": 2, \"table_id\": 2,"))
+		using (Player player = StartInGuild(server))
 		{
 			CreateGuild(player);
 			player.Call("GuildMainUI", "OnTabShop");
 			Assert.True(Game.WaitFor(player, () => GuildMainUI.Instance._guildShop.gameObject.activeSelf, 10));
+			GuildShopSlot[] slots = GuildMainUI.Instance._guildShop._viewList.GetComponentsInChildren<GuildShopSlot>();
+			Assert.Equal("[7cfc00]Magic Crystal[-]", slots[2]._label_name.text);
+			slots[1].OnClickBuy();
+			Assert.True(GuildShopPopup.Instance.gameObject.activeSelf);
+			player.Call("GuildShopPopup", "OnClickCancel");
 			GuildMainUI.Instance._guildShop._viewList.GetComponentInChildren<GuildShopSlot>().OnClickBuy();
 			Assert.Equal("Buy this item?", GuildShopPopup.Instance.Txt_Buy.text);
 			player.Call("GuildShopPopup", "OnClickBuy");
 			MessageBoxUI.Instance._okButtonMessage.OnClick();
 			MessageBoxUI.Instance.OnCloseButtonClick();
 			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "The item is bought." && UserInfo.Instance.UserInfoData.guild_coin == 90, 10));
-			Assert.Contains("Guild_Shop_Purchase", player.Server.Received);
+			Assert.Contains("Guild_Shop_Purchase", server.Received);
 			Assert.False(GuildShopPopup.Instance.gameObject.activeSelf);
 		}
 	}
