@@ -35,7 +35,7 @@ public class TownBattleDefenceListUI : MonoBehaviour {
     public Transform _defenceView_RightBottom;
 	
     List<TownBattleDefenceSlotUI> _list         = new List<TownBattleDefenceSlotUI>();
-    List<TownBattleDefenceSlotUI> _revengeList  = new List<TownBattleDefenceSlotUI>();
+    List<TownBattleHistoryInfo> _revengeList    = new List<TownBattleHistoryInfo>();
     List<RankSlotUI> _rankSlotList              = new List<RankSlotUI>();
     
     int _curStartSlot   = 0;
@@ -61,7 +61,7 @@ public class TownBattleDefenceListUI : MonoBehaviour {
         }
     }
 
-    public List<TownBattleDefenceSlotUI> RevengeList
+    public List<TownBattleHistoryInfo> RevengeList
     {
         get
         {
@@ -470,23 +470,20 @@ public class TownBattleDefenceListUI : MonoBehaviour {
     }
 
     /// <summary>
-    /// The filter uses only the slots currently built, which is at most MAXSLOT + 1, and not the
-    /// whole history. It keeps entries where is_connect and isRevenged are both 0.
+    /// The filter goes through the whole history, not only the slots built. It keeps entries where
+    /// is_connect and isRevenged are both 0.
     /// </summary>
     public void RefreshHistoryRevengeTarget()
     {
    
         RevengeList.Clear();
         
-        for (int i = 0; i < _list.Count; ++i)
+        for (int i = 0; i < _s2c_history.history_list.Length; ++i)
         {
-            if(_list[i].Info.is_connect == 0  && _list[i].Info.isRevenged == 0 )
-				RevengeList.Add(_list[i]);
+            if(_s2c_history.history_list[i].is_connect == 0  && _s2c_history.history_list[i].isRevenged == 0 )
+				RevengeList.Add(_s2c_history.history_list[i]);
         }
 
-        // The filtered slots are destroyed after their Info has been copied into RevengeList.
-        // RevengeList then holds references to destroyed objects, and only their Info is read
-        // below.
         for (int i = 0; i < _list.Count; i++)
             Destroy(_list[i].gameObject);
         _list.Clear();
@@ -502,9 +499,10 @@ public class TownBattleDefenceListUI : MonoBehaviour {
                 _curLastSlot = 0;
 
                 int tmpCnt = MAXSLOT + 1;
-                // _listSize is the filtered count. Update still reads _s2c_history when it scrolls
-                // past these slots.
+                // _listSize is the filtered count, and the filtered entries stand in for the history
+                // that Update reads when it scrolls past these slots.
                 _listSize = RevengeList.Count;
+                _s2c_history = new S2C_Town_Battle_History { history_list = RevengeList.ToArray() };
 
                 if (tmpCnt > _listSize)
                     tmpCnt = _listSize;
@@ -513,7 +511,7 @@ public class TownBattleDefenceListUI : MonoBehaviour {
                 {
                     GameObject obj = NGUITools.AddChild(_listObj, _slotRes);
                     TownBattleDefenceSlotUI prefab = obj.GetComponent<TownBattleDefenceSlotUI>();
-                    prefab.SetSlot(RevengeList[i].Info, false);
+                    prefab.SetSlot(RevengeList[i], false);
                     _list.Add(prefab);
                     _curLastSlot++;
                 }

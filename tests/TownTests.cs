@@ -382,8 +382,14 @@ public class TownTests
 	[Fact]
 	public void TheDefenceHistoryDailyListAndRanksShowAndARevengeStarts()
 	{
-		using (Player player = StartInCastle())
+		// six revenged entries ahead of the one revenge target in the history
+		string revenged = string.Concat(Enumerable.Repeat("{ \"nickname\": \"Old\", \"isRevenged\": 1, \"materiels\": [{}, {}, {}, {}, {}, {}] }, ", 6));
+		using (GameServer server = Game.ServerWith("\"history_list\": [{", "\"history_list\": [" + revenged + "{"))
+		using (Player player = Game.StartInLobby(server))
 		{
+			player.Call("MainLobbyUI", "OnClickCastleButton");
+			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_lobby" && CastleLobbyUI.Instance.TownObjectList.Count == 10
+				&& server.Received.Count(r => r == "Town_Info") >= 3 && PacketManager.Instance._recvWaitPacket.Count == 0, 20));
 			player.Call("CastleLobbyUI", "OnClickCastleBattle");
 			Assert.True(CastleBattleInfoUI.Instance.gameObject.activeInHierarchy);
 			Assert.Equal("Bronze", CastleBattleInfoUI.Instance._label_TownBattleGradeName.text);
@@ -392,7 +398,10 @@ public class TownTests
 			TownBattleDefenceListUI.Instance._historyTab[2].value = false;
 			TownBattleDefenceListUI.Instance._historyTab[0].value = true;
 			player.Call("TownBattleDefenceListUI", "OnTabChanged");
-			Assert.True(Game.WaitFor(player, () => TownBattleDefenceListUI.Instance.List.Count == 1, 10));
+			Assert.True(Game.WaitFor(player, () => TownBattleDefenceListUI.Instance.List.Count == 6, 10));
+			TownBattleDefenceListUI.Instance._tgl_Revenge_Check.value = true;
+			player.Call("TownBattleDefenceListUI", "OnClickViewRevengeTarget");
+			Assert.Equal("Raider", TownBattleDefenceListUI.Instance.List.Single()._label_Nickname.text);
 			player.Call("TownBattleLobbyUI", "TownDailyBattleClick");
 			Assert.True(Game.WaitFor(player, () => TownBattleDailyListUI.Instance.gameObject.activeSelf, 10));
 			TownBattleDefenceListUI.Instance.List[0].OnRevengeClick();
@@ -400,7 +409,7 @@ public class TownTests
 			Assert.Equal("10003", TownBattleManager.Instance._townBattleStart.uid);
 			player.Call("CastleBattleEnemyInfoUI", "OnClickBattlePlayStart");
 			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_scene01", 10));
-			Assert.Contains("Town_Battle_PlayStart", player.Server.Received);
+			Assert.Contains("Town_Battle_PlayStart", server.Received);
 		}
 	}
 
