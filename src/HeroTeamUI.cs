@@ -1234,10 +1234,9 @@ public class HeroTeamUI : HeroUIStateBase
 		_isUpdate			= false;
 		_requestPlaceType	= placeType;
 
-		CPacket packet		= new CPacket();
-		C2S_Hero_Place hero_place = new C2S_Hero_Place();
-		packet.AddBsonPacket(hero_place, PacketType.Hero_Place);
-		ClientSocket.Instance.SendPacketWaitRequest(packet);
+		// Hero_Place carries every building's row; HeroInven sends them with this building's row
+		// replaced and applies them on the reply.
+		HeroInven.Instance.ChangeDefenceTeamMember(placeType, heroUids);
 	}
 
 	/// <summary>

@@ -77,6 +77,17 @@ public class TownTests
 			player.Call("TownInfoObjectSlotUI", "OnClickButton");
 			Assert.Equal(HeroInven.Instance.GetHeroInfo(2).tableData.IconID, TownObjectInfoUI.Instance._resourceTownHeroSlot[0].sprite_heroIcon.spriteName);
 		}
+		// on the hero screen's mine tab, a hero of no team is placed from its info
+		using (GameServer server = Game.ServerWith("\"party\": [[1, 2, 3], [1, 2, 3]", "\"party\": [[1, 2, 0], [1, 2, 0]"))
+		using (Player player = Game.StartInLobby(server))
+		{
+			player.Call("HeroUIManager", "Show");
+			Assert.True(Game.WaitFor(player, () => HeroListUI_OLD.Instance != null && HeroListUI_OLD.Instance.SlotList.Any(c => c.gameObject.activeSelf && c.Info != null), 10));
+			HeroTeamUI.Instance._tabPlacements[(int)HeroInven.PlacementEnum.kMine - 1].value = true;
+			HeroListUI_OLD.Instance.SlotList.First(c => c.gameObject.activeSelf && c.Info != null && c.Info.uid == 11).OnClickCard();
+			HeroUIStateInfo.Instance._ui.OnClickInfo(new GameObject("Button_HeroUI_Info_Place"));
+			Assert.True(Game.WaitFor(player, () => HeroInven.Instance.GetPlaceHerosFromType(HeroInven.PlacementEnum.kMine)[0] == 11, 10));
+		}
 	}
 
 	[Fact]
