@@ -77,6 +77,17 @@ public class TownTests
 			player.Call("TownInfoObjectSlotUI", "OnClickButton");
 			Assert.Equal(HeroInven.Instance.GetHeroInfo(2).tableData.IconID, TownObjectInfoUI.Instance._resourceTownHeroSlot[0].sprite_heroIcon.spriteName);
 		}
+		// on the hero screen's mine tab, a hero of no team is placed from its info
+		using (GameServer server = Game.ServerWith("\"party\": [[1, 2, 3], [1, 2, 3]", "\"party\": [[1, 2, 0], [1, 2, 0]"))
+		using (Player player = Game.StartInLobby(server))
+		{
+			player.Call("HeroUIManager", "Show");
+			Assert.True(Game.WaitFor(player, () => HeroListUI_OLD.Instance != null && HeroListUI_OLD.Instance.SlotList.Any(c => c.gameObject.activeSelf && c.Info != null), 10));
+			HeroTeamUI.Instance._tabPlacements[(int)HeroInven.PlacementEnum.kMine - 1].value = true;
+			HeroListUI_OLD.Instance.SlotList.First(c => c.gameObject.activeSelf && c.Info != null && c.Info.uid == 11).OnClickCard();
+			HeroUIStateInfo.Instance._ui.OnClickInfo(new GameObject("Button_HeroUI_Info_Place"));
+			Assert.True(Game.WaitFor(player, () => HeroInven.Instance.GetPlaceHerosFromType(HeroInven.PlacementEnum.kMine)[0] == 11, 10));
+		}
 	}
 
 	[Fact]
@@ -179,11 +190,11 @@ public class TownTests
 		}
 	}
 
-	static Player StartInGuild()
+	static Player StartInGuild(GameServer server = null)
 	{
-		Player player = Game.StartInLobby();
+		Player player = Game.StartInLobby(server);
 		player.Call("MainLobbyUI", "OnGuildButtonClick");
-		Assert.True(Game.WaitFor(player, () => GuildMainUI.Instance.gameObject.activeSelf && player.Server.Received.Contains("Guild_List"), 10));
+		Assert.True(Game.WaitFor(player, () => GuildMainUI.Instance.gameObject.activeSelf && (server ?? player.Server).Received.Contains("Guild_List"), 10));
 		return player;
 	}
 
@@ -206,6 +217,12 @@ public class TownTests
 			Assert.True(Game.WaitFor(player, () => player.Server.Received.Contains("Guild_Member_List"), 10));
 
 			player.Call("MessageBoxUI", "OnCloseButtonClick");
+			// a member's hero (level 1, grade 3) shows the level table's defence, not its attack
+			Assert.True(Game.WaitFor(player, () => GuildMainUI.Instance._guildLobby._memberObj.Count == 1, 10));
+			GuildMainUI.Instance._guildLobby._memberObj[0].GetComponent<GuildMemberSlot>().OnClickManage();
+			Assert.Equal("20", GuildManagePopup.Instance._label_Atk.text);
+			Assert.Equal("11", GuildManagePopup.Instance._label_Def.text);
+			player.Call("GuildManagePopup", "OnClickClose");
 			player.Call("GuildLobby", "OnClickAttend");
 			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text.StartsWith("Attendance checked:"), 10));
 			player.Call("MessageBoxUI", "OnCloseButtonClick");
@@ -238,18 +255,25 @@ public class TownTests
 	[Fact]
 	public void AGuildShopItemIsBoughtThroughItsPopup()
 	{
-		using (Player player = StartInGuild())
+		// the shop's second slot holds an item that has no row in the item table
+		using (GameServer server = Game.ServerWith("{ \"seq\": 2, \"table_id\": 2,", "{ \"seq\": 3, \"table_id\": 99, \"type\": 3, \"coin\": 5, \"count\": 1, \"isPurchase\": 0 }, { \"seq\": 2, \"table_id\": 2,"))
+		using (Player player = StartInGuild(server))
 		{
 			CreateGuild(player);
 			player.Call("GuildMainUI", "OnTabShop");
 			Assert.True(Game.WaitFor(player, () => GuildMainUI.Instance._guildShop.gameObject.activeSelf, 10));
+			GuildShopSlot[] slots = GuildMainUI.Instance._guildShop._viewList.GetComponentsInChildren<GuildShopSlot>();
+			Assert.Equal("[7cfc00]Magic Crystal[-]", slots[2]._label_name.text);
+			slots[1].OnClickBuy();
+			Assert.True(GuildShopPopup.Instance.gameObject.activeSelf);
+			player.Call("GuildShopPopup", "OnClickCancel");
 			GuildMainUI.Instance._guildShop._viewList.GetComponentInChildren<GuildShopSlot>().OnClickBuy();
 			Assert.Equal("Buy this item?", GuildShopPopup.Instance.Txt_Buy.text);
 			player.Call("GuildShopPopup", "OnClickBuy");
 			MessageBoxUI.Instance._okButtonMessage.OnClick();
 			MessageBoxUI.Instance.OnCloseButtonClick();
 			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance._message.text == "The item is bought." && UserInfo.Instance.UserInfoData.guild_coin == 90, 10));
-			Assert.Contains("Guild_Shop_Purchase", player.Server.Received);
+			Assert.Contains("Guild_Shop_Purchase", server.Received);
 			Assert.False(GuildShopPopup.Instance.gameObject.activeSelf);
 		}
 	}
@@ -406,8 +430,14 @@ public class TownTests
 	[Fact]
 	public void TheDefenceHistoryDailyListAndRanksShowAndARevengeStarts()
 	{
-		using (Player player = StartInCastle())
+		// six revenged entries ahead of the one revenge target in the history
+		string revenged = string.Concat(Enumerable.Repeat("{ \"nickname\": \"Old\", \"isRevenged\": 1, \"materiels\": [{}, {}, {}, {}, {}, {}] }, ", 6));
+		using (GameServer server = Game.ServerWith("\"history_list\": [{", "\"history_list\": [" + revenged + "{"))
+		using (Player player = Game.StartInLobby(server))
 		{
+			player.Call("MainLobbyUI", "OnClickCastleButton");
+			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_lobby" && CastleLobbyUI.Instance.TownObjectList.Count == 10
+				&& server.Received.Count(r => r == "Town_Info") >= 3 && PacketManager.Instance._recvWaitPacket.Count == 0, 20));
 			player.Call("CastleLobbyUI", "OnClickCastleBattle");
 			Assert.True(CastleBattleInfoUI.Instance.gameObject.activeInHierarchy);
 			Assert.Equal("Bronze", CastleBattleInfoUI.Instance._label_TownBattleGradeName.text);
@@ -416,7 +446,10 @@ public class TownTests
 			TownBattleDefenceListUI.Instance._historyTab[2].value = false;
 			TownBattleDefenceListUI.Instance._historyTab[0].value = true;
 			player.Call("TownBattleDefenceListUI", "OnTabChanged");
-			Assert.True(Game.WaitFor(player, () => TownBattleDefenceListUI.Instance.List.Count == 1, 10));
+			Assert.True(Game.WaitFor(player, () => TownBattleDefenceListUI.Instance.List.Count == 6, 10));
+			TownBattleDefenceListUI.Instance._tgl_Revenge_Check.value = true;
+			player.Call("TownBattleDefenceListUI", "OnClickViewRevengeTarget");
+			Assert.Equal("Raider", TownBattleDefenceListUI.Instance.List.Single()._label_Nickname.text);
 			player.Call("TownBattleLobbyUI", "TownDailyBattleClick");
 			Assert.True(Game.WaitFor(player, () => TownBattleDailyListUI.Instance.gameObject.activeSelf, 10));
 			TownBattleDefenceListUI.Instance.List[0].OnRevengeClick();
@@ -424,7 +457,7 @@ public class TownTests
 			Assert.Equal("10003", TownBattleManager.Instance._townBattleStart.uid);
 			player.Call("CastleBattleEnemyInfoUI", "OnClickBattlePlayStart");
 			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_scene01", 10));
-			Assert.Contains("Town_Battle_PlayStart", player.Server.Received);
+			Assert.Contains("Town_Battle_PlayStart", server.Received);
 		}
 	}
 
