@@ -215,11 +215,11 @@ public class GuardianCharacter : Character
                 {
                     _skillProperty.Add(prop);
                     _skillUseCount[i] = prop.skillInfoData.BeginSkillNo;
-                }
 
-                SkillCoolTime coolTime = gameObject.AddComponent<SkillCoolTime>();
-                coolTime.SetCoolTime(prop.CoolTime_Calcul / 100.0f);
-                _skillCoolTime.Add(coolTime);
+                    SkillCoolTime coolTime = gameObject.AddComponent<SkillCoolTime>();
+                    coolTime.SetCoolTime(prop.CoolTime_Calcul / 100.0f);
+                    _skillCoolTime.Add(coolTime);
+                }
             }
         }
     }

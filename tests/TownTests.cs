@@ -124,6 +124,10 @@ public class TownTests
 			Assert.Equal(1001, ConstellationUI.Instance.nowConstell_ID);
 			player.Call("ConstellationUI", "OnClickConstellationOpen");
 			Assert.True(Game.WaitFor(player, () => ConstellationUI.Instance.nowConstell_ID == 1002, 10));
+
+			// a guardian whose skill (ID 0) has no row still loads, and the raid's hero fights it
+			Table<GuardianTableData>.GetProperty(12001).SkillCount = 1;
+			Raid(player);
 		}
 	}
 
