@@ -717,7 +717,7 @@ public class HeroSkillEnchantUI : MonoBehaviour
 				}
 				else if (itemData.ItemType == ItemTypeEnum.kJewel)
 				{
-					if (UserInfo.Instance.UserInfoData.gold < skillLevelUpdata.ItemCount)
+					if (UserInfo.Instance.UserInfoData.gem < skillLevelUpdata.ItemCount)
 					{
 						MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("kAdvSecondGetItemNotEnoughRuby"));
 						return;

@@ -234,6 +234,15 @@ public class HeroTests
 			Assert.True(Game.WaitFor(player, () => MessageBoxUI.Instance.gameObject.activeSelf, 10));
 			Assert.Contains("Hero_Skill_Upgrade", player.Server.Received);
 			Assert.Equal("The skill was upgraded.", MessageBoxUI.Instance._message.text);
+
+			// a cost in gems is held against the gems: with too few, the box shows and nothing is sent
+			player.Call("MessageBoxUI", "OnCloseButtonClick");
+			foreach (SkillLevelUpCostData row in Table<SkillLevelUpCostData>.TableList) row.CostItemID = 11;
+			UserInfo.Instance.UserInfoData.gem = 0;
+			player.Call("HeroSkillEnchantUI", "OnClickSkillUpgrade");
+			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
+			player.Wait(1);
+			Assert.Single(player.Server.Received, r => r == "Hero_Skill_Upgrade");
 		}
 	}
 
