@@ -24,11 +24,11 @@ public class GetCollectItemUI : MonoBehaviour {
 		_sprite_ItemIcon.spriteName = itemData.IconID;
 		// The count uses group separators, e.g. 12345 is shown as "X 12,345".
 		_label_Count.text = string.Format("X {0}",count.ToString("#,##0"));
+		this.gameObject.SetActive(true);
 		_appearAnimation.Play("appear");
 		// Started by name, so StopCoroutine("Hide") can cancel it. A second Show within the second
 		// starts a second timer; the first one to finish hides the pop-up.
 		StartCoroutine("Hide");
-		this.gameObject.SetActive(true);
 	}
 
 	IEnumerator Hide() {
