@@ -19,6 +19,8 @@ public class SummonCharacter : Character
 
 	private int[] _useSkillCount = new int[2];
 
+	private int[] _skillSlot = new int[2];
+
 	private SummonTableData _data;
 
 	private Vector3 _lastPos;
@@ -99,8 +101,8 @@ public class SummonCharacter : Character
 		this._attributeID = 0;
 		this._attributeTableData = Table<AttributeTableData>.GetProperty(this._attributeID);
 		this._fxScale = 1f;
-		// Each skill with a use count above zero adds one skill entry and one cool time; indices
-		// line up only while both load.
+		// Each skill with a use count above zero adds one skill entry and one cool time; _skillSlot
+		// keeps the skill's slot (use count and skill1/skill2 animation) for each entry.
 		this._useSkillCount[(int)ESummonSkill.kESummonSkill1] = this._data.UseSkill1_Count;
 		if (this._useSkillCount[(int)ESummonSkill.kESummonSkill1] > 0)
 		{
@@ -121,6 +123,7 @@ public class SummonCharacter : Character
 			if (propertySkillData2 != null)
 			{
 				this._skillProperty.Add(propertySkillData2);
+				this._skillSlot[this._skillProperty.Count - 1] = (int)ESummonSkill.kESummonSkill2;
 				SkillCoolTime skillCoolTime2 = base.gameObject.AddComponent<SkillCoolTime>();
 				skillCoolTime2.SetCoolTime(propertySkillData2.CoolTime_Calcul / 100f);
 				this._skillCoolTime.Add(skillCoolTime2);
@@ -244,7 +247,7 @@ public class SummonCharacter : Character
 				{
 					if (this._currentState.StateType != CharacterStateType.eSkill)
 					{
-						if (this._useSkillCount[i] > 0)
+						if (this._useSkillCount[this._skillSlot[i]] > 0)
 						{
 							if (this._owner._target != null && this._owner._target != this._owner && !this._owner._target.IsDead)
 							{
@@ -258,15 +261,15 @@ public class SummonCharacter : Character
 								}
 							}
 							// Each cast spends one use; the skill animations are named skill1 and
-							// skill2 by index.
+							// skill2 by slot.
 							if (this.IsEnabledUseSkill(i) && this._target)
 							{
-								string skillAniName = string.Format("skill{0}", i + 1);
+								string skillAniName = string.Format("skill{0}", this._skillSlot[i] + 1);
 								base.ChangeState(CharacterStateType.eSkill);
 								CharacterSkillState characterSkillState = (CharacterSkillState)this._currentState;
 								characterSkillState._skill = this._skillProperty[i];
 								characterSkillState.SetSkillAni(skillAniName, i);
-								this._useSkillCount[i]--;
+								this._useSkillCount[this._skillSlot[i]]--;
 							}
 						}
 					}
@@ -288,16 +291,16 @@ public class SummonCharacter : Character
 				}
 				if (this._currentState.StateType != CharacterStateType.eSkill)
 				{
-					if (this._useSkillCount[j] > 0)
+					if (this._useSkillCount[this._skillSlot[j]] > 0)
 					{
 						if (this.IsEnabledUseSkill(j) && this._target)
 						{
-							string skillAniName2 = string.Format("skill{0}", j + 1);
+							string skillAniName2 = string.Format("skill{0}", this._skillSlot[j] + 1);
 							base.ChangeState(CharacterStateType.eSkill);
 							CharacterSkillState characterSkillState2 = (CharacterSkillState)this._currentState;
 							characterSkillState2._skill = this._skillProperty[j];
 							characterSkillState2.SetSkillAni(skillAniName2, j);
-							this._useSkillCount[j]--;
+							this._useSkillCount[this._skillSlot[j]]--;
 						}
 					}
 				}
