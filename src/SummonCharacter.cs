@@ -311,7 +311,7 @@ public class SummonCharacter : Character
 	private void LateUpdate()
 	{
 		// A friendly summon within 15 units of an active boss starts the boss appearance once.
-		if (BattleManager.Instance != null && (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower) && !QuestManager.Instance._isBossAppearPlay && QuestManager.Instance.GetBoss() != null && QuestManager.Instance.GetBoss().gameObject.activeInHierarchy && !this.IsDead && !this._isEnemy && QuestManager.Instance != null && QuestManager.Instance.GetBoss() != null && Vector3.Distance(base.gameObject.transform.localPosition, QuestManager.Instance.GetBoss().gameObject.transform.localPosition) < 15f)
+		if (BattleManager.Instance != null && (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kChallengeTower) && QuestManager.Instance != null && !QuestManager.Instance._isBossAppearPlay && QuestManager.Instance.GetBoss() != null && QuestManager.Instance.GetBoss().gameObject.activeInHierarchy && !this.IsDead && !this._isEnemy && QuestManager.Instance.GetBoss() != null && Vector3.Distance(base.gameObject.transform.localPosition, QuestManager.Instance.GetBoss().gameObject.transform.localPosition) < 15f)
 		{
 			QuestManager.Instance._isBossAppearPlay = true;
 			QuestManager.Instance.SetQuestState(QuestState.kBossAppear);
