@@ -6,6 +6,7 @@ using UnityEngine;
 public class AdvCleanUpResultItemSlot : MonoBehaviour {
 
     public UISprite _iconSprite;
+    public UIAtlas _petAtlas;
     public UILabel _label_Count;
     public UISprite[] _starSprite;
 
@@ -19,8 +20,7 @@ public class AdvCleanUpResultItemSlot : MonoBehaviour {
 
         int star = 0;
 
-        // Hero rewards switch the icon to the hero atlas; pet rewards keep whatever atlas the
-        // sprite already had.
+        // Each reward kind switches the icon to its own atlas: hero, pet, or item.
         if (_rewardItem.getItemType.Equals("hero"))
         {
             HeroTableData _heroData = Table<HeroTableData>.GetProperty(itemId);
@@ -37,6 +37,7 @@ public class AdvCleanUpResultItemSlot : MonoBehaviour {
             PetTableData _petData = Table<PetTableData>.GetProperty(itemId);
             if (_petData != null)
             {
+                _iconSprite.atlas = _petAtlas;
                 _iconSprite.spriteName = _petData.IconID;
                 star = _petData.Grade;
             }
