@@ -8,6 +8,8 @@ public class QuestRandomBox : MonoBehaviour
 {
 	public UISprite _iconSprite;
 
+	public UIAtlas _petAtlas;
+
 	public UILabel _itemCountLabel;
 
 	public UILabel _itemNameLabel;
@@ -54,7 +56,7 @@ public class QuestRandomBox : MonoBehaviour
 		else if (itemType.Equals("pet"))
 		{
 			PetTableData property2 = Table<PetTableData>.GetProperty(itemID);
-			// The atlas is not set here, so the icon keeps whichever atlas the sprite last used.
+			this._iconSprite.atlas = this._petAtlas;
 			this._iconSprite.spriteName = property2.IconID;
 			this._itemNameLabel.text = property2.Name;
 			float num2 = (float)(property2.Grade - 1) * this._stars[0].width / 2f;
