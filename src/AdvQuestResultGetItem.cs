@@ -6,6 +6,7 @@ public class AdvQuestResultGetItem : MonoBehaviour
     public UITable _starTable;
     public UISprite[] _starSprite;
     public UISprite _icon;
+    public UIAtlas _petAtlas;
 
     public Animation _highlight_anim;
     
@@ -32,8 +33,6 @@ public class AdvQuestResultGetItem : MonoBehaviour
             var tableData = Table<HeroTableData>.GetProperty(itemID);
             if (tableData != null)
             {
-                // Pet icons keep whatever atlas the sprite already has, since no atlas is set
-                // here.
                 _icon.atlas = LinkObjects.Instance.HeroAtlas;
                 _icon.spriteName = tableData.IconID;
                 grade = tableData.Grade;
@@ -44,6 +43,7 @@ public class AdvQuestResultGetItem : MonoBehaviour
             var tableData = Table<PetTableData>.GetProperty(itemID);
             if (tableData != null)
             {
+                _icon.atlas = _petAtlas;
                 _icon.spriteName = tableData.IconID;
                 grade = tableData.Grade;
             }
