@@ -712,7 +712,7 @@ public class ClientSocket : MonoBehaviour
     {
         is_version_check = false;
 
-        string url = string.Format("http://cdn.game.example/download/config/{0}/config.json", PlatformHelper.Instance.ClientVersion.ToString().Replace(".", string.Empty));
+        string url = string.Format("https://cdn.game.example/download/config/{0}/config.json", PlatformHelper.Instance.ClientVersion.ToString().Replace(".", string.Empty));
         WWW www = new WWW(url);
 		WebArray jsonArray = new WebArray ();
 
