@@ -974,7 +974,7 @@ public class MailUI : MonoBehaviour
 		if (_icurStartSlot > 0 )
 		{
 			
-			if (_draggableCamera.transform.localPosition.y >= _iVerticalGap)
+			if (_draggableCamera.transform.localPosition.y >= -_iVerticalGap)
 			{
 				if (_springPosition != null) _springPosition.enabled = false;
 				_draggableCamera.transform.localPosition = new Vector3(_draggableCamera.transform.localPosition.x

@@ -159,6 +159,19 @@ public class ShopTests
 			player.Wait(1);
 			Assert.DoesNotContain("Mail_Fetch", SentSince(player, count));
 		}
+
+		// more mails than the 5 slots: a drag of one row down shows the next mail and stays there
+		string more = string.Concat(Enumerable.Range(3, 5).Select(uid => ", { \"uid\": " + uid + ", \"sender_name\": \"GM\", \"table_type\": 3, \"table_id\": 1, \"count\": 10, \"msg_type\": 1 }"));
+		using (GameServer server = Game.ServerWith("\"recv_time\": 1765670400 } ] },", "\"recv_time\": 1765670400 }" + more + " ] },"))
+		using (Player player = Game.StartInLobby(server))
+		{
+			player.Call("TopInfoUI", "OnMailButtonClick");
+			Func<int[]> shown = () => MailUI.Instance.obj_ListRoot.GetComponentsInChildren<MailUISlot>().Select(s => s._mailInfo.uid).OrderBy(u => u).ToArray();
+			Assert.True(Game.WaitFor(player, () => shown().Length == 5, 10));
+			MailUI.Instance._draggableCamera.Drag(new Vector2(0f, 120f));
+			player.Wait(1);
+			Assert.Equal(new[] { 2, 3, 4, 5, 6 }, shown());
+		}
 	}
 
 	static ChattingUISlot Line(int index)
