@@ -121,14 +121,14 @@ public class PvpTeamReadyUI : MonoBehaviour
 	{
 		S2C_PvpTeam_Ready readyPacket = packet.GetBsonPacket<S2C_PvpTeam_Ready>();
 
-		_readyPacket = readyPacket;
-
 		PvpTeamStartResult reulst = (PvpTeamStartResult)readyPacket.result;
 
 		switch(reulst)
 		{
 			case PvpTeamStartResult.kSuccess:
 			{
+				_readyPacket = readyPacket;
+
 				UserInfo.Instance.SendUserInfo();
 
 				 // 나의 멤버 세팅

@@ -8,7 +8,8 @@ public class PvpTests
 	[Fact]
 	public void APvpTeamMatchIsStartedFoughtToTheClockAndItsPointsShown()
 	{
-		using (Player player = Game.StartInLobby())
+		using (GameServer server = Game.ServerWith("\"Pvp_Team_Battle_Cash\": { \"match_user_nickname\": \"Rival\", \"match_user_hero\": [],", "\"Pvp_Team_Battle_Cash\": { \"result\": 7,"))
+		using (Player player = Game.StartInLobby(server))
 		{
 			// the lobby's PvP button asks for the team battle check, whose reply opens the PvP screen
 			player.Call("AccountUI", "SendCheckTeamBattleJoin");
@@ -25,6 +26,12 @@ public class PvpTests
 			player.Call("PvpTeamUI", "OnClickPvpTeamReady");
 			Assert.True(Game.WaitFor(player, () => PvpTeamReadyUI.Instance.label_enemyNick.text == "Rival", 10));
 			Assert.Equal("Lv.8(+0)", PvpTeamReadyUI.Instance.enemyHero_slot[0].label_hero_level.text);
+			// a paid re-search short of gold stays on the screen, with the matched team kept
+			player.Call("PvpTeamReadyUI", "EnemySearchAgain");
+			Assert.True(Game.WaitFor(player, () => server.Received.Contains("Pvp_Team_Battle_Cash"), 10));
+			player.Wait(1);
+			Assert.Equal(2, PvpTeamReadyUI.Instance.ReadyPacket.match_user_hero.Length);
+			MessageBoxUI.Instance.OnCloseButtonClick();
 			player.Call("PvpTeamUI", "OnPvpTeamStartClick");
 			Assert.True(Game.WaitFor(player, () => PvpTeamManager.Instance._enemmyParty.Count > 0, 25));
 			Assert.Equal(BattleTypeEnum.kPvpTeam, BattleManager.Instance.GetCurrentBattleType());
