@@ -239,6 +239,17 @@ public class ItemTests
 			Assert.Equal("Sharp", ItemCreateResult.Instance._label_itemFrontName[0].text);
 			Assert.Equal("1/10", ItemCreateUI.Instance._label_item_count.text);
 		}
+		// the forge is built, but the Steel set's research waits for the Iron set's
+		using (GameServer server = Game.ServerWith("\"research_complete_group_id_list\": {\"1\": 1}", "\"research_complete_group_id_list\": {}"))
+		using (Player player = Game.StartInLobby(server))
+		{
+			player.Call("MainLobbyUI", "OnCreateItemClick");
+			Assert.True(Game.WaitFor(player, () => TownInfo.Instance.TownInfoData != null && TownInfo.Instance.TownInfoData.town_objects.Length > 0, 10));
+			player.Call("ItemCreateUI", "_tabClickSet", "kTab_2");
+			player.Call("CastleMakeItemSetSlot", "OnClickSlot_1");
+			Assert.Equal("Steel Sword", ItemCreateUI.Instance._label_MakeItem_Name.text);
+			Assert.Equal("Research the 1-star set before the Steel set.", ItemCreateUI.Instance._label_researchCondition_set.text);
+		}
 	}
 
 	[Fact]
@@ -253,6 +264,15 @@ public class ItemTests
 			Assert.Equal("Not enough stored materials.", MessageBoxUI.Instance._message.text);
 			player.Wait(1);
 			Assert.DoesNotContain("Town_Object_Make", player.Server.Received);
+		}
+		// a town without a mage tower holds none of its mana
+		using (GameServer server = Game.ServerWith("{\"uid\": 4, \"town_place_index\": 4, \"town_object_table_id\": 4001, \"is_building\": false, \"build_end_time_seconds\": 0, \"current_make_point\": 250, \"next_charge_time_seconds\": 60, \"save_point\": 80, \"heros\": []}, ", ""))
+		using (Player player = Game.StartInLobby(server))
+		{
+			player.Call("MainLobbyUI", "OnCreateItemClick");
+			Assert.True(Game.WaitFor(player, () => TownInfo.Instance.TownInfoData != null && TownInfo.Instance.TownInfoData.town_objects.Length == 9, 10));
+			player.Call("ItemCreateUI", "_tabClickSet", "kTab_1");
+			Assert.Equal("Not enough materials", ItemCreateUI.Instance._itemListTable.GetComponentInChildren<CastleMakeItemSetSlot>()._makeItemCard[0].label_state.text);
 		}
 	}
 

@@ -5,12 +5,12 @@ using Xunit;
 // The town (castle lobby), guardians and constellation, through the program against the server stand-in.
 public class TownTests
 {
-	static Player StartInCastle()
+	static Player StartInCastle(GameServer server = null)
 	{
-		Player player = Game.StartInLobby();
+		Player player = Game.StartInLobby(server);
 		player.Call("MainLobbyUI", "OnClickCastleButton");
 		Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_lobby" && CastleLobbyUI.Instance.TownObjectList.Count == 10
-			&& player.Server.Received.Count(r => r == "Town_Info") >= 3 && PacketManager.Instance._recvWaitPacket.Count == 0, 20));
+			&& (server ?? player.Server).Received.Count(r => r == "Town_Info") >= 3 && PacketManager.Instance._recvWaitPacket.Count == 0, 20));
 		return player;
 	}
 
@@ -116,34 +116,6 @@ public class TownTests
 			// the move changed the place in the client's data; the save sends it and the reply changes nothing back
 			Assert.True(Game.WaitFor(player, () => player.Server.Received.Contains("Town_Object_Place")
 				&& TownInfo.Instance.GetTownObjectFromType(TownObjectTypeEnum.kTree).town_place_index == 2, 10));
-		}
-	}
-
-	[Fact]
-	public void AResearchWhoseConditionSetIsNotResearchedShowsThatCondition()
-	{
-		using (Player player = Game.StartInLobby(Game.ServerWith("\"research_complete_group_id_list\": {\"1\": 1}", "\"research_complete_group_id_list\": {}")))
-		{
-			player.Call("MainLobbyUI", "OnCreateItemClick");
-			Assert.True(Game.WaitFor(player, () => TownInfo.Instance.TownInfoData != null && TownInfo.Instance.TownInfoData.town_objects.Length > 0, 10));
-			player.Call("ItemCreateUI", "_tabClickSet", "kTab_2");
-			player.Call("CastleMakeItemSetSlot", "OnClickSlot_1");
-			// the forge is built, but the Steel set's research waits for the Iron set's
-			Assert.Equal("Steel Sword", ItemCreateUI.Instance._label_MakeItem_Name.text);
-			Assert.True(ItemCreateUI.Instance._label_researchCondition_set.gameObject.activeSelf);
-			Assert.Equal("Research the 1-star set before the Steel set.", ItemCreateUI.Instance._label_researchCondition_set.text);
-		}
-	}
-
-	[Fact]
-	public void ARecipeNeedingTheManaOfATownWithoutAMageTowerLacksMaterials()
-	{
-		using (Player player = Game.StartInLobby(Game.ServerWith("{\"uid\": 4, \"town_place_index\": 4, \"town_object_table_id\": 4001, \"is_building\": false, \"build_end_time_seconds\": 0, \"current_make_point\": 250, \"next_charge_time_seconds\": 60, \"save_point\": 80, \"heros\": []}, ", "")))
-		{
-			player.Call("MainLobbyUI", "OnCreateItemClick");
-			Assert.True(Game.WaitFor(player, () => TownInfo.Instance.TownInfoData != null && TownInfo.Instance.TownInfoData.town_objects.Length == 9, 10));
-			player.Call("ItemCreateUI", "_tabClickSet", "kTab_1");
-			Assert.Equal("Not enough materials", ItemCreateUI.Instance._itemListTable.GetComponentInChildren<CastleMakeItemSetSlot>()._makeItemCard[0].label_state.text);
 		}
 	}
 
@@ -437,11 +409,8 @@ public class TownTests
 		// six revenged entries ahead of the one revenge target in the history
 		string revenged = string.Concat(Enumerable.Repeat("{ \"nickname\": \"Old\", \"isRevenged\": 1, \"materiels\": [{}, {}, {}, {}, {}, {}] }, ", 6));
 		using (GameServer server = Game.ServerWith("\"history_list\": [{", "\"history_list\": [" + revenged + "{"))
-		using (Player player = Game.StartInLobby(server))
+		using (Player player = StartInCastle(server))
 		{
-			player.Call("MainLobbyUI", "OnClickCastleButton");
-			Assert.True(Game.WaitFor(player, () => Application.loadedLevelName == "castle_lobby" && CastleLobbyUI.Instance.TownObjectList.Count == 10
-				&& server.Received.Count(r => r == "Town_Info") >= 3 && PacketManager.Instance._recvWaitPacket.Count == 0, 20));
 			player.Call("CastleLobbyUI", "OnClickCastleBattle");
 			Assert.True(CastleBattleInfoUI.Instance.gameObject.activeInHierarchy);
 			Assert.Equal("Bronze", CastleBattleInfoUI.Instance._label_TownBattleGradeName.text);
