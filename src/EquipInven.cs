@@ -518,7 +518,13 @@ public class EquipInven : MonoBehaviour
 					break;
 				}
 			}
+
+			if( _afterRecvPacket != null ) {
+				_afterRecvPacket.Invoke( data );
+			}
 		}
+
+		_afterRecvPacket = null;
 	}
 	public void BuyGold()
 	{
