@@ -772,10 +772,10 @@ public class EquipInven : MonoBehaviour
 		}
 
 		// The caller's collections are emptied and their ref variables set to null even when
-		// nothing was sent; passing a null typeSet or rareSet makes this throw.
-		typeSet.Clear();
+		// nothing was sent; a filter passed as null is left null.
+		if (typeSet != null) typeSet.Clear();
 		typeSet = null;
-		rareSet.Clear();
+		if (rareSet != null) rareSet.Clear();
 		rareSet = null;
 		uidList.Clear();
 		uidList = null;
