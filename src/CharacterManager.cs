@@ -333,7 +333,7 @@ public class CharacterManager : MonoBehaviour
                 continue;
             }
 
-            if (!list[i]._isEnemy)
+            if (!list[i]._isEnemy || list[i]._step != step)
             {
                 continue;
             }
