@@ -215,7 +215,7 @@ public class SummonCharacter : Character
 					{
 						// Compares the bone with last frame's own position; within 0.3 and with
 						// the owner not moving, it idles.
-						float num = Vector2.Distance(this._lastPos, cloneBone.transform.position);
+						float num = Vector3.Distance(this._lastPos, cloneBone.transform.position);
 						if (num <= 0.3f && this._owner._currentState.StateType != CharacterStateType.eMove)
 						{
 							base.MoveStop();
