@@ -90,15 +90,14 @@ public class GuildShop : MonoBehaviour
 	}
 	/// <summary>
 	/// Counts down in 0.1 s steps. At zero it requests a new list from the server and ends; the
-	/// next Show starts a fresh countdown. Only minutes and seconds are shown: 125 s shows 02:05,
-	/// and 3725 s also shows 02:05.
+	/// next Show starts a fresh countdown, shown as hours, minutes and seconds: 3725 s shows 01:02:05.
 	/// </summary>
 	IEnumerator RefreshTimeSet(float rTime)
 	{
 		while (true)
 		{
 			ts = System.TimeSpan.FromSeconds(rTime);
-			_label_RefreshTime.text = string.Format("{0}:{1}", ts.Minutes.ToString("00"), ts.Seconds.ToString("00"));
+			_label_RefreshTime.text = string.Format("{0}:{1}:{2}", (ts.Hours + ts.Days * 24).ToString("00"), ts.Minutes.ToString("00"), ts.Seconds.ToString("00"));
 			yield return new WaitForSeconds(0.1f);
 			rTime -= 0.1f;
 			

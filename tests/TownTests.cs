@@ -231,13 +231,15 @@ public class TownTests
 	[Fact]
 	public void AGuildShopItemIsBoughtThroughItsPopup()
 	{
-		// the shop's second slot holds an item that has no row in the item table
-		using (GameServer server = Game.ServerWith("{ \"seq\": 2, \"table_id\": 2,", "{ \"seq\": 3, \"table_id\": 99, \"type\": 3, \"coin\": 5, \"count\": 1, \"isPurchase\": 0 }, { \"seq\": 2, \"table_id\": 2,"))
+		// the shop's second slot holds an item that has no row in the item table; the list refreshes in 2 h 1 min 40 s
+		using (GameServer server = Game.ServerWith("{ \"seq\": 2, \"table_id\": 2,", "{ \"seq\": 3, \"table_id\": 99, \"type\": 3, \"coin\": 5, \"count\": 1, \"isPurchase\": 0 }, { \"seq\": 2, \"table_id\": 2,",
+			"\"refresh_time\": 3600", "\"refresh_time\": 7300"))
 		using (Player player = StartInGuild(server))
 		{
 			CreateGuild(player);
 			player.Call("GuildMainUI", "OnTabShop");
 			Assert.True(Game.WaitFor(player, () => GuildMainUI.Instance._guildShop.gameObject.activeSelf, 10));
+			Assert.StartsWith("02:01:", GuildMainUI.Instance._guildShop._label_RefreshTime.text);
 			GuildShopSlot[] slots = GuildMainUI.Instance._guildShop._viewList.GetComponentsInChildren<GuildShopSlot>();
 			Assert.Equal("[7cfc00]Magic Crystal[-]", slots[2]._label_name.text);
 			slots[1].OnClickBuy();
