@@ -178,7 +178,7 @@ public class EventMissionUI : MonoBehaviour
                                 case MailUI.TableType.kMoney:
                                 case MailUI.TableType.kItem:
                                     {
-                                        ItemTableData itemTableData = Table<ItemTableData>.GetProperty(mainReward.ID);
+                                        ItemTableData itemTableData = Table<ItemTableData>.GetProperty(MissionData.RewardItemID);
                                         if (itemTableData != null)
                                         {
                                             _spr_MainReward.atlas = LinkObjects.Instance.ItemAtlas;
@@ -193,7 +193,7 @@ public class EventMissionUI : MonoBehaviour
                                     break;
                                 case MailUI.TableType.kEquip:
                                     {
-                                        EquipItemTableData equipItemTableData = Table<EquipItemTableData>.GetProperty(mainReward.ID);
+                                        EquipItemTableData equipItemTableData = Table<EquipItemTableData>.GetProperty(MissionData.RewardItemID);
                                         if (equipItemTableData != null)
                                         {
                                             _spr_MainReward.atlas = LinkObjects.Instance.ItemAtlas;
@@ -207,7 +207,7 @@ public class EventMissionUI : MonoBehaviour
                                     break;
                                 case MailUI.TableType.kHero:
                                     {
-                                        HeroTableData heroTableData = Table<HeroTableData>.GetProperty(mainReward.ID);
+                                        HeroTableData heroTableData = Table<HeroTableData>.GetProperty(MissionData.RewardItemID);
                                         if (heroTableData != null)
                                         {
                                             _spr_MainReward.atlas = LinkObjects.Instance.HeroAtlas;

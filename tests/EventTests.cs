@@ -159,6 +159,7 @@ public class EventTests
 			player.Call("MainLobbyUI", "OnClickEventMission");
 			Assert.True(Game.WaitFor(player, () => EventMissionUI.Instance.gameObject.activeSelf, 10));
 			Assert.Equal("Winter Week Finale", EventMissionUI.Instance._Txt_MissionComplete.text);
+			Assert.Equal("item_hero_select_box", EventMissionUI.Instance._spr_MainReward.spriteName);
 			EventMissionUI.Instance.OnClickMainReward();
 			Assert.True(Game.WaitFor(player, () => Says("You received the mission reward."), 10));
 			MessageBoxUI.Instance.OnCloseButtonClick();
