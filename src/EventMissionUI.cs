@@ -107,7 +107,7 @@ public class EventMissionUI : MonoBehaviour
                 if (startT.Seconds > 0)
                 {
                     strBuilder.Append(" ");
-                    strBuilder.Append(string.Format("{0}{1}", startT.Minutes, InGameMessageTable.GetPropertyFromLanguage("StaticLabel_Minute")));
+                    strBuilder.Append(string.Format("{0}{1}", startT.Seconds, InGameMessageTable.GetPropertyFromLanguage("StaticLabel_Second")));
                 }
                 strBuilder.Append(" ~ ");
                 strBuilder.Append(string.Format(InGameMessageTable.GetPropertyFromLanguage("LabelDate"), endDate.Year, endDate.Month, endDate.Day));
@@ -120,7 +120,7 @@ public class EventMissionUI : MonoBehaviour
                 if (endT.Seconds > 0)
                 {
                     strBuilder.Append(" ");
-                    strBuilder.Append(string.Format("{0}{1}", endT.Minutes, InGameMessageTable.GetPropertyFromLanguage("StaticLabel_Minute")));
+                    strBuilder.Append(string.Format("{0}{1}", endT.Seconds, InGameMessageTable.GetPropertyFromLanguage("StaticLabel_Second")));
                 }
 
                 _lbl_eventTime.text = strBuilder.ToString();
