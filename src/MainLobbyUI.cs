@@ -2008,7 +2008,7 @@ public class MainLobbyUI : MonoBehaviour
                         if (lastUpdate < updateTime)
                         {
                             PlayerPrefs.SetString("EventMissionLastUpdateTime", updateTime.ToString());
-                            obj_Event_Mission.SetActive(false);
+                            event_Mission_NewSign.SetActive(false);
                         }
                     }
                     else

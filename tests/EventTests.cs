@@ -159,6 +159,9 @@ public class EventTests
 			player.Call("MainLobbyUI", "OnClickEventMission");
 			Assert.True(Game.WaitFor(player, () => EventMissionUI.Instance.gameObject.activeSelf, 10));
 			Assert.Equal("Winter Week Finale", EventMissionUI.Instance._Txt_MissionComplete.text);
+			// its updates are seen: the button's new-sign goes, the button stays
+			Assert.True(MainLobbyUI.Instance.obj_Event_Mission.activeSelf);
+			Assert.False(MainLobbyUI.Instance.event_Mission_NewSign.activeSelf);
 			EventMissionUI.Instance.OnClickMainReward();
 			Assert.True(Game.WaitFor(player, () => Says("You received the mission reward."), 10));
 			MessageBoxUI.Instance.OnCloseButtonClick();
