@@ -295,7 +295,7 @@ public class MainLobbyUI : MonoBehaviour
         isPlayingOpenAnim = true;
         yield return new WaitForEndOfFrame();
         UserInfo.Instance.Attend_Event_Check();
-        if (!isOpenAnimationSet)
+        if (isOpenAnimationSet)
         {
             ConnectUI.Instance._isOpenAnimDonHide = false;
             while (BigSizeEventPopupUI.Instance._uiObj.activeInHierarchy ||
@@ -304,8 +304,9 @@ public class MainLobbyUI : MonoBehaviour
 
             while (DailyRewardUI.Instance._isPlay)
                 yield return new WaitForSeconds(0.01f);
-            // ConnectUI._isOpenAnimDonHide is held true while the popups above run and is released
-            // before the lobby's own popups. ConnectUI reads this flag.
+            // ConnectUI._isOpenAnimDonHide is released while the popups above run, held true again
+            // until the open animation ends and released before the lobby's own popups.
+            // ConnectUI reads this flag.
             ConnectUI.Instance._isOpenAnimDonHide = true;
         }
         isOpenAnimationSet = false;
