@@ -390,7 +390,7 @@ public class MainLobbyUI : MonoBehaviour
             Send_C2S_Review();
         }
 
-        // From here on, OnEnable and TownLobbyUIObjectShow restart the tutorial coroutine
+        // From here on, OnEnable, Show and TownLobbyUIObjectShow restart the tutorial coroutine
         // themselves.
         isFirstShow = false;
         isPlayingOpenAnim = false;
@@ -553,6 +553,14 @@ public class MainLobbyUI : MonoBehaviour
         StopAllCoroutines();
 
         CheckMyCastleAttack();
+
+        // A tutorial that OnEnable started and that still waits for the town lock animation was
+        // stopped above, so it starts again here.
+        if (isFirstShow == false && MessageBoxUI.Instance._isLockAniPlayTown)
+        {
+            StopCoroutine("PlayTutorial");
+            StartCoroutine("PlayTutorial");
+        }
 
         UserInfo.Instance.Send_C2S_Event_List();
 
