@@ -295,7 +295,7 @@ public class MainLobbyUI : MonoBehaviour
         isPlayingOpenAnim = true;
         yield return new WaitForEndOfFrame();
         UserInfo.Instance.Attend_Event_Check();
-        if (!isOpenAnimationSet)
+        if (isOpenAnimationSet)
         {
             ConnectUI.Instance._isOpenAnimDonHide = false;
             while (BigSizeEventPopupUI.Instance._uiObj.activeInHierarchy ||
@@ -304,8 +304,9 @@ public class MainLobbyUI : MonoBehaviour
 
             while (DailyRewardUI.Instance._isPlay)
                 yield return new WaitForSeconds(0.01f);
-            // ConnectUI._isOpenAnimDonHide is held true while the popups above run and is released
-            // before the lobby's own popups. ConnectUI reads this flag.
+            // ConnectUI._isOpenAnimDonHide is released while the popups above run, held true again
+            // until the open animation ends and released before the lobby's own popups.
+            // ConnectUI reads this flag.
             ConnectUI.Instance._isOpenAnimDonHide = true;
         }
         isOpenAnimationSet = false;
@@ -389,7 +390,7 @@ public class MainLobbyUI : MonoBehaviour
             Send_C2S_Review();
         }
 
-        // From here on, OnEnable and TownLobbyUIObjectShow restart the tutorial coroutine
+        // From here on, OnEnable, Show and TownLobbyUIObjectShow restart the tutorial coroutine
         // themselves.
         isFirstShow = false;
         isPlayingOpenAnim = false;
@@ -552,6 +553,14 @@ public class MainLobbyUI : MonoBehaviour
         StopAllCoroutines();
 
         CheckMyCastleAttack();
+
+        // A tutorial that OnEnable started and that still waits for the town lock animation was
+        // stopped above, so it starts again here.
+        if (isFirstShow == false && MessageBoxUI.Instance._isLockAniPlayTown)
+        {
+            StopCoroutine("PlayTutorial");
+            StartCoroutine("PlayTutorial");
+        }
 
         UserInfo.Instance.Send_C2S_Event_List();
 
@@ -2008,7 +2017,7 @@ public class MainLobbyUI : MonoBehaviour
                         if (lastUpdate < updateTime)
                         {
                             PlayerPrefs.SetString("EventMissionLastUpdateTime", updateTime.ToString());
-                            obj_Event_Mission.SetActive(false);
+                            event_Mission_NewSign.SetActive(false);
                         }
                     }
                     else

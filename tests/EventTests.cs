@@ -160,6 +160,9 @@ public class EventTests
 			Assert.True(Game.WaitFor(player, () => EventMissionUI.Instance.gameObject.activeSelf, 10));
 			Assert.Equal("Winter Week Finale", EventMissionUI.Instance._Txt_MissionComplete.text);
 			Assert.Equal("item_hero_select_box", EventMissionUI.Instance._spr_MainReward.spriteName);
+			// its updates are seen: the button's new-sign goes, the button stays
+			Assert.True(MainLobbyUI.Instance.obj_Event_Mission.activeSelf);
+			Assert.False(MainLobbyUI.Instance.event_Mission_NewSign.activeSelf);
 			EventMissionUI.Instance.OnClickMainReward();
 			Assert.True(Game.WaitFor(player, () => Says("You received the mission reward."), 10));
 			MessageBoxUI.Instance.OnCloseButtonClick();
